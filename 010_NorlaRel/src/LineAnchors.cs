@@ -1,0 +1,14 @@
+namespace NorlaRel
+{
+    /// <summary>
+    /// None is last, so default(LineAnchors) is Start, not None.
+    /// </summary>
+    public enum LineAnchors
+    {      
+        Start,       
+        Middle,      
+        End,
+        All,
+        None
+    }
+}

@@ -1,0 +1,19 @@
+namespace NorlaRel
+{
+    /// <summary>
+    /// None is last, so default(SquareAnchors) is TopLeft, not None.
+    /// </summary>
+    public enum SquareAnchors
+    {
+        TopLeft,
+        TopMiddle,
+        TopRight,
+        CenterLeft,
+        CenterRight,
+        BottomLeft,
+        BottomMiddle,
+        BottomRight,
+        Inside,
+        None
+    }
+}
