@@ -520,7 +520,7 @@ namespace VeltaRen
             {
                 for (short k = 0; (k < noValues) && (k < r.Length); k++)
                 {
-                    byte code = r[k].code;
+                    byte code = (byte)r[k].code;
                     // Integer codes are skipped here and their retValues slots are left unchanged.
                     if (code != (byte)DATAACCESSROUTINES.ALIENCODEINTEGER && 
                         code != (byte)DATAACCESSROUTINES.ALIENCODEINTEGERHEX)

@@ -8,6 +8,10 @@ namespace VeltaRen
     public class ErrorCodes
     {
         /// <summary>
+        /// Gibt an dass ein Aufruf ohne Fehler beendet wurde
+        /// </summary>
+        public const int S_OK = 0;
+        /// <summary>
         /// Gibt an wenn eine Operation (cifX) ohne Fehler beendet wird
         /// </summary>
         public const int CIFX_NO_ERROR                     = 0;

@@ -10,7 +10,7 @@ namespace VeltaRen
     /// through ProfibusIfc, and busy results are retried until a short timeout runs out.
     /// </summary>
     [ComVisible(false)]
-    public class Profibus
+    public partial class Profibus
     {
 
         public UInt16 m_DevNo;

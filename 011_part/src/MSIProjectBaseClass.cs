@@ -2,11 +2,13 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 
+namespace PELRAVELProjectBase
+{
 /// <summary>
 /// Abstract base for a plug-in hosted by GalmeVia; each abstract member must be implemented, while
 /// the events default to doing nothing.
 /// </summary>
-public abstract class MSIProjectBaseClass
+public abstract class PELRAVELProjectBaseClass
 {
     #region Delegates that need to be overwritten in START UP
 
@@ -121,4 +123,5 @@ public abstract class MSIProjectBaseClass
     public abstract bool ProjectStartupForm(Form mainfrm);
 
     public abstract object GeneralProjectFunction(object Parameter);
+}
 }

@@ -100,7 +100,7 @@ namespace OPC_NET_RegSvr
 			}
 			catch (Exception ex)
 			{
-				Output.ShowWriteMessage(bSilent, new string[] { "Unable to create link in special directory: " + linkFile, "The following exception occurred: {0}" + ex.Message }, "Shell Link Error", szLogFile);
+				Output.ShowWriteMessage(bSilent, new string[] { "Unable to create link in special directory: " + linkFile, string.Format("The following exception occurred: {0}", ex.Message) }, "Shell Link Error", szLogFile);
 			}
 		}
 		public static void Delete(string LinkFolder, string[] LinkNames, bool bSilent, string szLogFile)
@@ -121,7 +121,7 @@ namespace OPC_NET_RegSvr
 					linkFile = di.FullName + "\\" + fi.Name + ".lnk";
 
 					FileInfo fi2 = new FileInfo(linkFile);
-					if (!fi2.Exists) { break; }
+					if (!fi2.Exists) { continue; }
 					fi2.Delete();
 
 					bRemoveFolder = true;
@@ -143,7 +143,7 @@ namespace OPC_NET_RegSvr
 				}
 				catch (Exception ex)
 				{
-					Output.ShowWriteMessage(bSilent, new string[] { "Error deleting link in special directory: " + linkFile + " ; " + ex.Message, "The following exception occurred: {0}" + ex.Message }, "Shell Link Error", szLogFile);
+					Output.ShowWriteMessage(bSilent, new string[] { "Error deleting link in special directory: " + linkFile + " ; " + ex.Message, string.Format("The following exception occurred: {0}", ex.Message) }, "Shell Link Error", szLogFile);
 				}
 			}
 		}

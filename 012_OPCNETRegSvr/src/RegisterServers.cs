@@ -132,7 +132,7 @@ namespace OPC_NET_RegSvr
                     }
                     else if (args[i].IndexOf("/F:") != -1)
                     {
-                        szDefaultFolder = args[i].Substring(4);
+                        szDefaultFolder = args[i].Substring(3);
                     }
                     else if (args[i].IndexOf("/LF:") != -1)
                     {
