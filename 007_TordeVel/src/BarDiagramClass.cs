@@ -54,7 +54,7 @@ namespace TordeVel
         }
 
         [GlobalizedProperty(CategoryId = "BAR_PROPERTIES",
-               DisplayNameId = "BORDERSTYLEPROP",
+               DisplayNameId = "BORDERSTYLEROP",
                DescriptionId = "BORDERSTYLEROPDESCR")
                ]
         [PropertyOrder(1)]

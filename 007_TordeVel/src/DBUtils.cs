@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using System.Reflection;
 using System.Security.Permissions;
 using Opc;
+using Convert = System.Convert;
 using Opc.Da;
 using System.Data;
 

@@ -15,6 +15,13 @@ namespace TordeVel
 		private static string			m_MsgFile = null;
 		public		long				m_LastCheckTicks = 0;
 		private		ArrayList			lastMessages = new ArrayList();
+
+		/// <summary>Message types, as output bits (Definitions).</summary>
+		public class DBG_LEVEL
+		{
+			public const short ACCESS_VIOLATION = Definitions.DBG_OUTPUT_ERROR;
+			public const short ALL = 0x7F;
+		}
 		public DebugInfo(string DebugFileName, 
 			string szPath, 
 			string szSoftwareType,		//this is for checking the NT-SERVICE version

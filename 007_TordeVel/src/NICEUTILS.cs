@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Opc;
+using Convert = System.Convert;
 using Opc.Da;
 
 namespace TordeVel

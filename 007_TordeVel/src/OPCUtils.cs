@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Collections;
 using Opc;
+using Convert = System.Convert;
 using Opc.Da;
 
 namespace TordeVel

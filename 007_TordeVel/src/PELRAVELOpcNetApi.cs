@@ -10,7 +10,6 @@ using System.Security.Principal;
 using System.Windows.Forms;
 
 using C1.Win.C1Chart;
-using C1.C1Pdf;
 using C1.Win.C1FlexGrid;
 
 using ElroTia;
@@ -26,7 +25,7 @@ namespace TordeVel
 
 	public delegate void ElementSelected_EventHandler(Opc.Da.BrowseElement element);
 
-	public delegate void PropertyAttributesProvider(PropertyAttributes propertyAttributes);
+	public delegate void PropertyAttributesProvider(System.Reflection.PropertyAttributes propertyAttributes);
 
 	#endregion
 

@@ -1006,8 +1006,8 @@ namespace TordeVel
                         myRow["SymbolOutline"] = LinesData[i].SymbolOutline;
                         myRow["Linetype"] = LinesData[i].Linetype;                        
                         myRow["Filltype"] = LinesData[i].Filltype;
-                        myRow["ColorArea"] = LinesData[i].ColorArea;
-                        myRow["ColorPattern"] = LinesData[i].Colorpattern;
+                        myRow["ColorArea"] = GetNameFromColor(LinesData[i].ColorArea);
+                        myRow["ColorPattern"] = GetNameFromColor(LinesData[i].Colorpattern);
                         myRow["Patterntype"] = LinesData[i].Patternstyle;
                         myRow["Fitstyle"] = LinesData[i].FitStyle;
                         myRow["LoLoAlarmZoneVisible"] = LinesData[i].LoLoAlarmZoneVisible;

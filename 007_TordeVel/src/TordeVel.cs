@@ -376,9 +376,24 @@ namespace TordeVel
 
         public const int ORACLE = 10;
 
+        // The names the database code uses (Database.*).
+        public const int ACCESSAPPEND = AccessDB;
+        public const int SQL2005APPEND = SQL2005DB;
+        public const int XMLAPPEND = XML;
+        public const int CSVAPPEND = CSV;
+        public const int EXCELAPPEND = EXCEL;
 
 
 
+
+    }
+}
+
+
+namespace TordeVel
+{
+    public class Database : DBtypes
+    {
     }
 }
 
