@@ -226,7 +226,8 @@ namespace VeltaRen
         /// <param name="usTcpPort"></param>
         public void SetTcpIpParameter(string szIpAddress, UInt16 usTcpPort)
         {
-            m_szIpAddress = szIpAddress;
+            // Leading zeros of each octet are dropped, so "192.168.001.010" is not read as octal.
+            m_szIpAddress = string.Join(".", Array.ConvertAll(szIpAddress.Split('.'), s => s.TrimStart('0').PadLeft(1, '0')));
             m_usTcpPort = usTcpPort;
             m_IFC = new ISO145_IFC(false);
         }
@@ -238,6 +239,9 @@ namespace VeltaRen
         public long OpenComport(Int16 sPortType)
         {
             long retCode = (long)ERROR_VALUES.ERR_MSG_BUCKLED;
+            // Without a Set...Parameter call the interface for the port type is created here.
+            if (m_IFC == null)
+                m_IFC = new ISO145_IFC(sPortType == (Int16)PORTTYPES.SERIALPORT);
             if (sPortType == (Int16)PORTTYPES.SERIALPORT)
             {
                 SERIALCOMMPARA serComPara;
@@ -927,7 +931,7 @@ namespace VeltaRen
                     writeVal = wrt_val;
                 }
                 
-                m_IFC.RealWrite(w[0].addr, w[0].fbNr, w[0].fNr, w[0].code, writeVal);
+                erret = m_IFC.RealWrite(w[0].addr, w[0].fbNr, w[0].fNr, w[0].code, writeVal);
                 return erret;
             }
             else if (Zugriff == ALIFBWRITE)

@@ -6,8 +6,7 @@ using System.Threading;
 namespace VeltaRen //********************************************************************************************************
 {
     /// <summary>
-    /// Wraps one blocking TCP client socket. The static events and the static response buffer are
-    /// shared by every instance.
+    /// Wraps one blocking TCP client socket. The static events are shared by every instance.
     /// </summary>
     class EthernetComm
     {
@@ -194,6 +193,9 @@ namespace VeltaRen //***********************************************************
             }
             return ret;
         }
+        /// <summary>Bytes received and not yet read, 0 without a socket.</summary>
+        public int Available { get { return ClientSocket == null ? 0 : ClientSocket.Available; } }
+
         public int Receive(ref byte[] recBytes, ref int noBytes)
         {
             if (ClientSocket == null || ClientSocket.Connected == false)
@@ -205,7 +207,7 @@ namespace VeltaRen //***********************************************************
             try
             {
                 // Receive IHF Telegram from the general control Computer
-                response = new Byte[BUFFERSIZE];
+                byte[] response = new Byte[BUFFERSIZE];
                 // Reads at most BUFFERSIZE bytes in one call. A longer telegram arrives over
                 // several Receive calls.
                 noBytes = ClientSocket.Receive(response, response.Length, 0);

@@ -114,9 +114,8 @@ namespace VeltaRen
                             {
                                 valByte = SwapBytes(bytesIn, 2);
                             }
-                            // Formats 0 and 1 use only the first byte. Convert.ToSByte throws for
-                            // bytes above 127.
-                            retValue = Convert.ToSByte(valByte[0]);
+                            // Formats 0 and 1 use only the first byte.
+                            retValue = unchecked((SByte)valByte[0]);
                             return (0);
                         }
                     case 1:             //int (unsigned)

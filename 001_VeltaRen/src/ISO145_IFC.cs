@@ -556,12 +556,12 @@ namespace VeltaRen
                 expireTime = DateTime.Now.AddMilliseconds(m_SerPara.TimeOut);
                 do
                 {
-                    byte[] recBytes = null;
+                    byte[] recBytes = new byte[nMaxBytesIn];
                     // Sleep(0) yields the time slice so the poll does not fully block other
                     // threads.
                     System.Threading.Thread.Sleep(0);
 
-                    nRead = m_SerComm.Read(ref recBytes, nOffs, nMaxBytesIn);
+                    nRead = m_SerComm.Read(ref recBytes, 0, nMaxBytesIn);
 
                     if (nRead > 0 && recBytes != null && recBytes.Length > 0)
                     {
@@ -592,8 +592,9 @@ namespace VeltaRen
 
             byte[] b = null;
             int recLen = 0;
-            // Reads once before sending to drain data left from an earlier exchange.
-            m_EthComm.Receive(ref b, ref recLen);
+            // Reads once before sending to drain data left from an earlier exchange, if any is there.
+            if (m_EthComm.Available > 0)
+                m_EthComm.Receive(ref b, ref recLen);
 
             int rc = m_EthComm.Send(MsgOut);
             if (rc == 0)

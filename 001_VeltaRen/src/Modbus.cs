@@ -130,13 +130,13 @@ namespace VeltaRen
 
         /// <summary>
         /// The address and port are only stored here; they are used by the next OpenComport with
-        /// sPortType 1.
+        /// sPortType 1. Leading zeros of each octet are dropped ("192.168.001.010").
         /// </summary>
         public void SetTcpIpParameter(
                                         string szIpAddress, 
                                         UInt16 usTcpPort)
         {
-            m_szIpAddress = szIpAddress;
+            m_szIpAddress = string.Join(".", Array.ConvertAll(szIpAddress.Split('.'), s => s.TrimStart('0').PadLeft(1, '0')));
             m_usTcpPort = usTcpPort;
         }
         #endregion
@@ -151,15 +151,18 @@ namespace VeltaRen
             Int16 hLine = -1;
 
             // sPortType 0 opens the serial transport and 1 opens TCP. Any other value returns
-            // 65536 and leaves the line closed.
+            // 65536 and leaves the line closed. The line handle is the port type, which picks the
+            // transport of the later calls.
             if (sPortType == 0)
             {
                 retCode = m_RTU.Open(m_CommPara);
+                hLine = 0;
             }
             else
             if (sPortType == 1)
             {
-                m_ETH.Open(m_szIpAddress, m_usTcpPort, m_CommPara.TimeOut);
+                retCode = m_ETH.Open(m_szIpAddress, m_usTcpPort, m_CommPara.TimeOut);
+                hLine = 1;
             }
             else
             {
@@ -237,8 +240,10 @@ namespace VeltaRen
             Int16 retByteLength = (Int16)(r.noWords * 2 + 100);
             retBuffer = new Byte[retByteLength];
 
-            retCode = m_RTU.Read(r.addr, r.rFunc, r.memAddr, r.noWords, ref retBuffer);
-            retCode = m_ETH.Read(r.addr, r.rFunc, r.memAddr, r.noWords, ref retBuffer);  
+            if (m_Hline == 0)
+                retCode = m_RTU.Read(r.addr, r.rFunc, r.memAddr, r.noWords, ref retBuffer);
+            else
+                retCode = m_ETH.Read(r.addr, r.rFunc, r.memAddr, r.noWords, ref retBuffer);
             if (retCode == 0)
             {
                 // 3.Byte enthält die Bytezahl
@@ -304,8 +309,10 @@ namespace VeltaRen
             // Exactly one value is encoded into the 100-byte send buffer.
             CopyValuesToBytes(w.iFormat, w.NoDec, ref retBuffer, 100, fValues, noValues);
 
-            retCode = m_RTU.Write(w.addr, w.wFunc, w.memAddr, w.noWords, retBuffer);
-            retCode = m_ETH.Write(w.addr, w.wFunc, w.memAddr, w.noWords, retBuffer);
+            if (m_Hline == 0)
+                retCode = m_RTU.Write(w.addr, w.wFunc, w.memAddr, w.noWords, retBuffer);
+            else
+                retCode = m_ETH.Write(w.addr, w.wFunc, w.memAddr, w.noWords, retBuffer);
             return (retCode);
         }
         #endregion
@@ -351,6 +358,7 @@ namespace VeltaRen
                     case 0:
                         {
                             cByte[0] = retBuffer[retPos++];
+                            fValues[retPointer] = cByte[0];
                             break;
                         }
                     // Format 1 and any unlisted format read a big-endian signed 16-bit value

@@ -47,7 +47,8 @@ namespace VeltaRen
 
 
         /// <summary>
-        /// Sends a read request and receives the raw reply into retBuffer without checking it. 0
+        /// Sends a read request and receives the reply into retBuffer without checking it, minus the
+        /// 6-byte MBAP header, so it has the RTU layout (unit, function, byte count, data). 0
         /// means some bytes arrived; a receive error code passes through; -7 means no bytes came.
         /// </summary>
         public int Read(short nAddr, short nFunc, UInt16 usMemAddr, Int16 noWords, ref byte[] retBuffer)
@@ -77,6 +78,7 @@ namespace VeltaRen
                 rc = m_Ethn.Receive(ref retBuffer, ref nRead);
                 if (rc == 0 && nRead > 0)
                 {
+                    Array.Copy(retBuffer, 6, retBuffer, 0, nRead - 6);
                     return 0;
                 }
                 else if (rc != 0)
@@ -167,8 +169,8 @@ namespace VeltaRen
             i++;
             buffer[9] = TransId[0];
             i++;
-            // Sent value is twice noWords; for noWords = 5 it writes 0x00 0x0A.
-            TransId = BitConverter.GetBytes((Int16)(anzWords * 2));
+            // Sent value is noWords; for noWords = 5 it writes 0x00 0x05.
+            TransId = BitConverter.GetBytes(anzWords);
 
             buffer[10] = TransId[1];
             i++;
@@ -184,8 +186,8 @@ namespace VeltaRen
 
 
         /// <summary>
-        /// Builds a write frame: same header, then the first anzWords*2 bytes of sendBuffer copied
-        /// from byte 10 on. Returns the frame length, 10 plus the data bytes.
+        /// Builds a write frame: same header, for more than one word the count and byte count, then
+        /// the first anzWords*2 bytes of sendBuffer. Returns the frame length.
         /// </summary>
         private short BuildTcpIpWriteCommandStr(byte adr, UInt16 usNewTransId, byte func, UInt16 memAdr, Int16 anzWords, ref byte[] buffer, byte[] sendBuffer)
         {
@@ -194,6 +196,7 @@ namespace VeltaRen
             byte anzBytes;
             byte[] TransId = new byte[4];
 
+            buffer = new byte[(anzWords > 1 ? 13 : 10) + anzWords * 2];
             TransId = BitConverter.GetBytes(usNewTransId);
             buffer[0] = TransId[1];
             buffer[1] = TransId[0];
@@ -211,17 +214,26 @@ namespace VeltaRen
             offs++;
             // Byte count is cut to 8 bits, so it wraps for anzWords of 128 or more.
             anzBytes = (byte)(anzWords * 2);
+            if (anzWords > 1)
+            {
+                TransId = BitConverter.GetBytes(anzWords);
+                buffer[10] = TransId[1];
+                buffer[11] = TransId[0];
+                buffer[12] = anzBytes;
+                offs += 3;
+            }
+            short A = (short)(offs + 6);
             for (i = 0; i < anzBytes; i++)
             {
-                buffer[i + 10] = sendBuffer[i];
+                buffer[i + A] = sendBuffer[i];
                 offs++;
             }
-            // offs counts the unit, function and address bytes plus the data bytes; for 2 words it
-            // is 4 + 4 = 8.
+            // offs counts the unit, function, address and count bytes plus the data bytes; for 2
+            // words it is 7 + 4 = 11.
             TransId = BitConverter.GetBytes(offs);
             buffer[4] = TransId[1];
             buffer[5] = TransId[0];
-            return (short)(i + 10);
+            return (short)(offs + 6);
         }
 
 

@@ -87,6 +87,7 @@ namespace VeltaRen
             // break, and the command is sent again until Retries passes have been used.
             while (true)
             {
+                iRead = 0;
                 byte[] sendBuffer = new byte[12];
                 // BuildRtuCommandStr replaces sendBuffer with its own 8-byte frame, so only the
                 // returned count is used here.
@@ -229,8 +230,8 @@ namespace VeltaRen
             buffer[2] = tt1[1]; ++nCounter;
             buffer[3] = tt1[0]; ++nCounter;
 
-            // The count field holds twice the word count, e.g. 4 words go out as 0x00, 0x08.
-            tt1 = BitConverter.GetBytes((short)(anzWords * 2));
+            // The count field holds the word count, e.g. 4 words go out as 0x00, 0x04.
+            tt1 = BitConverter.GetBytes(anzWords);
             buffer[4] = tt1[1]; ++nCounter;
             buffer[5] = tt1[0]; ++nCounter;
 
@@ -252,10 +253,10 @@ namespace VeltaRen
                 }
             }
 
-            // The high byte of the CRC value is placed first, at index 6.
+            // The low byte of the CRC value is placed first, at index 6.
             tt1 = BitConverter.GetBytes(index);
-            buffer[6] = tt1[1]; ++nCounter;
-            buffer[7] = tt1[0]; ++nCounter;
+            buffer[6] = tt1[0]; ++nCounter;
+            buffer[7] = tt1[1]; ++nCounter;
             return nCounter;
         }
 
@@ -292,7 +293,7 @@ namespace VeltaRen
             // directly at index 4.
             if (anzWords > 1)
             {
-                tt1 = BitConverter.GetBytes((short)(anzWords * 2));
+                tt1 = BitConverter.GetBytes(anzWords);
                 buffer[4] = tt1[1]; ++nCounter;
                 buffer[5] = tt1[0]; ++nCounter;
 
@@ -328,8 +329,8 @@ namespace VeltaRen
 
             // Add checksum bytes
             tt1 = BitConverter.GetBytes(index);
-            buffer[nCounter++] = tt1[1];
             buffer[nCounter++] = tt1[0];
+            buffer[nCounter++] = tt1[1];
             return nCounter;
         }
 
@@ -393,9 +394,9 @@ namespace VeltaRen
 
                     case 3:
                         {
-                            // A reply with the expected function is taken to have 3 more bytes
-                            // after byte 3 before the CRC.
-                            noAnz = 3;
+                            // Byte 3 of a reply with the expected function is the byte count, the
+                            // number of data bytes before the CRC.
+                            noAnz = zeichen;
                             count = 0;
                             break;
                         }

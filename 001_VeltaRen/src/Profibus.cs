@@ -112,6 +112,19 @@ namespace VeltaRen
                                 Int16 noValues,					// Anzahl der auszulesenden Werte - sollte von Anwendung bestimmt werden
                                 Boolean bNoBitMask)
         {
+            // A batch is read entry by entry; the first failing entry ends it with its code.
+            if (noValues > 1)
+            {
+                for (Int16 k = 0; k < noValues && k < r.Length; k++)
+                {
+                    Single[] oneValue = new Single[1];
+                    Int64 rc = ReadData(new PROFIBUSREADWRITE[] { r[k] }, ref oneValue, 1, bNoBitMask);
+                    if (rc != 0)
+                        return (rc);
+                    retValues[k] = oneValue[0];
+                }
+                return (0);
+            }
 
             UInt16 memAddr = r[0].usMemAddr;
             Byte[] retBytes = new Byte[1024];		// maximal mögliche zurückgegeben Bytemenge

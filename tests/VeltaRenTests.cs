@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using VeltaRen;
+using Xunit;
+
+namespace Tests
+{
+    // VeltaRen's field-bus calls against devices on 127.0.0.1 and the CIF driver stand-in.
+    public class VeltaRenTests
+    {
+        static READWRITE Reg(ushort memAddr, short noWords, short iFormat, short wFunc, byte noDec = 0)
+        {
+            return new READWRITE { addr = 1, rFunc = 3, wFunc = wFunc, memAddr = memAddr, noWords = noWords, iFormat = iFormat, NoDec = noDec };
+        }
+
+        [Fact]
+        public void ModbusTcpWritesAndReadsBackEachFormat()
+        {
+            int port = VeltaRenTestDevices.FreePort();
+            using (var slave = VeltaRenTestDevices.Python(port, "-c", VeltaRenTestDevices.ModbusSlave, port.ToString()))
+            try
+            {
+                var mb = new Modbus();
+                mb.SetTcpIpParameter("127.000.000.001", (ushort)port);
+                Assert.Equal(0, mb.OpenComport(1));
+                // format 0 (byte), 1 (int16, 2 decimals), 2 and 3 (float over two words, FC16)
+                var cases = new[] { Tuple.Create(Reg(10, 1, 0, 6), 42f), Tuple.Create(Reg(11, 1, 1, 6, 2), -12.34f),
+                                    Tuple.Create(Reg(12, 2, 2, 16), 3.5f), Tuple.Create(Reg(14, 2, 3, 16), -1.25e6f) };
+                foreach (var c in cases)
+                {
+                    var v = new float[1];
+                    Assert.Equal(0, mb.WriteData(c.Item1, c.Item2));
+                    Assert.Equal(0, mb.ReadData(c.Item1, ref v, 1, false));
+                    Assert.Equal(c.Item2, v[0], 3);
+                }
+                // several words in one read; bit 3 set by read-modify-write on 0x00F0
+                for (ushort a = 20; a < 23; a++) Assert.Equal(0, mb.WriteData(Reg(a, 1, 1, 6), a * 10));
+                var vs = new float[3];
+                Assert.Equal(0, mb.ReadData(Reg(20, 3, 1, 6), ref vs, 3, false));
+                Assert.Equal(new float[] { 200, 210, 220 }, vs);
+                Assert.Equal(0, mb.WriteData(Reg(30, 1, 1, 6), 0xF0));
+                var bit = Reg(30, 1, 1, 6); bit.Bit = 3;
+                Assert.Equal(0, mb.WriteData(bit, 1));
+                Assert.Equal(0, mb.ReadData(Reg(30, 1, 1, 6), ref vs, 1, false));
+                Assert.Equal(0xF4, vs[0]);
+                Assert.Equal(0, mb.CloseComport());
+            }
+            finally { slave.Kill(); }
+        }
+
+        static ISO1745READWRITE IsoValue(short code)
+        {
+            return new ISO1745READWRITE { devType = DEVICETYPE.KS98, addr = 1, fbNr = 3, fNr = 4, code = code };
+        }
+
+        [Fact]
+        public void Iso1745OverTcpWritesAndReadsAValue()
+        {
+            using (var dev = new Iso1745Device())
+            {
+                var iso = new ISO1745();
+                iso.SetTcpIpParameter("127.0.0.1", (ushort)dev.Port);
+                Assert.Equal(0, iso.OpenComport((short)PORTTYPES.TCPPORT));
+                var w = new[] { IsoValue(7) };
+                var v = new float[1];
+                Assert.Equal(0, iso.WriteData(w, new[] { 12.5f }, 1, ISO1745.ALIREALWRITE));
+                Assert.Equal(0, iso.ReadData(w, ref v, 1, ISO1745.SINGLEREAD, false));
+                Assert.Equal(12.5f, v[0]);
+                Assert.Equal(0, iso.CloseComport());
+            }
+        }
+
+        [Fact]
+        public void Iso1745DeviceThatDoesNotAnswerGivesNoComm()
+        {
+            using (var dev = new Iso1745Device(silent: true))
+            {
+                // OpenComport without a Set...Parameter call, on the public address fields
+                var iso = new ISO1745 { m_szIpAddress = "127.0.0.1", m_usTcpPort = (ushort)dev.Port, m_Timeout = 300 };
+                Assert.Equal(0, iso.OpenComport((short)PORTTYPES.TCPPORT));
+                var v = new float[1];
+                Assert.Equal(-7, iso.ReadData(new[] { IsoValue(7) }, ref v, 1, ISO1745.SINGLEREAD, false));
+                iso.CloseComport();
+            }
+        }
+
+        [Fact]
+        public void ProfibusWritesAndReadsBackABatch()
+        {
+            var pb = new Profibus();
+            pb.SetProfibusParameter(0, 0, 2000);
+            pb.SetComParameter(41, 2, 50);
+            Assert.Equal(0, pb.OpenComport());
+            // (memory address, format, value): signed byte, int16 with one decimal, float
+            var items = new[] { Tuple.Create((ushort)10, (short)0, -5f), Tuple.Create((ushort)20, (short)2, 123.4f), Tuple.Create((ushort)30, (short)6, 2.5f) };
+            var batch = items.Select(i => new PROFIBUSREADWRITE { usMemAddr = i.Item1, iFormat = i.Item2, NoDec = (short)(i.Item2 == 2 ? 1 : 0), ReadWrite = 1 }).ToArray();
+            for (int k = 0; k < batch.Length; k++)
+                Assert.Equal(0, pb.WriteData(new[] { batch[k] }, new[] { items[k].Item3 }, 1));
+            var v = new float[3];
+            Assert.Equal(0, pb.ReadData(batch, ref v, 3, false));
+            Assert.Equal(items.Select(i => i.Item3).ToArray(), v);
+            Assert.Equal(0, pb.CloseComport());
+        }
+
+        [Fact]
+        public void FtpListsDownloadsUploadsAndDeletes()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "veltaftp" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "a.txt"), "alpha");
+            int port = VeltaRenTestDevices.FreePort();
+            using (var server = VeltaRenTestDevices.Python(port, "-m", "pyftpdlib", "-i", "127.0.0.1", "-p", port.ToString(), "-w", "-d", dir, "-u", "root", "-P", "root"))
+            try
+            {
+                var ftp = new FtpClass { FtpRootURL = "ftp://127.0.0.1:" + port + "/" };
+                Assert.Contains(ftp.List(""), l => l.EndsWith("a.txt"));
+                Assert.Equal(0, ftp.OpenDownload("a.txt"));
+                var buf = new byte[100];
+                int n = ftp.Download(buf);
+                Assert.Equal(0, ftp.CloseDownload());
+                Assert.Equal("alpha", Encoding.ASCII.GetString(buf, 0, n));
+                Assert.Equal(0, ftp.OpenUpload(null, "b.txt"));
+                Assert.Equal(0, ftp.Upload(Encoding.ASCII.GetBytes("beta!"), 4));
+                Assert.Equal(0, ftp.CloseUpload());
+                Assert.Equal("beta", File.ReadAllText(Path.Combine(dir, "b.txt")));
+                Assert.Equal(0, ftp.DeleteFile("b.txt"));
+                Assert.False(File.Exists(Path.Combine(dir, "b.txt")));
+            }
+            finally { server.Kill(); Directory.Delete(dir, true); }
+        }
+    }
+}
