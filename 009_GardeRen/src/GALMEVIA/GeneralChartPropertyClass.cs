@@ -13,7 +13,7 @@ namespace GALMEVIA
     /// and writes the chart directly, so edits show at once.
     /// </summary>
     [TypeConverter(typeof(TordeVel.PropertiesDeluxeTypeConverter))]
-    class GeneralChartPropertyClass
+    public class GeneralChartPropertyClass
     {
         private C1.Win.C1Chart.C1Chart m_Chart;
         public event GeneralPropertyChangedHandler GeneralPropertyChanged;

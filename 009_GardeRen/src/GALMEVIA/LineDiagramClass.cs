@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 
-namespace GALMEVIA
+namespace TordeVel
 {
     /// <summary>
     /// Exposes the style of one series of a C1Chart line chart as properties for a property grid;
@@ -10,7 +10,7 @@ namespace GALMEVIA
     /// once.
     /// </summary>
     [TypeConverter(typeof(TordeVel.PropertiesDeluxeTypeConverter))]
-    class LineDiagramClass
+    public class LineDiagramClass
     {
         C1.Win.C1Chart.C1Chart m_LineChart;
         int m_LineIndex;
