@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Xml;
-using PelravelCommon;
 using TordeVel;
 
 

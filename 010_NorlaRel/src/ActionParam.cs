@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Xml;
 using C1.Win.C1Chart;
 using TordeVel;
-using PELRAVELOpcNetApi;
 
 namespace NorlaRel
 {

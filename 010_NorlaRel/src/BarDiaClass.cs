@@ -698,13 +698,13 @@ namespace NorlaRel
             int styleOptions = (int)this.m_Barchart.Font.Style;
             x.WriteStartElement("Bardia", null);
 
-            x.WriteAttributeString("Width", width.ValueToString());
-            x.WriteAttributeString("Height", height.ValueToString());
+            x.WriteAttributeString("Width", UTILS.ValueToString(width));
+            x.WriteAttributeString("Height", UTILS.ValueToString(height));
             x.WriteAttributeString("ChartColor", this.ChartColor.ToArgb().ToString());
             x.WriteAttributeString("Bordered", ((int)Border).ToString());
             x.WriteAttributeString("TxtColor", this.ForeColor.ToArgb().ToString());
             x.WriteAttributeString("Fontname", this.m_Barchart.Font.Name);
-            x.WriteAttributeString("Fontsize", this.m_Barchart.Font.Size.ValueToString());
+            x.WriteAttributeString("Fontsize", UTILS.ValueToString(this.m_Barchart.Font.Size));
             x.WriteAttributeString("Fontstyle", styleOptions.ToString());
             x.WriteAttributeString("HeaderFormat", ((int)this.HEADEROUTPUT).ToString());
             x.WriteAttributeString("ShowY_Axis", this.ShowY_Axis.ToString());
@@ -745,10 +745,10 @@ namespace NorlaRel
                 switch (n)
                 {
                     case "Width":                       
-                        fW = x.Value.ParseForFloat();
+                        fW = UTILS.ParseForFloat(x.Value);
                         break;
                     case "Height":
-                        fH = x.Value.ParseForFloat();
+                        fH = UTILS.ParseForFloat(x.Value);
                         break;
                     case "ChartColor":
                         this.ChartColor = System.Drawing.Color.FromArgb(Int32.Parse(x.Value));
@@ -764,10 +764,10 @@ namespace NorlaRel
                         fontName = x.Value;
                         break;
                     case "Fontsize":
-                        fontSize = (x.Value.ParseForFloat());
+                        fontSize = (UTILS.ParseForFloat(x.Value));
                         break;
                     case "Fontstyle":
-                        fontStyle = (x.Value.ParseForInt());
+                        fontStyle = (UTILS.ParseForInt(x.Value));
                         break;
                     case "HeaderFormat":
                         this.HEADEROUTPUT = (HeaderOutPut)Int32.Parse(x.Value);
@@ -902,7 +902,7 @@ namespace NorlaRel
         [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BACKGROUNDCOLORPROP", DescriptionId = "BACKGROUNDCOLORPROPDESCR")]
         public System.Drawing.Color ChartColor { get { return m_Barchart.BackColor; } set { m_Barchart.BackColor = value; } }
 
-        [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP", DescriptionId = "BORDERSTYLEROPDESCR")]
+        [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP", DescriptionId = "BORDERSTYLEROPDESCR")]
         [PropertyOrder(1)]
         public BorderStyle Border { get { return m_Barchart.BorderStyle; } set { m_Barchart.BorderStyle = value; } }
 

@@ -764,7 +764,7 @@ namespace NorlaRel
             get { return m_Button.BackColor; }
             set { m_Button.BackColor = value; }
         }
-        [GlobalizedPropertyAttribute(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP", DescriptionId = "BORDERSTYLEROPDESCR")]
+        [GlobalizedPropertyAttribute(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP", DescriptionId = "BORDERSTYLEROPDESCR")]
         [PropertyOrder(1)]
         public FlatStyle Border
         {

@@ -18,9 +18,9 @@ namespace NorlaRel
         private int m_nPid = 0;
         private string m_ItemID = "";
         /// <summary>
-        /// A new item reduces by Average until the engineer picks another mode.
+        /// A new item reduces by Arith_Average until the engineer picks another mode.
         /// </summary>
-        private REDUCTIONMODE m_ValMode = REDUCTIONMODE.Average;
+        private REDUCTIONMODE m_ValMode = REDUCTIONMODE.Arith_Average;
 
         public HISITEMANDPID()
         {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using TordeVel;
-using PELRAVELOpcNetApi;
 
 namespace NorlaRel
 {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Xml;
 using System.Windows.Forms;
 using ElroTia;
+using ZedGraph;
 using TordeVel;
 
 namespace NorlaRel
@@ -26,7 +27,7 @@ namespace NorlaRel
         LineItemparam[] m_Itemparam1 = new LineItemparam[1];
         LineItemparam[] m_Itemparam2;
         Actionparam m_Actionparam = new Actionparam();
-        ElroTia.ElroTiaControl m_Linechart = new ElroTia.ElroTiaControl();
+        ZedGraphControl m_Linechart = new ZedGraphControl();
         int m_DisplayTime = 10;
         bool m_bWithHis = false;
         public static int LineDiaAnchorsToInt(LineDiaAnchors x)
@@ -217,9 +218,9 @@ namespace NorlaRel
         private void SetEvents()
         {
             m_Linechart.MouseClick += new MouseEventHandler(m_Linechart_MouseClick);
-            m_Linechart.MouseDownEvent += new ElroTiaControl.ZedMouseEventHandler(m_Linechart_MouseDownEvent);
-            m_Linechart.MouseMoveEvent += new ElroTiaControl.ZedMouseEventHandler(m_Linechart_MouseMoveEvent);
-            m_Linechart.MouseUpEvent += new ElroTiaControl.ZedMouseEventHandler(m_Linechart_MouseUpEvent);
+            m_Linechart.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(m_Linechart_MouseDownEvent);
+            m_Linechart.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(m_Linechart_MouseMoveEvent);
+            m_Linechart.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(m_Linechart_MouseUpEvent);
         }
 
         /// <summary>
@@ -318,7 +319,7 @@ namespace NorlaRel
         /// subscribers get page coordinates. For example, a click at (5,5) on a chart at (100,50)
         /// is reported as (105,55).
         /// </summary>
-        private bool m_Linechart_MouseUpEvent(ElroTiaControl sender, MouseEventArgs e)
+        private bool m_Linechart_MouseUpEvent(ZedGraphControl sender, MouseEventArgs e)
         {
             if (this.MouseUpEvent != null)
             {
@@ -331,7 +332,7 @@ namespace NorlaRel
             return false;
         }
 
-        private bool m_Linechart_MouseMoveEvent(ElroTiaControl sender, MouseEventArgs e)
+        private bool m_Linechart_MouseMoveEvent(ZedGraphControl sender, MouseEventArgs e)
         {
             if (this.MouseMoveEvent != null)
             {
@@ -342,7 +343,7 @@ namespace NorlaRel
             return false;
         }
 
-        private bool m_Linechart_MouseDownEvent(ElroTiaControl sender, MouseEventArgs e)
+        private bool m_Linechart_MouseDownEvent(ZedGraphControl sender, MouseEventArgs e)
         {
             if (this.MouseDownEvent != null)
             {
@@ -371,7 +372,7 @@ namespace NorlaRel
         }
 
         [PropertyOrder(1)]
-        [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP", DescriptionId = "BORDERSTYLEROPDESCR")]
+        [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP", DescriptionId = "BORDERSTYLEROPDESCR")]
         public BorderStyle Border
         {
             get { return m_Linechart.BorderStyle; }
@@ -750,7 +751,7 @@ namespace NorlaRel
         }
 
         [Browsable(false)]
-        public ElroTiaControl BarChart
+        public ZedGraphControl BarChart
         {
             get { return m_Linechart; }
         }

@@ -9,9 +9,11 @@ using System.Collections;
 using System.Data;
 
 using Opc;
+using Convert = System.Convert;
 using Opc.Da;
 using TordeVel;        // enthält viele Hilfsroutinen
 using ElroTia;
+using ZedGraph;
 
 namespace NorlaRel
 {
@@ -35,7 +37,7 @@ namespace NorlaRel
         public const int NUM_USE_CASE_ANCHORS = 8;
         HisLineItemparam[] m_Itemparam1 = new HisLineItemparam[1];
         HisLineItemparam[] m_Itemparam2 = null;
-        ElroTiaControl m_Linechart = new ElroTia.ElroTiaControl();
+        ZedGraphControl m_Linechart = new ZedGraphControl();
         int m_DisplayTime = 10;
         Timer HisDrawTimer;
         DateTime m_StartTime = DateTime.MinValue;
@@ -76,8 +78,8 @@ namespace NorlaRel
         protected DateTime m_LastEndTime = DateTime.MaxValue;
         protected Hashtable m_HisGroups;
 
-        ElroTia.LineItem[] m_Curve1;
-        ElroTia.LineItem[] m_Curve2;
+        ZedGraph.LineItem[] m_Curve1;
+        ZedGraph.LineItem[] m_Curve2;
 
         #endregion
 
@@ -209,9 +211,9 @@ namespace NorlaRel
             // Attached on every call, so calling InitParameters or ReadFrom repeatedly adds
             // duplicate handlers and raises events more than once.
             m_Linechart.MouseClick += new MouseEventHandler(m_Linechart_MouseClick);
-            m_Linechart.MouseDownEvent += new ElroTia.ElroTiaControl.ZedMouseEventHandler(m_Linechart_MouseDownEvent);
-            m_Linechart.MouseMoveEvent += new ElroTia.ElroTiaControl.ZedMouseEventHandler(m_Linechart_MouseMoveEvent);
-            m_Linechart.MouseUpEvent += new ElroTia.ElroTiaControl.ZedMouseEventHandler(m_Linechart_MouseUpEvent);
+            m_Linechart.MouseDownEvent += new ZedGraphControl.ZedMouseEventHandler(m_Linechart_MouseDownEvent);
+            m_Linechart.MouseMoveEvent += new ZedGraphControl.ZedMouseEventHandler(m_Linechart_MouseMoveEvent);
+            m_Linechart.MouseUpEvent += new ZedGraphControl.ZedMouseEventHandler(m_Linechart_MouseUpEvent);
 
         }
         #endregion
@@ -327,7 +329,7 @@ namespace NorlaRel
                     }
                     else
                         m_Curve1[i] = pane.AddCurve(m_Itemparam1[i].Itemname, x, y, m_Itemparam1[i].LineColor);
-                    m_Curve1[i].Symbol.Type = ElroTia.SymbolType.None;
+                    m_Curve1[i].Symbol.Type = ZedGraph.SymbolType.None;
                 }
             }
 
@@ -343,69 +345,69 @@ namespace NorlaRel
                     }
                     else
                         m_Curve2[i] = pane.AddCurve(m_Itemparam2[i].Itemname, x, y, m_Itemparam2[i].LineColor);
-                    m_Curve2[i].Symbol.Type = ElroTia.SymbolType.None;
+                    m_Curve2[i].Symbol.Type = ZedGraph.SymbolType.None;
                 }
             }
 
             m_Linechart.Visible = true;
         }
 
-        private ElroTia.DateUnit GetMajorDateUnit(TimeSpan sp)
+        private ZedGraph.DateUnit GetMajorDateUnit(TimeSpan sp)
         {
             // Picks the tick unit from the whole-day count first and then from the hour and minute
             // components, which are not totals. Example: 3 h 10 min has Days 0 and Hours 3, so the
             // unit is Hour. Spans of 1 to 2 minutes use Second.
             if (sp.Days >= 365)
-                return ElroTia.DateUnit.Year;
+                return ZedGraph.DateUnit.Year;
             else if (sp.Days > 60)
-                return ElroTia.DateUnit.Month;
+                return ZedGraph.DateUnit.Month;
             else if (sp.Days > 2)
-                return ElroTia.DateUnit.Day;
+                return ZedGraph.DateUnit.Day;
             else if (sp.Days >= 1)
-                return ElroTia.DateUnit.Hour;
+                return ZedGraph.DateUnit.Hour;
             else if (sp.Hours >= 2)
-                return ElroTia.DateUnit.Hour;
+                return ZedGraph.DateUnit.Hour;
             else if (sp.Hours >= 1)
-                return ElroTia.DateUnit.Hour;
+                return ZedGraph.DateUnit.Hour;
             else if (sp.Minutes >= 2)
-                return ElroTia.DateUnit.Minute;
+                return ZedGraph.DateUnit.Minute;
             else if (sp.Minutes >= 1)
-                return ElroTia.DateUnit.Second;
+                return ZedGraph.DateUnit.Second;
             else if (sp.Seconds >= 2)
-                return ElroTia.DateUnit.Second;
+                return ZedGraph.DateUnit.Second;
             else
-                return ElroTia.DateUnit.Millisecond;
+                return ZedGraph.DateUnit.Millisecond;
         }
 
         /// <summary>
         /// Uses the same thresholds as GetMajorDateUnit, so major and minor ticks always share a
         /// unit.
         /// </summary>
-        private ElroTia.DateUnit GetMinorDateUnit(TimeSpan sp)
+        private ZedGraph.DateUnit GetMinorDateUnit(TimeSpan sp)
         {
             if (sp.Days >= 365)
-                return ElroTia.DateUnit.Year;
+                return ZedGraph.DateUnit.Year;
             else if (sp.Days > 60)
-                return ElroTia.DateUnit.Month;
+                return ZedGraph.DateUnit.Month;
             else if (sp.Days > 2)
-                return ElroTia.DateUnit.Day;
+                return ZedGraph.DateUnit.Day;
             else if (sp.Days >= 1)
-                return ElroTia.DateUnit.Hour;
+                return ZedGraph.DateUnit.Hour;
             else if (sp.Hours >= 2)
-                return ElroTia.DateUnit.Hour;
+                return ZedGraph.DateUnit.Hour;
             else if (sp.Hours >= 1)
-                return ElroTia.DateUnit.Hour;
+                return ZedGraph.DateUnit.Hour;
             else if (sp.Minutes >= 2)
-                return ElroTia.DateUnit.Minute;
+                return ZedGraph.DateUnit.Minute;
             else if (sp.Minutes >= 1)
-                return ElroTia.DateUnit.Second;
+                return ZedGraph.DateUnit.Second;
             else if (sp.Seconds >= 2)
-                return ElroTia.DateUnit.Second;
+                return ZedGraph.DateUnit.Second;
             else
-                return ElroTia.DateUnit.Millisecond;
+                return ZedGraph.DateUnit.Millisecond;
         }
 
-        bool m_Linechart_MouseUpEvent(ElroTia.ElroTiaControl sender, MouseEventArgs e)
+        bool m_Linechart_MouseUpEvent(ZedGraphControl sender, MouseEventArgs e)
         {
             if (MouseUpEvent != null)
             {
@@ -423,7 +425,7 @@ namespace NorlaRel
             return false;
         }
 
-        bool m_Linechart_MouseMoveEvent(ElroTia.ElroTiaControl sender, MouseEventArgs e)
+        bool m_Linechart_MouseMoveEvent(ZedGraphControl sender, MouseEventArgs e)
         {
             if (MouseMoveEvent != null)
             {
@@ -438,7 +440,7 @@ namespace NorlaRel
             return false;
         }
 
-        bool m_Linechart_MouseDownEvent(ElroTia.ElroTiaControl sender, MouseEventArgs e)
+        bool m_Linechart_MouseDownEvent(ZedGraphControl sender, MouseEventArgs e)
         {
             if (MouseDownEvent != null)
             {
@@ -1185,7 +1187,7 @@ namespace NorlaRel
         /// the output field
         /// </summary>
         [PropertyOrder(1)]
-        [GlobalizedPropertyAttribute(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP", DescriptionId = "BORDERSTYLEROPDESCR")]
+        [GlobalizedPropertyAttribute(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP", DescriptionId = "BORDERSTYLEROPDESCR")]
         public BorderStyle Border
         {
             get { return m_Linechart.BorderStyle; }
@@ -1636,7 +1638,7 @@ namespace NorlaRel
 
 
         [Browsable(false)]
-        public ElroTia.ElroTiaControl BarChart
+        public ZedGraphControl BarChart
         {
             get { return m_Linechart; }
         }
@@ -2034,7 +2036,7 @@ namespace NorlaRel
                 string sql = Global.MakeSqlStringForDateTime(StartTime, EndTime, DbFormat, "MeasValues");
 
                 // The database is closed only when the read succeeds; a failed read returns null.
-                if (dbAccess.GetDataTable(out dt, sql, "MeasValues"))
+                if (dbAccess.GetDataTable(ref dt, sql, "MeasValues"))
                 {
                     dbAccess.CloseDB();
                     return dt;
@@ -2069,7 +2071,7 @@ namespace NorlaRel
 
                 string sql = Global.MakeSqlStringForDateTime(StartTime, EndTime, DbFormat, "MeasValues");
 
-                if (dbAccess.GetDataTable(out dt, sql, "MeasValues"))
+                if (dbAccess.GetDataTable(ref dt, sql, "MeasValues"))
                 {
                     // Wir müssen den Datensatz mindestens
                     // gegen Null prüfen, da es sonst zu einer Exception kommen kann.

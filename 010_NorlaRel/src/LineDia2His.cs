@@ -1196,7 +1196,7 @@ namespace NorlaRel
 		}
 
 		[GlobalizedPropertyAttribute("BAR_PROPERTIES",
-			 "BORDERSTYLEPROP", "BORDERSTYLEROPDESCR"), PropertyOrderAttribute(1)]
+			 "BORDERSTYLEROP", "BORDERSTYLEROPDESCR"), PropertyOrderAttribute(1)]
 		public System.Windows.Forms.BorderStyle Border
 		{
 			get{ return m_Linechart.BorderStyle; }

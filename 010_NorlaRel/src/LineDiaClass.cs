@@ -1072,7 +1072,7 @@ namespace NorlaRel
         /// <summary>
         /// Each rebuild sets the chart border back to FixedSingle, whatever was chosen here.
         /// </summary>
-        [GlobalizedPropertyAttribute(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP", DescriptionId = "BORDERSTYLEROPDESCR")]
+        [GlobalizedPropertyAttribute(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP", DescriptionId = "BORDERSTYLEROPDESCR")]
         [PropertyOrder(1)]
         public BorderStyle Border
         {

@@ -51,17 +51,17 @@ namespace NorlaRel
                 switch (lb.SelectedIndex)
                 {
                     case 0:
-                        return REDUCTIONTIME.HOUR_VALUES;
+                        return new Reductiontimes() { ReductionTime = REDUCTIONTIME.One_Hour };
                     case 1:
-                        return REDUCTIONTIME.TWO_HOUR_VALUES;
+                        return new Reductiontimes() { ReductionTime = REDUCTIONTIME.Two_Hours };
                     case 2:
-                        return REDUCTIONTIME.DAYS_VALUES;
+                        return new Reductiontimes() { ReductionTime = REDUCTIONTIME.Day };
                     case 3:
-                        return REDUCTIONTIME.WEEK_VALUES;
+                        return new Reductiontimes() { ReductionTime = REDUCTIONTIME.Week };
                     case 4:
-                        return REDUCTIONTIME.MONTHS_VALUES;
+                        return new Reductiontimes() { ReductionTime = REDUCTIONTIME.Month };
                     case 5:
-                        return REDUCTIONTIME.YEARS_VALUES;
+                        return new Reductiontimes() { ReductionTime = REDUCTIONTIME.Year };
                 }
 
 

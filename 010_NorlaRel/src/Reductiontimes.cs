@@ -16,9 +16,9 @@ namespace NorlaRel
     {
 
         /// <summary>
-        /// Monthly is the span a new symbol uses until changed.
+        /// Month is the span a new symbol uses until changed.
         /// </summary>
-        private REDUCTIONTIME m_TimeMode = REDUCTIONTIME.Monthly; 
+        private REDUCTIONTIME m_TimeMode = REDUCTIONTIME.Month; 
 
         public Reductiontimes()
         {

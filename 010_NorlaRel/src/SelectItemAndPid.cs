@@ -546,6 +546,7 @@ namespace NorlaRel
 				HISITEMANDPID value = new HISITEMANDPID();
 				value.ItemName = m_szItem;
 				value.Pid = m_nPid;
+				value.ReductionMode = m_Value2.ReductionMode;
 				return value;
 			}
 		}

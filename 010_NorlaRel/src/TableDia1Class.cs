@@ -828,7 +828,7 @@ namespace NorlaRel
 		}
 
 		// sets/gets the Border of the Chart Object
-		[GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP", DescriptionId = "BORDERSTYLEROPDESCR"),PropertyOrder(1)]
+		[GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP", DescriptionId = "BORDERSTYLEROPDESCR"),PropertyOrder(1)]
 		public C1.Win.C1FlexGrid.Util.BaseControls.BorderStyleEnum Border
 		{
 			set

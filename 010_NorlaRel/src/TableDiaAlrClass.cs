@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Collections;
 using System.Data; 
 using Opc;
+using Convert = System.Convert;
 using Opc.Da;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1FlexGrid.Util.BaseControls;
@@ -1003,7 +1004,7 @@ namespace NorlaRel
         }
 
         [PropertyOrder(1)]
-        [GlobalizedPropertyAttribute(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP", DescriptionId = "BORDERSTYLEROPDESCR")]
+        [GlobalizedPropertyAttribute(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP", DescriptionId = "BORDERSTYLEROPDESCR")]
         public BorderStyleEnum Border
         {
             get { return m_TableDia.BorderStyle; }

@@ -875,7 +875,7 @@ namespace NorlaRel
         }
 
         [PropertyOrder(1)]
-        [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP", DescriptionId = "BORDERSTYLEROPDESCR")]
+        [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP", DescriptionId = "BORDERSTYLEROPDESCR")]
         public BorderStyleEnum Border
         {
             get { return m_TableDia.BorderStyle; }

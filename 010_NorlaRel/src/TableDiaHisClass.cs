@@ -11,6 +11,7 @@ using C1.Win.C1FlexGrid.Util.BaseControls;
 using System.Data.OleDb;
 using System.Data;
 using Opc;
+using Convert = System.Convert;
 
 using TordeVel;
 
@@ -44,7 +45,7 @@ namespace NorlaRel
         // HistoryOutputStuff
         DateTime m_StartTime = DateTime.MinValue;
         DateTime m_EndTime = DateTime.MinValue;
-        REDUCTIONTIME m_TimeMode = REDUCTIONTIME.RT_MIN;
+        REDUCTIONTIME m_TimeMode = REDUCTIONTIME.One_Hour;
         int m_MinRows = -1;
         int m_MaxRows = -1;
         // additional param.
@@ -949,7 +950,7 @@ namespace NorlaRel
                 m_TableDia.BackColor = value;
             }
         }
-        [GlobalizedPropertyAttribute("BAR_PROPERTIES", "BORDERSTYLEPROP", "BORDERSTYLEROPDESCR"),
+        [GlobalizedPropertyAttribute("BAR_PROPERTIES", "BORDERSTYLEROP", "BORDERSTYLEROPDESCR"),
                 PropertyOrder(1),
         ]
         public C1.Win.C1FlexGrid.Util.BaseControls.BorderStyleEnum Border

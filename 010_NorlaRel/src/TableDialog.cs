@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Xml;
 using System.ComponentModel ;  
 using TordeVel;
-using PELRAVELOpcNetApi ;
 
 namespace NorlaRel
 {

@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Xml;
 
-using PELRAVELOpcNetApi;
 using TordeVel;
 
 namespace NorlaRel
@@ -787,7 +786,7 @@ namespace NorlaRel
             set { m_TextBox.BackColor = value; }
         }
 
-        [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEPROP",
+        [GlobalizedProperty(CategoryId = "BAR_PROPERTIES", DisplayNameId = "BORDERSTYLEROP",
             DescriptionId = "BORDERSTYLEROPDESCR")]
         [PropertyOrder(1)]
         public BorderStyle Border

@@ -29,7 +29,7 @@ namespace NorlaRel
         protected bool bordered = true;
         protected Color brdColor = Color.Black;
         protected string text = "Testtext";
-        protected OutputMode mode = OutputMode.Active;
+        protected OutputMode mode = OutputMode.Text;
 
         /// <summary>
         /// Maps a handle to its slot in the anchors array. IntToTextLabelAnchors must stay the
@@ -351,12 +351,12 @@ namespace NorlaRel
         {
             get { return mode; }
             // Choosing a mode formats the text once, at that moment. Current* modes take
-            // DateTime.Now only here, so the shown time does not advance by itself. Active leaves
+            // DateTime.Now only here, so the shown time does not advance by itself. Text leaves
             // the text unchanged so that typed text is kept.
             set
             {
                 mode = value;
-                if (mode == OutputMode.Active) return;
+                if (mode == OutputMode.Text) return;
                 else if (mode == OutputMode.CurrentDateTime)
                 {
                     text = DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
