@@ -23,9 +23,9 @@ namespace TalneTo
 			ushort ucFT = 0;
 			string[] PelravelFunktionskennungen = 
 				{
+				"WriteValueOnCondition",
 				"WriteValue",
 				"WriteDifferentValue",
-				"WriteValueOnCondition",
 				"DynamicLimits1",
 				"DynamicLimits2"
 				};
@@ -185,8 +185,7 @@ namespace TalneTo
 				return null;
 			}
 			writeParam.szItemName = szExpr.Substring(0, nPos);
-			// This finds the same ";" as before, so the branch without a separator can never run
-			// here.
+			szExpr = szExpr.Substring(nPos + (szStart).Length);
 			nPos = szExpr.IndexOf(szStart);
 
 			if (nPos == -1)
@@ -207,6 +206,10 @@ namespace TalneTo
 				writeParam.szConditionFormular = szExpr.Substring(0, nPos);
 				szExpr = szExpr.Substring(nPos + (szStart).Length);
 				writeParam.bWithTimestamp = CheckForBooleanOperand(ref szExpr); 
+				if (szExpr.StartsWith(szStart))
+				{
+					szExpr = szExpr.Substring((szStart).Length);
+				}
 				writeParam.bWithQuality = CheckForBooleanOperand(ref szExpr);
 
 				if ((GetFunctionOrOperand( ref szExpr, szK2Kennungen) == null))

@@ -1156,6 +1156,19 @@ namespace TalneTo
 						dlg.SetDiagramItems(m_server, selectedItems, intv, "FClientWrite"+no.ToString());
 					}
 
+					else if (ReadMode == 2) //asynchron
+					{
+						Opc.Da.Subscription subscription = CreateSubscription(intv * 10, (float)-1.0, "FClientWindow"+no.ToString());
+						if (subscription != null && AddItemsToSubscription(subscription, selectedItems))
+						{
+							TableDia dlg = new TableDia(m_CultureString);
+
+							dlg.MdiParent = this;
+							dlg.Show();
+							dlg.SetDiagramItems(subscription, true, intv, "FClientWrite"+no.ToString());
+						}
+					}
+
 				}
 			}
 			catch (Exception e)

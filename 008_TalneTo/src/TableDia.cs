@@ -230,6 +230,7 @@ namespace TalneTo
             // timer2
             // 
             this.timer2.Interval = 1000;
+            this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
             // 
             // timer3
             // 
@@ -711,7 +712,7 @@ namespace TalneTo
                             {
                                 string szFunction = (string)obj;
                                 {
-                                    MSIFunction mFunc = new MSIFunction();
+                                    PELRAVELFunction mFunc = new PELRAVELFunction();
                                     object write_value = null;
                                     ushort rc = mFunc.ParseExpression(szFunction, ref write_value);
                                     switch (rc)
@@ -814,10 +815,11 @@ namespace TalneTo
                 try
                 {
                     // The array is sized for every changed name, but only names found in the write
-                    // subscription get filled. posItem counts the filled slots, so the slots from
-                    // posItem onward may stay null.
+                    // subscription get filled. posItem counts the filled slots, and the array is cut
+                    // to them.
                     Opc.Da.ItemValue[] writes = new Opc.Da.ItemValue[changedValues.Keys.Count];
                     int posItem = 0;
+                    if (m_WriteSubscription != null)
                     foreach(string itemName in changedValues.Keys)
                     {
                         foreach (Opc.Da.Item item in m_WriteSubscription.Items)
@@ -835,6 +837,7 @@ namespace TalneTo
                             }
                         }
                     }
+                    Array.Resize(ref writes, posItem);
                     // A write only goes out when at least one target matched an item of the write
                     // subscription.
                     if ((writes != null) && (writes.Length > 0) && (posItem > 0))
@@ -1024,7 +1027,7 @@ namespace TalneTo
             {
                 foreach (string szItem in m_MsiFunctions.Keys)
                 {
-                    MSIFunction mFunc = new MSIFunction();
+                    PELRAVELFunction mFunc = new PELRAVELFunction();
                     object write_value = null;
                     object obj = m_MsiFunctions[szItem];
                     if(obj != null && obj.GetType() == typeof(System.String))
@@ -1154,8 +1157,7 @@ namespace TalneTo
 
         /// <summary>
         /// After the 30 second start delay, this does one full read with a 2000 ms value and then
-        /// turns itself off. Callback mode sets this timer to enabled, but no Tick handler is
-        /// attached to it here.
+        /// turns itself off. Callback mode sets this timer to enabled.
         /// </summary>
         private void timer2_Tick(object sender, EventArgs e)
         {

@@ -183,9 +183,6 @@ namespace TalneTo
 		{
 			if (subscription == null) return true;
 
-			// The handler is added again below, so every DataChanged event runs OnDataChange twice
-			// on the same values.
-			subscription.DataChanged += new DataChangedEventHandler(OnDataChange);
 			m_subscription = subscription;
 			ReadMode = 0;
 			foreach (Opc.Da.Item item in m_subscription.Items)
