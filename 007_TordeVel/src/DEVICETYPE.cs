@@ -75,6 +75,29 @@ namespace TordeVel
         public const short E3504 = 53;
         public const short E3508 = 54;
 
+        // The designer's names: Eurotherm devices, the "other" devices of a bus, the programmer
+        // types of the Eurotherm devices (table Programmgeber350x) and the picture codes.
+        public const short EUROTHERM2404 = E2404, EUROTHERM2408 = E2408, EUROTHERM3204 = E3204, EUROTHERM3208 = E3208;
+        public const short EUROTHERM3216 = E3216, EUROTHERM3504 = E3504, EUROTHERM3508 = E3508;
+        public const short MODBUSTCPOTHER = MODBUS, PROFIBUSOTHER = HILSCHER, OPCOTHER = OPCSERVER;
+        public const short ET350C = 46, ET350C_Z = 47, ET350E = 48, ET350E_Z = 49, ET350R = 50;
+        public const short ET350R_Z = 51, ET350RE = 52, ET350RE_Z = 53, ET808 = 54;
+        public const short tARITH_MOD = 0, tKS40_0 = 1, tKS42_90 = 2, tKS4900 = 3, tKS90 = 4, tKS9200 = 5;
+        public const short tKS94 = 6, tKS9101 = 7, tDIG_IO_3_POINTS = 8, tDIG_IO_4_CONTACTS = 9, tLOOP_MOD = 13;
+        public const short tKS41_0 = 16, tKS4090 = 17, tKS51_90 = 18, tKSxx91 = 19, tKSxx91prog = 20;
+        public const short tKSxx92 = 21, tKS5_1_TCont = 22, tDIG_IO_28_0 = 24, tKS45_1 = 25, tCI45 = 27;
+        public const short tKS3000 = 28, tKS3010 = 29, tEUROTHERM_ETX = 32, tEUROTHERM_EBLOCY = 33;
+        public const short tEUROTHERM_EBLOCX = 34, tEUROTHERM_EBLOCZ = 35, tKS800 = 38, tKS816 = 39;
+        public const short tKS9181 = 40, tKS108 = 41, tRM200 = 42, tEUROTHERM_2404 = 46, tEUROTHERM_2408 = 47;
+        public const short tEUROTHERM_3204 = 50, tEUROTHERM_3208 = 51, tEUROTHERM_3216 = 52;
+        public const short tEUROTHERM_3500 = 53, tEUROTHERM_3500_3508 = 54;
+
+        /// <summary>True for the Eurotherm devices, codes E2404 to E3508.</summary>
+        public static bool CheckForEurothermDevices(short nDeviceType)
+        {
+            return nDeviceType >= E2404 && nDeviceType <= E3508;
+        }
+
         /// <summary>
         /// Throws on a null szName. An unknown name returns ARITHMETIK (0), which cannot be told
         /// apart from a real "ARITHMETIK" match.

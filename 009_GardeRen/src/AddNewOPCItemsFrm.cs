@@ -566,7 +566,7 @@ namespace GardeRen
 			int iPid = 1;
 			DataRow dr;
 			DEVPARA dp = new DEVPARA();
-			PELRAVELItemDB item = new PELRAVELItemDB(m_CultureString);
+			MSIItemDB item = new MSIItemDB(m_CultureString);
 			// Browse mode hands off completely, so the single-channel path below never runs for
 			// it.
 			if(this.browsenRBTN.Checked == true)
@@ -1078,7 +1078,7 @@ namespace GardeRen
                 m_server.Connect(new Opc.ConnectData(credentials, m_proxy));
 
                 // request all result fields.
-                m_server.SetResultFilters(Opc.Da.ResultFilter.ALL);
+                m_server.SetResultFilters(Opc.Da.ResultFilter.All);
 
                 // monitor for shutdown.
                 m_server.ServerShutdown += new Opc.ServerShutdownEventHandler(ServerShutdown);
@@ -1165,7 +1165,7 @@ namespace GardeRen
             DataRow dr;
 			OPCITEMPARAMETER ip = new OPCITEMPARAMETER();
             DEVPARA dp = new DEVPARA();
-			PELRAVELItemDB item = new PELRAVELItemDB(m_CultureString);
+			MSIItemDB item = new MSIItemDB(m_CultureString);
 			try
 			{
 				iPid = Convert.ToInt32(m_drPid["LastPid"]);

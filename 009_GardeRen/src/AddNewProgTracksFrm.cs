@@ -62,7 +62,7 @@ namespace GardeRen
                     // digital tracks, analog gets 100, 110 and digital 120, 130, 140.
                     short nFeldNo = 100;
 
-                    for (int iAnaSub = 1; iAnaSub <= nAnalog && iRow <= c1FG1.Rows.Count; iRow++, iAnaSub++)
+                    for (int iAnaSub = 1; iAnaSub <= nAnalog && iRow < c1FG1.Rows.Count; iRow++, iAnaSub++)
                     {
                         c1FG1[iRow, 0] = iAnaSub.ToString();
                         c1FG1[iRow, 1] = "A";

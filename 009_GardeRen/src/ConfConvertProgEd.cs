@@ -848,7 +848,7 @@ namespace GardeRen
 							progFile.SubDir = m_ConfigData.CnfData.szDataDir;
 
 							// Progamdaten einlesen
-							pos = m_Source.IndexOf("\\DATA\\MSIProgEdit.mdb");
+							pos = m_Source.IndexOf("\\DATA\\PELRAVELProgEdit.mdb");
 							if (pos >= 0)
 							{
 								szDestPath = m_Source.Substring(0,pos);

@@ -296,8 +296,8 @@ namespace GardeRen
                     row["Nachkommastellen"] = (byte)GetDbValue("Nachkommastellen", typeof(byte));
                     row["FormelAktivieren"] = (bool)GetDbValue("Formel akivieren", typeof(bool));
                     row["Formel"] = (string)GetDbValue("Formel", typeof(string));
-                    row["MSIFunktionAktivieren"] = false;
-                    row["MSIFunktion"] = "";
+                    row["PELRAVELFunktionAktivieren"] = false;
+                    row["PELRAVELFunktion"] = "";
                     row["ContactOpenLabel"] = "";
                     row["ContactCloseLabel"] = "";
                     // The HiHi and LoLo limits are set to the instrument range edges and left

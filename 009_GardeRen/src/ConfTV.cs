@@ -443,3 +443,30 @@ namespace GardeRen
         }
     }
 }
+
+namespace GardeRen
+{
+    /// <summary>The names of an item record, as the tree shows it.</summary>
+    public class ItemClass
+    {
+        public string Hierachie;
+        public string Itemname;
+
+        public ItemClass(System.Data.IDataReader rd)
+        {
+            Hierachie = System.Convert.ToString(rd["Hierachie"]);
+            Itemname = System.Convert.ToString(rd["Itemname"]);
+        }
+    }
+
+    /// <summary>The number of an interface record.</summary>
+    public class CommIfc
+    {
+        public byte Nr;
+
+        public CommIfc(System.Data.IDataReader rd)
+        {
+            Nr = System.Convert.ToByte(rd["Nr"]);
+        }
+    }
+}

@@ -18,7 +18,7 @@ namespace GardeRen
 			if(InitDesigner() == true)
 			{
 				m_szProjectName = m_cnfData.szName;
-				dm(m_szProjectName);			
+				ProjectNameEvent?.Invoke(m_szProjectName);			
 				ReadConfigDatabase();
 				ReadLastPID();
 			}
@@ -31,7 +31,7 @@ namespace GardeRen
 			}
 			m_bInitDone = true;
 		}
-		private void ChangeTextInMainMenu(MSIResources r)
+		private void ChangeTextInMainMenu(PELRAVELResources r)
 		{
 			FileMI.Text = r.GetString("FileMI");
 			HelpMI.Text = r.GetString("HelpMI");
@@ -40,7 +40,7 @@ namespace GardeRen
 			LicenseMI.Text = r.GetString("LicenseMI");
 			ImportMI.Text = r.GetString("ImportMI");
 		}
-		private void ChangeTextInContextMenus(MSIResources r)
+		private void ChangeTextInContextMenus(PELRAVELResources r)
 		{
 			addItemMI.Text = r.GetString("addItemMI");
 			copyItemMI.Text = r.GetString("copyItemMI");

@@ -7,7 +7,6 @@ namespace GardeRen
   using System.Data;
   using System.Collections;
   using TordeVel;
-  using PELRAVELOpcNetApi;
 
   public partial class ConfigDesigner : System.Windows.Forms.Form
   {
@@ -149,7 +148,7 @@ namespace GardeRen
         // needs it to find the programmer entries to move.
         short	oldAddr = (short)dev.m_usAddr;
         short	nIfcNr = dev.m_IfcNr;
-        byte nDeviceType = dev.m_deviceType;
+        short nDeviceType = dev.m_deviceType;
 
         // A device under SERCOS is stored under its own m_DevIfcNr, not under the parent's
         // m_IfcNr, so that number is used for the table lookups.

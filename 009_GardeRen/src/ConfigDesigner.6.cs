@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using TordeVel;
-using PELRAVELOpcNetApi;
 using System.Xml.Serialization;
 using C1.Win.C1Chart;
 using C1.C1Excel;
@@ -115,9 +114,9 @@ namespace GardeRen
         private void ExitMI_Click(object sender, System.EventArgs e)
         {
             Close();
-            if (AbortEvent != null)
+            if (DesignerCloseEvent != null)
             {
-                AbortEvent(CloseReason.ApplicationExitCall);
+                DesignerCloseEvent(CloseReason.ApplicationExitCall);
             }
         }
 
@@ -490,7 +489,7 @@ namespace GardeRen
         /// </summary>
         private void copyItemMI_Click(object sender, EventArgs e)
         {
-            PELRAVELItemDB item = new PELRAVELItemDB(m_CultureString);
+            MSIItemDB item = new MSIItemDB(m_CultureString);
 
             try
             {
@@ -522,7 +521,7 @@ namespace GardeRen
                         string szFind = "CH" + index.ToString("0000");
 
                         int iRow = c1FG2.FindRow(szFind, 1, 2, false, false, true);
-                        if (iRow > 0 && iRow <= c1FG2.Rows.Count)
+                        if (iRow > 0 && iRow < c1FG2.Rows.Count)
                         {
                             c1FG2.Select(iRow, 1);
                         }

@@ -164,7 +164,7 @@ namespace GardeRen
 						SetToDesignView();
 						m_bInitDone = true;
 						// dm is invoked only after the new project is active and loaded.
-						dm(projectName);	//invoke delegate
+						ProjectNameEvent?.Invoke(projectName);	//invoke delegate
 						ActivateConfigTLB.Enabled = true;
 						ToolboxMI.Enabled = true;
 					}
@@ -193,7 +193,7 @@ namespace GardeRen
 						ReadConfigDatabase();
 					SetToDesignView();
 					m_bInitDone = true;
-					dm(projectName);	//invoke delegate
+					ProjectNameEvent?.Invoke(projectName);	//invoke delegate
 					ActivateConfigTLB.Enabled = true;
 					ToolboxMI.Enabled = true;
 				}
@@ -221,35 +221,205 @@ namespace GardeRen
 			this.Cursor = Cursors.Default;
 		}
 		//#######################################################################################
+		/// <summary>
+		/// Handles the button in the single-record grid. Column 1 of the clicked row carries a
+		/// UserData tag that selects the editor: directory, history group, alarm bit, release
+		/// channel, or else formula or function.
+		/// </summary>
 		private void c1FG1_CellButtonClick(object sender, C1.Win.C1FlexGrid.RowColEventArgs e)
 		{
-			CellRange cellRange = c1FG1.GetCellRange(e.Row,1,e.Row,1); 
-			string varName = (string)cellRange.UserData;
-			if(varName=="Directory")
+			CellRange cr;
+			string szUserData;
+
+			cr = c1FG1.GetCellRange(e.Row, 1, e.Row, 1);
+			// A cell with no UserData yields null here. A null tag misses the first two
+			// comparisons and would throw at the IndexOf call below.
+			szUserData = (string)cr.UserData;
+			if (szUserData == "Directory")
 			{
 				try
 				{
-					folderBrowserDialog1.SelectedPath = m_cnfData.szBaseDir+"\\Programs";
-					if(folderBrowserDialog1.ShowDialog() == DialogResult.OK)
+					folderBrowserDialog1.SelectedPath = m_cnfData.szBaseDir + "\\Programs";
+					if (folderBrowserDialog1.ShowDialog() == DialogResult.OK)
 					{
-						c1FG1[e.Row,e.Col] = folderBrowserDialog1.SelectedPath;
-						c1FG1_AfterEdit(sender,e);
+						c1FG1[e.Row, e.Col] = folderBrowserDialog1.SelectedPath;
+						// The grid value is set in code, so AfterEdit is called by hand to push it
+						// into the table and mark the project changed.
+						c1FG1_AfterEdit(sender, e);
 					}
 				}
-				catch(Exception ex)
+				catch (Exception ex)
 				{
 					MESSAGE.Exception(ex.Message);
 				}
 			}
+			else if (szUserData == "Historiengruppe")
+			{
+				HisGroupForm frmHisGr = new HisGroupForm(m_CultureString, m_conn, true, m_dtItem, m_cnfData);
+				if (frmHisGr.ShowDialog() == DialogResult.OK && frmHisGr.m_GroupName != null && frmHisGr.m_GroupName.Length > 0)
+				{
+					c1FG1[e.Row, e.Col] = frmHisGr.m_GroupName;
+					c1FG1_AfterEdit(sender, e);
+					return;
+				}
+			}
+			else if (szUserData.IndexOf("AlrBit") != -1)
+			{
+				string szItem = null;
+				int nPid = 0;
+				SelectItemAndPid frmSelItemAndPid = new SelectItemAndPid(m_dtItem, 3/*only AlarmBits*/, m_CultureString);
+				// The selection counts only when both an item and a positive PID come back, so
+				// zero or a cancelled choice leaves the cell unchanged.
+				if (frmSelItemAndPid.ShowDialog(ref szItem, ref nPid) == DialogResult.OK && szItem != null && nPid > 0)
+				{
+					// Alarm bit cells store the bare PID number, e.g. 42.
+					c1FG1[e.Row, e.Col] = nPid;
+					c1FG1_AfterEdit(sender, e);
+					return;
+				}
+			}
+			else if (szUserData.IndexOf("FreigabeKanal") != -1)
+			{
+				string szItem = null;
+				int nPid = 0;
+				SelectItemAndPid frmSelItemAndPid = new SelectItemAndPid(m_dtItem, 3/*only AlarmBits*/, m_CultureString);
+				if (frmSelItemAndPid.ShowDialog(ref szItem, ref nPid) == DialogResult.OK && szItem != null && nPid > 0)
+				{
+					// Release channel cells store the PID as a reference string, e.g. PID 42
+					// becomes "#PID42".
+					c1FG1[e.Row, e.Col] = "#PID" + nPid.ToString();
+					c1FG1_AfterEdit(sender, e);
+					return;
+				}
+			}
+			else
+			{
+				string szFormelOrFunction = Convert.ToString(c1FG1[e.Row, e.Col]);
+				// In this grid the PID is read from a fixed cell, row 4 column 1, not from the
+				// edited row.
+				int nPid = Convert.ToInt32(c1FG1[4, 1]);
+				string szNew = MakeFormelOrFunction(szUserData, szFormelOrFunction, nPid);
+				// The cell is written, and AfterEdit raised, only when the text differs after
+				// trimming. A whitespace-only change is ignored.
+				if (szNew != null && szNew.Trim() != szFormelOrFunction.Trim())
+				{
+					c1FG1[e.Row, e.Col] = szNew;
+					c1FG1_AfterEdit(sender, e);
+				}
+			}
 		}
-		//#######################################################################################
+
+		/// <summary>
+		/// Same as the single-record handler, but the editor is chosen by the column name and the
+		/// PID comes from the row's "PID" column.
+		/// </summary>
 		private void c1FG2_CellButtonClick(object sender, C1.Win.C1FlexGrid.RowColEventArgs e)
 		{
+			string szName;
+
+			szName = c1FG2.Cols[e.Col].Name;
+
+			if (szName == "Historiengruppe")
+			{
+				HisGroupForm frmHisGr = new HisGroupForm(m_CultureString, m_conn, true, m_dtItem, m_cnfData);
+				if (frmHisGr.ShowDialog() == DialogResult.OK && frmHisGr.m_GroupName != null && frmHisGr.m_GroupName.Length > 0)
+				{
+					c1FG2[e.Row, e.Col] = frmHisGr.m_GroupName;
+					c1FG2_AfterEdit(sender, e);
+					return;
+				}
+			}
+			else if (szName.IndexOf("AlrBit") != -1)
+			{
+				string szItem = null;
+				int nPid = 0;
+				SelectItemAndPid frmSelItemAndPid = new SelectItemAndPid(m_dtItem, 3/*only AlarmBits*/, m_CultureString);
+				if (frmSelItemAndPid.ShowDialog(ref szItem, ref nPid) == DialogResult.OK && szItem != null && nPid > 0)
+				{
+					c1FG2[e.Row, e.Col] = nPid;
+					c1FG2_AfterEdit(sender, e);
+					return;
+				}
+			}
+			else if (szName.IndexOf("FreigabeKanal") != -1)
+			{
+				string szItem = null;
+				int nPid = 0;
+				SelectItemAndPid frmSelItemAndPid = new SelectItemAndPid(m_dtItem, 3/*only AlarmBits*/, m_CultureString);
+				if (frmSelItemAndPid.ShowDialog(ref szItem, ref nPid) == DialogResult.OK && szItem != null && nPid > 0)
+				{
+					c1FG2[e.Row, e.Col] = "#PID" + nPid.ToString();
+					c1FG2_AfterEdit(sender, e);
+					return;
+				}
+			}
+			else
+			{
+				string szFormelOrFunction = Convert.ToString(c1FG2[e.Row, e.Col]);
+				int nPid = Convert.ToInt32(c1FG2[e.Row, "PID"]);
+				string szNew = MakeFormelOrFunction(szName, szFormelOrFunction, nPid);
+				if (szNew != null && szNew.Trim() != szFormelOrFunction.Trim())
+				{
+					c1FG2[e.Row, e.Col] = szNew;
+					c1FG2_AfterEdit(sender, e);
+				}
+			}
 		}
-		//#######################################################################################
+
+		/// <summary>
+		/// Opens the function or formula editor that fits the column name and returns the new text.
+		/// A cancel, or a null result from the editor, gives back the input unchanged. Any other
+		/// column name returns an empty string.
+		/// </summary>
 		private string MakeFormelOrFunction(string szName, string szFormelOrFunction, int nPid)
 		{
-			return "";
+			if (szName == "PELRAVELFunktion")
+			{
+				FunctionEditor funcEd = new FunctionEditor(m_dtItem, m_CultureString, m_cnfData);
+				string szFormel = szFormelOrFunction;
+                if (funcEd.ShowDialog(ref szFormel) == DialogResult.OK)
+                {
+                    string szNew;
+                    if (szFormel != null)
+                    {
+                        // An accepted result is trimmed, so the trimmed comparison in the callers
+                        // sees no change when only spacing differed.
+                        szNew = szFormel.Trim();
+                    }
+                    else
+                    {
+                        szNew = szFormelOrFunction;
+                    }
+					return (szNew);
+				}
+				else
+				{
+					return (szFormelOrFunction);
+				}
+			}
+			else if (szName == "Formel")
+			{
+				FormelEditor frmFormel = new FormelEditor(m_dtItem, m_CultureString, m_cnfData);
+				string szFormel = szFormelOrFunction;
+                if (frmFormel.ShowDialog(ref szFormel) == DialogResult.OK)
+                {
+                    string szNew;
+                    if (szFormel != null)
+                    {
+                        szNew = szFormel.Trim();
+                    }
+                    else
+                    {
+                        szNew = szFormelOrFunction;
+                    }
+					return (szNew);
+				}
+				else
+				{
+					return (szFormelOrFunction);
+				}
+			}
+			return ("");
 		}
 		//#######################################################################################
 		private void delProjectMI_Click(object sender, System.EventArgs e)
@@ -338,7 +508,7 @@ namespace GardeRen
 										if(InitDesigner())
 											ReadConfigDatabase();
 										m_bInitDone = true;
-										dm(firstProject);	//invoke delegate
+										ProjectNameEvent?.Invoke(firstProject);	//invoke delegate
 									}
 									else
 										progConfig.Update();

@@ -7,6 +7,7 @@ namespace GardeRen
 	using System.Windows.Forms;
 	using System.Data;
 	using System.Text;
+	using TordeVel;
 
 	#region ConfigDesigner
 	/// <summary>
@@ -104,8 +105,8 @@ namespace GardeRen
 		/// </summary>
 		private void copyItemMultipleMI_Click(object sender, System.EventArgs e)
 		{
-			PELRAVELItemDB dbItem;
-			dbItem = new PELRAVELItemDB(m_CultureString);
+			MSIItemDB dbItem;
+			dbItem = new MSIItemDB(m_CultureString);
 			try
 			{
 				if (m_dtItem != null && m_dtItem.Rows.Count > 0)
@@ -152,7 +153,7 @@ namespace GardeRen
 					// "CH0123" so the last copy is selected.
 					string sPid = "CH" + nPid.ToString("0000");
 					int nRow = c1FG2.FindRow(sPid, 1, 2, false, false, true);
-					if (nRow > 0 && nRow <= c1FG2.Rows.Count)
+					if (nRow > 0 && nRow < c1FG2.Rows.Count)
 					{
 						c1FG2.Select(nRow, 1);
 					}

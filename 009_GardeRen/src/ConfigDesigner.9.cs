@@ -34,7 +34,7 @@ namespace GardeRen
                         // and update commands are built only after the fill, from the same
                         // adapter, so they match the loaded schema.
                         m_daProg = m_ProgDB.GetDataAdapter(PROG_DB_OLEDB, strSQL, m_connProg);
-                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg, CBCOMMANDS.CB_SELECT_COMMAND);
+                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg, CBCOMMANDS.SELECT);
                         m_daProg.SelectCommand = dbCommand;
                         DataSet ds = new DataSet();
                         m_ProgDB.FillDataAdapter(PROG_DB_OLEDB, m_daProg, ds, "Programmgeber");
@@ -43,11 +43,11 @@ namespace GardeRen
                         if (ds != null)
                         {
                             m_ProgDT = ds.Tables["Programmgeber"];
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg, CBCOMMANDS.CB_INSERT_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg, CBCOMMANDS.INSERT);
                             m_daProg.InsertCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg, CBCOMMANDS.CB_DELETE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg, CBCOMMANDS.DELETE);
                             m_daProg.DeleteCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg, CBCOMMANDS.CB_UPDATE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg, CBCOMMANDS.UPDATE);
                             m_daProg.UpdateCommand = dbCommand;
                         }
                     }
@@ -60,18 +60,18 @@ namespace GardeRen
                     {
                         strSQL = "SELECT * FROM ProgrammgeberKS108 ORDER BY Prog_ID";
                         m_daProgKS108 = m_ProgDB.GetDataAdapter(PROG_DB_OLEDB, strSQL, m_connProg);
-                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProgKS108, CBCOMMANDS.CB_SELECT_COMMAND);
+                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProgKS108, CBCOMMANDS.SELECT);
                         m_daProgKS108.SelectCommand = dbCommand;
                         DataSet ds = new DataSet();
                         m_ProgDB.FillDataAdapter(PROG_DB_OLEDB, m_daProgKS108, ds, "ProgrammgeberKS108");
                         if (ds != null)
                         {
                             m_ProgDTKS108 = ds.Tables["ProgrammgeberKS108"];
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProgKS108, CBCOMMANDS.CB_INSERT_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProgKS108, CBCOMMANDS.INSERT);
                             m_daProgKS108.InsertCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProgKS108, CBCOMMANDS.CB_DELETE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProgKS108, CBCOMMANDS.DELETE);
                             m_daProgKS108.DeleteCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProgKS108, CBCOMMANDS.CB_UPDATE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProgKS108, CBCOMMANDS.UPDATE);
                             m_daProgKS108.UpdateCommand = dbCommand;
                         }
                     }
@@ -84,18 +84,18 @@ namespace GardeRen
                     {
                         strSQL = "SELECT * FROM Programmgeber350x ORDER BY Prog_ID";
                         m_daProg350x = m_ProgDB_ET.GetDataAdapter(PROG_DB_OLEDB, strSQL, m_connProgET);
-                        IDbCommand dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daProg350x, CBCOMMANDS.CB_SELECT_COMMAND);
+                        IDbCommand dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daProg350x, CBCOMMANDS.SELECT);
                         m_daProg350x.SelectCommand = dbCommand;
                         DataSet ds = new DataSet();
                         m_ProgDB_ET.FillDataAdapter(PROG_DB_OLEDB, m_daProg350x, ds, "Programmgeber350x");
                         if (ds != null)
                         {
                             m_ProgDT350x = ds.Tables["Programmgeber350x"];
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg350x, CBCOMMANDS.CB_INSERT_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg350x, CBCOMMANDS.INSERT);
                             m_daProg350x.InsertCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg350x, CBCOMMANDS.CB_DELETE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg350x, CBCOMMANDS.DELETE);
                             m_daProg350x.DeleteCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg350x, CBCOMMANDS.CB_UPDATE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daProg350x, CBCOMMANDS.UPDATE);
                             m_daProg350x.UpdateCommand = dbCommand;
                         }
                     }
@@ -111,7 +111,7 @@ namespace GardeRen
         /// </summary>
         private void ReadProgSpuren()
         {
-            string strSQL = "SELECT * FROM ProgSpuren ORDER BY Programmgeber_nr AND Spur_Nr";
+            string strSQL = "SELECT * FROM ProgSpuren ORDER BY Programmgeber_nr, Spur_Nr";
             try
             {
                 if (m_ProgDB == null) OpenProgDatabase();
@@ -121,18 +121,18 @@ namespace GardeRen
                     if (m_daTrack == null || m_TracksDT == null)      // first call of database
                     {
                         m_daTrack = m_ProgDB.GetDataAdapter(PROG_DB_OLEDB, strSQL, m_connProg);
-                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daTrack, CBCOMMANDS.CB_SELECT_COMMAND);
+                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daTrack, CBCOMMANDS.SELECT);
                         m_daTrack.SelectCommand = dbCommand;
                         DataSet ds = new DataSet();
                         m_ProgDB.FillDataAdapter(PROG_DB_OLEDB, m_daTrack, ds, "ProgSpuren");
                         if (ds != null)
                         {
                             m_TracksDT = ds.Tables["ProgSpuren"];
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daTrack, CBCOMMANDS.CB_INSERT_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daTrack, CBCOMMANDS.INSERT);
                             m_daTrack.InsertCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daTrack, CBCOMMANDS.CB_DELETE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daTrack, CBCOMMANDS.DELETE);
                             m_daTrack.DeleteCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daTrack, CBCOMMANDS.CB_UPDATE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daTrack, CBCOMMANDS.UPDATE);
                             m_daTrack.UpdateCommand = dbCommand;
                         }
                     }
@@ -148,7 +148,7 @@ namespace GardeRen
         /// </summary>
         private void ReadAddParameter()
         {
-            string strSQL = "SELECT * FROM ProgAddParameter ORDER BY Programmgeber_nr AND Para_Nr";
+            string strSQL = "SELECT * FROM ProgAddParameter ORDER BY Programmgeber_nr, Para_Nr";
             try
             {
                 if (m_ProgDB == null) OpenProgDatabase();
@@ -158,18 +158,18 @@ namespace GardeRen
                     if (m_daAddPara == null || m_AddParaDT == null)      // first call of database
                     {
                         m_daAddPara = m_ProgDB.GetDataAdapter(PROG_DB_OLEDB, strSQL, m_connProg);
-                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara, CBCOMMANDS.CB_SELECT_COMMAND);
+                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara, CBCOMMANDS.SELECT);
                         m_daAddPara.SelectCommand = dbCommand;
                         DataSet ds = new DataSet();
                         m_ProgDB.FillDataAdapter(PROG_DB_OLEDB, m_daAddPara, ds, "ProgAddParameter");
                         if (ds != null)
                         {
                             m_AddParaDT = ds.Tables["ProgAddParameter"];
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara, CBCOMMANDS.CB_INSERT_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara, CBCOMMANDS.INSERT);
                             m_daAddPara.InsertCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara, CBCOMMANDS.CB_DELETE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara, CBCOMMANDS.DELETE);
                             m_daAddPara.DeleteCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara, CBCOMMANDS.CB_UPDATE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara, CBCOMMANDS.UPDATE);
                             m_daAddPara.UpdateCommand = dbCommand;
                         }
                     }
@@ -182,18 +182,18 @@ namespace GardeRen
                     if (m_daAddPara350x == null || m_AddParaDT350x == null)      // first call of database
                     {
                         m_daAddPara350x = m_ProgDB_ET.GetDataAdapter(PROG_DB_OLEDB, strSQL, m_connProgET);
-                        IDbCommand dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara350x, CBCOMMANDS.CB_SELECT_COMMAND);
+                        IDbCommand dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara350x, CBCOMMANDS.SELECT);
                         m_daAddPara350x.SelectCommand = dbCommand;
                         DataSet ds = new DataSet();
                         m_ProgDB_ET.FillDataAdapter(PROG_DB_OLEDB, m_daAddPara350x, ds, "ProgAddParameter");
                         if (ds != null)
                         {
                             m_AddParaDT350x = ds.Tables["ProgAddParameter"];
-                            dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara350x, CBCOMMANDS.CB_INSERT_COMMAND);
+                            dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara350x, CBCOMMANDS.INSERT);
                             m_daAddPara350x.InsertCommand = dbCommand;
-                            dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara350x, CBCOMMANDS.CB_DELETE_COMMAND);
+                            dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara350x, CBCOMMANDS.DELETE);
                             m_daAddPara350x.DeleteCommand = dbCommand;
-                            dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara350x, CBCOMMANDS.CB_UPDATE_COMMAND);
+                            dbCommand = m_ProgDB_ET.GetCommandBuilder(PROG_DB_OLEDB, m_daAddPara350x, CBCOMMANDS.UPDATE);
                             m_daAddPara350x.UpdateCommand = dbCommand;
                         }
                     }
@@ -209,7 +209,7 @@ namespace GardeRen
         /// </summary>
         private void ReadBitTexte()
         {
-            string strSQL = "SELECT * FROM ProgBitText ORDER BY Programmgeber_nr AND Spur_Nr";
+            string strSQL = "SELECT * FROM ProgBitText ORDER BY Programmgeber_nr, Spur_Nr";
             try
             {
                 if (m_ProgDB == null) OpenProgDatabase();
@@ -219,18 +219,18 @@ namespace GardeRen
                     if (m_daBitTexte == null || m_BitTexte == null)      // first call of database
                     {
                         m_daBitTexte = m_ProgDB.GetDataAdapter(PROG_DB_OLEDB, strSQL, m_connProg);
-                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daBitTexte, CBCOMMANDS.CB_SELECT_COMMAND);
+                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daBitTexte, CBCOMMANDS.SELECT);
                         m_daBitTexte.SelectCommand = dbCommand;
                         DataSet ds = new DataSet();
                         m_ProgDB.FillDataAdapter(PROG_DB_OLEDB, m_daBitTexte, ds, "ProgBitText");
                         if (ds != null)
                         {
                             m_BitTexte = ds.Tables["ProgBitText"];
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daBitTexte, CBCOMMANDS.CB_INSERT_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daBitTexte, CBCOMMANDS.INSERT);
                             m_daBitTexte.InsertCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daBitTexte, CBCOMMANDS.CB_DELETE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daBitTexte, CBCOMMANDS.DELETE);
                             m_daBitTexte.DeleteCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daBitTexte, CBCOMMANDS.CB_UPDATE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daBitTexte, CBCOMMANDS.UPDATE);
                             m_daBitTexte.UpdateCommand = dbCommand;
                         }
                     }
@@ -246,7 +246,7 @@ namespace GardeRen
         /// </summary>
         private void ReadProgramme()
         {
-            string strSQL = "SELECT * FROM Programme ORDER BY Programmgeber_nr AND Spur_Typ AND Spur_Nr";
+            string strSQL = "SELECT * FROM Programme ORDER BY Programmgeber_nr, Spur_Typ, Spur_Nr";
             try
             {
                 if (m_ProgDB == null) OpenProgDatabase();
@@ -256,18 +256,18 @@ namespace GardeRen
                     if (m_daPRs == null || m_PRsDT == null)      // first call of database
                     {
                         m_daPRs = m_ProgDB.GetDataAdapter(PROG_DB_OLEDB, strSQL, m_connProg);
-                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daPRs, CBCOMMANDS.CB_SELECT_COMMAND);
+                        IDbCommand dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daPRs, CBCOMMANDS.SELECT);
                         m_daPRs.SelectCommand = dbCommand;
                         DataSet ds = new DataSet();
                         m_ProgDB.FillDataAdapter(PROG_DB_OLEDB, m_daPRs, ds, "Programme");
                         if (ds != null)
                         {
                             m_PRsDT = ds.Tables["Programme"];
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daPRs, CBCOMMANDS.CB_INSERT_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daPRs, CBCOMMANDS.INSERT);
                             m_daPRs.InsertCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daPRs, CBCOMMANDS.CB_DELETE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daPRs, CBCOMMANDS.DELETE);
                             m_daPRs.DeleteCommand = dbCommand;
-                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daPRs, CBCOMMANDS.CB_UPDATE_COMMAND);
+                            dbCommand = m_ProgDB.GetCommandBuilder(PROG_DB_OLEDB, m_daPRs, CBCOMMANDS.UPDATE);
                             m_daPRs.UpdateCommand = dbCommand;
                         }
                     }

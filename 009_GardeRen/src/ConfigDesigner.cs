@@ -240,7 +240,6 @@ namespace GardeRen
                 // Each += adds one more subscription, so running this wiring a second time would
                 // make every click run its handler twice.
                 addProgrammerMI.Click += new System.EventHandler(this.addProgrammerMI_Click);
-                deleteItemMI.Click += new System.EventHandler(this.DelProgrammerMI_Click);
 
                 // Help
                 helpProvider1.HelpNamespace = System.Windows.Forms.Application.StartupPath +

@@ -8,8 +8,8 @@ using C1.Win.C1FlexGrid;
 
 using TordeVel;
 using Opc;
+using Convert = System.Convert;
 using Opc.Da;
-using PELRAVELOpcNetApi;
 
 namespace GardeRen
 {

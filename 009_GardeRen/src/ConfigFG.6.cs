@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using PELRAVELNetDB;
 using TordeVel;
 
 using System.Windows.Forms;

@@ -5,7 +5,6 @@ using System.Data.Odbc;
 using C1.Win.C1FlexGrid;
 using TordeVel;
 using System.Security.Principal;
-using PELRAVELOpcNetApi;
 using System.Reflection;
 using System.Windows.Forms;
 namespace GardeRen

@@ -33,7 +33,7 @@ namespace GardeRen
 		private ToolStripSeparator toolStripSeparator1;
 		private ToolStripButton TSBtn_DelHisGrp;
 
-		private System.Windows.Forms.IContainer components;
+		private System.ComponentModel.IContainer components;
 		private DataTable m_dtItem;
 		private ToolTip toolTip1;
 		private CONFIG m_cnfData;

@@ -24,7 +24,7 @@ namespace GardeRen
         private GALMEVIA.AlarmPropertyClass m_AlarmProperty;
         private TordeVel.LineDiagramClass m_LineProperty;
         private GALMEVIA.GeneralChartPropertyClass m_ChartProperty;
-        private TordeVel.MSIResources m_Res;
+        private TordeVel.PELRAVELResources m_Res;
         private TordeVel.MSICONFIGSTRUCT m_ConfigData;
         private string m_CultureString = "de";
 
@@ -75,7 +75,7 @@ namespace GardeRen
 		/// <summary>
 		/// Konstruktor 
 		/// </summary>
-		public LinediaAnalogTracks(string CultureString, TordeVel.MSICONFIGSTRUCT ConfigData,TordeVel.MSIResources Res)
+		public LinediaAnalogTracks(string CultureString, TordeVel.MSICONFIGSTRUCT ConfigData,TordeVel.PELRAVELResources Res)
 		{
 			#region InitializeConstructor
 			InitializeComponent();

@@ -49,8 +49,8 @@ namespace GardeRen
                 dr["Nachkommastellen"] = (Int32)3;
                 dr["FormelAktivieren"] = false;
                 dr["Formel"] = "";
-                dr["MSIFunktionAktivieren"] = false;
-                dr["MSIFunktion"] = "";
+                dr["PELRAVELFunktionAktivieren"] = false;
+                dr["PELRAVELFunktion"] = "";
                 dr["ContactOpenLabel"] = "";
                 dr["ContactCloseLabel"] = "";
                 // This copies the value just written to HighInstrumentRange, so the HiHi limit

@@ -1,13 +1,10 @@
 using System;
 using Opc.Ae;
-using Opc.Ae.Server;
-using OpcRcw.Da;
 using OpcCom;
-using OpcRcw.Ae;
 using Opc;
+using Convert = System.Convert;
 using Opc.Da;
 using OpcCom.Da;
-using OpcCom.Da.Cache;
 
 namespace GardeRen
 {

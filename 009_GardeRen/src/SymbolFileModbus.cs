@@ -3,7 +3,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Data;
 using TordeVel;
-using PELRAVELOpcNetApi;
 using System.Xml.Serialization;
 using System.Text;
 

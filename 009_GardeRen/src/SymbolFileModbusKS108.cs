@@ -394,16 +394,16 @@ namespace GardeRen {
 				string szDatatype = (string)dr[DATATYPE];
 				if (!string.IsNullOrEmpty(szDatatype)) {
 					if (szDatatype.IndexOf("float") != -1) {
-                        sympara.Canonialtype = (uint)EM6_USER_FORMATS.FP_4;
+                        sympara.Canonialtype = (byte)EM6_USER_FORMATS.FP_4;
                         sympara.Format = 3;
 					}
 					else {
-                        sympara.Canonialtype = (uint)EM6_USER_FORMATS.INT_4;
+                        sympara.Canonialtype = (byte)EM6_USER_FORMATS.INT_4;
                         sympara.Format = 1;
 					}
 				}
 				else {
-                    sympara.Canonialtype = (uint)EM6_USER_FORMATS.FP_4;
+                    sympara.Canonialtype = (byte)EM6_USER_FORMATS.FP_4;
                     sympara.Format = 3;
 				}
                 

@@ -1,6 +1,7 @@
 using System;
 using System.Net.Sockets;
 using Opc;
+using Convert = System.Convert;
 using System.Resources;
 using System.IO.Ports;
 using System.Data;

@@ -22,7 +22,7 @@ namespace GardeRen
 	{
 		private const Int16 TRACE_ERROR = 1;
 
-		private MSIResources        m_Res;
+		private PELRAVELResources   m_Res;
 		private MSICONFIGSTRUCT     m_ConfigData;
 		private Subscription        m_Subscription;
 		private bool bUpDown;
@@ -49,7 +49,7 @@ namespace GardeRen
 
 		
 		//-----------------------------------------------------------
-		internal Viewer(MSICONFIGSTRUCT ConfigData, MSIResources Res, string szCultureString)
+		internal Viewer(MSICONFIGSTRUCT ConfigData, PELRAVELResources Res, string szCultureString)
 		{
             m_CultureString = szCultureString;
 			m_Res = Res;

@@ -15,13 +15,13 @@ namespace GALMEVIA
     [TypeConverter(typeof(PropertiesDeluxeTypeConverter))]
     class AlarmPropertyClass
     {
-        private MSIResources m_Res;
+        private PELRAVELResources m_Res;
         private MSICONFIGSTRUCT m_ConfigData;
         private string m_CultureString;
         //Array für mehrere alarmbereiche
         private LineDiaAlarmZones[] m_LineDiaAZ;
         private int m_ZoneIndex;
-        public AlarmPropertyClass(AlarmZonesCollection AZs, MSIResources Res, MSICONFIGSTRUCT ConfigData, string CultureString)
+        public AlarmPropertyClass(AlarmZonesCollection AZs, PELRAVELResources Res, MSICONFIGSTRUCT ConfigData, string CultureString)
         {
             m_Res = Res;
             m_ConfigData = ConfigData;
