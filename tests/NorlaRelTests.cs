@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using System.Xml;
 using NorlaRel;
@@ -183,6 +187,90 @@ namespace Tests
             Assert.Equal(ElementFunction.WriteValue, txt.CheckMouseCoordForAction(new PointF(35, 45), new Size(0, 0)));
             // the scroll offset moves the element with the view
             Assert.Equal(ElementFunction.None, txt.CheckMouseCoordForAction(new PointF(35, 45), new Size(0, 100)));
+        }
+    
+
+        // An OPC server that answers GetProperties only: history group "Grp" and EU range 0..100 for every item.
+        class PropServer : RealProxy
+        {
+            public PropServer() : base(typeof(Opc.Da.IServer)) { }
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                if (call.MethodName != "GetProperties") return new ReturnMessage(new NotSupportedException(), call);
+                var props = (Opc.Da.PropertyID[])call.Args[1];
+                var res = ((Opc.ItemIdentifier[])call.Args[0]).Select(id =>
+                {
+                    var c = new Opc.Da.ItemPropertyCollection(id);
+                    foreach (var p in props)
+                        c.Add(new Opc.Da.ItemProperty { ID = p, Value = p == Opc.Da.Property.HISGROUP ? "Grp" : p == Opc.Da.Property.LOWEU ? 0.0 : p == Opc.Da.Property.HIGHEU ? (object)100.0 : null });
+                    return c;
+                }).ToArray();
+                return new ReturnMessage(res, null, 0, call.LogicalCallContext, call);
+            }
+        }
+        class Server : Opc.Da.Server { public Server() { m_server = (Opc.Da.IServer)new PropServer().GetTransparentProxy(); } }
+
+        // the server's folder, where the day files' templates are, as the server hands it over ('\' paths: run with MONO_IOMAP=all)
+        static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(TordeVel.DatabaseAccess).Assembly.CodeBase).LocalPath).Replace('/', '\\');
+
+        static void Until(Func<bool> done)
+        {
+            var end = DateTime.Now.AddSeconds(20);
+            while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }
+            Assert.True(done(), "history read did not finish");
+        }
+
+        static string[] Cells(C1.Win.C1FlexGrid.C1FlexGrid g)
+        {
+            return Enumerable.Range(0, g.Rows.Count).SelectMany(r => Enumerable.Range(0, g.Cols.Count).Select(c => g.GetDataDisplay(r, c))).ToArray();
+        }
+
+        [Fact]
+        public void HistoryTrendAndTablesFillFromDayFiles()
+        {
+            var t0 = new DateTime(2024, 2, 1, 10, 0, 0);
+            var pids = new Hashtable { { 3u, "Tank1.Level" } };
+            string dir = Path.Combine(Path.GetTempPath(), "norlarel_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            var cfg = new TordeVel.MSICONFIGSTRUCT();
+            cfg.CnfData.szBaseDir = dir;
+            cfg.CnfConfig.DbFormat = TordeVel.Database.ACCESSAPPEND;   // history is read back from Access files only (XML is DatabaseAccess's export format)
+            // the server's history recording: one Access file per group and day, one row per store interval
+            // (one item: with more, DatabaseAccess.WriteHisValues leaves out IntRef and shifts the later items' columns)
+            TordeVel.DBFILE his = TordeVel.HISUTIL.GetHisPath(Application.ExecutablePath, cfg.CnfData);
+            his.Path += "\\Grp"; his.FileName = "Grp_" + t0.ToString("ddMMyyyy"); his.BaseDir = Bin;
+            var w = new TordeVel.DatabaseAccess(his, null, false, cfg.CnfConfig.DbFormat, 1, 1, 0, "en", cfg.CnfConfig);
+            Assert.True(w.OpenForHisWriting());
+            for (int i = 0; i < 3; i++)
+                w.WriteHisValues(t0.AddSeconds(i), new[] { new TordeVel.HISCHANNEL { pid = 3, dVal = 20 + 10 * i, quality = 192 } }, 1);
+            Assert.True(w.CloseForHisWriting());
+            // an alarm day file (Access, as the server logs alarms), one alarm row
+            TordeVel.DBFILE alr = TordeVel.HISUTIL.GetAlrPath(Application.ExecutablePath, cfg.CnfData);
+            alr.FileName = "Alarm_" + t0.ToString("ddMMyyyy"); alr.BaseDir = Bin;
+            var a = new TordeVel.DatabaseAccess(alr, "", false, 1, -1, 5, 0, "en", cfg.CnfConfig);
+            System.Data.DataTable at = null;
+            Assert.True(a.GetDataTableForWriting(ref at, "SELECT * FROM Alarms", "Alarms"));
+            at.Rows.Add(1, t0.AddSeconds(1), 0, "Tank1.Level", 3, 30.0, 0x52, "Level high", "");
+            a.Update("Alarms");
+            a.CloseDB();
+
+            var trend = new LineDia1His(TL, 300, 200) { ItemParam1 = new[] { new HisLineItemparam { Itemname = "Tank1.Level", PID = 3 } }, ItemParam2 = new HisLineItemparam[0] }.Clone();
+            Assert.True(trend.InitHistoryOutput(t0, t0.AddHours(2), new Server(), new TordeVel.PELRAVELResources("en"), "en", cfg, pids));
+            Until(() => trend.HisReadIsDone);
+            var pts = trend.BarChart.GraphPane.CurveList[0].Points;
+            // after the curve's placeholder point, the day file's values at their times
+            Assert.Equal(new[] { 20.0, 30.0, 40.0 }, Enumerable.Range(1, pts.Count - 1).Select(i => pts[i].Y));
+            Assert.Equal(t0.AddSeconds(2).ToOADate(), pts[3].X, 6);
+
+            var table = new TableDiaHisClass(TL, 300, 120) { Cols = new[] { new HISTABLECOLS { Item = new HISITEMANDPID { ItemName = "Tank1.Level", Pid = 3 } } } }.Clone();
+            Assert.True(table.InitHistoryOutput(t0, t0.AddHours(2), new Server(), new TordeVel.MSIResources("en"), "en", cfg, pids));
+            Until(() => table.HisReadIsDone);
+            Assert.Equal(new[] { "20.0", "30.0", "40.0" }, Cells(table.TableChart).Where(c => c.EndsWith(".0")));
+
+            var alarms = new TableDiaAlrClass(TL, 300, 120) { Cols = new[] { new ALRTABLECOLS { Item = new ITEMANDPID { ItemName = "Tank1.Level", Pid = 3 } } }, ShowAlrText = true }.Clone();
+            Assert.True(alarms.InitHistoryOutput(t0, t0.AddHours(2), new Server(), new TordeVel.MSIResources("en"), "en", cfg, pids));
+            Until(() => alarms.HisReadIsDone);
+            Assert.Contains("Level high", Cells(alarms.TableChart));
         }
     }
 }
