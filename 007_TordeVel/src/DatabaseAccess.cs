@@ -944,10 +944,10 @@ namespace TordeVel
                     // stored unchanged.
                     uint nanosec = (uint)(sp.Ticks & 0xFFFFFFFF);
 
-                    // In the standard layout, index 6 is IntRef1 (DateAndTime, dwNanoSec, PID1,
-                    // Quality1, MeasValue1, Modified1, IntRef1). IntRef at index 7 therefore means
-                    // the table has one extra leading column. Writing then starts at index 1, and
-                    // a check code is added per channel.
+                    // The standard layout is DateAndTime, dwNanoSec, then PID, Quality, MeasValue
+                    // and Modified per channel. IntRef at index 7 means the table has one extra
+                    // leading column. Writing then starts at index 1, and a check code is added
+                    // per channel.
                     if ((m_DT.Columns.Count > 7) && (m_DT.Columns[7].ColumnName.IndexOf("IntRef") != -1))
                     {
                         bCalc = true;
@@ -2652,7 +2652,6 @@ namespace TordeVel
                     ds.Tables["Measvalues"].Columns.Add("Quality1", typeof(System.Int32));
                     ds.Tables["Measvalues"].Columns.Add("MeasValue1", typeof(System.Double));
                     ds.Tables["Measvalues"].Columns.Add("Modified1", typeof(System.Int16));
-                    ds.Tables["Measvalues"].Columns.Add("IntRef1", typeof(System.Int32));
                     ds.Tables["Measvalues"].AcceptChanges();
                     ds.AcceptChanges();
                 }
@@ -2676,7 +2675,7 @@ namespace TordeVel
                 // are never scanned again. Only the channel-1 template columns get copied.
                 int nNoTableCols = ds.Tables["Measvalues"].Columns.Count;
                 // Channel 1 already exists, so copies start at 2. Example: anzPids = 3 adds PID2,
-                // Quality2, MeasValue2, Modified2 and IntRef2, then the same five with suffix 3.
+                // Quality2, MeasValue2 and Modified2, then the same four with suffix 3.
                 // With anzPids of 1 or less, nothing is added.
                 for (ushort j = 2; j <= anzPids; j++)
                 {

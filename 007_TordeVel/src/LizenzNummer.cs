@@ -180,7 +180,7 @@ namespace TordeVel
 			int year = (int)(( licenseTime & 0xFF000000 ) >> 24) ;
 			
 
-			DateTime v_LicenseDate = new DateTime(year,month,day);
+			DateTime v_LicenseDate = new DateTime(day,month,year);
 			DateTime CurrentDateTime = System.DateTime.Now;
 
 			if( CurrentDateTime < v_LicenseDate && nDemoVersion != DEMO2_LICNO )

@@ -309,7 +309,7 @@ namespace TordeVel
 			string szPath = szStartupPath;
 			int ii = szPath.LastIndexOf("://");
 			if (ii != -1)
-				szPath = szPath.Substring(ii+4);
+				szPath = szPath.Substring(ii + (szPath.IndexOf(':', ii + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
             for (int i = 0; i < 1; i++)
             {
                 ii = szPath.LastIndexOf("/");

@@ -1,0 +1,316 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using TordeVel;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>TordeVel's jobs through its own classes. Paths are built with '\' by the code: run with MONO_IOMAP=all.</summary>
+    public class TordeVelTests
+    {
+        static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(ProgramConfig).Assembly.CodeBase).LocalPath);
+
+        static string NewDir()
+        {
+            string d = Path.Combine(Path.GetTempPath(), "tordevel_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Directory.CreateDirectory(d);
+            return d;
+        }
+
+        /// <summary>A path as the programs hand it over after Init turned '/' into '\'.</summary>
+        static string Win(string p) { return p.Replace('/', '\\'); }
+
+        /// <summary>Runs a job on this thread; every modal dialog it opens is closed (Cancel) and its title kept.</summary>
+        static List<string> Dialogs(Action job)
+        {
+            List<string> seen = new List<string>();
+            using (Timer t = new Timer { Interval = 150 })
+            {
+                t.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        seen.Add(f.Name + ": " + f.Text + " " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                        f.DialogResult = DialogResult.Cancel;
+                        f.Close();
+                    }
+                };
+                t.Start();
+                job();
+            }
+            return seen;
+        }
+
+        [Fact]
+        public void ProgramConfig_FirstStartCreatesTheFile_ProjectAndSettingsAreReadBack()
+        {
+            string dir = NewDir();
+            MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
+            List<string> shown = Dialogs(() => Assert.True(new ProgramConfig().Init(ref cd, dir, "PELRAVEL-NICE", "en")));
+            Assert.Contains(shown, s => s.StartsWith("SelectLanguageMI"));     // the language is asked on a first start
+            string file = Win(dir) + "\\PELRAVEL-NICE.Config.xml";
+            Assert.True(File.Exists(file));
+            Assert.Equal("Standard", cd.CnfData.szName);
+
+            ProgramConfig pc = new ProgramConfig();
+            Assert.True(pc.Open(file));
+            CONFIG p2 = cd.CnfData;
+            p2.szName = "Line2";
+            p2.szAuthor = "QA";
+            Assert.True(pc.AddProject(p2, "PELRAVEL-NICE"));
+            Assert.True(pc.Update());
+            Assert.True(pc.Open(file));
+            Assert.True(pc.SetProjectAsActive("Standard"));
+            CONFIGSERVER cs = cd.CnfConfig;
+            cs.DefaultLocale = "de";
+            cs.DbFormat = 7;
+            cs.AppendToDebugFile = true;   // written as AppendToDebugfile, read as AppendToDebugFile
+            Assert.True(pc.ChangeConfiguration(cs));
+            GENERALDATACONFIG gd = cd.GeneralData;
+            gd.MachineName = "plant-pc";
+            Assert.True(pc.ChangeClientData(gd));
+            Assert.True(pc.Update());
+
+            ProgramConfig rd = new ProgramConfig();
+            Assert.True(rd.Open(file));
+            CONFIG act = new CONFIG();
+            Assert.True(rd.GetActiveProject(ref act));
+            Assert.Equal("Standard", act.szName);
+            Assert.Equal(2, rd.GetProjects().Rows.Count);
+            CONFIGSERVER cs2 = new CONFIGSERVER();
+            Assert.True(rd.ReadConfiguration(ref cs2));
+            Assert.Equal("de", cs2.DefaultLocale);
+            Assert.Equal(7, cs2.DbFormat);
+            Assert.True(cs2.AppendToDebugFile);
+            GENERALDATACONFIG gd2 = new GENERALDATACONFIG();
+            Assert.True(rd.ReadGeneralConfiguration(ref gd2));
+            Assert.Equal("plant-pc", gd2.MachineName);
+
+            // The server: its CodeBase names the program folder, and it shares the program's file.
+            string sdir = NewDir();
+            CONFIGSERVER srv = new CONFIGSERVER();
+            CONFIG scfg = new CONFIG();
+            shown = Dialogs(() => Assert.True(new ProgramConfig().InitForServer(ref srv, ref scfg, new Uri(sdir + "/SytaLin.dll").AbsoluteUri, "PELRAVEL-NICE-SERVER", "en")));
+            Assert.True(File.Exists(Win(sdir) + "\\PELRAVEL-NICE.Config.xml"));
+            Assert.Equal("PELRAVEL-NICE-SERVER", srv.OPCServerType);
+            Assert.Equal("Standard", scfg.szName);
+        }
+
+        [Fact]
+        public void ReadWriteApplication_DiagramSetAndPolygonAreReadBack()
+        {
+            string dir = NewDir();
+            ReadWriteApplication rw = new ReadWriteApplication();
+            APPLDIAS dias = new APPLDIAS();
+            dias.DiaHeader = new DIAHEADER { szName = "Standard", NoLineDia = 1, NoTableDia = 1, NoProcessDia = 1 };
+            LINECHART lc = new LINECHART { szName = "Standard", Refresh = 1000, DisplayIntv = 60, Top = 10, Left = 20, Height = 300, Width = 400, HisGroup = "Grp", Headertext = "Ofen 1", ChartBackColor = Color.White, PlotBackcolor = Color.Black, FontName = "Arial", FontSize = 9 };
+            lc.LinesGrp0 = new[] { new SINGLELINE { ItemID = "Ofen.Temp", LineColor = Color.Red, LineThickness = 2 } };
+            lc.LinesGrp1 = new SINGLELINE[0];
+            dias.LineChartData = new[] { lc };
+            dias.TableData = new[] { new TABLE { szName = "Standard", Refresh = 500, Width = 200, ItemID = new[] { "Ofen.Temp", "Ofen.Soll" } } };
+            dias.ProcessData = new[] { new PROCESS { szName = "Standard", FileName = "ofen.pdg", Height = 480 } };
+            dias.BarChartData = new BARCHART[0];
+            string file = Path.Combine(dir, "dias.xml");
+            APPLDIAS back = new APPLDIAS();
+            List<string> shown = Dialogs(() =>
+            {
+                Assert.True(rw.Write(dias, file, "PELRAVEL-NICE", "en"));
+                Assert.True(rw.Read(ref back, file, "PELRAVEL-NICE", "en"));
+            });
+            Assert.Empty(shown);
+            Assert.Equal(1, back.DiaHeader.NoLineDia);
+            Assert.Equal("Grp", back.LineChartData[0].HisGroup);
+            Assert.Equal("Ofen 1", back.LineChartData[0].Headertext);
+            Assert.Equal(400, back.LineChartData[0].Width);
+            Assert.Equal("Ofen.Temp", back.LineChartData[0].LinesGrp0[0].ItemID);
+            Assert.Equal(Color.Red.ToArgb(), back.LineChartData[0].LinesGrp0[0].LineColor.ToArgb());
+            Assert.Equal(new[] { "Ofen.Temp", "Ofen.Soll" }, back.TableData[0].ItemID);
+            Assert.Equal("ofen.pdg", back.ProcessData[0].FileName);
+
+            POLYGONDATA poly = new POLYGONDATA { Xi = new[] { 0, 1.5, 3 }, Yi = new[] { 10, 20.25, 5 } };
+            POLYGONDATA pback = new POLYGONDATA();
+            string pfile = Path.Combine(dir, "zone.xml");
+            Assert.True(rw.WritePolygon(ref poly, pfile, "PELRAVEL-NICE", "en"));
+            Assert.True(rw.ReadPolygon(ref pback, pfile, "PELRAVEL-NICE", "en"));
+            Assert.Equal(poly.Xi, pback.Xi);
+            Assert.Equal(poly.Yi, pback.Yi);
+        }
+
+        [Fact]
+        public void FormelParser_EvaluatesItemsAndFunctions_ReportsSyntaxErrors()
+        {
+            FormelParser fp = new FormelParser();
+            ulong err = 0;
+            short pos = 0;
+            Assert.Equal(20.0, fp.EvaluateFormel("sqrt(16)+pow(2;3)*2", ref err, ref pos), 9);
+            Assert.Equal(0UL, err);
+            Assert.Equal(1.0, fp.EvaluateFormel("(3>2)&&fabs(-1)", ref err, ref pos));
+
+            DataTable items = new DataTable();
+            items.Columns.Add("PID", typeof(int));
+            items.Rows.Add(3);
+            items.Rows.Add(4);
+            Assert.Equal(0UL, fp.CheckFormularExpression("sqrt(#PID3) + pow(#PID4;2)", ref pos, items));
+            Assert.Equal(12UL, fp.CheckFormularExpression("#PID3 + #PID9", ref pos, items));    // unknown item
+            Assert.NotEqual(0UL, fp.CheckFormularExpression("#PID3 + * 2", ref pos, items));
+
+            err = 0;
+            fp.EvaluateFormel("(3+2", ref err, ref pos);
+            Assert.Equal(1UL, err);
+            Assert.Equal(-10, pos);
+        }
+
+        [Fact]
+        public void DatabaseAccess_HistoryInAccess_ExportedToXmlAndCsv_ReadBack()
+        {
+            string dir = NewDir();
+            DBFILE his = new DBFILE { BaseDir = Win(Bin), Path = Win(dir) + "\\HIS\\Grp", FileName = "Grp_01022024" };
+            DateTime t0 = new DateTime(2024, 2, 1, 10, 0, 0).AddMilliseconds(250);
+            DataTable dt = null;
+            List<string> shown = Dialogs(() =>
+            {
+                DatabaseAccess w = new DatabaseAccess(his, null, false, Database.ACCESSAPPEND, 2, 1, 0, "en", new CONFIGSERVER());
+                Assert.True(w.OpenForHisWriting());
+                for (int i = 0; i < 3; i++)
+                    w.WriteHisValues(t0.AddSeconds(i), new[] { new HISCHANNEL { pid = 3, dVal = 1.5 * i, quality = 192 }, new HISCHANNEL { pid = 4, dVal = -i, quality = 24 } }, 2);
+                Assert.True(w.CloseForHisWriting());
+
+                DatabaseAccess r = new DatabaseAccess(his, Database.ACCESSAPPEND, "en");
+                Assert.True(r.GetDataTable(ref dt, Global.MakeSqlStringForDateTime(t0.AddSeconds(1), t0.AddMinutes(1), 1, "MeasValues"), "MeasValues"));
+                r.CloseDB();
+            });
+            Assert.Empty(shown);
+            Assert.Equal(2, dt.Rows.Count);
+            Assert.Equal(t0.AddSeconds(1).AddMilliseconds(-250), (DateTime)dt.Rows[0]["DateAndTime"]);
+            Assert.Equal(2500000, Convert.ToInt32(dt.Rows[0]["dwNanoSec"]));
+            Assert.Equal(3.0, Convert.ToDouble(dt.Rows[1]["MeasValue1"]));
+            Assert.Equal(4, Convert.ToInt32(dt.Rows[1]["PID2"]));
+            Assert.Equal(24, Convert.ToInt32(dt.Rows[1]["Quality2"]));
+
+            // The viewer's export: one row per value, date, PID and value (bits 0x02, 0x08, 0x20).
+            foreach (int fmt in new[] { Database.XMLAPPEND, Database.CSVAPPEND })
+            {
+                DBFILE exp = new DBFILE { BaseDir = Win(Bin), Path = Win(dir), FileName = "Export" };
+                DatabaseAccess e = new DatabaseAccess(exp, null, true, fmt, -1, 6, 0x2A, "en", new CONFIGSERVER());
+                Assert.True(e.OpenForExportWriting("Exportvalues"));
+                foreach (DataRow h in dt.Rows)
+                {
+                    DataRow x = e.NewDataRow();
+                    x["DateAndTime"] = h["DateAndTime"];
+                    x["PID"] = h["PID1"];
+                    x["MeasValue"] = h["MeasValue1"];
+                    e.WriteExport(x);
+                }
+                Assert.True(e.CloseForWriting("Exportvalues"));
+            }
+            DataTable xml = new DataTable();
+            xml.ReadXml(Path.Combine(dir, "Export.xml"));
+            Assert.Equal(new[] { 1.5, 3.0 }, xml.Rows.Cast<DataRow>().Select(r => (double)r["MeasValue"]));
+            string[] csv = File.ReadAllLines(Path.Combine(dir, "Export.csv"));
+            Assert.Equal("DateAndTime;PID;MeasValue", csv[0]);
+            Assert.Equal(3, csv.Length);
+            Assert.EndsWith(";3;3", csv[2]);
+        }
+
+        [Fact]
+        public void Licence_NoneInstalled_IsRefused_DemoExpiryIsChecked()
+        {
+            ushort maxItems = 0;
+            byte options = 0;
+            Assert.Equal(0, NICEUTILS.CheckLicense("PELRAVEL-NICE", new PELRAVELResources("en"), ref maxItems, ref options, "en"));
+            string date = null, customer = null, licNo = null, act = null;
+            Assert.False(new HardwareInfo().GetInfoFromRegistry(MSIFILES.REGKEY("PELRAVEL-NICE"), ref date, ref customer, ref licNo, ref act));
+            ulong org = 0, actual = 0;
+            Assert.False(new HardwareInfo().ValidateHwID("", 1, false, 9, ref org, ref actual));
+
+            // A demo licence dated 15 May 2008 (time bits: year in the low word, month, day in the high byte).
+            LizenzNummer ln = new LizenzNummer("PELRAVEL-NICE", "en");
+            uint days = 99;
+            Assert.False(ln.CheckIfExpired(ln.GetBytesFromHexString("00EC03000A003C00"), ref days, 4));
+            Assert.Equal(0u, days);
+        }
+
+        [Fact]
+        public void NewProjectDlg_NewProjectGetsItsDatabasesFromTheTemplates()
+        {
+            string dir = NewDir();
+            string cwd = Environment.CurrentDirectory;
+            MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
+            Dialogs(() => new ProgramConfig().Init(ref cd, dir, "MSIOPCVIEWER", "en"));
+            NewProjectDlg dlg = new NewProjectDlg("en", "MSIOPCVIEWER");
+            List<string> shown;
+            try
+            {
+                Environment.CurrentDirectory = dir;     // the dialog opens the configuration from the working folder
+                dlg.Show();
+                dlg.TBProject.Text = "Line3";
+                dlg.TBBasisVerzeichnis.Text = Win(dir);
+                shown = Dialogs(() => ((Button)dlg.AcceptButton).PerformClick());
+            }
+            finally { Environment.CurrentDirectory = cwd; }
+            Assert.Empty(shown);
+            Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            string name = Win(dir) + "\\" + dlg.TBDataVerzeichnis.Text + "\\Line3";
+            Assert.True(new PELRAVELConfDB().CreateNewProjectDatabase(Win(Bin) + "\\Templates", name));
+            foreach (string suffix in new[] { "", "_Progr", "_ProgrEuroTh" })
+                Assert.True(File.Exists(name + suffix + ".cdb"), suffix);
+            ProgramConfig pc = new ProgramConfig();
+            Assert.True(pc.Open(Win(dir) + "\\MSIOPCVIEWER.Config.xml"));
+            Assert.Single(pc.GetProjects().Select("ProjectName = 'Line3'"));
+        }
+
+        [Fact]
+        public void DbValues_DBNullAndMissingColumnsGiveTheDefault_TextIsConverted()
+        {
+            DataTable t = new DataTable();
+            t.Columns.Add("A", typeof(object));
+            t.Columns.Add("S", typeof(string));
+            DataRow r = t.Rows.Add("42", "  AB  ");
+            DataRow n = t.Rows.Add(DBNull.Value, DBNull.Value);
+            Assert.Equal(42, DBUTILS.GetDbValue(7, "A", r));
+            Assert.Equal(42.0, DBUTILS.GetDbValue(0.0, "A", r));
+            Assert.Equal("AB", DBUTILS.GetDbValue("x", "S", r));
+            Assert.Equal(7, DBUTILS.GetDbValue(7, "A", n));
+            Assert.Equal("x", DBUTILS.GetDbValue("x", "S", n));
+            Assert.Equal(7, DBUTILS.GetDbValue(7, "Missing", r));
+            Assert.Equal(7, DBUTILS.GetDbValue(7, "S", r));    // not a number
+        }
+
+        [Fact]
+        public void Utils_ParseTextInEitherDecimalSeparator_RejectOutOfRange()
+        {
+            int places = 0;
+            Assert.Equal(12.5m, UTILS.ParseData("12,50", typeof(decimal), ref places));
+            Assert.Equal(2, places);
+            Assert.Equal(12.5m, UTILS.ParseData("12,5", typeof(double), ref places));
+            Assert.Equal(12.5m, UTILS.ParseData("12.5", typeof(float), ref places));
+            Assert.Equal(1m, UTILS.ParseData(" ", typeof(int), ref places));
+            Assert.Throws<Exception>(() => UTILS.ParseData("300", typeof(byte), ref places));
+            Assert.Equal(31, UTILS.GetShortValueFromHexString("0x1f"));
+            Assert.Equal(0.0, UTILS.ParseForDouble("abc"));
+        }
+
+        [Fact]
+        public void QualityText_NamesLimitsAndVendorBits()
+        {
+            PELRAVELResources res = new PELRAVELResources("en");
+            Opc.Da.Quality q = Opc.Da.Quality.Good;
+            string good = STRINGUTIL.GetQuality(q, res);
+            Assert.Equal(res.GetString(q.QualityBits.ToString()), good);
+            q.LimitBits = Opc.Da.limitBits.Low;
+            q.VendorBits = 0x20;
+            Assert.StartsWith(good + "[" + res.GetString("lowlow") + "]", STRINGUTIL.GetQuality(q, res));
+            q.LimitBits = Opc.Da.limitBits.High;
+            q.VendorBits = 0x05;
+            Assert.Equal(good + "[" + res.GetString("high") + "]", STRINGUTIL.GetQuality(q, res));
+            q.LimitBits = Opc.Da.limitBits.None;
+            Assert.Equal(good + ":5", STRINGUTIL.GetQuality(q, res));
+            Assert.Equal(q.ToString(), STRINGUTIL.GetQuality(q, null));
+        }
+    }
+}
