@@ -12,7 +12,6 @@ using System.Windows.Forms;
 
 using Opc;
 using Opc.Da;
-using PELRAVELOpcNetApi;
 using TordeVel;
 
 namespace SytaLin
@@ -23,7 +22,7 @@ namespace SytaLin
     /// A local cache of the server.
     /// </summary>
     [ComVisible(false)]
-    public class Cache : IDisposable
+    public partial class Cache : IDisposable
     {
         #region Vorgabe-Variablen
 
@@ -590,6 +589,7 @@ namespace SytaLin
             {
                 Thread maildataThread = new Thread(new ThreadStart(OnSendEMails));
                 maildataThread.Start();
+                m_mailThreads.Add(maildataThread);
             }
 
             if (m_addressSpace != null)
@@ -685,6 +685,7 @@ namespace SytaLin
                 // schreibt die gepufferten Meldungen zyklisch in die Debug-Datei
                 Thread debugOutputThread = new Thread(new ThreadStart(OnDebugOutput));
                 debugOutputThread.Start();
+                m_debugOutputThread = debugOutputThread;
             }
         }
 

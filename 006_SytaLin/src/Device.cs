@@ -201,7 +201,7 @@ namespace SytaLin
                         m_ItemNames.Add(sItemId);
                         // The engineering-tool device lists are filled by protocol selector: 0, 5
                         // and 6.
-                        devIso1745Int.SetValue(reader.GetDevicesForEngTool(0), true);
+                        if (reader != null) devIso1745Int.SetValue(reader.GetDevicesForEngTool(0), true);
                     }
 
                     sItemId = "PELRAVEL_Internals/ModbusDevices";
@@ -220,7 +220,7 @@ namespace SytaLin
                             m_ItemNames = new ArrayList();
                         }
                         m_ItemNames.Add(sItemId);
-                        devModbusInt.SetValue(reader.GetDevicesForEngTool(5), true);
+                        if (reader != null) devModbusInt.SetValue(reader.GetDevicesForEngTool(5), true);
                     }
 
                     sItemId = "PELRAVEL_Internals/KS108Devices";
@@ -239,7 +239,7 @@ namespace SytaLin
                             m_ItemNames = new ArrayList();
                         }
                         m_ItemNames.Add(sItemId);
-                        devKS108Int.SetValue(reader.GetDevicesForEngTool(6), true);
+                        if (reader != null) devKS108Int.SetValue(reader.GetDevicesForEngTool(6), true);
                     }
  
                     BuildAddressSpace(cache);
@@ -362,6 +362,9 @@ namespace SytaLin
             {
                 m_disposed = true;
             }
+            // The polling thread leaves its loop on the flag.
+            if (updThreads != null && updThreads != System.Threading.Thread.CurrentThread)
+                updThreads.Join();
         }
 
         /// <summary>
@@ -933,7 +936,7 @@ namespace SytaLin
                 fActualSleepTime = TordeVel.HighResClock.Sleep(0);
                 m_cache.AddMessageToLogFile(16, "Sleep(0)= " + fActualSleepTime.ToString("0.000'ms'"));
 
-                while (true)
+                while (!m_disposed)
                 {
                     long lastUpdCycle = TordeVel.HighResClock.UtcNowTicks;
                     intCurrentValueMsgCounter = 0;

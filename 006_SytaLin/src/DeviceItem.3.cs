@@ -4,9 +4,7 @@ using System.Threading;
 using Opc;
 using Opc.Da;
 using System.Diagnostics;
-using MSIOPCClientDLL;
 using System.Windows.Forms;
-using RemoteMSIOPC;
 using TordeVel;
 using VeltaRen;
 using System.Net;
@@ -38,7 +36,7 @@ namespace SytaLin
                 {
                     // In test mode the test-mode check may settle the quality on its own. If it
                     // returns false, the normal opening path below still runs.
-                    if (CheckOpeningTestMode(ref parameters, out returnQuality))
+                    if (CheckOpeningTestMode(ref parameters, ref returnQuality))
                     {
                         return returnQuality;
                     }
@@ -505,7 +503,7 @@ namespace SytaLin
                     // than good from that step, for example from an unreadable release channel, is
                     // returned unchanged and the condition is not evaluated.
                     newFormelString = ChangeFormelString(parameter.FreigabeKanal, valObj, parameter,
-                        out returnQuality);
+                        ref returnQuality);
                     if (returnQuality.QualityBits != qualityBits.good)
                         return returnQuality;
                     // The condition is appended directly, so it has to start with an operator. For
@@ -514,7 +512,7 @@ namespace SytaLin
                     problem = 0;
                     adjust = 0;
 
-                    double result = myFormelParser.EvaluateFormel(newFormelString, out problem, out adjust);
+                    double result = myFormelParser.EvaluateFormel(newFormelString, ref problem, ref adjust);
                     bool freigeben = (bool)ChangeValue(result, typeof(bool));
                     if (freigeben == true)
                     {
@@ -587,7 +585,7 @@ namespace SytaLin
                 m_quality = this.CheckForOpeningComport(ref parameters[0]);
                 if (m_quality == Opc.Da.Quality.Good)
                 {/*FREIGABE und Port ist geoffnet*/
-                    m_quality = this.GetMeasValuesFromDevice(ref myList, out retTimestamp,
+                    m_quality = this.GetMeasValuesFromDevice(ref myList, ref retTimestamp,
                         parameters);
                     if (m_quality == Opc.Da.Quality.Good)
                     {
@@ -595,7 +593,7 @@ namespace SytaLin
                         object retValue = myList[0];
                         // The formula result replaces the raw value only when CalculateMeasValue
                         // returns true. Otherwise the raw value read from the device stays.
-                        if (CalculateMeasValue(out retValue, out quality, parameters[0])==true)
+                        if (CalculateMeasValue(ref retValue, ref quality, parameters[0])==true)
                         {
                             myList[0] = retValue;
                             m_quality = quality;
@@ -609,7 +607,7 @@ namespace SytaLin
                     // The function step overwrites both m_quality and the timestamp. This means a
                     // Bad quality from the read can still be followed by this step.
                     myList[0] = this.CheckPELRAVELFunction(parameters[0], myList[0], 
-                        out m_quality, out timestamp);
+                        ref m_quality, ref timestamp);
                     
                     retTimestamp = timestamp;
                     // The value is converted to the declared data type of the item before update
@@ -705,7 +703,7 @@ namespace SytaLin
                                 }
                             }
                             /*Nun werden alle Kanalsetkanäle gelesen*/
-                            Opc.Da.Quality quality = this.GetMeasValuesFromDevice(ref myList, out objTimestamp,
+                            Opc.Da.Quality quality = this.GetMeasValuesFromDevice(ref myList, ref objTimestamp,
                                 parameters1);
                             // This is the common fallback time for the whole set when the device
                             // supplies no timestamps for each index.
@@ -724,7 +722,7 @@ namespace SytaLin
                                 // quality of the set.
                                 if (quality == Opc.Da.Quality.Good)
                                 {
-                                    if (CalculateMeasValue(out retValue, out returnQuality, parameters1[0]) == true)
+                                    if (CalculateMeasValue(ref retValue, ref returnQuality, parameters1[0]) == true)
                                     {
                                         this.m_quality = returnQuality;
                                         myList[0] = retValue;
@@ -757,7 +755,7 @@ namespace SytaLin
                             }//end of Count > 1
                             firstCallTime = this.GetCurrentTimeStamp(objTimestamp, firstCallTime, 0);
                             myList[0] = this.CheckPELRAVELFunction(parameters1[0], myList[0], 
-                                out this.m_quality, out firstCallTime);
+                                ref this.m_quality, ref firstCallTime);
                             value = Opc.Convert.ChangeType(myList[0], m_datatype);
                             value = CalculateUpdateValue(value, parameters);
                             // The gradient must be calculated before m_value and m_timestamp are
@@ -781,7 +779,7 @@ namespace SytaLin
                         object retTimestamp = null;
                         parameters1[0] = parameters;
                         myValueList.Add(value);
-                        this.m_quality = this.GetMeasValuesFromDevice(ref myValueList, out retTimestamp,
+                        this.m_quality = this.GetMeasValuesFromDevice(ref myValueList, ref retTimestamp,
                         parameters1);
                         DateTime firstCallTime = HighResClock.Now;
                         firstCallTime = this.GetCurrentTimeStamp(retTimestamp, firstCallTime, 0);
@@ -789,13 +787,13 @@ namespace SytaLin
                         {
                             Opc.Da.Quality quality = this.m_quality;
                             object retValue = myValueList[0];
-                            if (this.CalculateMeasValue(out retValue, out quality, parameters1[0]) == true)
+                            if (this.CalculateMeasValue(ref retValue, ref quality, parameters1[0]) == true)
                             {
                                 this.m_quality = quality;
                                 myValueList[0] = retValue;
                             }
                             value = this.CheckPELRAVELFunction(parameters1[0], myValueList[0], 
-                                out this.m_quality, out firstCallTime);
+                                ref this.m_quality, ref firstCallTime);
                             value = Opc.Convert.ChangeType(value, this.m_datatype);
                             value = this.CalculateUpdateValue(value,parameters);
                             m_GradientValue = CalculateGradient(m_value, value, m_timestamp, firstCallTime);
@@ -806,7 +804,7 @@ namespace SytaLin
                             // formula step and the gradient are skipped, and m_value keeps its
                             // last good value.
                             value = this.CheckPELRAVELFunction(parameters1[0], value, 
-                                out this.m_quality, out firstCallTime);
+                                ref this.m_quality, ref firstCallTime);
                         }
                         m_timestamp = firstCallTime;
                         // CalculateUpdateValue is applied a second time here to the value already
@@ -824,7 +822,7 @@ namespace SytaLin
                         myValueList.Add(value);
                         Opc.Da.Quality quality = m_quality;
                         object retValue = myValueList[0];
-                        if (this.CalculateMeasValue(out retValue, out quality, parameters1[0]) == true)
+                        if (this.CalculateMeasValue(ref retValue, ref quality, parameters1[0]) == true)
                         {
                             this.m_quality = quality;
                             myValueList[0] = retValue;
@@ -833,7 +831,7 @@ namespace SytaLin
                         // This writes m_timestamp directly through the out parameter, so the
                         // stored timestamp changes even though nothing was read.
                         value = this.CheckPELRAVELFunction(parameters1[0], value, 
-                            out this.m_quality, out m_timestamp);
+                            ref this.m_quality, ref m_timestamp);
                         
                         return CalculateUpdateValue(value,parameters);
                     }

@@ -8,8 +8,6 @@ using Opc.Da;
 
 using TordeVel;
 using PELRAVELDataCacheNetApi;
-using OPCCommonInterface;
-using PELRAVELKernOpcNetApi;
 
 namespace SytaLin
 {

@@ -1,6 +1,7 @@
 namespace SytaLin
 {
     using System;
+    using VeltaRen;
 
     public partial class DeviceItem
     {

@@ -692,9 +692,9 @@ namespace SytaLin
 						return result2;
 					}
 					// This is only an initial value; ReadNewValueFromDevice overwrites it through
-					// its out parameter.
-					DateTime hisTimeStamp = System.DateTime.Now;
-					((Opc.Da.ItemValue)result2).Value = this.ReadNewValueFromDevice(((Opc.Da.ItemValue)result2).Value, out hisTimeStamp);
+					// its ref parameter.
+					object hisTimeStamp = System.DateTime.Now;
+					((Opc.Da.ItemValue)result2).Value = this.ReadNewValueFromDevice(((Opc.Da.ItemValue)result2).Value, ref hisTimeStamp);
 					((Opc.Da.ItemValue)result2).Quality = this.m_quality;
 					// The stored value is a clone, so a client that changes the returned object
 					// cannot alter the item's state.

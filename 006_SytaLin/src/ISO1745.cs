@@ -139,9 +139,8 @@ namespace SytaLin
 
         public void SetTcpIpParameter(string szIpAddress, ushort usTcpPort)
 		{
-            string sz=szIpAddress.Replace(".00", ".");
-            sz=sz.Replace(".0", ".");
-            sz=sz.Replace("..",".0.");
+            // Leading zeros of each octet are dropped ("192.168.000.010" gives "192.168.0.10").
+            string sz=String.Join(".", Array.ConvertAll(szIpAddress.Split('.'), o => o.TrimStart('0').Length > 0 ? o.TrimStart('0') : "0"));
             m_szIpAddress=sz;
 			m_usTcpPort  = usTcpPort;
 		}

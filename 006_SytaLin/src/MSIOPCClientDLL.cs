@@ -6,6 +6,7 @@ namespace SytaLin
 
 	using Opc;
 	using Opc.Da;
+	using VeltaRen;
 	using OpcXml;
 
 	[System.Runtime.InteropServices.ComVisible(false)]

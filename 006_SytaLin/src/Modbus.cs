@@ -84,9 +84,8 @@ namespace SytaLin
 
 		public void SetTcpIpParameter(String szIpAddress, ushort usTcpPort)
 		{
-			string szIpAddressTemp = szIpAddress.Replace(".00", ".");
-			szIpAddressTemp = szIpAddressTemp.Replace(".0", ".");
-			szIpAddressTemp = szIpAddressTemp.Replace("..", ".0.");
+			// Leading zeros of each octet are dropped ("192.168.000.010" gives "192.168.0.10").
+			string szIpAddressTemp = String.Join(".", Array.ConvertAll(szIpAddress.Split('.'), o => o.TrimStart('0').Length > 0 ? o.TrimStart('0') : "0"));
 			m_szIpAddress = szIpAddressTemp;
 			m_usTcpPort = usTcpPort;
 		}

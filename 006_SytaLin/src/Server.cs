@@ -178,6 +178,24 @@ namespace SytaLin
 		//--------------------------------------------------------------
 		// Summary: Releases all resources used by the OPCServer.
 		public void Dispose() {
+			lock(typeof(Server)) {
+				if(!bDoRelease) return;
+				bDoRelease=false;
+				lock(this) {
+					foreach(Subscription subscription in new ArrayList(m_subscriptions.Values)) subscription.Dispose();
+					m_subscriptions.Clear();
+				}
+				// The last client's disconnect releases the cache, the devices and their threads.
+				if(m_cache.Release()==0) {
+					for(int ii=0;ii<TheDevice.Length;ii++) {
+						if(TheDevice[ii]!=null) ((Device)TheDevice[ii]).Dispose();
+						TheDevice[ii]=null;
+					}
+					m_cache.Dispose();
+					m_cache.JoinThreads();
+					TheCache=null;
+				}
+			}
 		}
 
 		//--------------------------------------------------------------
@@ -330,6 +348,8 @@ namespace SytaLin
 				sMessage=null;
 				foreach(ItemValue item in items) {
 					IdentifiedResult result = m_cache.Write(item.ItemName,m_culture.Name,item);
+					if(result==null)
+						result=new IdentifiedResult(item,Opc.ResultID.E_FAIL);
 					if(item.ItemName.IndexOf("PELRAVEL_Internals")==-1) {
 						// The log text is created only when the first non-internal item appears,
 						// so a batch of internal items writes no value line.
@@ -345,8 +365,6 @@ namespace SytaLin
 							bWriteWrongIntern=true;
 						}
 					}
-					if(result==null)
-						result=new IdentifiedResult(item,Opc.ResultID.E_FAIL);
 				
 					result.ClientHandle = item.ClientHandle;
 					results.Add(result);
@@ -401,7 +419,7 @@ namespace SytaLin
 		#region Browse Methods
 		//--------------------------------------------------------------
 		// Summary: Browses the item space.
-		public BrowseElement[] Browse(ItemIdentifier itemID, BrowseFilters filters, out Opc.Da.BrowsePosition position) {
+		public Opc.Da.BrowseElement[] Browse(ItemIdentifier itemID, BrowseFilters filters, out Opc.Da.BrowsePosition position) {
 			// Position stays null unless the cache sets it because more elements remain.
 			position = null;
 			lock(this) {
@@ -410,7 +428,7 @@ namespace SytaLin
 		}
 		//--------------------------------------------------------------
 		// Summary: Continues a browse operation with previously specified search criteria.
-		public BrowseElement[] BrowseNext(ref Opc.Da.BrowsePosition position) {
+		public Opc.Da.BrowseElement[] BrowseNext(ref Opc.Da.BrowsePosition position) {
 			if (position == null) throw new ArgumentNullException("position");
 			lock(this) {
 				// The continuation reuses the item ID and filters stored in the position.

@@ -309,7 +309,7 @@ namespace SytaLin
     /// 18, and 998 and 999 are special codes outside that range.
     /// </summary>
     [System.Runtime.InteropServices.ComVisible(false)]
-    public class IFCTYPE
+    public partial class IFCTYPE
     {
         public const short ISO1745 = 0;
         public const short ISO1745_IQT605 = 1;
@@ -771,7 +771,7 @@ namespace SytaLin
     }
 
     [System.Runtime.InteropServices.ComVisible(false)]
-    public class COMMERRORS
+    public partial class COMMERRORS
     {
         public const byte OK = 0;
         public const byte NOCOMM = 1;

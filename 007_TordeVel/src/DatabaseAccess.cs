@@ -3273,6 +3273,7 @@ namespace TordeVel
 
 
 
+        public class STATUS { public const int DB_CLOSED = HISFILESTATUS.Close; public const int DB_OPENINIT = HISFILESTATUS.OpenForWriting; }
         /// <summary>
         /// liefert den DB-Status zurück.
         /// </summary>

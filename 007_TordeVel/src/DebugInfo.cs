@@ -22,6 +22,7 @@ namespace TordeVel
 			public const short ACCESS_VIOLATION = Definitions.DBG_OUTPUT_ERROR;
 			public const short ALL = 0x7F;
 		}
+		public class MessageType { public const short ERRORS = Definitions.DBG_OUTPUT_ERROR; }
 		public DebugInfo(string DebugFileName, 
 			string szPath, 
 			string szSoftwareType,		//this is for checking the NT-SERVICE version

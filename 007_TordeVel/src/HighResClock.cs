@@ -41,6 +41,7 @@ namespace TordeVel
 
         public static TimeSpan CalcTimeSpan(long startTicks, long endTicks) { return new TimeSpan(endTicks - startTicks); }
 
+        public static TimeSpan CalcTimeSpan(DateTime start) { return Now - start; }
         public static TimeSpan CalcTimeSpan(long startTicks) { return new TimeSpan(NowTicks - startTicks); }
 
         public static TimeSpan CalcUtcTimeSpan(DateTime startUtc) { return UtcNow - startUtc; }
