@@ -296,7 +296,7 @@ namespace GALMEVIA
                     if (MessageBox.Show( m_Res.GetString("MSG_DOALARMACK"), m_Res.GetString("MSG_ALARMACK"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
 
-                        if (m_ConfigData.CnfData.AlarmAck != UserRights.NoRights)
+                        if (m_ConfigData.CnfData.AlarmAck != UserRights.None)
                         {
                             UserAndPasswordForm PwFm = new UserAndPasswordForm(m_CultureString);
                             // If the sign-in is cancelled or fails, nothing is written to the grid

@@ -111,7 +111,7 @@ namespace GALMEVIA
             }
             catch (Exception e)
             {
-                DebugInfo.AddMessageToLogFile(DebugInfo.LogLevel.Error, "(NI-CS2) Exception: " + e.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-CS2) Exception: " + e.Message);
 
             }
 
@@ -173,7 +173,7 @@ namespace GALMEVIA
             }
             catch (Exception exc)
             {
-                DebugInfo.AddMessageToLogFile(DebugInfo.LogLevel.Error, "(NI-CS22) CommStatus Exception: " + exc.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-CS22) CommStatus Exception: " + exc.Message);
                 return false;
             }
             return true;

@@ -2,20 +2,11 @@
 
 using System;
 using C1.Win.C1Chart;
+using TordeVel;
 
 namespace GALMEVIA
 {
 	// Main structures
-	internal struct LineDiaAlarmZones
-	{
-		/// <summary>
-		/// An alarm zone together with the polygon file it belongs to.
-		/// </summary>
-		internal	AlarmZone	AZ;
-		internal	string		PolygonFile;
-	};
-
-
 	internal delegate	bool	HisDiaSelected();
 	internal delegate	bool	TableDiaSelected();
 	internal delegate	bool	LineDiaSelected();
@@ -204,4 +195,19 @@ namespace GALMEVIA
 	/// </summary>
 	internal enum SEGMTYPE3504 {END, RATE, TIME, HOLD, JUMP, WAIT, GOBACK, CALL};
 	internal enum SEGMTYPE2404 {END, RATE, TIME, HOLD, JUMP};
+	internal enum KS108ANALOGSEGMENTTYPES {RATE = 1, END = 8};	// 1 step linear (gradient), 8 unused segment
+
+	// Message types of the log (DebugInfo output bits)
+	internal class SHORT			{ internal const short DEB_FOR_NORM = Definitions.DBG_OUTPUT_ERROR; }
+	internal class LOGMESSAGETYPE	{ internal const short ERROR = Definitions.DBG_OUTPUT_ERROR; }
+	internal enum MesageType		{ Error = Definitions.DBG_OUTPUT_ERROR, Warning = Definitions.DBG_OUTPUT_WARN };
+	internal enum PELRAVELMessageType { ERROR = Definitions.DBG_OUTPUT_ERROR };
+	internal enum eDebugLevel		{ CONT = Definitions.DBG_OUTPUT_ERROR };
+	internal enum DEBUGSTUFFTYPE	{ TYP_ERROR = Definitions.DBG_OUTPUT_ERROR };
+
+	// Line diagram modes: -1 history continued live, 0 live, 1 history, 2 XY live, 3 XY history
+	internal enum eDiagramDisplayMode { Continue = -1, Normal = 1, XY = 3 };
+	internal enum ALARM_ZONE		{ OUT_ALARM, IN_ALARM };
+	// "Status=" of the server's PELRAVEL_Internals/CommStatus items
+	internal enum enFieldbusStatus	{ Communication_LOST = -7, Communication_OK = 0 };
 }

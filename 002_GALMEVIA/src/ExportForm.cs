@@ -512,7 +512,7 @@ namespace GALMEVIA
             }
             catch (System.Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(DebugInfo.FehlerEbene.FEHLER, "(NI-EX1) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-EX1) Exception: " + ex.Message);
                 System.Windows.Forms.MessageBox.Show(ex.Message, "Exception",
                     System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
@@ -627,7 +627,7 @@ namespace GALMEVIA
             }
             catch (System.Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(DebugInfo.FehlerEbene.FEHLER, "(NI-EX3) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-EX3) Exception: " + ex.Message);
                 System.Windows.Forms.MessageBox.Show(ex.Message, "Exception",
                     System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }

@@ -5,9 +5,9 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using TordeVel;
-using PELRAVELOpcNetApi;
 using Opc;
 using Opc.Da;
+using Convert = System.Convert;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 

@@ -120,7 +120,7 @@ namespace GALMEVIA
                     }
                     if (this.propertyLineRBTN.Checked)
                     {
-                        this.m_LineProperty = new TordeVel.LineDiagramClass(chart: this.LineChart, shLineIndex: e.Index);
+                        this.m_LineProperty = new TordeVel.LineDiagramClass(LineChart: this.LineChart, LineIndex: e.Index);
                         this.propertyGrid1.SelectedObject = this.m_LineProperty;
                     }
                     else if (this.propertyAlarmRBTN.Checked)
@@ -130,7 +130,7 @@ namespace GALMEVIA
                         // count are ignored rather than passed to SetZoneIndex.
                         if (e.Index >= 0 && e.Index < zones.Count)
                         {
-                            this.m_AlarmProperty.SetZoneIndex(shZone: e.Index);
+                            this.m_AlarmProperty.SetZoneIndex(newIndex: e.Index);
                             this.propertyGrid1.SelectedObject = this.m_AlarmProperty;
                         }
                     }
@@ -242,7 +242,7 @@ namespace GALMEVIA
                 foreach (string key in this.m_LastValueUpdateTime.Keys)
                 {
                     DateTime valueUpdTime = (DateTime)this.m_LastValueUpdateTime[key];
-                    if (HighResClock.CalcUtcTimeSpan(time: valueUpdTime).TotalMilliseconds >= waitTime)
+                    if (HighResClock.CalcUtcTimeSpan(startUtc: valueUpdTime).TotalMilliseconds >= waitTime)
                     {
                         itemsList.Add(key);
                     }
@@ -770,7 +770,7 @@ namespace GALMEVIA
                         break;
                     }
                 }
-                this.m_LineProperty = new TordeVel.LineDiagramClass(chart: this.LineChart, shLineIndex: shLine);
+                this.m_LineProperty = new TordeVel.LineDiagramClass(LineChart: this.LineChart, LineIndex: shLine);
                 this.propertyGrid1.SelectedObject = this.m_LineProperty;
             }
         }

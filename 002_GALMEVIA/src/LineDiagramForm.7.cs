@@ -3,7 +3,6 @@ namespace GALMEVIA
     using C1.Win.C1Chart;
     using C1.Win.C1FlexGrid;
     using TordeVel;
-    using PELRAVELOpcNetApi;
     using Opc;
     using Opc.Da;
     using System;

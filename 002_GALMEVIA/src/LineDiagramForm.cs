@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using TordeVel;
 using C1.Win.C1Chart;
-using PELRAVELOpcNetApi;
 using Opc.Da;
 using System.Collections;
 
@@ -282,16 +281,16 @@ namespace GALMEVIA
 		{
 			switch (m_TimeMode)
 			{
-				case TordeVel.REDUCTIONTIME.REDUCEHOUR:
+				case TordeVel.REDUCTIONTIME.One_Hour:
 					m_HeaderText = m_Res.GetString("HourHisLineMI");
 					break;
-				case TordeVel.REDUCTIONTIME.REDUCEDAY:
+				case TordeVel.REDUCTIONTIME.Day:
 					m_HeaderText = m_Res.GetString("DayHisLineMI");
 					break;
-				case TordeVel.REDUCTIONTIME.REDUCEMONTH:
+				case TordeVel.REDUCTIONTIME.Month:
 					m_HeaderText = m_Res.GetString("MonthHisLineMI");
 					break;
-				case TordeVel.REDUCTIONTIME.REDUCEYEAR:
+				case TordeVel.REDUCTIONTIME.Year:
 					m_HeaderText = m_Res.GetString("YearHisLineMI");
 					break;
 				// An unknown time mode leaves the header null. Appending a value mode then yields
@@ -304,22 +303,22 @@ namespace GALMEVIA
 			// affect it.
 			switch (m_ValMode[0])
 			{
-				case TordeVel.REDUCTIONMODE.REDUCEAVERAGE:
+				case TordeVel.REDUCTIONMODE.Arith_Average:
 					m_HeaderText += " : " + m_Res.GetString("RB_AVERAGE");
 					break;
-				case TordeVel.REDUCTIONMODE.REDUCEMIN:
+				case TordeVel.REDUCTIONMODE.Minimum:
 					m_HeaderText += " : " + m_Res.GetString("RB_MINIMUM");
 					break;
-				case TordeVel.REDUCTIONMODE.REDUCEMAX:
+				case TordeVel.REDUCTIONMODE.Maximum:
 					m_HeaderText += " : " + m_Res.GetString("RB_MAXIMUM");
 					break;
-				case TordeVel.REDUCTIONMODE.REDUCESUM:
+				case TordeVel.REDUCTIONMODE.Arith_Sum:
 					m_HeaderText += " : " + m_Res.GetString("RB_SUM");
 					break;
-				case TordeVel.REDUCTIONMODE.REDUCETIMEAVERAGE:
+				case TordeVel.REDUCTIONMODE.Time_Average:
 					m_HeaderText += " : " + m_Res.GetString("RB_TIMAVERAGE");
 					break;
-				case TordeVel.REDUCTIONMODE.REDUCETIMESUM:
+				case TordeVel.REDUCTIONMODE.Time_Sum:
 					m_HeaderText += " : " + m_Res.GetString("RB_TIMESUM");
 					break;
 			}

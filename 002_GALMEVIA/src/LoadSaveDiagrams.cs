@@ -8,6 +8,7 @@ using System.Text;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 using TordeVel;
+using BarDiagramForm = GardeRen.BardiaForm;
 
 namespace GALMEVIA
 {
@@ -182,12 +183,14 @@ namespace GALMEVIA
 		}
 		private bool GetInfoFromBarDia(BarDiagramForm frm, short index)
 		{
-			if(index > m_DiaData.BarChartData.Length)
+			if(index >= m_DiaData.BarChartData.Length)
 				return false;
 
 			m_DiaData.BarChartData[index] = new BARCHART();
 			m_DiaData.BarChartData[index].szName = m_ConfigData.CnfData.szName;
 			m_DiaData.BarChartData[index].Refresh = frm.UpdateRate;
+			if(frm.bars == null || frm.bars.Length == 0)
+				return true;
 			// Chart colours, border and font are taken from the first bar only, so all bars in the
 			// file share that look.
 			m_DiaData.BarChartData[index].ChartBackColor = frm.bars[0].BackColor;
@@ -239,7 +242,7 @@ namespace GALMEVIA
 		}
 		private bool GetInfoFromLineDia(LineDiagramForm frm, short index)
 		{
-			if(index > m_DiaData.LineChartData.Length)
+			if(index >= m_DiaData.LineChartData.Length)
 				return false;
 
 			m_DiaData.LineChartData[index] = new LINECHART();
@@ -368,7 +371,7 @@ namespace GALMEVIA
 		}
 		private bool GetInfoFromTableDia(TableDiagramForm frm, short index)
 		{
-			if(index > m_DiaData.TableData.Length)
+			if(index >= m_DiaData.TableData.Length)
 				return false;
 			m_DiaData.TableData[index] = new TABLE();
 
@@ -391,7 +394,7 @@ namespace GALMEVIA
 		}
 		private bool GetInfoFromProcessDia(ProcessDiagramForm frm, short index)
 		{
-			if(index > m_DiaData.ProcessData.Length)
+			if(index >= m_DiaData.ProcessData.Length)
 				return false;
 			m_DiaData.ProcessData[index] = new PROCESS();
 

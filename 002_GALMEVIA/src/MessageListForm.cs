@@ -41,7 +41,7 @@ namespace GALMEVIA
                     i = t.IndexOf(" ]");
                     if (i != -1)
                     {
-                        C1FG1[r, 0] = t.Substring(0, i - 1);
+                        C1FG1[r, 0] = t.Substring(0, i);
                         t = t.Substring(i + 2);
                     }
 

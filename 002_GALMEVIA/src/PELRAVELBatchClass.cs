@@ -3,6 +3,7 @@ using System.Collections;
 
 using Opc;
 using Opc.Da;
+using Convert = System.Convert;
 
 using TordeVel;
 
@@ -19,7 +20,7 @@ namespace GALMEVIA
         private DateTime m_LasttimeHisValues = DateTime.Now;
         private Hashtable m_Values = new Hashtable();
 
-        internal PELRAVELBatchClass(Server server)
+        internal PELRAVELBatchClass(Opc.Da.Server server)
         {
             m_Server = server;
         }
@@ -57,7 +58,7 @@ namespace GALMEVIA
 
                 if (itemArrayList[0] != null && itemArrayList[0].Count > 0)
                 {
-                    m_Subscription = OPCUTILS.CreateSubscription(m_Server, 5000, itemArrayList, true);
+                    m_Subscription = OPCUTILS.CreateSubscription(m_Server, 5000, itemArrayList, true, null);
 
                     if (m_Subscription != null)
                     {

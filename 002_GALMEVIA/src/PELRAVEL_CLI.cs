@@ -4,7 +4,6 @@
 namespace GALMEVIA
 {
 	internal	delegate	void	ApplicationSelected(string ApplicationFile);
-	internal	delegate	void	GeneralPropertyChangedHandler(C1.Win.C1Chart.C1Chart chart);
 
 	/// <summary>
 	/// Combined members pair a display or edit mode with a read or write on the device.

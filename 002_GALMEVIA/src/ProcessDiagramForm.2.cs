@@ -8,15 +8,15 @@ using Opc.Da;
 
 using TordeVel;
 
-using PELRAVELLineDia1 = NorlaRel.LineDia1;
+using PELRAVELLineDia1 = NorlaRel.LineDia;
 
 using PELRAVELLineDia1His = NorlaRel.LineDia1His;
 
 using PELRAVELTextInput = NorlaRel.TextInput;
-using PELRAVELLineDia2 = NorlaRel.LineDia2;
+using PELRAVELLineDia2 = NorlaRel.LineDiaClass;
 using PELRAVELLineDia2His = NorlaRel.LineDia2His;
 
-using PELRAVELProcessDiaTemplate1 = NorlaRel.ProcessDiaTemplate1;
+using PELRAVELProcessDiaTemplate1 = GALMEVIA.ProcessDiagramForm;
 
 using SplitContainerNs = System.Windows.Forms.SplitContainer;
 using PageTrackButtonNs = System.Windows.Forms.ToolStripLabel;

@@ -7,6 +7,7 @@ using System.Globalization;
 
 using Opc;
 using Opc.Da;
+using Convert = System.Convert;
 using TordeVel;
 using GALMEVIA;
 using C1.Win.C1Chart;
@@ -143,7 +144,7 @@ namespace GALMEVIA
                             if (xxx != iLine.Color)
                             {
                                 iLine.Color = xxx;
-                                iLine.Paint(graph, visibleClientRectangle, ii, 1024, 1024, PaintMode.Normal);
+                                iLine.Paint(graph, visibleClientRectangle, ii, 1024, 1024, PaintMode.Standard);
                             }
                         }
 
@@ -248,13 +249,13 @@ namespace GALMEVIA
 
                                 // The header shows the value's timestamp in the selected format;
                                 // any unrecognised option falls back to the full date and time.
-                                if (bardia.HEADEROUTPUT != HeaderOutPut.NONE)
+                                if (bardia.HEADEROUTPUT != HeaderOutPut.None)
                                 {
-                                    if (bardia.HEADEROUTPUT == HeaderOutPut.DATE_TIME)
+                                    if (bardia.HEADEROUTPUT == HeaderOutPut.DateTime)
                                         bardia.Header = value.Timestamp.ToString();
-                                    else if (bardia.HEADEROUTPUT == HeaderOutPut.TIME)
+                                    else if (bardia.HEADEROUTPUT == HeaderOutPut.Time)
                                         bardia.Header = value.Timestamp.ToLongTimeString();
-                                    else if (bardia.HEADEROUTPUT == HeaderOutPut.DATE)
+                                    else if (bardia.HEADEROUTPUT == HeaderOutPut.Date)
                                         bardia.Header = value.Timestamp.ToShortDateString();
                                     else
                                         bardia.Header = value.Timestamp.ToString();
@@ -552,9 +553,9 @@ namespace GALMEVIA
         /// timestamp passes the right edge, the axis scrolls; points that fall off the left edge
         /// are then dropped.
         /// </summary>
-        private void CheckValuesForLinePELRAVELDisplaying(ItemValueResult value, ElroTia.ElroTiaControl LineChart)
+        private void CheckValuesForLinePELRAVELDisplaying(ItemValueResult value, ZedGraph.ZedGraphControl LineChart)
         {
-            ElroTia.GraphPane myPane = LineChart.GraphPane;
+            ZedGraph.GraphPane myPane = LineChart.GraphPane;
             bool needsUpdate = false;
 
             double time = value.Timestamp.ToOADate();
@@ -565,7 +566,7 @@ namespace GALMEVIA
                 // for every curve.
                 double d_value = Convert.ToDouble(value.Value);
 
-                foreach (ElroTia.LineItem curve in myPane.CurveList)
+                foreach (ZedGraph.LineItem curve in myPane.CurveList)
                 {
                     if (curve.IsLine && curve.Label.Text == value.ItemName)
                     {
@@ -590,9 +591,9 @@ namespace GALMEVIA
                         // Values that are not Good are plotted at double.MaxValue, which the graph
                         // receives as an out-of-range point.
                         if (value.Quality != Opc.Da.Quality.Good)
-                            curve.AddPoint(time, double.MaxValue, myPane, LineChart.IsFastModeDiagram);
+                            curve.AddPoint(time, double.MaxValue, myPane, LineChart.IsFastModeDiagram());
                         else if (value.Value.GetType() != typeof(bool))
-                            curve.AddPoint(time, d_value, myPane, LineChart.IsFastModeDiagram);
+                            curve.AddPoint(time, d_value, myPane, LineChart.IsFastModeDiagram());
                         else
                         {
                             // Boolean values are drawn as a step. If the state changed, the old

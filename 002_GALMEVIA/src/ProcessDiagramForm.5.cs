@@ -10,6 +10,7 @@ using TordeVel;
 using NorlaRel;
 using Opc;
 using Opc.Da;
+using Convert = System.Convert;
 using Opc.Hda;
 
 namespace GALMEVIA
@@ -129,7 +130,7 @@ namespace GALMEVIA
                 Size sz = new Size(splitContainer1.Panel2.AutoScrollPosition);
                 int count = figures.Count;
 
-                ElementFunction nRet = ElementFunction.none;
+                ElementFunction nRet = ElementFunction.None;
                 Cursor = Cursors.Default;
 
                 for (int i = 0; i < count; i++)
@@ -139,7 +140,7 @@ namespace GALMEVIA
                     {
                         Line l = o as Line;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             // The action runs before the loop breaks. Actions that close this form
                             // or open dialogs therefore run while the loop is still inside this
@@ -152,7 +153,7 @@ namespace GALMEVIA
                     {
                         Square l = o as Square;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -162,7 +163,7 @@ namespace GALMEVIA
                     {
                         Circle l = o as Circle;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -172,7 +173,7 @@ namespace GALMEVIA
                     {
                         Triangle l = o as Triangle;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -182,7 +183,7 @@ namespace GALMEVIA
                     {
                         Textout l = o as Textout;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -192,7 +193,7 @@ namespace GALMEVIA
                     {
                         BarDiaClass l = o as BarDiaClass;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -202,7 +203,7 @@ namespace GALMEVIA
                     {
                         ButtonClass l = o as ButtonClass;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -212,7 +213,7 @@ namespace GALMEVIA
                     {
                         LineDia l = o as LineDia;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -222,7 +223,7 @@ namespace GALMEVIA
                     {
                         LineDiaClass l = o as LineDiaClass;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -232,7 +233,7 @@ namespace GALMEVIA
                     {
                         TableDiaClass l = o as TableDiaClass;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -242,7 +243,7 @@ namespace GALMEVIA
                     {
                         TableDia1Class l = o as TableDia1Class;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             DoAction(l, nRet);
                             break;
@@ -251,20 +252,20 @@ namespace GALMEVIA
                     // Clears the result at the end of each pass. A figure of an unlisted type, or
                     // a figure that was not hit, never leaves a stale function behind. After the
                     // loop, nRet is non-none only when the loop broke on a hit.
-                    nRet = ElementFunction.none;
+                    nRet = ElementFunction.None;
                 }
 
                 // The cursor is set again after the action, because the action may have shown
                 // dialogs while the cursor was on this form.
-                if (nRet == ElementFunction.none)
+                if (nRet == ElementFunction.None)
                 {
                     Cursor = Cursors.Default;
                 }
-                else if (nRet == ElementFunction.Write)
+                else if (nRet == ElementFunction.WriteValue)
                 {
                     Cursor = Cursors.Arrow;
                 }
-                else if (nRet == ElementFunction.Action)
+                else if (nRet == ElementFunction.Button)
                 {
                     Cursor = Cursors.Hand;
                 }
@@ -294,7 +295,7 @@ namespace GALMEVIA
                 Size sz = new Size(splitContainer1.Panel2.AutoScrollPosition);
                 int count = figures.Count;
 
-                ElementFunction nRet = ElementFunction.none;
+                ElementFunction nRet = ElementFunction.None;
                 Cursor = Cursors.Default;
 
                 for (int i = 0; i < count; i++)
@@ -304,7 +305,7 @@ namespace GALMEVIA
                     {
                         Line l = o as Line;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -313,7 +314,7 @@ namespace GALMEVIA
                     {
                         Square l = o as Square;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -322,7 +323,7 @@ namespace GALMEVIA
                     {
                         Circle l = o as Circle;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -331,7 +332,7 @@ namespace GALMEVIA
                     {
                         Triangle l = o as Triangle;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -340,7 +341,7 @@ namespace GALMEVIA
                     {
                         Textout l = o as Textout;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -349,7 +350,7 @@ namespace GALMEVIA
                     {
                         BarDiaClass l = o as BarDiaClass;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -358,7 +359,7 @@ namespace GALMEVIA
                     {
                         ButtonClass l = o as ButtonClass;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -367,7 +368,7 @@ namespace GALMEVIA
                     {
                         LineDia l = o as LineDia;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -376,7 +377,7 @@ namespace GALMEVIA
                     {
                         LineDiaClass l = o as LineDiaClass;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -385,7 +386,7 @@ namespace GALMEVIA
                     {
                         TableDiaClass l = o as TableDiaClass;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
@@ -394,24 +395,24 @@ namespace GALMEVIA
                     {
                         TableDia1Class l = o as TableDia1Class;
                         nRet = l.CheckMouseCoordForAction(ptf, sz);
-                        if (nRet != ElementFunction.none)
+                        if (nRet != ElementFunction.None)
                         {
                             break;
                         }
                     }
                     // Same reset as in the click handler: only a break leaves a function in nRet.
-                    nRet = ElementFunction.none;
+                    nRet = ElementFunction.None;
                 }
 
-                if (nRet == ElementFunction.none)
+                if (nRet == ElementFunction.None)
                 {
                     Cursor = Cursors.Default;
                 }
-                else if (nRet == ElementFunction.Write)
+                else if (nRet == ElementFunction.WriteValue)
                 {
                     Cursor = Cursors.Hand;
                 }
-                else if (nRet == ElementFunction.Action)
+                else if (nRet == ElementFunction.Button)
                 {
                     Cursor = Cursors.Hand;
                 }
@@ -436,11 +437,11 @@ namespace GALMEVIA
         private void DoAction(object o, ElementFunction nRet)
         {
             // do the action
-            if (nRet == ElementFunction.Action)
+            if (nRet == ElementFunction.Button)
             {
                 DoButton(o);
             }
-            else if (nRet == ElementFunction.Write)
+            else if (nRet == ElementFunction.WriteValue)
             {
                 DoWrite(o, false);
             }
@@ -702,7 +703,7 @@ namespace GALMEVIA
         /// </summary>
         private void DoButton(object o)
         {
-            ButtonFunction btnmode = ButtonFunction.none;
+            ButtonFunction btnmode = ButtonFunction.None;
             string szProcessGraphic = null;
             string szApplication = null;
             bool bPwdProtected = false;
@@ -807,7 +808,7 @@ namespace GALMEVIA
 
                 switch (btnmode)
                 {
-                    case ButtonFunction.open_graphic:
+                    case ButtonFunction.Processgraphic:
                         // open the graphic
                         if (h != null && !string.IsNullOrEmpty(szProcessGraphic))
                         {
@@ -825,39 +826,39 @@ namespace GALMEVIA
                             }
                         }
                         break;
-                    case ButtonFunction.start_extern:
+                    case ButtonFunction.Application:
                         // start another application
                         if (g != null && !string.IsNullOrEmpty(szApplication))
                         {
                             g(szApplication);
                         }
                         break;
-                    case ButtonFunction.open_LineDia:
+                    case ButtonFunction.Linediagram:
                         if (i != null)
                         {
                             i();
                         }
                         break;
-                    case ButtonFunction.open_History:
+                    case ButtonFunction.Historydiagram:
                         if (l != null)
                         {
                             // open the history
                             l();
                         }
                         break;
-                    case ButtonFunction.open_detail_graphic:
+                    case ButtonFunction.Bardiagram:
                         if (j != null)
                         {
                             j();
                         }
                         break;
-                    case ButtonFunction.open_overview_graphic:
+                    case ButtonFunction.Tablediagram:
                         if (k != null)
                         {
                             k();
                         }
                         break;
-                    case ButtonFunction.hide_menu:
+                    case ButtonFunction.EnDisMenu:
                         // hide or show the main menu
                         if (bPwdProtected)
                         {
@@ -879,7 +880,7 @@ namespace GALMEVIA
                             m_MainWindow.MainMenuStrip = null;
                         }
                         break;
-                    case ButtonFunction.hide_toolbar:
+                    case ButtonFunction.EnDisToolstrip:
                         // hide or show the toolbar
                         if (bPwdProtected)
                         {
@@ -893,7 +894,7 @@ namespace GALMEVIA
                         break;
                     // Each strip is toggled independently. When only one of them is visible, this
                     // swaps which one is shown rather than showing or hiding both.
-                    case ButtonFunction.show_hide_all:
+                    case ButtonFunction.EnDisMenToolstrip:
                         // hide or show the menu and the toolbar
                         if (bPwdProtected)
                         {
@@ -941,7 +942,7 @@ namespace GALMEVIA
             if (mode == 1)
             {
                 // for hide menu and toolbar
-                if (m_ConfigData.CnfConfig.Config != UserRights.no_rights)
+                if (m_ConfigData.CnfConfig.Config != UserRights.None)
                 {
                     UserAndPasswordForm upf =
                         new UserAndPasswordForm(m_CultureString);
@@ -956,7 +957,7 @@ namespace GALMEVIA
             else if (mode == 2)
             {
                 // for send value
-                if (m_ConfigData.CnfConfig.SendVal != UserRights.no_rights)
+                if (m_ConfigData.CnfConfig.SendVal != UserRights.None)
                 {
                     UserAndPasswordForm upf =
                         new UserAndPasswordForm(m_CultureString);

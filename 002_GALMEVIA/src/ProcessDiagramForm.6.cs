@@ -285,7 +285,7 @@ namespace GALMEVIA
                     if (drawingEle is Line)
                     {
                         Line linedraw = drawingEle as Line;
-                        linedraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.NORMAL);
+                        linedraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.Standard);
 
                         maxWidth = Math.Max(maxWidth, linedraw.Start.CenterX);
                         maxWidth = Math.Max(maxWidth, linedraw.End.CenterX);
@@ -295,52 +295,52 @@ namespace GALMEVIA
                     else if (drawingEle is Circle)
                     {                
                         Circle circleDraw = drawingEle as Circle;
-                        circleDraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.NORMAL);
+                        circleDraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.Standard);
 
-                        maxWidth = Math.Max(maxWidth, circleDraw[CircleAnchors.CIRCLE_NORTH_WEST].CenterX + circleDraw.Width);
-                        maxHeight = Math.Max(maxHeight, circleDraw[CircleAnchors.CIRCLE_NORTH_WEST].CenterY + circleDraw.Height);
+                        maxWidth = Math.Max(maxWidth, circleDraw[CircleAnchors.TopLeft].CenterX + circleDraw.Width);
+                        maxHeight = Math.Max(maxHeight, circleDraw[CircleAnchors.TopLeft].CenterY + circleDraw.Height);
                     }
                     else if (drawingEle is Square)
                     {
                         Square sqDraw = drawingEle as Square;
-                        sqDraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.NORMAL);
+                        sqDraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.Standard);
 
-                        maxWidth = Math.Max(maxWidth, sqDraw[SquareAnchors.SQUARE_NORTH_WEST].CenterX + sqDraw.Width);
-                        maxHeight = Math.Max(maxHeight, sqDraw[SquareAnchors.SQUARE_NORTH_WEST].CenterY + sqDraw.Height);
+                        maxWidth = Math.Max(maxWidth, sqDraw[SquareAnchors.TopLeft].CenterX + sqDraw.Width);
+                        maxHeight = Math.Max(maxHeight, sqDraw[SquareAnchors.TopLeft].CenterY + sqDraw.Height);
                     }
                     else if (drawingEle is Triangle)
                     {
                         Triangle triaDraw = drawingEle as Triangle;
-                        triaDraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.NORMAL);
+                        triaDraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.Standard);
 
                         // For triangles the width is taken from the south-west anchor and the
                         // height from the north anchor.
-                        maxWidth = Math.Max(maxWidth, triaDraw[TriangleAnchors.TRIANGLE_SOUTH_WEST].CenterX + triaDraw.Width);
-                        maxHeight = Math.Max(maxHeight, triaDraw[TriangleAnchors.TRIANGLE_NORTH].CenterY + triaDraw.Height);
+                        maxWidth = Math.Max(maxWidth, triaDraw[TriangleAnchors.Corner2].CenterX + triaDraw.Width);
+                        maxHeight = Math.Max(maxHeight, triaDraw[TriangleAnchors.Corner1].CenterY + triaDraw.Height);
                     }
                     else if (drawingEle is Textout)
                     { 
                         Textout textDraw = drawingEle as Textout;
-                        textDraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.NORMAL);
+                        textDraw.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.Standard);
 
-                        maxWidth = Math.Max(maxWidth, textDraw[TextoutAnchors.TEXT_NORTH_WEST].CenterX + textDraw.Width);
-                        maxHeight = Math.Max(maxHeight, textDraw[TextoutAnchors.TEXT_NORTH_WEST].CenterY + textDraw.Height);
+                        maxWidth = Math.Max(maxWidth, textDraw[TextoutAnchors.TopLeft].CenterX + textDraw.Width);
+                        maxHeight = Math.Max(maxHeight, textDraw[TextoutAnchors.TopLeft].CenterY + textDraw.Height);
                     }
                     else if (drawingEle is TextInput)
                     {
                         TextInput textinput = drawingEle as TextInput;
-                        textinput.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.NORMAL);
+                        textinput.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.Standard);
 
-                        maxWidth = Math.Max(maxWidth, textinput[TextInputAnchors.TEXT_NORTH_WEST].CenterX + textinput.Width);
-                        maxHeight = Math.Max(maxHeight, textinput[TextInputAnchors.TEXT_NORTH_WEST].CenterY + textinput.Height);
+                        maxWidth = Math.Max(maxWidth, textinput[TextInputAnchors.TopLeft].CenterX + textinput.Width);
+                        maxHeight = Math.Max(maxHeight, textinput[TextInputAnchors.TopLeft].CenterY + textinput.Height);
                     }
                     else if (drawingEle is TextLabel)
                     {
                         TextLabel textLabel = drawingEle as TextLabel;
-                        textLabel.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.NORMAL);
+                        textLabel.Paint(g, e.ClipRectangle, ScrolledOffset, 1024, 1024, PaintMode.Standard);
 
-                        maxWidth = Math.Max(maxWidth, textLabel[TextLabelAnchors.TEXT_NORTH_WEST].CenterX + textLabel.Width);
-                        maxHeight = Math.Max(maxHeight, textLabel[TextLabelAnchors.TEXT_NORTH_WEST].CenterY + textLabel.Height);
+                        maxWidth = Math.Max(maxWidth, textLabel[TextLabelAnchors.TopLeft].CenterX + textLabel.Width);
+                        maxHeight = Math.Max(maxHeight, textLabel[TextLabelAnchors.TopLeft].CenterY + textLabel.Height);
                     }
                     else if (drawingEle is BarDiaClass)
                     {
@@ -348,8 +348,8 @@ namespace GALMEVIA
                         // area size.
                         BarDiaClass barDia = drawingEle as BarDiaClass;
 
-                        maxWidth = Math.Max(maxWidth, barDia[BardiaAnchors.BARDIA_NORTH_WEST].CenterX + barDia.Width);
-                        maxHeight = Math.Max(maxHeight, barDia[BardiaAnchors.BARDIA_NORTH_WEST].CenterY + barDia.Height);
+                        maxWidth = Math.Max(maxWidth, barDia[BardiaAnchors.TopLeft].CenterX + barDia.Width);
+                        maxHeight = Math.Max(maxHeight, barDia[BardiaAnchors.TopLeft].CenterY + barDia.Height);
                     }
                 }
 

@@ -3,8 +3,6 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using GALMEVIA.Classes;
-using GALMEVIA.Resources;
 using NorlaRel;
 
 namespace GALMEVIA
@@ -728,6 +726,29 @@ namespace GALMEVIA
                 pictureBox1.Controls.Add(tab2.TableChart);
 
                 SetTableDiaEvents(tab2);
+
+                break;
+
+              case "TableDiaAlr":
+
+                NorlaRel.TableDiaAlrClass tab3 = new NorlaRel.TableDiaAlrClass();
+
+                tab3.ReadFrom(reader, null);
+
+                foreach (NorlaRel.ALRTABLECOLS tcol in tab3.Cols)
+                {
+                  tcol.Item.ItemName = GetItemName(tcol.Item.Pid, tcol.Item.ItemName);
+                }
+
+                figures.Add(tab3);
+                figuresOrg.Add(tab3.Clone());
+
+                CheckPictureBoxSize(tab3.Location, tab3.Height, tab3.Width);
+
+                pictureBox1.Controls.Add(tab3.TableChart);
+
+                tab3.MouseClickEvent += new NorlaRel.TableDiaAlrClass.MouseClick(BarDia_MouseClickEvent);
+                tab3.MouseMoveEvent += new NorlaRel.TableDiaAlrClass.MouseMove(BarDia_MouseMoveEvent);
 
                 break;
             }

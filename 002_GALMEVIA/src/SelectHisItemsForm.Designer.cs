@@ -670,7 +670,7 @@ namespace GALMEVIA
     private System.Collections.ArrayList m_selItemsGroup1 = new System.Collections.ArrayList();
     private System.Collections.ArrayList m_selItemsGroup2 = new System.Collections.ArrayList();
     private System.Collections.ArrayList[] m_selItems = new System.Collections.ArrayList[2];
-    private TordeVel.REDUCTIONMODE m_ValMode = TordeVel.REDUCTIONMODE.Average;
+    private TordeVel.REDUCTIONMODE m_ValMode = TordeVel.REDUCTIONMODE.Arith_Average;
     private short m_DiagramMode = 1;
     private System.Windows.Forms.Panel leftPanel;
     private System.Windows.Forms.Splitter splitter1;

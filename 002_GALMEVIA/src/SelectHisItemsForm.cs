@@ -764,7 +764,7 @@ namespace GALMEVIA
     /// </summary>
     private void Average1RB_Click(object sender, EventArgs e)
     {
-      m_ValMode = REDUCTIONMODE.Average;
+      m_ValMode = REDUCTIONMODE.Arith_Average;
     }
 
     private void MinimumRB_Click(object sender, EventArgs e)
@@ -779,17 +779,17 @@ namespace GALMEVIA
 
     private void Sum1RB_Click(object sender, EventArgs e)
     {
-      m_ValMode = REDUCTIONMODE.Sum;
+      m_ValMode = REDUCTIONMODE.Arith_Sum;
     }
 
     private void Average2RB_Click(object sender, EventArgs e)
     {
-      m_ValMode = REDUCTIONMODE.TimeAverage;
+      m_ValMode = REDUCTIONMODE.Time_Average;
     }
 
     private void Sum2RB_Click(object sender, EventArgs e)
     {
-      m_ValMode = REDUCTIONMODE.TimeSum;
+      m_ValMode = REDUCTIONMODE.Time_Sum;
     }
 
   }

@@ -50,12 +50,13 @@ namespace GALMEVIA
 		/// fixed-decimal formatting.
 		/// </summary>
 		private Hashtable m_NoDecimals = new Hashtable();
-		private MSICONFIGSTRUCT m_ConfigData = null;
+		private MSICONFIGSTRUCT m_ConfigData;
 		
-		internal TableDiagramForm(string CultureString, PELRAVELResources Res)
+		internal TableDiagramForm(string CultureString, PELRAVELResources Res, MSICONFIGSTRUCT ConfigData)
 		{
 			// Set CultureString
 			m_CultureString = CultureString;
+			m_ConfigData = ConfigData;
 			//
 			// initialization for multi language
 			m_Res = Res;

@@ -9,6 +9,7 @@ using TordeVel;
 using PELRAVELProjectBase;
 using Opc;
 using Opc.Da;
+using Convert = System.Convert;
 
 namespace GALMEVIA.ProjectExtension
 {
@@ -285,8 +286,8 @@ namespace GALMEVIA.ProjectExtension
 			try
 			{
 				// Returns false when there is no PID table or the batch number is out of range.
-				if (htPids == null || (!htPids.Contains(uiPid) && htPids[uiPid].GetType() != typeof(string)) 
-					|| nBatchNo > m_Subscription.Length)
+				if (htPids == null || (!htPids.Contains(uiPid) || htPids[uiPid].GetType() != typeof(string)) 
+					|| nBatchNo >= m_Subscription.Length)
 					return false;
 
 				String sItem = (String)htPids[uiPid];

@@ -80,8 +80,8 @@ namespace GALMEVIA.ProjectExtension
                 }
                 else	// No XML file exists
                 {
-                    // Directory.GetFiles returns full paths here, unlike the bare names read from
-                    // the config file.
+                    // Directory.GetFiles returns full paths; only the names are kept, as Init
+                    // prefixes the plug-in folder.
                     string[] aszDsn = Directory.GetFiles(sPath, "PELRAVELBatch*.dll");
                     if (aszDsn == null || aszDsn.Length < 1)
                         return false;
@@ -91,7 +91,7 @@ namespace GALMEVIA.ProjectExtension
                     DllClassNames = new string[nCount];
                     foreach (string sFile in aszDsn)
                     {
-                        DllFilenames[j] = sFile;
+                        DllFilenames[j] = Path.GetFileName(sFile);
                         DllClassNames[j] = "PELRAVELProjectClass";
                         j++;
                     }
