@@ -1594,7 +1594,7 @@ namespace SytaLin
 					nBeginOfDir				= nModuleLocation.LastIndexOf("://");
 					if(nBeginOfDir != -1)
 					{										//"file://"
-						nModuleLocation		= nModuleLocation.Substring(nBeginOfDir + 4);
+						nModuleLocation		= nModuleLocation.Substring(nBeginOfDir + (nModuleLocation.IndexOf(':', nBeginOfDir + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
 					}
 					for(i = 0; i < nNrOfDirs; i++)
 					{

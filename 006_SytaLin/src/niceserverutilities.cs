@@ -909,7 +909,7 @@ namespace SytaLin
                 nIndex = szStart.LastIndexOf("://");
                 if (nIndex != -1)
                 {
-                    szStart = szStart.Substring(nIndex + 4);
+                    szStart = szStart.Substring(nIndex + (szStart.IndexOf(':', nIndex + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
                 }
 
                 // Each pass cuts off the last "/" segment. With nLen 1, "C:/Srv/Bin/x.dll" becomes
@@ -996,7 +996,7 @@ namespace SytaLin
                 nIndex = szStart.LastIndexOf("://");
                 if (nIndex != -1)
                 {
-                    szStart = szStart.Substring(nIndex + 4);
+                    szStart = szStart.Substring(nIndex + (szStart.IndexOf(':', nIndex + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
                 }
 
                 for (int i = 0; i < nLen; i++)

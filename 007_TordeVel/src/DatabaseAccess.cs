@@ -3200,7 +3200,7 @@ namespace TordeVel
             iIndex = szPath.LastIndexOf("://");
             if (iIndex != -1)
             {
-                szPath = szPath.Substring(iIndex + 4);
+                szPath = szPath.Substring(iIndex + (szPath.IndexOf(':', iIndex + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
             }
             // This runs once and removes the last '/' segment. Example: "C:/App/Lib.dll" becomes
             // "C:/App".
@@ -3252,7 +3252,7 @@ namespace TordeVel
             iIndex = szPath.LastIndexOf("://");
             if (iIndex != -1)
             {
-                szPath = szPath.Substring(iIndex + 4);
+                szPath = szPath.Substring(iIndex + (szPath.IndexOf(':', iIndex + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
             }
             for (int i = 0; i < 1; i++)
             {

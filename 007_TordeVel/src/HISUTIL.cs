@@ -72,7 +72,7 @@ namespace TordeVel
                 pos = sv.LastIndexOf("://");
                 if (pos != -1)
                 {
-                    sv = sv.Substring(pos + 4);
+                    sv = sv.Substring(pos + (sv.IndexOf(':', pos + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
                 }
                 // So far no relative path is found on the string
                 for (int i = 0; i < CutLevels; i++)
@@ -153,7 +153,7 @@ namespace TordeVel
                 pos = sv.LastIndexOf("://");
                 if (pos != -1)
                 {
-                    sv = sv.Substring(pos + 4);
+                    sv = sv.Substring(pos + (sv.IndexOf(':', pos + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
                 }
                 // So far no relative path is found on the string
                 for (int i = 0; i < CutLevels; i++)

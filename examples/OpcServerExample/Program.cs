@@ -18,7 +18,7 @@ namespace OpcServerExample
             string url = "opcda://localhost/PELRAVEL.MSIOPCServerNICE/{de8d4b4b-5b83-495e-97af-2bdfe40112d7}";
             ProgramConfig pc = new ProgramConfig();
             if (pc.Open(AppDomain.CurrentDomain.BaseDirectory.Replace('/', '\\') + "\\PELRAVEL-NICE.Config.xml") && pc.ReadGeneralConfiguration(ref gd) && !String.IsNullOrEmpty(gd.ProgID_URL))
-                url = gd.ProgID_URL;
+                url = gd.ProgID_URL.IndexOf("://") == -1 ? UrlScheme.OPCDA + "://localhost/" + gd.ProgID_URL : gd.ProgID_URL;   // as the viewer does
 
             Opc.Da.Server server = new Opc.Da.Server(new OpcCom.Factory(), new URL(url));
             server.Connect();
