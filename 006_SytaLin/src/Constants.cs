@@ -172,9 +172,9 @@ namespace SytaLin
 
     public partial class COMMERRORS
     {
-        /// <summary>Vendor bits of a value past its HiHi/LoLo limit (DCDeviceStatus uses the same).</summary>
-        public const byte PV_OUTSIDE_MAX = 0x40;
-        public const byte PV_OUTSIDE_MIN = 0x80;
+        /// <summary>Vendor bits of a value past its HiHi/LoLo limit, as the alarm rows and the viewer test them (DCDeviceStatus uses the same).</summary>
+        public const byte PV_OUTSIDE_MAX = 16;
+        public const byte PV_OUTSIDE_MIN = 32;
         public const long COMM_OTHER_ERROR = 65536;
         public enum CIFCOMMERROR : long { CIFNOERROR = 1000 }
     }

@@ -592,11 +592,10 @@ namespace TordeVel
                     }
                 }
                 // The command builder needs the adapter's select command, so the adapter must
-                // exist first. Insert and update are taken in turn from it.
+                // exist first. Only new rows are written, so only the insert command is taken
+                // (an update command would need a key the table may not have).
                 m_CB = GetCommandBuilder(m_connType, m_da, CBCOMMANDS.INSERT);
                 m_da.InsertCommand = m_CB;
-                m_CB = GetCommandBuilder(m_connType, m_da, CBCOMMANDS.UPDATE);
-                m_da.UpdateCommand = m_CB;
                 FillDataAdapterSchema(m_connType, m_da, m_ds1, szTableName);
                 // FillSchema only loads the columns. Clear keeps the table empty so that only new
                 // rows are written on update.

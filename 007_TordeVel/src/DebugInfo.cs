@@ -578,12 +578,12 @@ namespace TordeVel
 				if(m_File == null || m_File.IndexOf(".log") == -1)
 				{
                     string szBasePath = szPath;
-                    // Anything up to and four characters past the last "://" is removed, and then
-                    // the part after the last "/" is cut off to leave a directory.
+                    // Anything up to the last "://" is removed (with the "/" after it when a drive
+                    // follows), and then the part after the last "/" is cut off to leave a directory.
                     int pos = szBasePath.LastIndexOf("://");
                     if(pos != -1)
                     {
-                        szBasePath = szBasePath.Substring(pos + 4);
+                        szBasePath = szBasePath.Substring(pos + (szBasePath.IndexOf(':', pos + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
                     }
                     //cut off the last part of the path
                     pos = szBasePath.LastIndexOf("/");
