@@ -42,7 +42,7 @@ namespace Tests
                 const string items = "INSERT INTO Items (PID,Hierachie,Itemname,Interfacenummer,Adresse,GeraeteFamilie,GeraeteCodierung,Accessrights,CanonialType,Intervall,LowInstrumentRange,HighInstrumentRange," +
                     "LowScale,HighScale,DeviceParameter1,DeviceParameter2,DeviceParameter3,Defaultwert,Deaktiviert,OpcItem,Einheit,FormelAktivieren,Formel,PELRAVELFunktionAktivieren,PELRAVELFunktion," +
                     "FreigabeKanal,FreigabeBedingung,LimitHiHiAktivieren,LimitHiHi,AlarmtextHiHi,Softwarealarme,Historiengruppe) VALUES ";
-                foreach (string s in new[] { "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,Port,BlockAdresse) VALUES (1,0,19,500,1,0,0)", "INSERT INTO Devices VALUES (1,1,0,7,'KS98')",
+                foreach (string s in new[] { "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,Port,BlockAdresse) VALUES (1,0,19,500,1,0,0)", "INSERT INTO Devices VALUES (1,1,0,7,'KS98',NULL)",
                     items + "(1,'/','A',1,1,0,7,3,5,100,0,1000,0,1000,1,3,4,0,0,0,'',0,'',1,'WriteValue(#''B'';false;false)','','',0,0,'',0,'')",
                     items + "(2,'/','B',1,1,0,7,3,5,100,0,1000,0,1000,2,3,4,0,0,0,'',0,'',0,'','','',0,0,'',0,'')" })
                     using (SqliteCommand cmd = new SqliteCommand(s, c)) cmd.ExecuteNonQuery();

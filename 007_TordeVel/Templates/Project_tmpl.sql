@@ -25,7 +25,7 @@ CREATE TABLE Profibus (
   UseSiemensOPC YESNO, WaitAfterAddItem SHORT);
 CREATE TABLE Devices (
   Interfacenummer SHORT NOT NULL, Adresse SHORT NOT NULL, GeraeteFamilie SHORT NOT NULL, GeraeteCodierung SHORT NOT NULL,
-  GeraeteBeschreibung TEXT(255), PRIMARY KEY (Interfacenummer, Adresse, GeraeteFamilie, GeraeteCodierung));
+  GeraeteBeschreibung TEXT(255), SymbolDatei TEXT(255), PRIMARY KEY (Interfacenummer, Adresse, GeraeteFamilie, GeraeteCodierung));
 -- HisGroupForm addresses these columns by position: name, interval, path, ring buffer, depth, enable bit, read-only.
 CREATE TABLE HisGroups (
   Historiengruppe TEXT(50) NOT NULL PRIMARY KEY, Speicherintervall LONG, Pfad TEXT(255), Ringspeicherfunktion YESNO,

@@ -1,0 +1,221 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+using System.IO;
+using System.Reflection;
+using GardeRen;
+using TordeVel;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The designer GardeRen: project databases, items, import and export, below its dialogs.</summary>
+    public class GardeRenTests
+    {
+        static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(MSIItemDB).Assembly.CodeBase).LocalPath);   // not the shadow copy: the templates are beside it
+
+        /// <summary>A new project from bin/Templates in a fresh folder; returns the path without extension.</summary>
+        static string NewProject(string name)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "garderen_" + Guid.NewGuid().ToString("N"));
+            string project = Path.Combine(dir, name);
+            Assert.True(new PELRAVELConfDB().CreateNewProjectDatabase(Path.Combine(Bin, "Templates"), project));
+            return project;
+        }
+
+        static OleDbConnection Open(string file)
+        {
+            OleDbConnection conn = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file);
+            conn.Open();
+            return conn;
+        }
+
+        static DataTable Table(string file, string sql)
+        {
+            using (OleDbConnection conn = Open(file))
+            {
+                DataTable dt = new DataTable();
+                new OleDbDataAdapter(sql, conn).Fill(dt);
+                return dt;
+            }
+        }
+
+        static void Exec(OleDbConnection conn, string sql)
+        {
+            new OleDbCommand(sql, conn).ExecuteNonQuery();
+        }
+
+        [Fact]
+        public void NewProject_AddItems_SaveAndOpen()
+        {
+            string project = NewProject("Plant");
+            Assert.True(File.Exists(project + ".cdb"));
+            Assert.True(File.Exists(project + "_Progr.cdb"));
+
+            // As the designer saves: adapter on Items, command builder, Update.
+            using (OleDbConnection conn = Open(project + ".cdb"))
+            {
+                OleDbDataAdapter da = new OleDbDataAdapter("SELECT * FROM Items", conn);
+                OleDbCommandBuilder cb = new OleDbCommandBuilder(da);
+                da.InsertCommand = cb.GetInsertCommand();
+                DataTable dt = new DataTable("Items");
+                da.Fill(dt);
+                MSIItemDB db = new MSIItemDB("en");
+                DEVPARA dev = new DEVPARA { Addr = 3, IfcNr = 1, IfcType = IFCTYPE.ISO1745, DevType = 4, iPid = 1 };
+                db.AddSingleItemToTable(dt, dev, null, true);
+                dev.iPid = 2;
+                db.AddSingleItemToTable(dt, dev, "/Boiler", false);
+                da.Update(dt);
+            }
+
+            DataTable items = Table(project + ".cdb", "SELECT * FROM Items ORDER BY PID");
+            Assert.Equal(2, items.Rows.Count);
+            Assert.Equal("./CH0001", items.Rows[0]["Itemname"]);
+            Assert.Equal("ISO1745/IFC1/ADR03", items.Rows[0]["Hierachie"]);
+            Assert.Equal("/CH0002", items.Rows[1]["Itemname"]);
+            Assert.Equal("/Boiler", items.Rows[1]["Hierachie"]);
+            Assert.Equal(3, Convert.ToInt32(items.Rows[1]["Adresse"]));
+            Assert.Equal(100.0, Convert.ToDouble(items.Rows[1]["HighScale"]));
+        }
+
+        [Fact]
+        public void ImportWpci_DevicesAndChannels()
+        {
+            string project = NewProject("Imported");
+            string source = Path.Combine(Path.GetDirectoryName(project), "PELRAVELCnfdb.mdb");
+            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), source);   // an empty database file
+            // Every column the converter reads; those not filled are NULL and read as the type's default.
+            string cols = "Adresse SHORT, Interfacenummer SHORT, [" + "Gerät|DevBeschreibung|Kanalname|Einheit|Beschreibung|Funktionsblocknummer|Funktionsnummer|Code|Bit|Option1|Option2|Option3|Historiengruppe|Deaktiviert|Datenreduktion|Format|Formel|Formel akivieren|FreigabeBedingung|FreigabeKanal|Freigabebit|HighAlrBit|LowAlrBit|Intervall|Nachkommastellen|NoDec|ReadCode|WriteCode|SkalenUrsprung|Softwarealarme|Pfad|Skalierung 0%|Skalierung 100%|Automatische Skalierung|Grafikgrenzwert oben|Grafikgrenzwert unten|GRGWoben aktivieren|GRGWunten aktivieren|Alarmtext oben|Alarmtext unten|ReadOnly".Replace("|", "] TEXT(50), [") + "] TEXT(50)";
+            using (OleDbConnection conn = Open(source))
+            {
+                Exec(conn, "CREATE TABLE DevDefDB (" + cols + ")");
+                Exec(conn, "CREATE TABLE ChDbEdit (" + cols + ")");
+                Exec(conn, "INSERT INTO DevDefDB (Adresse, Interfacenummer, [Gerät], DevBeschreibung) VALUES (5, 1, 'KS90', 'Furnace')");
+                Exec(conn, "INSERT INTO ChDbEdit (Adresse, Interfacenummer, [Gerät], Kanalname, Einheit, Beschreibung, Funktionsblocknummer, Funktionsnummer, Code, Bit, Option1, Option2, Option3) "
+                    + "VALUES (5, 1, 'KS90', 'X1', 'C', 'Actual value', 0, 0, 'B1', 0, 0, 0, 0)");
+            }
+
+            ConfConvertWPCI wpci = new ConfConvertWPCI(source, project + ".cdb", "en");
+            bool[] ifcUsed = new bool[16];
+            byte[] ifcTypes = new byte[16];
+            wpci.ConvertDeviceTable("SELECT * from DevDefDB WHERE ADRESSE < 100 ORDER BY Adresse", 0, ref ifcUsed, ref ifcTypes);
+            wpci.ConvertChannelTable("SELECT * from ChDbEdit WHERE ADRESSE < 100 ORDER BY Adresse", 0, 0, 0);
+
+            DataTable devices = Table(project + ".cdb", "SELECT * FROM Devices");
+            Assert.Equal(1, devices.Rows.Count);
+            Assert.Equal(5, Convert.ToInt32(devices.Rows[0]["Adresse"]));
+            Assert.Equal(4, Convert.ToInt32(devices.Rows[0]["GeraeteCodierung"]));   // KS90
+            Assert.True(ifcUsed[0]);
+            DataTable items = Table(project + ".cdb", "SELECT * FROM Items");
+            Assert.Equal(1, items.Rows.Count);
+            Assert.Equal(5, Convert.ToInt32(items.Rows[0]["Adresse"]));
+            Assert.Equal(1, Convert.ToInt32(items.Rows[0]["Interfacenummer"]));
+            Assert.Equal("Actual value", items.Rows[0]["Beschreibung"]);
+        }
+
+        [Fact]
+        public void ImportProgEd_ProgrammersTracksAndPrograms()
+        {
+            string project = NewProject("ProgEd");
+            string dir = Path.GetDirectoryName(project);
+            Directory.CreateDirectory(Path.Combine(dir, "PE", "DATA"));
+            // The converter finds the old program files beside ...\DATA\PELRAVELProgEdit.mdb.
+            string source = Path.Combine(dir, "PE", "DATA").Replace('/', '\\') + "\\PELRAVELProgEdit.mdb";
+            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), source.Replace('\\', '/'));
+            Directory.CreateDirectory(Path.Combine(dir, "PE", "Data"));
+            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "PE", "Data", "Ofen.mdb"));
+            using (OleDbConnection conn = Open(source))
+            {
+                Exec(conn, "CREATE TABLE Programmgeber (Prog_ID LONG, Name TEXT(50), Gruppe TEXT(50), [Time] SINGLE, TimeBase TEXT(20), Gradient TEXT(20), ComPort TEXT(20), BaudRate LONG, Parity LONG, Directory TEXT(255), DBFile TEXT(255), Device TEXT(50), DeviceType BYTE, Nr_Progs SHORT, Anz_Segm SHORT, Nr_a_spur SHORT, Nr_d_spur SHORT, Show YESNO, Anz_Add SHORT, AccessType SHORT, Username TEXT(50))");
+                Exec(conn, "CREATE TABLE ProgSpuren (Programmgeber_nr SHORT, Spur_Nr BYTE, Spur_Typ TEXT(10), Name TEXT(50), Dev_Address SHORT, Dev_Channel BYTE, MaxValue SINGLE, MinValue SINGLE, Time_scale YESNO, Gradient YESNO, Sprung YESNO)");
+                Exec(conn, "CREATE TABLE Programme (Programmgeber_nr LONG, Programm_Nr LONG, Dev_Block_A_Sp1 TEXT(50), Dev_Block_A_Sp2 TEXT(50), Dev_Block_A_Sp3 TEXT(50), Dev_Block_A_Sp4 TEXT(50), Dev_Block_A_Sp5 TEXT(50), Dev_Block_A_Sp6 TEXT(50), Dev_Block_D_Sp1 TEXT(50), Dev_Block_D_Sp2 TEXT(50))");
+                Exec(conn, "CREATE TABLE ProgBitText (Programmgeber_nr LONG, Spur_Nr LONG, Bit1 TEXT(50), Bit2 TEXT(50), Bit3 TEXT(50), Bit4 TEXT(50), Bit5 TEXT(50), Bit6 TEXT(50), Bit7 TEXT(50), Bit8 TEXT(50))");
+                // Programmer 1 is a KS90 on COM2; programmer 2 names no known device and is left out.
+                Exec(conn, "INSERT INTO Programmgeber (Prog_ID, Name, ComPort, BaudRate, Parity, DBFile, Device, Nr_Progs, Anz_Segm, Nr_a_spur, Nr_d_spur, Show) VALUES (1, 'Ofen', 'COM2', 9600, 2, 'Ofen.mdb', 'KS90', 4, 10, 1, 1, 1)");
+                Exec(conn, "INSERT INTO Programmgeber (Prog_ID, Name, ComPort, DBFile, Device) VALUES (2, 'Alt', 'COM2', 'Alt.mdb', 'XY')");
+                Exec(conn, "INSERT INTO ProgSpuren (Programmgeber_nr, Spur_Nr, Spur_Typ, Name, Dev_Address, Dev_Channel, MaxValue, MinValue) VALUES (1, 1, 'A', 'Temp', 7, 1, 1200, 0)");
+                Exec(conn, "INSERT INTO ProgSpuren (Programmgeber_nr, Spur_Nr, Spur_Typ, Name, Dev_Address) VALUES (2, 1, 'A', 'X', 9)");
+                Exec(conn, "INSERT INTO Programme (Programmgeber_nr, Programm_Nr, Dev_Block_A_Sp1, Dev_Block_D_Sp1) VALUES (1, 1, 'B1', 'B2')");
+                Exec(conn, "INSERT INTO ProgBitText (Programmgeber_nr, Spur_Nr, Bit1) VALUES (1, 1, 'Door open')");
+            }
+            using (OleDbConnection conn = Open(Path.Combine(dir, "PE", "Data", "Ofen.mdb")))
+            {
+                Exec(conn, "CREATE TABLE Spuren (ProgName TEXT(50), SegmentNr SHORT, TimeAI1 LONG, AI1 LONG, GradAI1 SINGLE, TimeDI1 LONG, DI1 LONG)");
+                Exec(conn, "INSERT INTO Spuren VALUES ('P1', 1, 60, 500, 0.5, 60, 1)");
+                Exec(conn, "INSERT INTO Spuren VALUES ('P1', 11, 60, 500, 0.5, 60, 1)");   // beyond Anz_Segm: skipped
+            }
+
+            // New program files are made from the template in the base directory (the test host is not the program folder).
+            Directory.CreateDirectory(Path.Combine(dir, "Templates"));
+            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "Templates", "His_tmpl.cdb"));
+            MSICONFIGSTRUCT cnf = new MSICONFIGSTRUCT();
+            cnf.CnfData.szBaseDir = dir.Replace('/', '\\');   // as the configuration holds it
+            cnf.CnfData.szDataDir = "DATA";
+            ConfConvertProgEd conv = new ConfConvertProgEd(source, project + ".cdb", "en", cnf);
+            Assert.True(conv.ReadOldProgrammerConfig());
+            Assert.True(conv.WriteNewStandardFile());
+            Assert.True(conv.WriteToNewProgrammerFile());
+            conv.ConvertProgramFiles();
+
+            DataTable dev = Table(project + ".cdb", "SELECT * FROM Devices");
+            Assert.Equal(1, dev.Rows.Count);
+            Assert.Equal(7, Convert.ToInt32(dev.Rows[0]["Adresse"]));
+            Assert.Equal((int)DEVICETYPE.KS90, Convert.ToInt32(dev.Rows[0]["GeraeteCodierung"]));
+            Assert.Equal(0, Convert.ToInt32(dev.Rows[0]["GeraeteFamilie"]));   // a code below 10 on a port below COM20
+            DataTable items = Table(project + ".cdb", "SELECT * FROM Items");
+            Assert.Equal("CH001", items.Rows[0]["Itemname"]);
+            Assert.Equal(1, Convert.ToInt32(Table(project + ".cdb", "SELECT * FROM PID").Rows[0]["LastPid"]));
+            DataTable prog = Table(project + "_Progr.cdb", "SELECT * FROM Programmgeber");
+            Assert.Equal(1, prog.Rows.Count);
+            Assert.Equal("Ofen", prog.Rows[0]["DBFile"]);
+            Assert.Equal(7, Convert.ToInt32(prog.Rows[0]["DevAddr"]));
+            Assert.Equal(1, Convert.ToInt32(prog.Rows[0]["IfcNo"]));
+            Assert.Equal(8, Table(project + "_Progr.cdb", "SELECT * FROM Programme").Rows.Count);   // six analog and two digital tracks
+            Assert.Equal("Door open", Table(project + "_Progr.cdb", "SELECT * FROM ProgBitText").Rows[0]["Bit1"]);
+            // The program file: segment 1 of the one analog and one digital track.
+            DataTable seg = Table(Path.Combine(dir, "DATA", "Ofen.cdb"), "SELECT * FROM Spuren ORDER BY SpurTypNr");
+            Assert.Equal(2, seg.Rows.Count);
+            Assert.Equal("A1", seg.Rows[0]["SpurTypNr"]);
+            Assert.Equal(500, Convert.ToInt32(seg.Rows[0]["SetValue"]));
+        }
+
+        static DataRow ItemRow(string hier, string name)
+        {
+            DataTable dt = new DataTable();
+            foreach (string c in new[] { "Hierachie", "Itemname", "EngineeringName" }) dt.Columns.Add(c, typeof(string));
+            dt.Columns.Add("Accessrights", typeof(short));
+            dt.Columns.Add("CanonialType", typeof(short));
+            dt.Columns.Add("Intervall", typeof(int));
+            dt.Columns.Add("LowScale", typeof(double));
+            dt.Columns.Add("HighScale", typeof(double));
+            return dt.Rows.Add(hier, name, "°C", (short)3, (short)5, 1000, 0.0, 100.0);
+        }
+
+        [Fact]
+        public void Export_ItemNamesTypesAndXmlTable()
+        {
+            // The CSV line names an item by hierarchy and name, its type by the server's name.
+            MethodInfo id = typeof(Export).GetMethod("GetItemIdFromDataRow", BindingFlags.NonPublic | BindingFlags.Instance);
+            Export exp = new Export("en");
+            Assert.Equal("/A/B/T", id.Invoke(exp, new object[] { ItemRow("/A/B", "/T") }));
+            Assert.Equal("/A/B/T", id.Invoke(exp, new object[] { ItemRow("/A/B", "./T") }));
+            Assert.Equal("T", id.Invoke(exp, new object[] { ItemRow("/", "T") }));
+            Assert.Equal("VT_UI4", CANONIALTYPE.GetTypeString(5));
+            Assert.Equal("ARR_VT_R8", CANONIALTYPE.GetTypeString(25));
+
+            // The XML export writes the table Items of XMLImportExport.
+            XMLImportExport xml = new XMLImportExport();
+            DataRow dr = ItemRow("/A", "T");
+            DataRow n = xml.Tables["Items"].NewRow();
+            foreach (string c in new[] { "EngineeringName", "Accessrights", "CanonialType", "Intervall", "LowScale", "HighScale", "Itemname" }) n[c] = dr[c];
+            n["Hierarchie"] = dr["Hierachie"];
+            xml.Tables["Items"].Rows.Add(n);
+            string file = Path.Combine(Path.GetTempPath(), "garderen_" + Guid.NewGuid().ToString("N") + ".xml");
+            xml.WriteXml(file, XmlWriteMode.IgnoreSchema);
+            XMLImportExport back = new XMLImportExport();
+            back.ReadXml(file);
+            Assert.Equal("T", back.Tables["Items"].Rows[0]["Itemname"]);
+            Assert.Equal(100.0, Convert.ToDouble(back.Tables["Items"].Rows[0]["HighScale"]));
+        }
+    }
+}
