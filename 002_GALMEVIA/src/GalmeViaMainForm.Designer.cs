@@ -11,7 +11,7 @@ namespace GALMEVIA
 		internal ToolStripMenuItem AddInMI;
 		private ToolStripMenuItem FileMI, OpenMI, SaveToFileMI, LoadFromFileMI, ExportMI, ExitMI;
 		private ToolStripMenuItem LineDiaMI, HisLineDiaMI, BarDiaMI, TablesMI, ProcessDiaMI;
-		private ToolStripMenuItem AlarmListMI, EventMI, CommStatusMI, ViewerMI, LineDiaViewerMI, WindowMI, HelpMI;
+		private ToolStripMenuItem AlarmListMI, EventMI, CommStatusMI, ViewerMI, LineDiaViewerMI, ProgramEitorMI, WindowMI, HelpMI;
 		private ToolStripButton OpenBTN, LineDiaBTN, SaveBTN;
 
 		private static ToolStripMenuItem Item(string szName, string szText, EventHandler onClick, params ToolStripItem[] items)
@@ -72,6 +72,7 @@ namespace GALMEVIA
 				frm.MdiParent = this;
 				frm.Show(m_Server, m_CultureString);
 			});
+			this.ProgramEitorMI = Item("ProgramEitorMI", "Programmeditor", new EventHandler(this.ProgramEitorMI_Click));
 			this.AddInMI = Item("AddInMI", "AddIn", null);
 			this.AddInMI.Visible = false;
 			this.WindowMI = Item("WindowMI", "Fenster", null,
@@ -87,7 +88,7 @@ namespace GALMEVIA
 			this.menuStrip1 = new MenuStrip();
 			this.menuStrip1.Name = "menuStrip1";
 			this.menuStrip1.Items.AddRange(new ToolStripItem[] { FileMI, LineDiaMI, HisLineDiaMI, BarDiaMI, TablesMI, ProcessDiaMI,
-				AlarmListMI, EventMI, CommStatusMI, ViewerMI, LineDiaViewerMI, AddInMI, WindowMI, HelpMI });
+				AlarmListMI, EventMI, CommStatusMI, ViewerMI, LineDiaViewerMI, ProgramEitorMI, AddInMI, WindowMI, HelpMI });
 			this.menuStrip1.MdiWindowListItem = WindowMI;
 
 			this.OpenBTN = Button("OpenBTN", "Prozessbild", new EventHandler(this.OpenMI_Click));

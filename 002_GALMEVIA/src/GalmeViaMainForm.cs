@@ -353,6 +353,12 @@ namespace GALMEVIA
 		}
 		#endregion
 
+		/// <summary>Opens the setpoint-programmer editor on the active project.</summary>
+		private void ProgramEitorMI_Click(object sender, EventArgs e)
+		{
+			new ProgramEditor(m_CultureString, m_ConfigData, m_Server, new COMMANDLINEPARA()).Show();
+		}
+
 		private void OpenMI_Click(object sender, EventArgs e)
 		{
 			OpenFileDialog dlg = new OpenFileDialog();

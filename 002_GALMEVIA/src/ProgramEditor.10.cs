@@ -2,9 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using TordeVel;
-using PELRAVELOpcNetApi;
 using NorlaRel;
-using GALMEVIA_PC.Language;
 using PELRAVELProjectBase;
 
 

@@ -390,7 +390,7 @@ namespace GALMEVIA
         {
             // Credentials are asked for only when send rights are configured. If the dialog is not
             // confirmed, nothing is downloaded.
-            if (m_ConfigData.CnfConfig.SendVal != UserRights.NoRights)
+            if (m_ConfigData.CnfConfig.SendVal != UserRights.None)
             {
                 UserAndPasswordForm frm = new UserAndPasswordForm(m_CultureString);
                 if (!frm.ShowDialog(m_ConfigData.CnfData.SendVal, m_ConfigData.CnfData))

@@ -5,9 +5,9 @@ using C1.Win.C1FlexGrid;
 using System.Data;
 using System.Windows.Forms;
 using Opc;
+using Convert = System.Convert;
 using Opc.Da;
 using TordeVel;
-using PELRAVELOpcNetApi;
 using NorlaRel;
 namespace GALMEVIA
 {

@@ -8,18 +8,14 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using Opc;			/* da: OPC.Da */
+using Convert = System.Convert;
 using Opc.Da;		/* da: OPC Data Access */
-using OpcRcw.Da;	/* da: OPC Data Access RCW */
 
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1FlexGrid.Util;
 
 using TordeVel;
-using PELRAVELOpcNetApi;
-using PELRAVELOpcNetApi.Da;
-using PELRAVELOpcNetApi.Classic.Da;
-using PELRAVELOpcNetApi.Classic.Da.Types;
 using NorlaRel;
 
 namespace GALMEVIA

@@ -8,24 +8,7 @@ using C1.Win.C1FlexGrid;
 using TordeVel;
 
 namespace GALMEVIA {
-    internal class ProgramEditor : System.Windows.Forms.Form {
-        /// <summary>
-        /// These indices must match the column layout of the segment grid c1FG, so moving a column
-        /// there means changing its constant here.
-        /// </summary>
-        private const int GBSEGM_COL = 10;		// gosub segment no column in the c1flexgrid SEGS
-        private const int GBCYCLES_COL = 11;	// gosub cycles column
-        private const int ENDTYPE_COL = 12;		// and end type in the last segment
-        private const int USERVAL_COL = 13;		// userval column (gosub feature)
-
-        private C1FlexGrid c1FG;
-        private C1FlexGrid c1FG2;
-        private PELRAVELResources m_Res;
-
-        internal short m_nAnalogeSpuren;		// channel count (1 or 2 channels)
-
-        private bool m_bStylesDone;
-
+    internal partial class ProgramEditor : System.Windows.Forms.Form {
         /// <summary>
         /// Adds all named styles once per form. noDecs only counts on the first call, because later
         /// calls skip the whole block and keep the first ValueInput format.

@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
-using MP = NorlaRel.PELRAVEL_ProcessPic;
 using TordeVel;
 namespace GALMEVIA
 {

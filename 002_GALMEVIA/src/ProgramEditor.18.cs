@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using TordeVel;
 using PELRAVELProjectBase;
-using PELRAVELOpcNetApi;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 namespace GALMEVIA

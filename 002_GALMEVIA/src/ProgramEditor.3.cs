@@ -4,12 +4,9 @@ using System.Windows.Forms;
 using System.IO;
 
 using TordeVel;
-using PELRAVELOpcNetApi;
 using C1.Win.C1FlexGrid;
-using MSIPROJECTBase;
 using System.Data.OleDb;
 using System.Data;
-using GALMEVIA.dgNewFn;
 using C1.Win.C1Chart;
 
 using NorlaRel;
@@ -363,7 +360,7 @@ namespace GALMEVIA
       catch (Exception e)
       {
         // Any failure is logged and shown, and the method then returns -1.
-        DebugInfo.AddMessageToLogFile((short)EVENTLOGTYP.EVENTLOG_ERROR_TYPE, "(NI-PED2) Exception: " + e.Message);
+        DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED2) Exception: " + e.Message);
         ShowMessage(e.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
       }
       return -1;
@@ -424,7 +421,7 @@ namespace GALMEVIA
       }
       catch (Exception e)
       {
-        DebugInfo.AddMessageToLogFile((short)EVENTLOGTYP.EVENTLOG_ERROR_TYPE, e.Message);
+        DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, e.Message);
       }
       return result;
     }

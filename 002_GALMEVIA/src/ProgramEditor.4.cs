@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Collections;
 using System.IO.Ports;
 
-using InterfaceReference = PELRAVELOpcNetApi.InterfaceReference;
-using ReferenceInformation = PELRAVELOpcNetApi.ReferenceInformation;
 using System.ComponentModel.Design;
 using System.Security.Principal;
 using System.Security.Permissions;

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using CTProjWin;
 using System.IO;
 using System.Data;
 using System.Drawing;
@@ -15,27 +14,6 @@ namespace GALMEVIA
     // ---------------------------------------------------------
     internal partial class ProgramEditor : Form
     {
-        private const int GBSEGM_COL = 10;
-        private const int GBCYCLES_COL = 11;
-        private const int ENDTYPE_COL = 12;
-        private const int USERVAL_COL = 13;
-
-        internal ToolStripComboBox PNrComboBox;
-        internal ToolStripComboBox ProgramComboBox;
-        private C1FlexGrid c1FG;
-
-        private PELRAVELResources m_Res = null;
-        private MSICONFIGSTRUCT m_ConfigData;
-        internal short m_nAnalogeSpuren = 8;
-        internal short m_nDigitaleSpuren = 8;
-        /// <summary>
-        /// Number of segments written per program on save.
-        /// </summary>
-        internal short m_AnzSegmente = 60;
-        internal String m_ProgramFile;
-        internal String m_ProgramPath;
-        internal short m_NoAddParameter = 16;
-        private bool m_bStylesDone = false;
 
         private String m_CultureString = "";
         internal SEGMENT[,] SegmASpuren = null;

@@ -6,7 +6,6 @@ using C1.Win.C1FlexGrid;
 using System.Data.OleDb;
 using System.Data;
 using TordeVel;
-using PELRAVELOpcNetApi;
 
 #endregion
 

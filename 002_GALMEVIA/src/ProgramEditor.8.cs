@@ -7,7 +7,6 @@ using TordeVel;
 
 using C1.Win.C1Chart;
 
-using PELRAVELOpcNetApi;
 
 
 

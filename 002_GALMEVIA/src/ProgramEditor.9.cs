@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using TordeVel;
-using PELRAVELOpcNetApi;
 using C1.Win.C1FlexGrid;
 using C1.Win.C1Chart;
 
@@ -705,7 +704,7 @@ namespace GALMEVIA
 			catch (Exception exp)
 			{
 				// Errors here are only logged, not shown to the user.
-				DebugInfo.AddMessageToLogFile(OnLineData.Error, "(NI-OV1) Exception: " + exp.Message);
+				DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-OV1) Exception: " + exp.Message);
 			}
 		}
 		private void ValueLabelChangedHandler(object sender, EventArgs e)

@@ -204,15 +204,18 @@ namespace GALMEVIA
 
         private Opc.Da.Server m_Server;                // Der OPC-Client ist identisch mit dem Projekt-Name aus LocalInfo.mdb
 
-        internal short m_nAnalogeSpuren;
-        internal short m_nDigitaleSpuren;
-        internal short m_AnzSegmente;
+        internal short m_nAnalogeSpuren = 8;
+        internal short m_nDigitaleSpuren = 8;
+        /// <summary>
+        /// Number of segments written per program on save.
+        /// </summary>
+        internal short m_AnzSegmente = 60;
         internal short m_AnzProgs;
         internal string m_ProgramFile;
         internal string m_ProgramPath;
         internal short m_ProgID;
         internal short m_Gradient;
-        internal short m_NoAddParameter;        // 2408 - weg lassen Intensität und Schaltkontakte
+        internal short m_NoAddParameter = 16;        // 2408 - weg lassen Intensität und Schaltkontakte
 
         internal byte m_DevAddr;                // BSID im OPC Client/Server - Dialog
         private PROGRAMMERTYPE m_ProgType;
@@ -413,7 +416,7 @@ namespace GALMEVIA
             {
                 // A failure part-way leaves the grid built only up to that step. The exception is
                 // logged and shown but not rethrown, so the caller goes on with a partial grid.
-                DebugInfo.AddMessageToLogFile((short)DebugInfo.DebugLevels.LAST_POINT, "(NI-PED2) Exception: " + Exc.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED2) Exception: " + Exc.Message);
                 MessageBox.Show(Exc.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }

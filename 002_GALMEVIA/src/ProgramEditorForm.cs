@@ -4,11 +4,9 @@ using System.Collections;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using CustomMsgBox;
 using System.Data;
 using C1.Win.C1FlexGrid;
 using TordeVel;
-using PELRAVEL_PROCESS_PIC;
 using GALMEVIA;
 
 namespace GALMEVIA
@@ -242,7 +240,7 @@ namespace GALMEVIA
         private void WriteToErrorFile(string szMsg)
         {
             string szStr = "";
-            if (m_ARGS.Mode == EDITORMODE.NONE || String.IsNullOrEmpty(m_ARGS.ErrorFile))
+            if (m_ARGS.Mode == EDITORMODE.Nothing || String.IsNullOrEmpty(m_ARGS.ErrorFile))
             {
                 return;
             }
@@ -579,7 +577,7 @@ namespace GALMEVIA
             bool bEnableEditing = false;
 			// When user rights are set up, the password dialog decides whether editing is allowed.
 			// Without rights, the menu item just toggles the current state of c1FG.
-			if ( m_ConfigData.CnfConfig.Config != TordeVel.UserRights.none )
+			if ( m_ConfigData.CnfConfig.Config != TordeVel.UserRights.None )
 			{
 				TordeVel.UserAndPasswordForm UserForm = new TordeVel.UserAndPasswordForm(m_CultureString);
 				bEnableEditing = UserForm.ShowDialog(m_ConfigData.CnfData.Config, m_ConfigData.CnfData);

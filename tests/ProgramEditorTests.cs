@@ -1,0 +1,197 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GALMEVIA;
+using Mono.Data.Sqlite;
+using TordeVel;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The setpoint-programmer editor of GALMEVIA on a new project, driven below its dialogs
+    /// (batch write mode: no message boxes).
+    /// </summary>
+    [Collection("SytaLin")]
+    public class ProgramEditorTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(ProgramEditorTests).Assembly.CodeBase).LocalPath);
+
+        static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
+
+        static object Call(object o, string name, params object[] args)
+        {
+            MethodInfo m = o.GetType().GetMethods(All).Single(x => x.Name == name && x.GetParameters().Length == args.Length);
+            return m.Invoke(o, args);
+        }
+
+        /// <summary>A new project in a fresh folder with one programmer of each kind.</summary>
+        static MSICONFIGSTRUCT NewProject()
+        {
+            MSICONFIGSTRUCT cnf = new MSICONFIGSTRUCT();
+            string dir = Path.Combine(Path.GetTempPath(), "progedit_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            cnf.CnfData.szBaseDir = Path.Combine(dir, "Project");
+            cnf.CnfData.szDataDir = "Data";
+            cnf.CnfData.szName = "Plant";
+            cnf.SingleLines = new SINGLELINECONFIG[0];
+            string project = Path.Combine(cnf.CnfData.szBaseDir, "Data", "Plant");
+            Assert.True(new PELRAVELConfDB().CreateNewProjectDatabase(Path.Combine(Bin, "Templates"), project));
+            // the template of new program databases: DatabaseAccess looks beside the base folder
+            // (it cuts the last '/' part), then beside the program, here the test host
+            Directory.CreateDirectory(Path.Combine(dir, "Templates"));
+            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "Templates", "His_tmpl.cdb"));
+            new DebugInfo("ProgramEditor.log", cnf.CnfData.szBaseDir, "PELRAVEL-NICE", 1, false);
+            Exec(project + "_Progr.cdb", "INSERT INTO ProgrammgeberKS108 (Prog_ID, Name, IfcNo, DevAddr, DeviceType, Directory, DBFile, KS108Directory, ATracks, DTracks, " +
+                "ATrack1Title, ATrack1Unit, ATrack1Min, ATrack1Max, ATrack2Title, ATrack2Min, ATrack2Max, DTrack1Title) " +
+                "VALUES (1, 'Ofen108', 1, 1, 41, '', 'Ofen108', 'REZ', 2, 1, 'Temp', '°C', 0, 1200, 'Druck', 0, 10, 'Tuer')");
+            Exec(project + "_ProgrEuroTh.cdb", "INSERT INTO Programmgeber350x (Prog_ID, Name, Device, DeviceType, IfcNo, DevAddr, Directory, DBFile, NoDecs, " +
+                "Nr_Progs, Anz_Segm, Anz_Add, ATracks, DTracks, ATrack1Title, ATrack1Min, ATrack1Max) " +
+                "VALUES (2, 'Ofen3504', '3504', 53, 2, 1, '', 'Ofen3504', 1, 5, 8, 0, 1, 0, 'Temp', 0, 1200)");
+            return cnf;
+        }
+
+        static void Exec(string file, string sql)
+        {
+            using (SqliteConnection conn = new SqliteConnection("Data Source=" + file))
+            {
+                conn.Open();
+                new SqliteCommand(sql, conn).ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>The editor as a command line in write mode opens it: no message boxes, errors to the error file.</summary>
+        static Form Editor(MSICONFIGSTRUCT cnf, string programmer, string errorFile = null)
+        {
+            Type tArgs = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.COMMANDLINEPARA");
+            object args = Activator.CreateInstance(tArgs);
+            tArgs.GetField("Mode").SetValue(args, Enum.Parse(tArgs.GetField("Mode").FieldType, "Write"));
+            tArgs.GetField("Programmer").SetValue(args, programmer);
+            tArgs.GetField("ErrorFile").SetValue(args, errorFile);
+            Type t = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.ProgramEditor");
+            return (Form)Activator.CreateInstance(t, All, null, new object[] { "de", cnf, null, args }, null);
+        }
+
+        static ToolStripComboBox Combo(Form editor, string name) { return (ToolStripComboBox)Field(editor, name); }
+
+        static C1.Win.C1FlexGrid.C1FlexGrid Grid(Form editor) { return (C1.Win.C1FlexGrid.C1FlexGrid)Field(editor, "c1FG"); }
+
+        /// <summary>Segment 1 of track 1 of a KS108 recipe: one hour up to 500 from 20.</summary>
+        static void EditKS108(Form editor)
+        {
+            C1.Win.C1FlexGrid.C1FlexGrid fg = Grid(editor);
+            fg[2, 5] = "20";
+            fg[3, 4] = "001:00:00";
+            fg[3, 5] = "500";
+            Call(editor, "ReadEditorGridKS108");
+        }
+
+        static object SegmKS108(Form editor, int track, int segm, string name) { return Field(((Array)Field(editor, "SegmASpurenKS108")).GetValue(track, segm), name); }
+
+        [Fact]
+        public void KS108_CreateSaveReload()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            using (Form editor = Editor(cnf, null))
+            {
+                Assert.Equal(new[] { "Ofen108", "Ofen3504" }, Combo(editor, "ProgrammerComboBox").Items.Cast<string>());
+                Assert.Equal("Ofen108", Combo(editor, "ProgrammerComboBox").Text);
+                // a new recipe as the New menu makes it after its dialog: default segments, then the grid
+                Call(editor, "ClearKS108Program");
+                Call(editor, "InitDefaultSegments", (short)6);
+                Call(editor, "MakeEditorGridKS108");
+                Call(editor, "FillEditorGridKS108");
+                EditKS108(editor);
+                Call(editor, "SaveKS108ToDatabase", "Rampe1", (short)7);
+                Call(editor, "InitProgramEditor", "Rampe1", "Ofen108", (short)7, true, false);
+                Assert.Equal("Rampe1", Combo(editor, "ProgramComboBox").Text);
+                Assert.Equal("007", Combo(editor, "PNrComboBox").Text);
+            }
+            // reopened: the saved recipe with its values, in the grid and the chart
+            using (Form editor = Editor(cnf, "Ofen108"))
+            {
+                Assert.Contains("Rampe1", Combo(editor, "ProgramComboBox").Items.Cast<string>());
+                Assert.Equal(500f, SegmKS108(editor, 0, 1, "SetValue"));
+                Assert.Equal(3600, SegmKS108(editor, 0, 1, "SegmTime"));
+                Assert.Equal("500", Convert.ToString(Grid(editor)[3, 5]));
+            }
+        }
+
+        [Fact]
+        public void KS108_RecipeTextExportImport()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            string file = Path.Combine(cnf.CnfData.szBaseDir, "007_Rampe1.txt");
+            using (Form editor = Editor(cnf, null))
+            {
+                Call(editor, "InitDefaultSegments", (short)6);
+                Call(editor, "MakeEditorGridKS108");
+                Call(editor, "FillEditorGridKS108");
+                EditKS108(editor);
+                Assert.True((bool)Call(editor, "WriteKS108TextRezeptFile", file));
+                Call(editor, "ClearKS108Program");
+                Assert.Equal(0, (int)Call(editor, "ParseRezeptFile", file));
+                Assert.Equal(500f, SegmKS108(editor, 0, 1, "SetValue"));
+                Assert.Equal(3600, SegmKS108(editor, 0, 1, "SegmTime"));
+            }
+        }
+
+        [Fact]
+        public void Eurotherm3504_CreateSaveReload()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            using (Form editor = Editor(cnf, "Ofen3504"))
+            {
+                Assert.Equal("Ofen3504", Combo(editor, "ProgrammerComboBox").Text);
+                C1.Win.C1FlexGrid.C1FlexGrid fg = Grid(editor);
+                fg[3, 4] = "800";
+                Call(editor, "ReadEditorGrid3504", 0, (int)(short)Field(editor, "m_AnzSegmente"));
+                Call(editor, "Save3504ToDatabase", "Haerten", (short)2);
+            }
+            using (Form editor = Editor(cnf, "Ofen3504"))
+            {
+                Assert.Contains("Haerten", Combo(editor, "ProgramComboBox").Items.Cast<string>());
+                Assert.Equal(800f, ((TordeVel.SegmentParameter350x[])Field(editor, "SegmSpuren3504"))[1].TargetSP1);
+            }
+        }
+
+        [Fact]
+        public void Eurotherm3504_DownloadWithoutServer_IsReportedInTheErrorFile()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            using (Form editor = Editor(cnf, "Ofen3504", "Fehler.txt"))
+            {
+                Call(editor, "WriteProgramInToDevice");
+                // the batch modes report to the error file in the base folder (the code's '\' path)
+                string file = cnf.CnfData.szBaseDir + "\\Fehler.txt";
+                Assert.True(File.Exists(file));
+                Assert.NotEmpty(File.ReadAllText(file).Trim());
+            }
+        }
+
+        [Fact]
+        public void Viewer_ProgramEditorMenu_OpensTheEditorOnTheActiveProject()
+        {
+            using (Timer tm = new Timer { Interval = 150 })
+            {
+                // dialogs of a first start (language, databases) and of the editor are cancelled
+                tm.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) { f.DialogResult = DialogResult.Cancel; f.Close(); }
+                };
+                tm.Start();
+                GalmeViaMainForm main = new GalmeViaMainForm();
+                main.Show();
+                MenuStrip menu = (MenuStrip)Field(main, "menuStrip1");
+                ((ToolStripMenuItem)menu.Items["ProgramEitorMI"]).PerformClick();
+                Form editor = Application.OpenForms.Cast<Form>().Single(f => f.Name == "ProgramEditor");
+                Assert.Same(Field(main, "m_Server"), Field(editor, "m_Server"));
+                Assert.Equal(((MSICONFIGSTRUCT)Field(main, "m_ConfigData")).CnfData.szName, ((MSICONFIGSTRUCT)Field(editor, "m_ConfigData")).CnfData.szName);
+                editor.Dispose();
+                main.Close();   // closing the viewer disconnects it from the server
+            }
+        }
+    }
+}
