@@ -237,16 +237,23 @@ namespace GALMEVIA
             this.c1FG.SelChange += new EventHandler(this.c1FG_SelChange);
             this.c1FG.Click += new EventHandler(this.c1FG_Click);
             this.c1FG.Validating += new System.ComponentModel.CancelEventHandler(this.c1FG_Validating);
+            this.c1FG.CellChanged += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_CellChanged);
+            this.c1FG.EnterCell += new EventHandler(this.c1FG_EnterCell);
+            this.c1FG.RowColChange += new EventHandler(this.c1FG_RowColChange);
+            this.c1FG.MouseEnterCell += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_MouseEnterCell);
+            this.c1FG.MouseLeaveCell += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_MouseLeaveCell);
             this.c1FG2 = new C1.Win.C1FlexGrid.C1FlexGrid();
             this.c1FG2.Name = "c1FG2";
             this.c1FG2.Dock = DockStyle.Fill;
             this.c1FG2.AfterEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG2_AfterEdit);
             this.c1FG2.BeforeEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG2_BeforeEdit);
+            this.c1FG2.CellChanged += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG2_CellChanged);
             this.c1FG3 = new C1.Win.C1FlexGrid.C1FlexGrid();
             this.c1FG3.Name = "c1FG3";
             this.c1FG3.Dock = DockStyle.Fill;
             this.c1FG3.AfterEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG3_AfterEdit);
             this.c1FG3.BeforeEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG3_BeforeEdit);
+            this.c1FG3.CellChanged += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG3_CellChanged);
 
             this.tabPage1 = new TabPage("Segmente");
             this.tabPage1.Name = "tabPage1";
