@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Mono.Data.Sqlite;
 using Opc;
 using TalneTo;
 using TordeVel;
@@ -22,43 +21,18 @@ namespace Tests
     public class TalneToTests : IDisposable
     {
         const string Url = "opcda://localhost/PELRAVEL.MSIOPCServerW/{46f7c7e1-bc9d-48fb-a586-d1927786fa46}";
-        const string Source = "PELRAVEL_Internals/ProjectName", ProjectName = "TalneToTest";
+        const string Source = "PELRAVEL_Internals/ProjectName";
         // An item whose MSIFUNCTION is "WriteValue(#'B';false;false)", and its target.
         const string FunctionItem = "A", Target = "B";
         static readonly string Bin = Path.GetDirectoryName(new Uri(typeof(TableDia).Assembly.CodeBase).LocalPath);
-        readonly string config = Path.Combine(Bin, "PELRAVEL-NICE.Config.xml"), dir = Path.Combine(Path.GetTempPath(), "talneto_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        readonly string config = Path.Combine(Bin, "PELRAVEL-NICE.Config.xml"), dir;
         readonly byte[] saved;
 
-        /// <summary>The project as the designer writes it: on the simulation port (Schnittstelle 19) A, whose function writes its value to B, and B.</summary>
+        /// <summary>The server's project as the designer writes it (ServerProject.Write): on the simulation port A, whose function writes its value to B, and B.</summary>
         public TalneToTests()
         {
             saved = File.Exists(config) ? File.ReadAllBytes(config) : null;
-            string cdb = Path.Combine(dir, "DATA", ProjectName + ".cdb");
-            Directory.CreateDirectory(Path.GetDirectoryName(cdb));
-            File.Copy(Path.Combine(Bin, "Templates", "Project_tmpl.cdb"), cdb);
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + cdb))
-            {
-                c.Open();
-                const string items = "INSERT INTO Items (PID,Hierachie,Itemname,Interfacenummer,Adresse,GeraeteFamilie,GeraeteCodierung,Accessrights,CanonialType,Intervall,LowInstrumentRange,HighInstrumentRange," +
-                    "LowScale,HighScale,DeviceParameter1,DeviceParameter2,DeviceParameter3,Defaultwert,Deaktiviert,OpcItem,Einheit,FormelAktivieren,Formel,PELRAVELFunktionAktivieren,PELRAVELFunktion," +
-                    "FreigabeKanal,FreigabeBedingung,LimitHiHiAktivieren,LimitHiHi,AlarmtextHiHi,Softwarealarme,Historiengruppe) VALUES ";
-                foreach (string s in new[] { "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,Port,BlockAdresse) VALUES (1,0,19,500,1,0,0)", "INSERT INTO Devices VALUES (1,1,0,7,'KS98',NULL)",
-                    items + "(1,'/','A',1,1,0,7,3,5,100,0,1000,0,1000,1,3,4,0,0,0,'',0,'',1,'WriteValue(#''B'';false;false)','','',0,0,'',0,'')",
-                    items + "(2,'/','B',1,1,0,7,3,5,100,0,1000,0,1000,2,3,4,0,0,0,'',0,'',0,'','','',0,0,'',0,'')" })
-                    using (SqliteCommand cmd = new SqliteCommand(s, c)) cmd.ExecuteNonQuery();
-            }
-            string file = Bin.Replace('/', '\\') + "\\PELRAVEL-NICE.Config.xml";
-            MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
-            if (saved == null) Answer(DialogResult.Cancel, () => new ProgramConfig().Init(ref cd, Bin, "PELRAVEL-NICE", "en"));
-            ProgramConfig pc = new ProgramConfig();
-            CONFIGSERVER cs = new CONFIGSERVER();
-            pc.Open(file);
-            pc.DeleteProject(ProjectName);
-            Assert.True(pc.AddProject(new CONFIG { szName = ProjectName, szBaseDir = dir.Replace('/', '\\'), szDataDir = "DATA", szHisDir = "HIS", szAlrDir = "ALR", DeviceRetryTime = 120 }, "PELRAVEL-NICE"));
-            Assert.True(pc.Update() && pc.Open(file) && pc.SetProjectAsActive(ProjectName) && pc.ReadConfiguration(ref cs));
-            cs.Separator = "/";
-            cs.Testmode = 0;
-            Assert.True(pc.ChangeConfiguration(cs) && pc.Update());
+            dir = ServerProject.Write();
         }
 
         public void Dispose()
