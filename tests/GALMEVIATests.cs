@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,9 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using C1Chart = C1.Win.C1Chart.C1Chart;
+using ChartDataSeries = C1.Win.C1Chart.ChartDataSeries;
+using C1.Win.C1FlexGrid;
 using GALMEVIA;
 using Mono.Data.Sqlite;
 using NorlaRel;
@@ -17,33 +21,75 @@ namespace Tests
 {
     /// <summary>
     /// The runtime viewer GALMEVIA: its main window with the configuration in the program folder
-    /// (PELRAVEL-NICE, shared with the server, hence the server's collection) and no licence.
+    /// (PELRAVEL-NICE, shared with the server, hence the server's collection) and no licence. Each
+    /// test serves the server tests' project (ServerProject.Write); Dispose puts the configurations back.
     /// </summary>
     [Collection("SytaLin")]
-    public class GALMEVIATests
+    public class GALMEVIATests : IDisposable
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        // The server's configuration beside SytaLin.dll and the viewer's beside its program (here the test host)
+        readonly string[] configs = { Path.Combine(ServerProject.Bin, "PELRAVEL-NICE.Config.xml"), Path.Combine(Application.StartupPath, "PELRAVEL-NICE.Config.xml") };
+        readonly byte[][] saved;
+        readonly string project;
+
+        /// <summary>Both read the one configuration, as in the program folder.</summary>
+        public GALMEVIATests()
+        {
+            saved = configs.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
+            project = ServerProject.Write();
+            File.Copy(configs[0], configs[1], true);
+        }
+
+        public void Dispose()
+        {
+            for (int i = 0; i < configs.Length; i++)
+                if (saved[i] != null) File.WriteAllBytes(configs[i], saved[i]);
+                else File.Delete(configs[i]);
+            Directory.Delete(project, true);
+        }
 
         static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
 
         static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, All).Invoke(o, args); }
 
-        /// <summary>Starts the viewer; dialogs a first start shows (language, databases) are cancelled.</summary>
-        static GalmeViaMainForm Start()
+        /// <summary>Runs a job while a timer answers each modal dialog it shows.</summary>
+        static void Answer(Action<Form> answer, Action job)
         {
-            GalmeViaMainForm main = null;
             using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 150 })
             {
-                t.Tick += delegate
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) { f.DialogResult = DialogResult.Cancel; f.Close(); }
-                };
+                t.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) answer(f); };
                 t.Start();
-                main = new GalmeViaMainForm();
+                job();
             }
-            main.Show();
-            return main;
         }
+
+        static void Answer(DialogResult result, Action job) { Answer(f => { f.DialogResult = result; f.Close(); }, job); }
+
+        /// <summary>Starts the viewer (dialogs a first start shows, language and databases, are cancelled),
+        /// runs the job and closes the viewer as the user does, which disconnects it from the server.</summary>
+        static void Viewer(Action<GalmeViaMainForm> job)
+        {
+            GalmeViaMainForm main = null;
+            Answer(DialogResult.Cancel, () => main = new GalmeViaMainForm());
+            main.Show();
+            try { job(main); }
+            finally { main.Close(); }
+        }
+
+        /// <summary>Saves the open windows with the menu's Save, typing the file name into the file dialog.</summary>
+        static void SaveSet(GalmeViaMainForm main, string file)
+        {
+            Answer(f =>
+            {
+                ComboBox name = Controls(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.Visible);
+                if (name == null || f.AcceptButton == null) return;
+                name.Text = file;
+                f.AcceptButton.PerformClick();
+            }, () => Call(main, "SaveToFileMI_Click", main, EventArgs.Empty));
+        }
+
+        static IEnumerable<Control> Controls(Control c) { return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Controls(x))); }
 
         static Form Picture(GalmeViaMainForm main) { return main.MdiChildren.Single(f => f.GetType().Name == "ProcessDiagramForm"); }
 
@@ -68,7 +114,7 @@ namespace Tests
         [Fact]
         public void Start_WithoutLicence_NoPlugInsAreLoaded()
         {
-            using (GalmeViaMainForm main = Start())
+            Viewer(main =>
             {
                 Assert.True(main.IsMdiContainer);
                 MenuStrip menu = (MenuStrip)Field(main, "menuStrip1");
@@ -77,27 +123,27 @@ namespace Tests
                 Assert.Equal((byte)0, Field(main, "m_Optionen"));
                 Assert.False(((ToolStripMenuItem)Field(main, "AddInMI")).Visible);
                 Assert.Null(Field(main, "m_Projects"));
-            }
+            });
         }
 
         [Fact]
         public void Start_ConnectsToTheConfiguredServer_AndReadsThePids()
         {
-            using (GalmeViaMainForm main = Start())
+            Viewer(main =>
             {
                 Opc.Da.Server server = (Opc.Da.Server)Field(main, "m_Server");
                 Assert.NotNull(server);
                 Assert.True(server.IsConnected);
                 Assert.True((bool)Field(main, "m_bInitReadingDone"));
-                Assert.All(((Hashtable)Field(main, "m_PIDs")).Keys.Cast<object>(), k => Assert.IsType<uint>(k));
-            }
+                Assert.Equal("Ofen/Temp", ((Hashtable)Field(main, "m_PIDs"))[3u]);   // PID 3 in the project
+            });
         }
 
         [Fact]
         public void ProcessPicture_IsReadFromXml_WithTheAlarmTable()
         {
             string file = WritePicture("Ofen/Temp");
-            using (GalmeViaMainForm main = Start())
+            Viewer(main =>
             {
                 Assert.True((bool)Call(main, "OpenProcessDiagram", file));
                 Assert.Equal(file, Picture(main).Text);
@@ -105,7 +151,7 @@ namespace Tests
                 Assert.Equal("Ofen/Temp", Assert.IsType<Textout>(figures[0]).ItemParam.Itemname);
                 Assert.IsType<TableDiaAlrClass>(figures[1]);
                 Assert.False((bool)Call(main, "OpenProcessDiagram", file + ".missing"));
-            }
+            });
         }
 
         [Fact]
@@ -113,17 +159,11 @@ namespace Tests
         {
             string picture = WritePicture("Ofen/Temp");
             string set = Path.Combine(Path.GetTempPath(), "galmevia_" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".dia.xml");
-            using (GalmeViaMainForm main = Start())
+            Viewer(main =>
             {
                 Assert.True((bool)Call(main, "OpenProcessDiagram", picture));
-                // what SaveToFile does once the file dialog has given the name
-                Type t = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.LoadSaveDiagrams");
-                object lsd = Activator.CreateInstance(t, All, null, new object[] { main, Field(main, "m_Res"), Field(main, "m_ConfigData"), "en" }, null);
-                APPLDIAS dias = new APPLDIAS { LineChartData = new LINECHART[0], BarChartData = new BARCHART[0], TableData = new TABLE[0], ProcessData = new PROCESS[1] };
-                dias.DiaHeader.szName = ((MSICONFIGSTRUCT)Field(main, "m_ConfigData")).CnfData.szName;
-                dias.DiaHeader.NoProcessDia = 1;
-                t.GetField("m_DiaData", All).SetValue(lsd, dias);
-                Assert.True((bool)Call(lsd, "SaveDiagramsToFile", set));
+                SaveSet(main, set);
+                Assert.True(File.Exists(set));
                 foreach (Form f in main.MdiChildren) f.Close();
                 Application.DoEvents();
                 Assert.Empty(main.MdiChildren);
@@ -131,7 +171,7 @@ namespace Tests
                 Assert.True((bool)Call(main, "LoadDiagrams", set));
                 Assert.Equal(picture, Picture(main).Text);
                 Assert.Equal(2, Figures(Picture(main)).Count);
-            }
+            });
         }
     
         /// <summary>Pumps messages until the condition holds (10 s at most).</summary>
@@ -148,7 +188,7 @@ namespace Tests
         [Fact]
         public void LineDiagram_ShowsTheValuesOfTheServer()
         {
-            using (GalmeViaMainForm main = Start())
+            Viewer(main =>
             {
                 ArrayList[] items = { new ArrayList { new Opc.ItemIdentifier("PELRAVEL_Internals/MaxItems") }, new ArrayList() };
                 Form line = (Form)Call(main, "OpenLineDiagram", items, 1000, 900, (short)0);
@@ -157,7 +197,7 @@ namespace Tests
                 Assert.True(WaitFor(() => table[1, 1] != null && table[1, 1].ToString() != ""));
                 Opc.Da.ItemValueResult read = ((Opc.Da.Server)Field(main, "m_Server")).Read(new[] { new Opc.Da.Item(new Opc.ItemIdentifier("PELRAVEL_Internals/MaxItems")) })[0];
                 Assert.Equal(Convert.ToDouble(read.Value), Convert.ToDouble(table[1, 1]), 3);
-            }
+            });
         }
 
         /// <summary>The item's PID is unknown to the server here, so the picture uses the item name it was saved with.</summary>
@@ -165,14 +205,14 @@ namespace Tests
         public void ProcessPicture_ShowsTheValueOfItsItem()
         {
             string file = WritePicture("PELRAVEL_Internals/MaxItems", 4711);
-            using (GalmeViaMainForm main = Start())
+            Viewer(main =>
             {
                 Assert.True((bool)Call(main, "OpenProcessDiagram", file));
                 Textout text = (Textout)Figures(Picture(main))[0];
                 object max = ((Opc.Da.Server)Field(main, "m_Server")).Read(new[] { new Opc.Da.Item(new Opc.ItemIdentifier("PELRAVEL_Internals/MaxItems")) })[0].Value;
                 Assert.True(WaitFor(() => max.Equals(text.ItemParam.Value)), "value " + text.ItemParam.Value);
                 Assert.Contains(max.ToString(), text.Text);
-            }
+            });
         }
 
         /// <summary>A day of history of group "Grp" (PID 7) exported to CSV as ExportForm does on OK.</summary>
@@ -186,10 +226,13 @@ namespace Tests
             using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(his, "Grp_" + day.ToString("ddMMyyyy") + ".mdb")))
             {
                 c.Open();
-                foreach (string sql in new[] {
-                    "CREATE TABLE Measvalues (DateAndTime DATETIME, dwNanoSec INTEGER, PID1 INTEGER, Quality1 INTEGER, MeasValue1 DOUBLE, Modified1 SMALLINT, IntRef1 INTEGER)",
-                    "INSERT INTO Measvalues VALUES ('" + day.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") + "', 0, 7, 192, 12.25, 0, 1)" })
-                    using (SqliteCommand cmd = new SqliteCommand(sql, c)) cmd.ExecuteNonQuery();
+                using (SqliteCommand cmd = new SqliteCommand("CREATE TABLE Measvalues (DateAndTime DATETIME, dwNanoSec INTEGER, PID1 INTEGER, Quality1 INTEGER, MeasValue1 DOUBLE, Modified1 SMALLINT, IntRef1 INTEGER)", c))
+                    cmd.ExecuteNonQuery();
+                using (SqliteCommand cmd = new SqliteCommand("INSERT INTO Measvalues VALUES (@t, 0, 7, 192, 12.25, 0, 1)", c))
+                {
+                    cmd.Parameters.AddWithValue("@t", day.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"));
+                    cmd.ExecuteNonQuery();
+                }
             }
             MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
             cd.CnfData = new CONFIG { szName = "Standard", szBaseDir = dir, szHisDir = "HIS", szDataDir = "DATA" };
@@ -216,6 +259,128 @@ namespace Tests
             string text = File.ReadAllText(csv);
             Assert.Contains("Ofen/Temp;", text);
             Assert.Matches(@"12[.,]25", text);
+        }
+
+        /// <summary>The server serves the project's interface items: the licence state is set in the test's own code.</summary>
+        static Opc.Da.Server Licensed(GalmeViaMainForm main)
+        {
+            ServerProject.License(SytaLin.LicenseInfo.Demo);
+            return (Opc.Da.Server)Field(main, "m_Server");
+        }
+
+        static bool Write(Opc.Da.Server server, string item, double value)
+        {
+            return server.Write(new[] { new Opc.Da.ItemValue(item) { Value = value } })[0].ResultID.Succeeded();
+        }
+
+        static C1Chart[] Bars(Form bar) { return (C1Chart[])Field(bar, "bars"); }
+
+        static double? Bar(Form bar, int i)
+        {
+            ChartDataSeries s = Bars(bar)[i].ChartGroups.Group0.ChartData.SeriesList[0];
+            return s.Y.Length > 0 ? Convert.ToDouble(s.Y[0]) : (double?)null;
+        }
+
+        [Fact]
+        public void BarDiagram_BarsOfTwoItemsFollowTheirValues_AndASavedSetReopensThem()
+        {
+            string set = Path.Combine(Path.GetTempPath(), "galmevia_" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".dia.xml");
+            Viewer(main =>
+            {
+                Opc.Da.Server server = Licensed(main);
+                ArrayList[] items = { new ArrayList { new Opc.ItemIdentifier("A"), new Opc.ItemIdentifier("Ofen/Temp") } };
+                Form bar = (Form)Call(main, "OpenBarDiagram", items, 200);
+                Assert.NotNull(bar);
+                Assert.True(Write(server, "A", 12.5));
+                Assert.True(Write(server, "Ofen/Temp", 150.0));
+                C1Chart temp = Bars(bar)[1];
+                Assert.True(WaitFor(() => Bar(bar, 0) == 12.5 && Bar(bar, 1) == 150.0
+                    && temp.ChartGroups.Group0.ChartData.SeriesList[0].FillStyle.Color1 == temp.ChartArea.AxisY.ValueLabels[3].Color));   // past its HiHi limit
+                SaveSet(main, set);
+                bar.Close();
+                Application.DoEvents();
+
+                Assert.True((bool)Call(main, "LoadDiagrams", set));
+                Form reopened = main.MdiChildren.Single(f => f.GetType().Name == "BarDiagramForm");
+                Assert.Equal(new[] { "A", "Ofen/Temp" }, Bars(reopened).Select(c => c.ChartGroups.Group0.ChartData.SeriesList[0].Label));
+                Assert.True(Write(server, "A", 7.0));
+                Assert.True(WaitFor(() => Bar(reopened, 0) == 7.0));
+            });
+        }
+
+        [Fact]
+        public void AlarmTable_AnAcknowledgedAlarm_HasItsTimeAndUserInTheDayFile()
+        {
+            string day = Path.Combine(project, "ALR", "Alarm_" + DateTime.Now.ToString("ddMMyyyy") + ".mdb");
+            Func<string, object> alarm = column =>
+            {
+                try
+                {
+                    using (SqliteConnection c = new SqliteConnection("Data Source=" + day))
+                    using (SqliteCommand cmd = new SqliteCommand("SELECT " + column + " FROM Alarms WHERE Itemname = @item", c))
+                    {
+                        c.Open();
+                        cmd.Parameters.AddWithValue("@item", "Ofen/Temp");
+                        return cmd.ExecuteScalar();
+                    }
+                }
+                catch (SqliteException) { return null; }   // not written yet
+            };
+            Viewer(main =>
+            {
+                Assert.True(Write(Licensed(main), "Ofen/Temp", 150.0));
+                Assert.True(WaitFor(() => File.Exists(day) && alarm("Itemname") != null));
+                Call(main, "ShowAlarms");
+                Form alarms = main.MdiChildren.Single(f => f.GetType().Name == "AlarmTableForm");
+                C1FlexGrid grid = (C1FlexGrid)Field(alarms, "c1FlexGrid1");
+                int row = Enumerable.Range(1, grid.Rows.Count - 1).First(r => "Ofen/Temp".Equals(grid[r, 2]));
+                Answer(DialogResult.Yes, () => Call(alarms, "c1FlexGrid1_CellButtonClick", grid, new RowColEventArgs(row, 7)));
+            });
+            Assert.IsType<DateTime>(alarm("AckTime"));
+            Assert.Equal("..........", alarm("UserName"));
+        }
+
+        [Fact]
+        public void MessageList_ListsTheServersLastLines()
+        {
+            string log = Path.Combine(project, "MSG", "Message.log");
+            Viewer(main =>
+            {
+                Assert.True(WaitFor(() => File.Exists(log) && File.ReadAllText(log).Contains("] [I] PELRAVEL OPC DA Server")));
+                string[] lines = File.ReadAllLines(log);
+                List<string> listed = null;
+                Answer(f =>
+                {
+                    C1FlexGrid grid = (C1FlexGrid)Field(f, "C1FG1");
+                    listed = Enumerable.Range(1, grid.Rows.Count - 1).Select(r => "] [" + grid[r, 1] + "] " + grid[r, 2]).ToList();
+                    f.Close();
+                }, () => ((ToolStripMenuItem)Field(main, "EventMI")).PerformClick());
+                Assert.Contains(listed, m => m.StartsWith("] [I] PELRAVEL OPC DA Server"));
+                Assert.All(listed, m => Assert.Contains(lines, l => l.EndsWith(m)));
+            });
+        }
+
+        /// <summary>Fault: a value past the item's range, and an emptied box (which under Mono ended the
+        /// viewer), are answered by the form's range check; OK sends a value in range.</summary>
+        [Fact]
+        public void SendValue_OutOfRangeValue_IsAnsweredByTheRangeCheck()
+        {
+            Type t = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.SendValueForm");
+            using (Form form = (Form)Activator.CreateInstance(t, All, null, new object[] { new MSICONFIGSTRUCT(), new PELRAVELResources("en"), "en" }, null))
+            {
+                TextBox box = (TextBox)Field(form, "NewValueTB");
+                Button ok = (Button)Field(form, "buttonOK");
+                List<bool> okFor = new List<bool>();
+                object[] args = { 0.0, typeof(double), 0.0, 1000.0, (short)1, "Ofen/Temp", (short)0, null, true, "user" };
+                Answer(f =>
+                {
+                    if (okFor.Count > 0) return;
+                    foreach (string text in new[] { "", "2000", "500" }) { box.Text = text; okFor.Add(ok.Enabled); }
+                    ok.PerformClick();
+                }, () => Assert.Equal(DialogResult.OK, t.GetMethods(All).Single(m => m.Name == "ShowDialog" && m.GetParameters().Length == 10).Invoke(form, args)));
+                Assert.Equal(new[] { false, false, true }, okFor);
+                Assert.Equal(500.0, args[0]);
+            }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace GALMEVIA
   /// The Property Class for all alarm zones.
   /// </summary>
   [TypeConverter(typeof(PropertiesDeluxeTypeConverter))]
-  class AlarmPropertyClass
+  public class AlarmPropertyClass
   {
     // ---------------------------------------------------------------------
     // Class variables.

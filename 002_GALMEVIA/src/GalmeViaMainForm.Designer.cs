@@ -53,7 +53,7 @@ namespace GALMEVIA
 			this.TablesMI = Item("TablesMI", "Tabellen", null, Item("ActTableDiaMI", "Aktuell...", delegate { NewTableDiagram(); }));
 			this.ProcessDiaMI = Item("ProcessDiaMI", "Prozessbild...", new EventHandler(this.OpenMI_Click));
 			this.AlarmListMI = Item("AlarmListMI", "Alarme", delegate { ShowAlarms(); });
-			this.EventMI = Item("EventMI", "Meldungen", delegate { new MessageListForm(m_Res, m_CultureString).ShowDialog(Definitions.DBG_OUTPUT_ERROR); });
+			this.EventMI = Item("EventMI", "Meldungen", delegate { new MessageListForm(m_Res, m_CultureString).ShowDialog((short)(Definitions.DBG_OUTPUT_ERROR | Definitions.DBG_OUTPUT_DEBUG | Definitions.DBG_OUTPUT_INFO | Definitions.DBG_OUTPUT_WARN)); });
 			this.CommStatusMI = Item("CommStatusMI", "Kommunikationsstatus", delegate
 			{
 				CommStatusForm frm = new CommStatusForm(m_CultureString, m_ConfigData, m_Res);

@@ -267,10 +267,21 @@ namespace GALMEVIA
 			return frm.SetDiagramItems(subscription, items);
 		}
 
+		/// <summary>Live bar diagram, one bar per item picked in SelectDiaItems.</summary>
 		private bool NewBarDiagram()
 		{
-			ShowChild(new GardeRen.BardiaForm(m_CultureString, m_ConfigData, new MSIResources(m_CultureString)));
-			return true;
+			int nRefresh = 1000;
+			ArrayList[] items = new SelectDiaItems(m_ConfigData, m_Res, m_CultureString).ShowDialog(m_Server, ref nRefresh, m_CultureString);
+			if (items == null)
+				return false;
+			return OpenBarDiagram(items, nRefresh) != null;
+		}
+
+		internal BarDiagramForm OpenBarDiagram(ArrayList[] items, int nRefresh)
+		{
+			BarDiagramForm frm = new BarDiagramForm(m_Res);
+			ShowChild(frm);
+			return frm.SetDiagramItems(m_Server, items, nRefresh) ? frm : null;
 		}
 
 		/// <summary>History export of the items picked in SelectHisItemsForm (1 Access, 7 XML, 8 CSV).</summary>
@@ -331,7 +342,11 @@ namespace GALMEVIA
 				}
 			if (dias.BarChartData != null)
 				foreach (BARCHART bar in dias.BarChartData)
-					NewBarDiagram();
+				{
+					BarDiagramForm frm = new BarDiagramForm(m_Res);
+					ShowChild(frm);
+					frm.SetDiagram(m_Server, bar);
+				}
 			if (dias.ProcessData != null)
 				foreach (PROCESS proc in dias.ProcessData)
 					OpenProcessDiagram(proc.FileName);

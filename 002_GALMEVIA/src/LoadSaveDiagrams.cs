@@ -8,7 +8,6 @@ using System.Text;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 using TordeVel;
-using BarDiagramForm = GardeRen.BardiaForm;
 
 namespace GALMEVIA
 {

@@ -658,7 +658,11 @@ namespace GALMEVIA
 
 				if (string.IsNullOrEmpty(str))
 				{
-					NewValueTB.Text = null;
+					// Only text that is not yet empty is cleared: the assignment re-enters this
+					// check through NewValueTB_TextChanged, and under Mono clearing an empty box
+					// raises TextChanged again.
+					if (NewValueTB.Text.Length > 0)
+						NewValueTB.Text = null;
 					return false;
 				}
                 

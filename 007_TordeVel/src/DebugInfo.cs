@@ -33,6 +33,7 @@ namespace TordeVel
 			{
 				//always store the messages, either in a message-file or in a log-file.
 				//reset filepath of both files
+				m_File = null;
 				m_Path = szPath;
 				m_SoftwareType = szSoftwareType;
 				m_OutputMode = OutputMode;
@@ -481,11 +482,11 @@ namespace TordeVel
 					int posTimeEnd = lastMessage.IndexOf(" ] ");
 					if(posTimeStart != -1 && posTimeEnd != -1 && posTimeEnd > posTimeStart)
 					{
-						// The second Substring argument is a length, so it takes the date plus the
-						// " ] " and tag text after it; Trim and ToDateTime then depend on that
-						// trailing text being accepted.
+						// The second Substring argument is a length: with the "[ " at the start of
+						// the line it takes the date and one space, which Trim removes. The date is
+						// read in the format the writers above give it, whatever the culture.
 						string szTicks = lastMessage.Substring(posTimeStart + 2, posTimeEnd - 1);
-						DateTime dtMessage = System.Convert.ToDateTime(szTicks.Trim());
+						DateTime dtMessage = DateTime.ParseExact(szTicks.Trim(), "dd.MM.yyyy HH:mm:ss.fffffff", null);
 						if(dtMessage.Ticks >= dt.Ticks)
 						{
 							{

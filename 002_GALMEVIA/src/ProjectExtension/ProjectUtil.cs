@@ -22,7 +22,7 @@ namespace GALMEVIA.ProjectExtension
 			string sPath = Assembly.GetExecutingAssembly().CodeBase;
 			int nPos = sPath.LastIndexOf("://");
 			if (nPos != -1)
-				sPath = sPath.Substring(nPos + 4);
+				sPath = sPath.Substring(nPos + (sPath.IndexOf(':', nPos + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
 			nPos = sPath.LastIndexOf("/");
 			if (nPos != -1)
 				sPath = sPath.Substring(0, nPos);
