@@ -579,18 +579,20 @@ namespace TordeVel
 				if(m_File == null || m_File.IndexOf(".log") == -1)
 				{
                     string szBasePath = szPath;
-                    // Anything up to the last "://" is removed (with the "/" after it when a drive
-                    // follows), and then the part after the last "/" is cut off to leave a directory.
+                    // From an assembly's CodeBase, anything up to the last "://" is removed (with
+                    // the "/" after it when a drive follows), and then the part after the last "/"
+                    // (the file) is cut off to leave a directory. A folder path is kept whole, also
+                    // one with "/" separators.
                     int pos = szBasePath.LastIndexOf("://");
                     if(pos != -1)
                     {
                         szBasePath = szBasePath.Substring(pos + (szBasePath.IndexOf(':', pos + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
-                    }
-                    //cut off the last part of the path
-                    pos = szBasePath.LastIndexOf("/");
-                    if(pos != -1)
-                    {
-                        szBasePath = szBasePath.Substring(0, pos);
+                        //cut off the last part of the path
+                        pos = szBasePath.LastIndexOf("/");
+                        if(pos != -1)
+                        {
+                            szBasePath = szBasePath.Substring(0, pos);
+                        }
                     }
 
                     m_Path = szBasePath;
