@@ -149,13 +149,20 @@ namespace Tests
             short pos = 0;
             Assert.Equal(20.0, fp.EvaluateFormel("sqrt(16)+pow(2;3)*2", ref err, ref pos), 9);
             Assert.Equal(0UL, err);
-            Assert.Equal(1.0, fp.EvaluateFormel("(3>2)&&fabs(-1)", ref err, ref pos));
+            // && and || are logical, looser than the bitwise &, ^ and |; && binds tighter than ||.
+            foreach (var c in new[] { new { F = "(3>2)&&fabs(-1)", V = 1.0 }, new { F = "(5>3)&&(2>9)", V = 0.0 }, new { F = "0||1", V = 1.0 }, new { F = "1||0&&0", V = 1.0 }, new { F = "6&3|8^1", V = 11.0 } })
+            {
+                err = 0;
+                Assert.Equal(c.V, fp.EvaluateFormel(c.F, ref err, ref pos));
+                Assert.True(err == 0, c.F);
+            }
 
             DataTable items = new DataTable();
             items.Columns.Add("PID", typeof(int));
             items.Rows.Add(3);
             items.Rows.Add(4);
             Assert.Equal(0UL, fp.CheckFormularExpression("sqrt(#PID3) + pow(#PID4;2)", ref pos, items));
+            Assert.Equal(0UL, fp.CheckFormularExpression("#PID3 > 0 && #PID4 > 0", ref pos, items));
             Assert.Equal(12UL, fp.CheckFormularExpression("#PID3 + #PID9", ref pos, items));    // unknown item
             Assert.NotEqual(0UL, fp.CheckFormularExpression("#PID3 + * 2", ref pos, items));
 

@@ -137,7 +137,8 @@ namespace TordeVel
 
             Double dErg1 = BinaeresXOR(ref szExpr, ref ulError, ref nPos);
 
-            while (ulError == (UInt64)eParserErrorCodes.PARSER_NOERROR && GetFunctionOrOperand(ref szExpr, szOP) != null)
+            // "||" is left to BedingtesOR.
+            while (ulError == (UInt64)eParserErrorCodes.PARSER_NOERROR && !szExpr.StartsWith("||") && GetFunctionOrOperand(ref szExpr, szOP) != null)
             {
                 double dErg2 = BinaeresXOR(ref szExpr, ref ulError, ref nPos);
 
@@ -177,7 +178,8 @@ namespace TordeVel
 
             Double dErg1 = CMP(ref szExpr, ref ulError, ref nPos);
 
-            while (ulError == (UInt64)eParserErrorCodes.PARSER_NOERROR && GetFunctionOrOperand(ref szExpr, szOP) != null)
+            // "&&" is left to BedingtesAND.
+            while (ulError == (UInt64)eParserErrorCodes.PARSER_NOERROR && !szExpr.StartsWith("&&") && GetFunctionOrOperand(ref szExpr, szOP) != null)
             {
                 double dErg2 = CMP(ref szExpr, ref ulError, ref nPos);
 
