@@ -108,14 +108,17 @@ namespace Tests
                 Call(editor, "InitProgramEditor", "Rampe1", "Ofen108", (short)7, true, false);
                 Assert.Equal("Rampe1", Combo(editor, "ProgramComboBox").Text);
                 Assert.Equal("007", Combo(editor, "PNrComboBox").Text);
+                // edited and saved with Save: the stored rows are replaced
+                Grid(editor)[3, 5] = "750";
+                Call(editor, "SaveMI_Click", null, EventArgs.Empty);
             }
             // reopened: the saved recipe with its values, in the grid and the chart
             using (Form editor = Editor(cnf, "Ofen108"))
             {
                 Assert.Contains("Rampe1", Combo(editor, "ProgramComboBox").Items.Cast<string>());
-                Assert.Equal(500f, SegmKS108(editor, 0, 1, "SetValue"));
+                Assert.Equal(750f, SegmKS108(editor, 0, 1, "SetValue"));
                 Assert.Equal(3600, SegmKS108(editor, 0, 1, "SegmTime"));
-                Assert.Equal("500", Convert.ToString(Grid(editor)[3, 5]));
+                Assert.Equal("750", Convert.ToString(Grid(editor)[3, 5]));
             }
         }
 
@@ -154,7 +157,12 @@ namespace Tests
             {
                 Assert.Contains("Haerten", Combo(editor, "ProgramComboBox").Items.Cast<string>());
                 Assert.Equal(800f, ((TordeVel.SegmentParameter350x[])Field(editor, "SegmSpuren3504"))[1].TargetSP1);
+                // edited and saved with Save: segments and program parameters are replaced
+                Grid(editor)[3, 4] = "900";
+                Call(editor, "SaveMI_Click", null, EventArgs.Empty);
             }
+            using (Form editor = Editor(cnf, "Ofen3504"))
+                Assert.Equal(900f, ((TordeVel.SegmentParameter350x[])Field(editor, "SegmSpuren3504"))[1].TargetSP1);
         }
 
         [Fact]
