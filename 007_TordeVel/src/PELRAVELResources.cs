@@ -14,6 +14,8 @@ namespace TordeVel
 
         public PELRAVELResources(string szCulture)
         {
+            // Keys are asked for in more than one spelling (a grid's column name, e.g. "Device", for "DEVICE").
+            TordeVel.Resources.PELRAVELCommonStrings.ResourceManager.IgnoreCase = true;
             try
             {
                 m_Culture = string.IsNullOrEmpty(szCulture) ? CultureInfo.CurrentUICulture : new CultureInfo(szCulture);
