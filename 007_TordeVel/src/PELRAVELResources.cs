@@ -44,8 +44,9 @@ namespace TordeVel
         }
 
         /// <summary>
-        /// Relabels the form, its controls and their menu and toolbar items: each takes the text of
-        /// the key in its Tag ("Res=KEY") or else of its Name, where the resources hold one.
+        /// Relabels the form, its controls, their menu and toolbar items and the form's main menu: each
+        /// takes the text of the key in its Tag ("Res=KEY"; a main menu item's Tag is the key) or else
+        /// of its Name, where the resources hold one.
         /// </summary>
         public void ChangeTextInForm(Form form)
         {
@@ -53,6 +54,18 @@ namespace TordeVel
             if (TryGetText(form.Tag, form.Name, out text)) form.Text = text;
             ChangeTextInControls(form.Controls);
             if (form.ContextMenuStrip != null) ChangeTextInItems(form.ContextMenuStrip.Items);
+            if (form.Menu != null) ChangeTextInMenuItems(form.Menu.MenuItems);
+        }
+
+        /// <summary>The items of a main menu carry their key in Tag ("FileMI").</summary>
+        private void ChangeTextInMenuItems(Menu.MenuItemCollection items)
+        {
+            string text;
+            foreach (MenuItem item in items)
+            {
+                if (TryGetText(item.Tag, item.Tag as string ?? item.Name, out text)) item.Text = text;
+                ChangeTextInMenuItems(item.MenuItems);
+            }
         }
 
         private void ChangeTextInControls(Control.ControlCollection controls)
