@@ -179,39 +179,7 @@ namespace Tests
         [Fact]
         public void History_IsExportedToCsv()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "galmevia_" + Guid.NewGuid().ToString("N").Substring(0, 8));
-            DateTime day = DateTime.Today;
-            string his = Path.Combine(dir, "HIS", "Grp");
-            Directory.CreateDirectory(his);
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(his, "Grp_" + day.ToString("ddMMyyyy") + ".mdb")))
-            {
-                c.Open();
-                foreach (string sql in new[] {
-                    "CREATE TABLE Measvalues (DateAndTime DATETIME, dwNanoSec INTEGER, PID1 INTEGER, Quality1 INTEGER, MeasValue1 DOUBLE, Modified1 SMALLINT, IntRef1 INTEGER)",
-                    "INSERT INTO Measvalues VALUES ('" + day.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") + "', 0, 7, 192, 12.25, 0, 1)" })
-                    using (SqliteCommand cmd = new SqliteCommand(sql, c)) cmd.ExecuteNonQuery();
-            }
-            MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
-            cd.CnfData = new CONFIG { szName = "Standard", szBaseDir = dir, szHisDir = "HIS", szDataDir = "DATA" };
-            cd.CnfConfig.DbFormat = 1;
-            Type t = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.ExportForm");
-            using (Form export = (Form)Activator.CreateInstance(t, All, null, new object[] { "en", new PELRAVELResources("en") }, null))
-            {
-                t.GetField("SelectedItems", All).SetValue(export, new ArrayList[] { new ArrayList { "Ofen/Temp" } });
-                t.GetField("HisGroupName", All).SetValue(export, "Grp");
-                t.GetField("StartTime", All).SetValue(export, day);
-                t.GetField("EndTime", All).SetValue(export, day.AddDays(1));
-                t.GetField("m_ConfigData", All).SetValue(export, cd);
-                t.GetField("m_PIDs", All).SetValue(export, new Hashtable { { 7u, "Ofen/Temp" } });
-                t.GetField("nExportMode", All).SetValue(export, 8);
-                Assert.True((bool)Call(export, "InitExport"));
-                using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 150 })
-                {
-                    timer.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); };
-                    timer.Start();
-                    Call(export, "buttonOK_Click", export, EventArgs.Empty);
-                }
-            }
+            string dir = OleDbJobsTests.ExportHistory(8);
             string csv = Directory.GetFiles(dir, "*.csv", SearchOption.AllDirectories).Single();
             string text = File.ReadAllText(csv);
             Assert.Contains("Ofen/Temp;", text);

@@ -342,6 +342,13 @@ namespace SytaLin
 					m_daItem		= new OleDbDataAdapter(szSqlStr, m_conn);
 					m_dtItem		= new System.Data.DataTable("Items");
 					m_daItem.Fill(m_dtItem);
+					// Die folgenden Zeilen ermöglichen das UPDATE von Datenbanksätzen.
+					// Bedingung ist, daß Felder aus dem Index vorhanden sind, zB: Interfacenummer
+					OleDbCommandBuilder		cbItem		= new OleDbCommandBuilder(m_daItem);
+					// The command builder needs a primary key or unique column in the Items result
+					// to build the UPDATE. Without one, GetUpdateCommand throws and the item read
+					// counts as failed.
+					m_daItem.UpdateCommand				= cbItem.GetUpdateCommand();
 				}
 			}
 			catch(Exception ex)

@@ -59,17 +59,33 @@ namespace System.Data.OleDb
             return cmd;
         }
 
+        // An Excel workbook takes the statement as Jet wrote it (JetExcel); a database gets it in SQLite's terms.
+        JetExcel Excel()
+        {
+            if (m_Connection == null) throw new InvalidOperationException("Connection property has not been initialized.");
+            return m_Connection.m_Excel;
+        }
+
         public new OleDbDataReader ExecuteReader() { return ExecuteReader(CommandBehavior.Default); }
         public new OleDbDataReader ExecuteReader(CommandBehavior behavior)
         {
+            OleDbConnection closeConnection = (behavior & CommandBehavior.CloseConnection) != 0 ? m_Connection : null;
+            int nRecords;
+            if (Excel() != null)
+                return new OleDbDataReader(Excel().Execute(CommandText, m_Parameters, out nRecords) ?? new DataTable(), nRecords, closeConnection);
             SqliteCommand cmd = Build();
-            return new OleDbDataReader(cmd.ExecuteReader(behavior & ~CommandBehavior.CloseConnection), cmd,
-                (behavior & CommandBehavior.CloseConnection) != 0 ? m_Connection : null);
+            return new OleDbDataReader(cmd.ExecuteReader(behavior & ~CommandBehavior.CloseConnection), cmd, closeConnection);
         }
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return ExecuteReader(behavior); }
 
         public override int ExecuteNonQuery()
         {
+            int nRecords;
+            if (Excel() != null)
+            {
+                Excel().Execute(CommandText, m_Parameters, out nRecords);
+                return nRecords;
+            }
             using (SqliteCommand cmd = Build()) return cmd.ExecuteNonQuery();
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Jet OLE DB provider (System.Data.OleDb) over SQLite: the data reader. Columns
 // come back in the .NET types Jet gives its column types (LONG is Int32, SHORT Int16, YESNO
-// Boolean ...), and a column named twice in one row (SELECT a,* ...) is returned once.
+// Boolean ...), and a column named twice in one row (SELECT a,* ...) is returned once. An Excel
+// sheet's rows come as a DataTable with their own types.
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -11,8 +12,9 @@ namespace System.Data.OleDb
 {
     public sealed class OleDbDataReader : DbDataReader
     {
-        SqliteDataReader m_Reader;
+        DbDataReader m_Reader;
         SqliteCommand m_Command;
+        int m_nRecords = -1;
         OleDbConnection m_CloseConnection;
         List<int> m_Columns;
         Type[] m_Types;
@@ -25,6 +27,14 @@ namespace System.Data.OleDb
             MapColumns();
         }
 
+        internal OleDbDataReader(DataTable table, int nRecords, OleDbConnection closeConnection)
+        {
+            m_Reader = table.CreateDataReader();
+            m_nRecords = nRecords;
+            m_CloseConnection = closeConnection;
+            MapColumns();
+        }
+
         void MapColumns()
         {
             m_Columns = new List<int>();
@@ -33,14 +43,14 @@ namespace System.Data.OleDb
                 if (names.Add(m_Reader.GetName(i))) m_Columns.Add(i);
             m_Types = new Type[m_Columns.Count];
             for (int i = 0; i < m_Types.Length; i++)
-                m_Types[i] = JetSql.JetType(m_Reader.GetDataTypeName(m_Columns[i]));
+                m_Types[i] = m_Command == null ? m_Reader.GetFieldType(m_Columns[i]) : JetSql.JetType(m_Reader.GetDataTypeName(m_Columns[i]));
         }
 
         public override int FieldCount { get { return m_Columns.Count; } }
         public override int Depth { get { return 0; } }
         public override bool HasRows { get { return m_Reader.HasRows; } }
         public override bool IsClosed { get { return m_Reader == null || m_Reader.IsClosed; } }
-        public override int RecordsAffected { get { return m_Reader.RecordsAffected; } }
+        public override int RecordsAffected { get { return m_Command == null ? m_nRecords : m_Reader.RecordsAffected; } }
         public override object this[int ordinal] { get { return GetValue(ordinal); } }
         public override object this[string name] { get { return GetValue(GetOrdinal(name)); } }
 
@@ -56,7 +66,7 @@ namespace System.Data.OleDb
         {
             if (m_Reader == null) return;
             m_Reader.Dispose();
-            m_Command.Dispose();
+            if (m_Command != null) m_Command.Dispose();
             m_Reader = null;
             if (m_CloseConnection != null) m_CloseConnection.Close();
         }
