@@ -152,15 +152,16 @@ namespace System.Data.OleDb
         static DataTable Read(ISheet sheet)
         {
             IRow header = sheet.GetRow(0);
+            int nCols = Math.Max((int)header.LastCellNum, 0);
             DataTable dt = new DataTable(sheet.SheetName);
             object[][] rows = new object[sheet.LastRowNum][];
             for (int r = 0; r < rows.Length; r++)
             {
                 IRow row = sheet.GetRow(r + 1);
-                rows[r] = new object[header.LastCellNum];
+                rows[r] = new object[nCols];
                 for (int c = 0; c < rows[r].Length; c++) rows[r][c] = Value(row == null ? null : row.GetCell(c));
             }
-            for (int c = 0; c < header.LastCellNum; c++)
+            for (int c = 0; c < nCols; c++)
             {
                 Type type = null;
                 foreach (object[] row in rows)
