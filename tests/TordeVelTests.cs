@@ -245,30 +245,42 @@ namespace Tests
         [Fact]
         public void NewProjectDlg_NewProjectGetsItsDatabasesFromTheTemplates()
         {
-            string dir = NewDir();
-            string cwd = Environment.CurrentDirectory;
+            // The designer's first start: "create a project?" Yes, the dialog's OK, then its databases from <startup>\Templates.
+            string dir = NewDir(), cwd = Environment.CurrentDirectory;
+            Directory.CreateDirectory(Path.Combine(dir, "Templates"));
+            foreach (string t in Directory.GetFiles(Path.Combine(Bin, "Templates")))
+                File.Copy(t, Path.Combine(dir, "Templates", Path.GetFileName(t)));
             MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
-            Dialogs(() => new ProgramConfig().Init(ref cd, dir, "MSIOPCVIEWER", "en"));
-            NewProjectDlg dlg = new NewProjectDlg("en", "MSIOPCVIEWER");
-            List<string> shown;
-            try
+            bool filled = false;
+            using (Timer t = new Timer { Interval = 150 })
             {
-                Environment.CurrentDirectory = dir;     // the dialog opens the configuration from the working folder
-                dlg.Show();
-                dlg.TBProject.Text = "Line3";
-                dlg.TBBasisVerzeichnis.Text = Win(dir);
-                shown = Dialogs(() => ((Button)dlg.AcceptButton).PerformClick());
+                t.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        NewProjectDlg dlg = f as NewProjectDlg;
+                        if (dlg != null && !filled)
+                        {
+                            filled = true;
+                            dlg.TBProject.Text = "Line3";
+                            dlg.TBBasisVerzeichnis.Text = Win(dir);
+                            ((Button)dlg.AcceptButton).PerformClick();
+                        }
+                        else { f.DialogResult = filled ? DialogResult.No : DialogResult.Yes; f.Close(); }     // after it: no other way to a database
+                    }
+                };
+                t.Start();
+                try
+                {
+                    Environment.CurrentDirectory = dir;     // the dialog opens the configuration from the working folder
+                    Assert.True(new ProgramConfig().Init(ref cd, dir, "PELRAVEL-NICE", "en"));
+                }
+                finally { Environment.CurrentDirectory = cwd; }
             }
-            finally { Environment.CurrentDirectory = cwd; }
-            Assert.Empty(shown);
-            Assert.Equal(DialogResult.OK, dlg.DialogResult);
-            string name = Win(dir) + "\\" + dlg.TBDataVerzeichnis.Text + "\\Line3";
-            Assert.True(new PELRAVELConfDB().CreateNewProjectDatabase(Win(Bin) + "\\Templates", name));
+            Assert.True(filled);
             foreach (string suffix in new[] { "", "_Progr", "_ProgrEuroTh" })
-                Assert.True(File.Exists(name + suffix + ".cdb"), suffix);
-            ProgramConfig pc = new ProgramConfig();
-            Assert.True(pc.Open(Win(dir) + "\\MSIOPCVIEWER.Config.xml"));
-            Assert.Single(pc.GetProjects().Select("ProjectName = 'Line3'"));
+                Assert.True(File.Exists(Path.Combine(dir, "DATA", "Line3" + suffix + ".cdb")), suffix);
+            Assert.Equal("Line3", cd.CnfData.szName);     // registered by the dialog's OK and active
         }
 
         [Fact]
