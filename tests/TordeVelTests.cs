@@ -163,6 +163,7 @@ namespace Tests
             items.Rows.Add(4);
             Assert.Equal(0UL, fp.CheckFormularExpression("sqrt(#PID3) + pow(#PID4;2)", ref pos, items));
             Assert.Equal(0UL, fp.CheckFormularExpression("#PID3 > 0 && #PID4 > 0", ref pos, items));
+            Assert.Equal(0UL, fp.CheckFormularExpression("times(min) + times(ms) + times(m)", ref pos, items));   // as the formula editor writes them
             Assert.Equal(12UL, fp.CheckFormularExpression("#PID3 + #PID9", ref pos, items));    // unknown item
             Assert.NotEqual(0UL, fp.CheckFormularExpression("#PID3 + * 2", ref pos, items));
 

@@ -318,10 +318,8 @@ namespace TordeVel
             string[] szSep1 = new string[2] { ";", "" };
             string[] szParOpen = new string[2] { "(", "" };
             string[] szParClose = new string[2] { ")", "" };
-            // Multi-letter selectors sharing a first letter must come before the shorter ones:
-            // "min" and "ms" are after "m" here, so "times(;min)" matches "m" and then fails at
-            // the closing bracket.
-            string[] szTimeOP = new string[11] { "d", "m", "y", "h", "min", "s", "ms", "ticks", "total_ms", "total_s", "" };
+            // Multi-letter selectors sharing a first letter must come before the shorter ones.
+            string[] szTimeOP = new string[11] { "d", "min", "ms", "m", "y", "h", "s", "ticks", "total_ms", "total_s", "" };
             string[] szCalcOP = new string[7] { "sum_s", "sum_ms", "sum_h", "act_s", "act_ms", "act_h", "" };
             // "sqrt" must stay before "sqr", or "sqrt(" would be read as "sqr" followed by "t(".
             string[] szOP = new string[20] { "sqrt", "log", "ln", "exp", "fabs", "sqr", "pow", "sin", "cos", "tan", "asin", "acos", "atan", "degree", "radian", "sawtooth", "toggle", "times", "elapsedtime", "gradient" };
