@@ -321,7 +321,7 @@ namespace SytaLin
 
                             // One CommStatus item is made for each device address seen while
                             // reading the items.
-                            foreach (short nAddr in m_DevInError[oldIfcNo].Device.Keys)
+                            foreach (short nAddr in new ArrayList(m_DevInError[oldIfcNo].Device.Keys))
                             {
                                 CreateCommStatusItem((byte)oldIfcNo, (short)nAddr, m_IfcParam.Protokoll);
                             }
