@@ -28,7 +28,7 @@ namespace Tests
         readonly string config = Path.Combine(Bin, "PELRAVEL-NICE.Config.xml"), dir;
         readonly byte[] saved;
 
-        /// <summary>The server's project as the designer writes it (ServerProject.Write): on the simulation port A, whose function writes its value to B, and B.</summary>
+        /// <summary>The server's project as the designer writes it (ServerProject.Write): on an ISO 1745 interface A, whose function writes its value to B, and B.</summary>
         public TalneToTests()
         {
             saved = File.Exists(config) ? File.ReadAllBytes(config) : null;
@@ -141,8 +141,11 @@ namespace Tests
         public void TableShowsValueQualityAndTimeInEachReadMode()
         {
             Opc.Da.Server server = Connect();
+            ServerProject.License(SytaLin.LicenseInfo.Demo);
             try
             {
+                // The device answers once it holds a value: written before the tables read it.
+                Assert.True(server.Write(new[] { new Opc.Da.ItemValue(FunctionItem) { Value = 10.0 } })[0].ResultID.Succeeded());
                 for (int mode = 0; mode < 3; mode++)
                 {
                     using (TableDia table = new TableDia("en"))
@@ -217,6 +220,7 @@ namespace Tests
         public void ItemFunctionWritesItsValueToTheTarget()
         {
             Opc.Da.Server server = Connect();
+            ServerProject.License(SytaLin.LicenseInfo.Demo);
             try
             {
                 Assert.True(server.Write(new[] { new Opc.Da.ItemValue(FunctionItem) { Value = 7.0 }, new Opc.Da.ItemValue(Target) { Value = 0.0 } }).All(r => r.ResultID.Succeeded()));

@@ -48,8 +48,6 @@ namespace SytaLin
         public const short IFCTYPE_CANBUS = CANBUS;
         public const short IFCTYPE_OPC_CLIENT = OPCSERVER;
         public const short IFCTYPE_OPC_HDA_CLIENT = EUROMBUSOPCSERVER;
-        /// <summary>The designer's "Simulation" port (Schnittstelle) of a serial or Modbus interface.</summary>
-        public const short SIMULATIONPORT = 19;
     }
 
     /// <summary>Device families as the read and write switches name them.</summary>

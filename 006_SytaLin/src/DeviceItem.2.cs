@@ -803,9 +803,6 @@ namespace SytaLin
         public void SetIfcPram(IFCPARAMETER ifcParam)
         {
             this.m_ifcParam = ifcParam;
-            // An item of a serial or Modbus interface on the simulation port is a simulated value item.
-            if (ifcParam.ComPort == IFCTYPE.SIMULATIONPORT - 1 && (m_DeviceFamily == IFCTYPE.ISO1745 || m_DeviceFamily == IFCTYPE.MODBUS))
-                this.m_DeviceFamily = (short)FamilyType.ETHERNETMODBUSSIMULATION;
         }
 
         public void SetValue(Object newValue, Boolean bQuality)
