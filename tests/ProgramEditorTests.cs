@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -62,16 +63,74 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Runs a job on the server's test project (ServerProject.Write) with two interfaces more:
+        /// 7 Modbus TCP/IP (KS108) and 8 Modbus Ethernet (3504), one item each, for which the server
+        /// makes its programmer items; the editor's programmers use them. No licence is set.
+        /// </summary>
+        static void Served(MSICONFIGSTRUCT cnf, Action<Opc.Da.Server> job)
+        {
+            string config = Path.Combine(Bin, "PELRAVEL-NICE.Config.xml");
+            byte[] saved = File.Exists(config) ? File.ReadAllBytes(config) : null;
+            string dir = ServerProject.Write();
+            const string item = "INSERT INTO Items (PID,Hierachie,Itemname,Interfacenummer,Adresse,GeraeteFamilie,GeraeteCodierung,Accessrights,CanonialType,Intervall," +
+                "LowInstrumentRange,HighInstrumentRange,LowScale,HighScale,DeviceParameter1,DeviceParameter2,DeviceParameter3,Defaultwert,Deaktiviert,OpcItem) VALUES ";
+            foreach (string sql in new[] {
+                "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (7,15,0,500,1,'localhost',502,0)",
+                "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (8,6,0,500,1,'localhost',502,0)",
+                "INSERT INTO Devices VALUES (7,1,6,0,'KS108',NULL)", "INSERT INTO Devices VALUES (8,1,6,0,'3504',NULL)",
+                item + "(101,'Ofen108','./SP',7,1,6,0,3,9,100,0,1000,0,1000,10,3,16,0,0,0)",
+                item + "(102,'Ofen3504','./SP',8,1,6,0,3,9,100,0,1000,0,1000,10,3,16,0,0,0)" })
+                Exec(Path.Combine(dir, "DATA", "SytaLinTest.cdb"), sql);
+            string project = Path.Combine(cnf.CnfData.szBaseDir, "Data", "Plant");
+            Exec(project + "_Progr.cdb", "UPDATE ProgrammgeberKS108 SET IfcNo = 7");
+            Exec(project + "_ProgrEuroTh.cdb", "UPDATE Programmgeber350x SET IfcNo = 8");
+            Opc.Da.Server server = new Opc.Da.Server(new OpcCom.Factory(), new Opc.URL("opcda://localhost/PELRAVEL.MSIOPCServerNICE/{de8d4b4b-5b83-495e-97af-2bdfe40112d7}"));
+            server.Connect();
+            try { job(server); }
+            finally
+            {
+                server.Disconnect();
+                if (saved != null) File.WriteAllBytes(config, saved);
+                else File.Delete(config);
+                Directory.Delete(dir, true);
+            }
+        }
+
+        static Opc.Da.qualityBits Quality(Opc.Da.Server server, string item) { return server.Read(new[] { new Opc.Da.Item { ItemName = item } })[0].Quality.QualityBits; }
+
+        /// <summary>Runs a job of the interactive editor: a timer answers its dialogs and message boxes and keeps what they said.</summary>
+        static List<string> Answered(Func<Form, DialogResult> answer, Action job)
+        {
+            List<string> said = new List<string>();
+            using (Timer tm = new Timer { Interval = 100 })
+            {
+                tm.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        FieldInfo text = f.GetType().GetField("msgbox_text", All);   // Mono's message box
+                        said.Add(text != null ? (string)text.GetValue(f) : f.Name);
+                        f.DialogResult = answer(f);
+                        f.Close();
+                    }
+                };
+                tm.Start();
+                job();
+            }
+            return said;
+        }
+
         /// <summary>The editor as a command line in write mode opens it: no message boxes, errors to the error file.</summary>
-        static Form Editor(MSICONFIGSTRUCT cnf, string programmer, string errorFile = null)
+        static Form Editor(MSICONFIGSTRUCT cnf, string programmer, string errorFile = null, Opc.Da.Server server = null, string mode = "Write")
         {
             Type tArgs = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.COMMANDLINEPARA");
             object args = Activator.CreateInstance(tArgs);
-            tArgs.GetField("Mode").SetValue(args, Enum.Parse(tArgs.GetField("Mode").FieldType, "Write"));
+            tArgs.GetField("Mode").SetValue(args, Enum.Parse(tArgs.GetField("Mode").FieldType, mode));
             tArgs.GetField("Programmer").SetValue(args, programmer);
             tArgs.GetField("ErrorFile").SetValue(args, errorFile);
             Type t = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.ProgramEditor");
-            return (Form)Activator.CreateInstance(t, All, null, new object[] { "de", cnf, null, args }, null);
+            return (Form)Activator.CreateInstance(t, All, null, new object[] { "de", cnf, server, args }, null);
         }
 
         static ToolStripComboBox Combo(Form editor, string name) { return (ToolStripComboBox)Field(editor, name); }
@@ -173,9 +232,82 @@ namespace Tests
             {
                 Call(editor, "WriteProgramInToDevice");
                 // the batch modes report to the error file in the base folder (the code's '\' path)
-                string file = cnf.CnfData.szBaseDir + "\\Fehler.txt";
-                Assert.True(File.Exists(file));
-                Assert.NotEmpty(File.ReadAllText(file).Trim());
+                Assert.Matches(@"^\[.+\]: Writeerror Program Parameter: No server$", File.ReadAllText(cnf.CnfData.szBaseDir + "\\Fehler.txt").Trim());
+            }
+        }
+
+        [Fact]
+        public void Eurotherm3504_Download_ReachesTheServersProgrammerItem_WhichRefusesUnlicensed()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            Served(cnf, server =>
+            {
+                using (Form editor = Editor(cnf, "Ofen3504", "Fehler.txt", server))
+                    Call(editor, "downloadtoolStripButton_Click", null, EventArgs.Empty);
+                Assert.Matches(@"^\[.+\]: Readerror Program Parameter: S_FALSE$", File.ReadAllText(cnf.CnfData.szBaseDir + "\\Fehler.txt").Trim());
+                Assert.Equal(Opc.Da.qualityBits.badConfigurationError, Quality(server, "PELRAVEL_Internals/ProgrammerET_8"));
+            });
+        }
+
+        /// <summary>Recipe 7 "Rampe1" of the KS108 programmer, saved with 500 in segment 1 of track 1.</summary>
+        static void SavedKS108Recipe(MSICONFIGSTRUCT cnf, Action<Form> before = null)
+        {
+            using (Form editor = Editor(cnf, null))
+            {
+                Call(editor, "ClearKS108Program");
+                Call(editor, "InitDefaultSegments", (short)6);
+                Call(editor, "MakeEditorGridKS108");
+                Call(editor, "FillEditorGridKS108");
+                if (before != null) before(editor);
+                EditKS108(editor);
+                Call(editor, "SaveKS108ToDatabase", "Rampe1", (short)7);
+            }
+        }
+
+        [Fact]
+        public void KS108_Download_ReachesTheServersEngToolItem_WhichRefusesUnlicensed()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            SavedKS108Recipe(cnf);
+            Served(cnf, server =>
+            {
+                using (Form editor = Editor(cnf, "Ofen108", null, server, "Nothing"))
+                {
+                    // the send dialog is cancelled, the question whether to send answered Yes
+                    List<string> said = Answered(f => f.Name == "SendRecipeFrm" ? DialogResult.Cancel : DialogResult.Yes,
+                        () => Call(editor, "downloadtoolStripButton_Click", null, EventArgs.Empty));
+                    Assert.Equal("SendRecipeFrm", said[0]);
+                    Assert.EndsWith("ResultID= S_FALSE", said.Last());
+                    Assert.Equal(Opc.Da.qualityBits.badConfigurationError, Quality(server, "PELRAVEL_Internals/KS108EngTool_7"));
+                }
+            });
+        }
+
+        [Fact]
+        public void KS108_RecipeFromTheDevice_IsCopiedToTheProgrammersFolderAndRead()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            string sim = Path.Combine(Path.GetDirectoryName(cnf.CnfData.szBaseDir), "Sim");
+            // the device's copy (the simulation folder's recipe folder) holds 650 where the database holds 500
+            SavedKS108Recipe(cnf, editor =>
+            {
+                Grid(editor)[3, 5] = "650";
+                Call(editor, "ReadEditorGridKS108");
+                Directory.CreateDirectory(Path.Combine(sim, "REZ"));
+                Assert.True((bool)Call(editor, "WriteKS108TextRezeptFile", Path.Combine(sim, "REZ", "007_Rampe1.prf")));
+            });
+            using (Form editor = Editor(cnf, "Ofen108"))
+            {
+                Assert.Equal(500f, SegmKS108(editor, 0, 1, "SetValue"));
+                editor.GetType().GetField("m_SimulationPath", All).SetValue(editor, sim);
+                ((ToolStripMenuItem)Field(editor, "simCommMI")).PerformClick();
+                Answered(f =>
+                {
+                    ((ListBox)f.Controls[0]).SelectedItem = "007_Rampe1.prf";
+                    return DialogResult.OK;
+                }, () => Call(editor, "uploadtoolStripButton_Click", null, EventArgs.Empty));
+                Assert.True(File.Exists(Path.Combine(cnf.CnfData.szBaseDir, "Data", "007_Rampe1.prf")));
+                Assert.Equal(650f, SegmKS108(editor, 0, 1, "SetValue"));
             }
         }
 

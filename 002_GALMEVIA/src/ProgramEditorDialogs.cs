@@ -92,13 +92,19 @@ namespace GALMEVIA
     }
 
     /// <summary>
-    /// Picks the KS108 recipe file (NNN_name.prf in the programmer's folder) to send to the device
-    /// or to read from it; the editor's recipe transfer follows the dialog.
+    /// Copies a KS108 recipe file (NNN_name.prf) of programmer ProgID between its folder on the PC
+    /// and its recipe folder on the device: bUpload from the device to the PC, else from the PC to
+    /// the device. In simulation mode the device folder is the simulation folder; otherwise the
+    /// server's KS108EngTool item of the programmer's interface carries the file. LastCopiedFile is
+    /// the PC side of the file copied, which the editor then reads.
     /// </summary>
     internal class SendRecipeFrm : Form
     {
         internal string LastCopiedFile = null;
         private ListBox m_List = new ListBox { Location = new Point(12, 12), Size = new Size(360, 200) };
+        private Opc.Da.Server m_Server;
+        private string m_ItemID;
+        private string m_Error = "";
 
         internal SendRecipeFrm(ArrayList Programmer, short ProgID, Opc.Da.Server Server, PELRAVELResources Res, MSICONFIGSTRUCT ConfigData, ProgramEditor Editor, bool bUpload)
         {
@@ -111,16 +117,122 @@ namespace GALMEVIA
             Controls.Add(m_List);
             AlarmComentForm.AddButtons(this, 224);
             Res.ChangeTextInForm(this);
-            PROGSPURENKS108 spuren = Editor.SpurenKS108;
-            string szPath = spuren.Path == null ? "" : spuren.Path.Trim();
-            if (Directory.Exists(szPath))
-                foreach (string szFile in Directory.GetFiles(szPath, "*.prf"))
+            PROGRAMMER prog = new PROGRAMMER();
+            foreach (PROGRAMMER p in Programmer)
+                if (p.ProgID == ProgID && p.DeviceType == 41)     // 41: the entries of the KS108 table
+                {
+                    prog = p;
+                    break;
+                }
+            string szPath = Editor.SpurenKS108.Path == null ? "" : Editor.SpurenKS108.Path.Trim();
+            string szRecDir = prog.RecDir == null ? "" : prog.RecDir.Trim();
+            string szSimPath = Editor.simCommMI.Checked ? Editor.m_SimulationPath.Trim() + "\\" + szRecDir : null;
+            m_Server = Server;
+            m_ItemID = "PELRAVEL_Internals/KS108EngTool_" + prog.IfcNo.ToString();
+
+            // the recipe files of the side the file is copied from; the server lists the device's
+            // folder in detail, one file a line with its name last
+            if (bUpload && szSimPath == null)
+            {
+                byte[] list = Send(Encoding.Default.GetBytes("ListFiles: " + szRecDir)) ? Read() : null;
+                if (list != null)
+                    foreach (string szLine in Encoding.Default.GetString(list).Split('\n'))
+                    {
+                        string[] parts = szLine.Trim().Split(' ');
+                        if (parts[parts.Length - 1].EndsWith(".prf"))
+                            m_List.Items.Add(parts[parts.Length - 1]);
+                    }
+            }
+            else if (Directory.Exists(bUpload ? szSimPath : szPath))
+                foreach (string szFile in Directory.GetFiles(bUpload ? szSimPath : szPath, "*.prf"))
                     m_List.Items.Add(Path.GetFileName(szFile));
+
             FormClosing += delegate
             {
-                if (DialogResult == DialogResult.OK && m_List.SelectedIndex >= 0)
-                    LastCopiedFile = szPath + "\\" + m_List.SelectedItem;
+                if (DialogResult != DialogResult.OK || m_List.SelectedIndex < 0)
+                    return;
+                string szFile = (string)m_List.SelectedItem;
+                string szLocal = szPath + "\\" + szFile;
+                bool bDone = true;
+                try
+                {
+                    if (szSimPath != null)
+                    {
+                        Directory.CreateDirectory(bUpload ? szPath : szSimPath);
+                        if (bUpload)
+                            File.Copy(szSimPath + "\\" + szFile, szLocal, true);
+                        else
+                            File.Copy(szLocal, szSimPath + "\\" + szFile, true);
+                    }
+                    else
+                        bDone = bUpload ? Download(szRecDir + "/" + szFile, szLocal) : Upload(szLocal, szRecDir + "/" + szFile);
+                }
+                catch (Exception ex)
+                {
+                    m_Error = ex.Message;
+                    bDone = false;
+                }
+                if (bDone)
+                    LastCopiedFile = szLocal;
+                else
+                    MessageBox.Show(Res.GetString(bUpload ? "MSG_ERRORDOWNLOADING" : "MSG_ERRORUPLOADING") + "\n\r" + m_Error, Res.GetString("ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             };
+        }
+
+        /// <summary>Writes a command or file bytes to the item; false with the server's answer in m_Error.</summary>
+        private bool Send(byte[] value)
+        {
+            if (m_Server == null)
+            {
+                m_Error = "No server";
+                return false;
+            }
+            Opc.IdentifiedResult[] results = m_Server.Write(new Opc.Da.ItemValue[] { new Opc.Da.ItemValue(m_ItemID) { ClientHandle = m_ItemID.GetHashCode(), Value = value } });
+            if (results != null && results.Length > 0 && results[0].ResultID == Opc.ResultID.S_OK)
+                return true;
+            m_Error = (results == null || results.Length <= 0) ? "" : results[0].DiagnosticInfo + "\n\rResultID= " + results[0].ResultID.ToString();
+            return false;
+        }
+
+        /// <summary>The item's answer to the last command: the bytes the device sent.</summary>
+        private byte[] Read()
+        {
+            Opc.Da.ItemValueResult[] results = m_Server.Read(new Opc.Da.Item[] { new Opc.Da.Item { ItemName = m_ItemID, ClientHandle = m_ItemID.GetHashCode() } });
+            if (results != null && results.Length > 0 && results[0].ResultID == Opc.ResultID.S_OK && results[0].Value is byte[])
+                return (byte[])results[0].Value;
+            m_Error = (results == null || results.Length <= 0) ? "" : results[0].DiagnosticInfo + "\n\rResultID= " + results[0].ResultID.ToString();
+            return null;
+        }
+
+        private bool Download(string szDeviceFile, string szLocal)
+        {
+            if (!Send(Encoding.Default.GetBytes("StartDownloadFile: " + szDeviceFile)))
+                return false;
+            bool bDone = false;
+            using (FileStream fs = new FileStream(szLocal, FileMode.Create))
+                while (Send(Encoding.Default.GetBytes("DownloadNextBytes")))
+                {
+                    byte[] bytes = Read();
+                    if (bytes == null)
+                        break;
+                    if (Encoding.Default.GetString(bytes).IndexOf("NoMoreBytesToDownload") != -1)
+                    {
+                        bDone = true;
+                        break;
+                    }
+                    fs.Write(bytes, 0, bytes.Length);
+                }
+            return Send(Encoding.Default.GetBytes("EndDownloadFile")) && bDone;
+        }
+
+        private bool Upload(string szLocal, string szDeviceFile)
+        {
+            if (!Send(Encoding.Default.GetBytes("StartUploadFile: " + szDeviceFile)))
+                return false;
+            foreach (string szLine in File.ReadAllLines(szLocal, Encoding.Default))
+                if (!Send(Encoding.Default.GetBytes(szLine + "\r\n")))
+                    return false;
+            return Send(Encoding.Default.GetBytes("EndUploadFile"));
         }
     }
 

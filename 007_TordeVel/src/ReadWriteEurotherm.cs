@@ -11,8 +11,8 @@ namespace TordeVel
         {
             m_Server   = server;
             // There is one item per interface number. For example, nIfc 3 gives
-            // "MSI_Internals/ProgrammerET_3".
-            m_ItemID   = "MSI_Internals/ProgrammerET_" + nIfc.ToString();
+            // "PELRAVEL_Internals/ProgrammerET_3", the item the server creates for the interface.
+            m_ItemID   = "PELRAVEL_Internals/ProgrammerET_" + nIfc.ToString();
         }
 
         ///<summary>
