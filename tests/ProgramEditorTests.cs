@@ -70,30 +70,42 @@ namespace Tests
         /// </summary>
         static void Served(MSICONFIGSTRUCT cnf, Action<Opc.Da.Server> job)
         {
+            KeepingConfig(() =>
+            {
+                string dir = ServerProject.Write();
+                const string item = "INSERT INTO Items (PID,Hierachie,Itemname,Interfacenummer,Adresse,GeraeteFamilie,GeraeteCodierung,Accessrights,CanonialType,Intervall," +
+                    "LowInstrumentRange,HighInstrumentRange,LowScale,HighScale,DeviceParameter1,DeviceParameter2,DeviceParameter3,Defaultwert,Deaktiviert,OpcItem) VALUES ";
+                foreach (string sql in new[] {
+                    "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (7,15,0,500,1,'localhost',502,0)",
+                    "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (8,6,0,500,1,'localhost',502,0)",
+                    "INSERT INTO Devices VALUES (7,1,6,0,'KS108',NULL)", "INSERT INTO Devices VALUES (8,1,6,0,'3504',NULL)",
+                    item + "(101,'Ofen108','./SP',7,1,6,0,3,9,100,0,1000,0,1000,10,3,16,0,0,0)",
+                    item + "(102,'Ofen3504','./SP',8,1,6,0,3,9,100,0,1000,0,1000,10,3,16,0,0,0)" })
+                    Exec(Path.Combine(dir, "DATA", "SytaLinTest.cdb"), sql);
+                string project = Path.Combine(cnf.CnfData.szBaseDir, "Data", "Plant");
+                Exec(project + "_Progr.cdb", "UPDATE ProgrammgeberKS108 SET IfcNo = 7");
+                Exec(project + "_ProgrEuroTh.cdb", "UPDATE Programmgeber350x SET IfcNo = 8");
+                Opc.Da.Server server = new Opc.Da.Server(new OpcCom.Factory(), new Opc.URL("opcda://localhost/PELRAVEL.MSIOPCServerNICE/{de8d4b4b-5b83-495e-97af-2bdfe40112d7}"));
+                server.Connect();
+                try { job(server); }
+                finally
+                {
+                    server.Disconnect();
+                    Directory.Delete(dir, true);
+                }
+            });
+        }
+
+        /// <summary>Runs a job that writes the configuration beside the programs, and puts back what was there.</summary>
+        static void KeepingConfig(Action job)
+        {
             string config = Path.Combine(Bin, "PELRAVEL-NICE.Config.xml");
             byte[] saved = File.Exists(config) ? File.ReadAllBytes(config) : null;
-            string dir = ServerProject.Write();
-            const string item = "INSERT INTO Items (PID,Hierachie,Itemname,Interfacenummer,Adresse,GeraeteFamilie,GeraeteCodierung,Accessrights,CanonialType,Intervall," +
-                "LowInstrumentRange,HighInstrumentRange,LowScale,HighScale,DeviceParameter1,DeviceParameter2,DeviceParameter3,Defaultwert,Deaktiviert,OpcItem) VALUES ";
-            foreach (string sql in new[] {
-                "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (7,15,0,500,1,'localhost',502,0)",
-                "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (8,6,0,500,1,'localhost',502,0)",
-                "INSERT INTO Devices VALUES (7,1,6,0,'KS108',NULL)", "INSERT INTO Devices VALUES (8,1,6,0,'3504',NULL)",
-                item + "(101,'Ofen108','./SP',7,1,6,0,3,9,100,0,1000,0,1000,10,3,16,0,0,0)",
-                item + "(102,'Ofen3504','./SP',8,1,6,0,3,9,100,0,1000,0,1000,10,3,16,0,0,0)" })
-                Exec(Path.Combine(dir, "DATA", "SytaLinTest.cdb"), sql);
-            string project = Path.Combine(cnf.CnfData.szBaseDir, "Data", "Plant");
-            Exec(project + "_Progr.cdb", "UPDATE ProgrammgeberKS108 SET IfcNo = 7");
-            Exec(project + "_ProgrEuroTh.cdb", "UPDATE Programmgeber350x SET IfcNo = 8");
-            Opc.Da.Server server = new Opc.Da.Server(new OpcCom.Factory(), new Opc.URL("opcda://localhost/PELRAVEL.MSIOPCServerNICE/{de8d4b4b-5b83-495e-97af-2bdfe40112d7}"));
-            server.Connect();
-            try { job(server); }
+            try { job(); }
             finally
             {
-                server.Disconnect();
                 if (saved != null) File.WriteAllBytes(config, saved);
                 else File.Delete(config);
-                Directory.Delete(dir, true);
             }
         }
 
@@ -314,14 +326,9 @@ namespace Tests
         [Fact]
         public void Viewer_ProgramEditorMenu_OpensTheEditorOnTheActiveProject()
         {
-            using (Timer tm = new Timer { Interval = 150 })
+            // dialogs of a first start (language, databases) and of the editor are cancelled
+            KeepingConfig(() => Answered(f => DialogResult.Cancel, () =>
             {
-                // dialogs of a first start (language, databases) and of the editor are cancelled
-                tm.Tick += delegate
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) { f.DialogResult = DialogResult.Cancel; f.Close(); }
-                };
-                tm.Start();
                 GalmeViaMainForm main = new GalmeViaMainForm();
                 main.Show();
                 MenuStrip menu = (MenuStrip)Field(main, "menuStrip1");
@@ -331,7 +338,7 @@ namespace Tests
                 Assert.Equal(((MSICONFIGSTRUCT)Field(main, "m_ConfigData")).CnfData.szName, ((MSICONFIGSTRUCT)Field(editor, "m_ConfigData")).CnfData.szName);
                 editor.Dispose();
                 main.Close();   // closing the viewer disconnects it from the server
-            }
+            }));
         }
     }
 }
