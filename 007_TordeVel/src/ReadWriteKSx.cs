@@ -47,7 +47,7 @@ namespace TordeVel
             m_Server = server;
             // Each interface number gets its own tag, so two instances with different nIfc values
             // never share a request or reply buffer.
-            m_ItemID = "MSI_Internals/ISO1745EngTool_" + nIfc.ToString();
+            m_ItemID = "PELRAVEL_Internals/ISO1745EngTool_" + nIfc.ToString();
         }
 
         #endregion Actions and Events
