@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using TordeVel;
 using Xunit;
@@ -293,6 +294,20 @@ namespace Tests
             Assert.Throws<Exception>(() => UTILS.ParseData("300", typeof(byte), ref places));
             Assert.Equal(31, UTILS.GetShortValueFromHexString("0x1f"));
             Assert.Equal(0.0, UTILS.ParseForDouble("abc"));
+        }
+
+        [Fact]
+        public void Resources_EveryLiteralKeyTheProgramsAskForHasItsText()
+        {
+            string root = Path.GetDirectoryName(Bin);
+            var rm = new System.Resources.ResourceManager("TordeVel.Resources.PELRAVELCommonStrings", typeof(PELRAVELResources).Assembly) { IgnoreCase = true };
+            var files = new[] { "002_GALMEVIA", "007_TordeVel", "008_TalneTo", "009_GardeRen", "010_NorlaRel" }
+                .SelectMany(p => Directory.GetFiles(Path.Combine(root, p, "src"), "*.cs", SearchOption.AllDirectories))
+                .Concat(new[] { "003_GardeRen/src/ConfigFG.cs", "004_GardeRen/src/GardeRen/SearchAndChange.cs" }.Select(f => Path.Combine(root, f)));
+            var missing = files.SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\b(?:res|Res|m_Res|m_res|r|pelravelRes)\.GetString\(\s*""(\w+)""")
+                .Cast<Match>().Select(m => m.Groups[1].Value))
+                .Where(k => rm.GetString(k) == null).Distinct().ToList();
+            Assert.Empty(missing);
         }
 
         [Fact]
