@@ -46,7 +46,7 @@ namespace TordeVel
         /// <summary>
         /// Relabels the form, its controls, their menu and toolbar items and the form's main menu: each
         /// takes the text of the key in its Tag ("Res=KEY"; a main menu item's Tag is the key) or else
-        /// of its Name, where the resources hold one.
+        /// of its Name, where the resources hold one; so do list entries written as "Res=KEY".
         /// </summary>
         public void ChangeTextInForm(Form form)
         {
@@ -74,6 +74,10 @@ namespace TordeVel
             foreach (Control c in controls)
             {
                 if (TryGetText(c.Tag, c.Name, out text)) c.Text = text;
+                // List entries written as "Res=KEY" take the key's text; the code reads them by index.
+                System.Collections.IList list = c is ComboBox ? (System.Collections.IList)((ComboBox)c).Items : c is ListBox ? ((ListBox)c).Items : null;
+                for (int i = 0; list != null && i < list.Count; i++)
+                    if (TryGetText(list[i], null, out text)) list[i] = text;
                 ToolStrip ts = c as ToolStrip;
                 if (ts != null) ChangeTextInItems(ts.Items);
                 if (c.ContextMenuStrip != null) ChangeTextInItems(c.ContextMenuStrip.Items);
