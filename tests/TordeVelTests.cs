@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using TordeVel;
 using Xunit;
@@ -149,13 +150,21 @@ namespace Tests
             short pos = 0;
             Assert.Equal(20.0, fp.EvaluateFormel("sqrt(16)+pow(2;3)*2", ref err, ref pos), 9);
             Assert.Equal(0UL, err);
-            Assert.Equal(1.0, fp.EvaluateFormel("(3>2)&&fabs(-1)", ref err, ref pos));
+            // && and || are logical, looser than the bitwise &, ^ and |; && binds tighter than ||.
+            foreach (var c in new[] { new { F = "(3>2)&&fabs(-1)", V = 1.0 }, new { F = "(5>3)&&(2>9)", V = 0.0 }, new { F = "0||1", V = 1.0 }, new { F = "1||0&&0", V = 1.0 }, new { F = "6&3|8^1", V = 11.0 } })
+            {
+                err = 0;
+                Assert.Equal(c.V, fp.EvaluateFormel(c.F, ref err, ref pos));
+                Assert.True(err == 0, c.F);
+            }
 
             DataTable items = new DataTable();
             items.Columns.Add("PID", typeof(int));
             items.Rows.Add(3);
             items.Rows.Add(4);
             Assert.Equal(0UL, fp.CheckFormularExpression("sqrt(#PID3) + pow(#PID4;2)", ref pos, items));
+            Assert.Equal(0UL, fp.CheckFormularExpression("#PID3 > 0 && #PID4 > 0", ref pos, items));
+            Assert.Equal(0UL, fp.CheckFormularExpression("times(min) + times(ms) + times(m)", ref pos, items));   // as the formula editor writes them
             Assert.Equal(12UL, fp.CheckFormularExpression("#PID3 + #PID9", ref pos, items));    // unknown item
             Assert.NotEqual(0UL, fp.CheckFormularExpression("#PID3 + * 2", ref pos, items));
 
@@ -238,30 +247,42 @@ namespace Tests
         [Fact]
         public void NewProjectDlg_NewProjectGetsItsDatabasesFromTheTemplates()
         {
-            string dir = NewDir();
-            string cwd = Environment.CurrentDirectory;
+            // The designer's first start: "create a project?" Yes, the dialog's OK, then its databases from <startup>\Templates.
+            string dir = NewDir(), cwd = Environment.CurrentDirectory;
+            Directory.CreateDirectory(Path.Combine(dir, "Templates"));
+            foreach (string t in Directory.GetFiles(Path.Combine(Bin, "Templates")))
+                File.Copy(t, Path.Combine(dir, "Templates", Path.GetFileName(t)));
             MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
-            Dialogs(() => new ProgramConfig().Init(ref cd, dir, "MSIOPCVIEWER", "en"));
-            NewProjectDlg dlg = new NewProjectDlg("en", "MSIOPCVIEWER");
-            List<string> shown;
-            try
+            bool filled = false;
+            using (Timer t = new Timer { Interval = 150 })
             {
-                Environment.CurrentDirectory = dir;     // the dialog opens the configuration from the working folder
-                dlg.Show();
-                dlg.TBProject.Text = "Line3";
-                dlg.TBBasisVerzeichnis.Text = Win(dir);
-                shown = Dialogs(() => ((Button)dlg.AcceptButton).PerformClick());
+                t.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        NewProjectDlg dlg = f as NewProjectDlg;
+                        if (dlg != null && !filled)
+                        {
+                            filled = true;
+                            dlg.TBProject.Text = "Line3";
+                            dlg.TBBasisVerzeichnis.Text = Win(dir);
+                            ((Button)dlg.AcceptButton).PerformClick();
+                        }
+                        else { f.DialogResult = filled ? DialogResult.No : DialogResult.Yes; f.Close(); }     // after it: no other way to a database
+                    }
+                };
+                t.Start();
+                try
+                {
+                    Environment.CurrentDirectory = dir;     // the dialog opens the configuration from the working folder
+                    Assert.True(new ProgramConfig().Init(ref cd, dir, "PELRAVEL-NICE", "en"));
+                }
+                finally { Environment.CurrentDirectory = cwd; }
             }
-            finally { Environment.CurrentDirectory = cwd; }
-            Assert.Empty(shown);
-            Assert.Equal(DialogResult.OK, dlg.DialogResult);
-            string name = Win(dir) + "\\" + dlg.TBDataVerzeichnis.Text + "\\Line3";
-            Assert.True(new PELRAVELConfDB().CreateNewProjectDatabase(Win(Bin) + "\\Templates", name));
+            Assert.True(filled);
             foreach (string suffix in new[] { "", "_Progr", "_ProgrEuroTh" })
-                Assert.True(File.Exists(name + suffix + ".cdb"), suffix);
-            ProgramConfig pc = new ProgramConfig();
-            Assert.True(pc.Open(Win(dir) + "\\MSIOPCVIEWER.Config.xml"));
-            Assert.Single(pc.GetProjects().Select("ProjectName = 'Line3'"));
+                Assert.True(File.Exists(Path.Combine(dir, "DATA", "Line3" + suffix + ".cdb")), suffix);
+            Assert.Equal("Line3", cd.CnfData.szName);     // registered by the dialog's OK and active
         }
 
         [Fact]
@@ -293,6 +314,20 @@ namespace Tests
             Assert.Throws<Exception>(() => UTILS.ParseData("300", typeof(byte), ref places));
             Assert.Equal(31, UTILS.GetShortValueFromHexString("0x1f"));
             Assert.Equal(0.0, UTILS.ParseForDouble("abc"));
+        }
+
+        [Fact]
+        public void Resources_EveryLiteralKeyTheProgramsAskForHasItsText()
+        {
+            string root = Path.GetDirectoryName(Bin);
+            var rm = new System.Resources.ResourceManager("TordeVel.Resources.PELRAVELCommonStrings", typeof(PELRAVELResources).Assembly) { IgnoreCase = true };
+            var files = new[] { "002_GALMEVIA", "007_TordeVel", "008_TalneTo", "009_GardeRen", "010_NorlaRel" }
+                .SelectMany(p => Directory.GetFiles(Path.Combine(root, p, "src"), "*.cs", SearchOption.AllDirectories))
+                .Concat(new[] { "003_GardeRen/src/ConfigFG.cs", "004_GardeRen/src/GardeRen/SearchAndChange.cs" }.Select(f => Path.Combine(root, f)));
+            var missing = files.SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\b(?:res|Res|m_Res|m_res|r|pelravelRes)\.GetString\(\s*""(\w+)""")
+                .Cast<Match>().Select(m => m.Groups[1].Value))
+                .Where(k => rm.GetString(k) == null).Distinct().ToList();
+            Assert.Empty(missing);
         }
 
         [Fact]
