@@ -777,7 +777,7 @@ namespace GALMEVIA
                 Pos = Assembly.LastIndexOf("://");
                 if (Pos != -1)
                 {
-                    Assembly = Assembly.Substring(Pos + 4);
+                    Assembly = Assembly.Substring(Pos + (Assembly.IndexOf(':', Pos + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
                 }
                 for (int i = 0; i < dirUps; i++) // Hoch bis Basis-Dir :  @"\..\"
                 {
@@ -835,7 +835,7 @@ namespace GALMEVIA
                 Pos = Assembly.LastIndexOf("://");
                 if (Pos != -1)
                 {
-                    Assembly = Assembly.Substring(Pos + 4);
+                    Assembly = Assembly.Substring(Pos + (Assembly.IndexOf(':', Pos + 3) == -1 ? 3 : 4)); // keep the root of a path without a drive
                 }
                 for (int i = 0; i < dirUps; i++) // Hoch bis Basis-Dir :  @"\..\"
                 {

@@ -38,7 +38,8 @@ namespace GALMEVIA
 			this.ExportMI = Item("ExportMI", "Export",  null,
 				Item("ExportToAccessMI", "Access...", delegate { Export(1); }),
 				Item("ExportToXmlMI", "XML...", delegate { Export(7); }),
-				Item("ExportToCsvMI", "CSV...", delegate { Export(8); }));
+				Item("ExportToCsvMI", "CSV...", delegate { Export(8); }),
+				Item("ExportToExcelMI", "Excel...", delegate { Export(9); }));
 			this.ExitMI = Item("ExitMI", "Beenden", delegate { Close(); });
 			this.FileMI = Item("FileMI", "Datei", null, OpenMI, SaveToFileMI, LoadFromFileMI, new ToolStripSeparator(), ExportMI, new ToolStripSeparator(), ExitMI);
 

@@ -284,7 +284,7 @@ namespace GALMEVIA
 			return frm.SetDiagramItems(m_Server, items, nRefresh) ? frm : null;
 		}
 
-		/// <summary>History export of the items picked in SelectHisItemsForm (1 Access, 7 XML, 8 CSV).</summary>
+		/// <summary>History export of the items picked in SelectHisItemsForm (1 Access, 7 XML, 8 CSV, 9 Excel).</summary>
 		private void Export(int nExportMode)
 		{
 			DateTime dtEnd = DateTime.Now, dtStart = dtEnd.AddDays(-1);

@@ -1759,7 +1759,7 @@ namespace NorlaRel
                                 }
                                 if (ShowAckTime)
                                 {
-                                    strSpalte = "AckTimr";
+                                    strSpalte = "AckTime";
                                     m_TableDia[m_Rows, col++] = TordeVel.DBUTILS.GetDbValue(System.DateTime.MinValue, strSpalte, dr);
                                 }
                                 if (ShowUser)
