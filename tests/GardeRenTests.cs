@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using GardeRen;
 using TordeVel;
 using Xunit;
@@ -45,72 +48,155 @@ namespace Tests
             new OleDbCommand(sql, conn).ExecuteNonQuery();
         }
 
-        [Fact]
-        public void NewProject_AddItems_SaveAndOpen()
-        {
-            string project = NewProject("Plant");
-            Assert.True(File.Exists(project + ".cdb"));
-            Assert.True(File.Exists(project + "_Progr.cdb"));
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-            // As the designer saves: adapter on Items, command builder, Update.
-            using (OleDbConnection conn = Open(project + ".cdb"))
+        static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
+
+        static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, All).Invoke(o, args); }
+
+        /// <summary>
+        /// Runs job and answers each modal dialog it opens with answer (Cancel when there is none); returns
+        /// the dialogs' names and texts. An answer runs from the dialog's own message loop, so that a
+        /// message box it opens is answered too.
+        /// </summary>
+        static List<string> Dialogs(Action job, Func<Form, DialogResult> answer = null)
+        {
+            List<string> seen = new List<string>();
+            List<Form> answered = new List<Form>();
+            using (Timer t = new Timer { Interval = 150 })
             {
-                OleDbDataAdapter da = new OleDbDataAdapter("SELECT * FROM Items", conn);
-                OleDbCommandBuilder cb = new OleDbCommandBuilder(da);
-                da.InsertCommand = cb.GetInsertCommand();
-                DataTable dt = new DataTable("Items");
-                da.Fill(dt);
+                t.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !answered.Contains(f)).ToList())
+                    {
+                        answered.Add(f);
+                        seen.Add(f.Name + ": " + f.Text + " " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                        f.BeginInvoke((Action)(() => { f.DialogResult = answer != null ? answer(f) : DialogResult.Cancel; f.Close(); }));
+                    }
+                };
+                t.Start();
+                job();
+            }
+            return seen;
+        }
+
+        /// <summary>
+        /// The designer as GardeRen opens it, on a new project "Plant" (base folder returned to job, data
+        /// folder DATA) made active in the configuration file of the startup folder, which is also the
+        /// working folder where the dialogs open it. The file is restored afterwards.
+        /// </summary>
+        static void Designer(Action<ConfigDesigner, string> job)
+        {
+            string cfg = Path.Combine(Application.StartupPath, MSIFILES.CONFIG(CONSTANTS.GetSwType()));
+            byte[] saved = File.Exists(cfg) ? File.ReadAllBytes(cfg) : null;
+            string cwd = Environment.CurrentDirectory;
+            ConfigDesigner designer = null;
+            try
+            {
+                Environment.CurrentDirectory = Application.StartupPath;
+                string dir = Path.GetDirectoryName(Path.GetDirectoryName(NewProject(Path.Combine("DATA", "Plant"))));
+                MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
+                if (saved == null) Dialogs(() => new ProgramConfig().Init(ref cd, Application.StartupPath, CONSTANTS.GetSwType(), "en"));
+                ProgramConfig pc = new ProgramConfig();
+                Assert.True(pc.Open(cfg));
+                CONFIG p = new CONFIG { szName = "Plant", szBaseDir = dir.Replace('/', '\\'), szDataDir = "DATA" };
+                pc.DeleteProject(p.szName);
+                Assert.True(pc.AddProject(p, CONSTANTS.GetSwType()));
+                Assert.True(pc.Update());
+                Assert.True(pc.Open(cfg));
+                Assert.True(pc.SetProjectAsActive(p.szName));
+                Assert.True(pc.Update());
+                designer = new ConfigDesigner("en");
+                Assert.Empty(Dialogs(() => designer.Show()));
+                job(designer, dir);
+            }
+            finally
+            {
+                if (designer != null) designer.Dispose();
+                if (saved != null) File.WriteAllBytes(cfg, saved); else File.Delete(cfg);
+                Environment.CurrentDirectory = cwd;
+            }
+        }
+
+        [Fact]
+        public void Designer_SavesItemsOfTheProject()
+        {
+            Designer((designer, dir) =>
+            {
+                string project = Path.Combine(dir, "DATA", "Plant");
+                Assert.True(File.Exists(project + "_Progr.cdb"));
+                // Items as the device dialogs add them to the designer's item table, then Save.
+                DataTable dt = (DataTable)Field(designer, "m_dtItem");
                 MSIItemDB db = new MSIItemDB("en");
                 DEVPARA dev = new DEVPARA { Addr = 3, IfcNr = 1, IfcType = IFCTYPE.ISO1745, DevType = 4, iPid = 1 };
                 db.AddSingleItemToTable(dt, dev, null, true);
                 dev.iPid = 2;
                 db.AddSingleItemToTable(dt, dev, "/Boiler", false);
-                da.Update(dt);
-            }
+                designer.GetType().GetField("m_bItemTableChanged", All).SetValue(designer, true);
+                Assert.Empty(Dialogs(() => Call(designer, "saveProjectMI_Click", null, EventArgs.Empty)));
+                Assert.False((bool)Field(designer, "m_bItemTableChanged"));
 
-            DataTable items = Table(project + ".cdb", "SELECT * FROM Items ORDER BY PID");
-            Assert.Equal(2, items.Rows.Count);
-            Assert.Equal("./CH0001", items.Rows[0]["Itemname"]);
-            Assert.Equal("ISO1745/IFC1/ADR03", items.Rows[0]["Hierachie"]);
-            Assert.Equal("/CH0002", items.Rows[1]["Itemname"]);
-            Assert.Equal("/Boiler", items.Rows[1]["Hierachie"]);
-            Assert.Equal(3, Convert.ToInt32(items.Rows[1]["Adresse"]));
-            Assert.Equal(100.0, Convert.ToDouble(items.Rows[1]["HighScale"]));
+                DataTable items = Table(project + ".cdb", "SELECT * FROM Items ORDER BY PID");
+                Assert.Equal(2, items.Rows.Count);
+                Assert.Equal("./CH0001", items.Rows[0]["Itemname"]);
+                Assert.Equal("ISO1745/IFC1/ADR03", items.Rows[0]["Hierachie"]);
+                Assert.Equal("/CH0002", items.Rows[1]["Itemname"]);
+                Assert.Equal("/Boiler", items.Rows[1]["Hierachie"]);
+                Assert.Equal(3, Convert.ToInt32(items.Rows[1]["Adresse"]));
+                Assert.Equal(100.0, Convert.ToDouble(items.Rows[1]["HighScale"]));
+            });
         }
 
         [Fact]
-        public void ImportWpci_DevicesAndChannels()
+        public void ImportWpci_DevicesChannelsAndInterfaceSettings()
         {
-            string project = NewProject("Imported");
-            string source = Path.Combine(Path.GetDirectoryName(project), "PELRAVELCnfdb.mdb");
-            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), source);   // an empty database file
-            // Every column the converter reads; those not filled are NULL and read as the type's default.
-            string cols = "Adresse SHORT, Interfacenummer SHORT, [" + "Gerät|DevBeschreibung|Kanalname|Einheit|Beschreibung|Funktionsblocknummer|Funktionsnummer|Code|Bit|Option1|Option2|Option3|Historiengruppe|Deaktiviert|Datenreduktion|Format|Formel|Formel akivieren|FreigabeBedingung|FreigabeKanal|Freigabebit|HighAlrBit|LowAlrBit|Intervall|Nachkommastellen|NoDec|ReadCode|WriteCode|SkalenUrsprung|Softwarealarme|Pfad|Skalierung 0%|Skalierung 100%|Automatische Skalierung|Grafikgrenzwert oben|Grafikgrenzwert unten|GRGWoben aktivieren|GRGWunten aktivieren|Alarmtext oben|Alarmtext unten|ReadOnly".Replace("|", "] TEXT(50), [") + "] TEXT(50)";
-            using (OleDbConnection conn = Open(source))
+            Designer((designer, dir) =>
             {
-                Exec(conn, "CREATE TABLE DevDefDB (" + cols + ")");
-                Exec(conn, "CREATE TABLE ChDbEdit (" + cols + ")");
-                Exec(conn, "INSERT INTO DevDefDB (Adresse, Interfacenummer, [Gerät], DevBeschreibung) VALUES (5, 1, 'KS90', 'Furnace')");
-                Exec(conn, "INSERT INTO ChDbEdit (Adresse, Interfacenummer, [Gerät], Kanalname, Einheit, Beschreibung, Funktionsblocknummer, Funktionsnummer, Code, Bit, Option1, Option2, Option3) "
-                    + "VALUES (5, 1, 'KS90', 'X1', 'C', 'Actual value', 0, 0, 'B1', 0, 0, 0, 0)");
-            }
+                string project = Path.Combine(dir, "DATA", "Plant");
+                string old = Path.Combine(dir, "WPCI");
+                Directory.CreateDirectory(Path.Combine(old, "DATA"));
+                string source = Path.Combine(old, "DATA", "PELRAVELCnfdb.mdb");
+                File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), source);   // an empty database file
+                // Every column the converter reads; those not filled are NULL and read as the type's default.
+                string cols = "Adresse SHORT, Interfacenummer SHORT, [" + "Gerät|DevBeschreibung|Kanalname|Einheit|Beschreibung|Funktionsblocknummer|Funktionsnummer|Code|Bit|Option1|Option2|Option3|Historiengruppe|Deaktiviert|Datenreduktion|Format|Formel|Formel akivieren|FreigabeBedingung|FreigabeKanal|Freigabebit|HighAlrBit|LowAlrBit|Intervall|Nachkommastellen|NoDec|ReadCode|WriteCode|SkalenUrsprung|Softwarealarme|Pfad|Skalierung 0%|Skalierung 100%|Automatische Skalierung|Grafikgrenzwert oben|Grafikgrenzwert unten|GRGWoben aktivieren|GRGWunten aktivieren|Alarmtext oben|Alarmtext unten|ReadOnly".Replace("|", "] TEXT(50), [") + "] TEXT(50)";
+                using (OleDbConnection conn = Open(source))
+                {
+                    Exec(conn, "CREATE TABLE DevDefDB (" + cols + ")");
+                    Exec(conn, "CREATE TABLE ChDbEdit (" + cols + ")");
+                    Exec(conn, "INSERT INTO DevDefDB (Adresse, Interfacenummer, [Gerät], DevBeschreibung) VALUES (5, 1, 'KS90', 'Furnace')");
+                    Exec(conn, "INSERT INTO ChDbEdit (Adresse, Interfacenummer, [Gerät], Kanalname, Einheit, Beschreibung, Funktionsblocknummer, Funktionsnummer, Code, Bit, Option1, Option2, Option3) "
+                        + "VALUES (5, 1, 'KS90', 'X1', 'C', 'Actual value', 0, 0, 'B1', 0, 0, 0, 0)");
+                }
+                // Interface 1: ISO 1745 on COM2; the adapter's and the port's settings in the section COM2.
+                File.WriteAllText(Path.Combine(old, "PELRAVEL-WIN.ini"), "[INTERFACE]\nIFC1ADAPTER=COM2\nIFC1PROT=ISO1745\n[COM2]\nTIMEOUT=800\nRETRIES=3\nBAUD=9600\nPARITY=E\nDATABITS=7\nSTOPBITS=2\n");
 
-            ConfConvertWPCI wpci = new ConfConvertWPCI(source, project + ".cdb", "en");
-            bool[] ifcUsed = new bool[16];
-            byte[] ifcTypes = new byte[16];
-            wpci.ConvertDeviceTable("SELECT * from DevDefDB WHERE ADRESSE < 100 ORDER BY Adresse", 0, ref ifcUsed, ref ifcTypes);
-            wpci.ConvertChannelTable("SELECT * from ChDbEdit WHERE ADRESSE < 100 ORDER BY Adresse", 0, 0, 0);
+                // Import from the designer's menu: the old folder chosen, ISO 1745 only.
+                List<string> shown = Dialogs(() => Call(designer, "ImportMI_Click", null, EventArgs.Empty), f =>
+                {
+                    if (!(f is ImportConfigFrm)) return DialogResult.Cancel;
+                    ((ImportConfigFrm)f).txtDbSource.Text = old.Replace('/', '\\');
+                    ((CheckBox)Field(f, "modbusCHKBX")).Checked = false;
+                    Call(f, "CheckSourceAndDestFiles");
+                    ((Button)Field(f, "ImportBTN")).PerformClick();
+                    return f.DialogResult;
+                });
+                Assert.Single(shown);
 
-            DataTable devices = Table(project + ".cdb", "SELECT * FROM Devices");
-            Assert.Equal(1, devices.Rows.Count);
-            Assert.Equal(5, Convert.ToInt32(devices.Rows[0]["Adresse"]));
-            Assert.Equal(4, Convert.ToInt32(devices.Rows[0]["GeraeteCodierung"]));   // KS90
-            Assert.True(ifcUsed[0]);
-            DataTable items = Table(project + ".cdb", "SELECT * FROM Items");
-            Assert.Equal(1, items.Rows.Count);
-            Assert.Equal(5, Convert.ToInt32(items.Rows[0]["Adresse"]));
-            Assert.Equal(1, Convert.ToInt32(items.Rows[0]["Interfacenummer"]));
-            Assert.Equal("Actual value", items.Rows[0]["Beschreibung"]);
+                DataTable devices = Table(project + ".cdb", "SELECT * FROM Devices");
+                Assert.Equal(1, devices.Rows.Count);
+                Assert.Equal(5, Convert.ToInt32(devices.Rows[0]["Adresse"]));
+                Assert.Equal(4, Convert.ToInt32(devices.Rows[0]["GeraeteCodierung"]));   // KS90
+                DataTable items = Table(project + ".cdb", "SELECT * FROM Items");
+                Assert.Equal(1, items.Rows.Count);
+                Assert.Equal(1, Convert.ToInt32(items.Rows[0]["Interfacenummer"]));
+                Assert.Equal("Actual value", items.Rows[0]["Beschreibung"]);
+                DataRow ifc = Table(project + ".cdb", "SELECT * FROM Interfaces WHERE Nr = 1").Rows[0];
+                Assert.Equal(new[] { 0, 2, 800, 3 }, new[] { "Protokoll", "Schnittstelle", "Timeout", "Retries" }.Select(c => Convert.ToInt32(ifc[c])));
+                DataRow com = Table(project + ".cdb", "SELECT * FROM Comports WHERE ComPort = 2").Rows[0];
+                Assert.Equal(new[] { 9600, 1, 7, 1 }, new[] { "Baudrate", "Parity", "Datenbits", "Stopbits" }.Select(c => Convert.ToInt32(com[c])));
+                // The designer shows the imported interface and its device.
+                Assert.Equal(1, ((Panel)Field(designer, "MiddlePN")).Controls.OfType<IfcControl>().Single().m_IfcNr);
+            });
         }
 
         [Fact]
@@ -122,8 +208,7 @@ namespace Tests
             // The converter finds the old program files beside ...\DATA\PELRAVELProgEdit.mdb.
             string source = Path.Combine(dir, "PE", "DATA").Replace('/', '\\') + "\\PELRAVELProgEdit.mdb";
             File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), source.Replace('\\', '/'));
-            Directory.CreateDirectory(Path.Combine(dir, "PE", "Data"));
-            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "PE", "Data", "Ofen.mdb"));
+            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "PE", "DATA", "Ofen.mdb"));
             using (OleDbConnection conn = Open(source))
             {
                 Exec(conn, "CREATE TABLE Programmgeber (Prog_ID LONG, Name TEXT(50), Gruppe TEXT(50), [Time] SINGLE, TimeBase TEXT(20), Gradient TEXT(20), ComPort TEXT(20), BaudRate LONG, Parity LONG, Directory TEXT(255), DBFile TEXT(255), Device TEXT(50), DeviceType BYTE, Nr_Progs SHORT, Anz_Segm SHORT, Nr_a_spur SHORT, Nr_d_spur SHORT, Show YESNO, Anz_Add SHORT, AccessType SHORT, Username TEXT(50))");
@@ -138,7 +223,7 @@ namespace Tests
                 Exec(conn, "INSERT INTO Programme (Programmgeber_nr, Programm_Nr, Dev_Block_A_Sp1, Dev_Block_D_Sp1) VALUES (1, 1, 'B1', 'B2')");
                 Exec(conn, "INSERT INTO ProgBitText (Programmgeber_nr, Spur_Nr, Bit1) VALUES (1, 1, 'Door open')");
             }
-            using (OleDbConnection conn = Open(Path.Combine(dir, "PE", "Data", "Ofen.mdb")))
+            using (OleDbConnection conn = Open(Path.Combine(dir, "PE", "DATA", "Ofen.mdb")))
             {
                 Exec(conn, "CREATE TABLE Spuren (ProgName TEXT(50), SegmentNr SHORT, TimeAI1 LONG, AI1 LONG, GradAI1 SINGLE, TimeDI1 LONG, DI1 LONG)");
                 Exec(conn, "INSERT INTO Spuren VALUES ('P1', 1, 60, 500, 0.5, 60, 1)");
@@ -155,7 +240,7 @@ namespace Tests
             Assert.True(conv.ReadOldProgrammerConfig());
             Assert.True(conv.WriteNewStandardFile());
             Assert.True(conv.WriteToNewProgrammerFile());
-            conv.ConvertProgramFiles();
+            Assert.Empty(Dialogs(() => conv.ConvertProgramFiles()));
 
             DataTable dev = Table(project + ".cdb", "SELECT * FROM Devices");
             Assert.Equal(1, dev.Rows.Count);
@@ -177,6 +262,78 @@ namespace Tests
             Assert.Equal(2, seg.Rows.Count);
             Assert.Equal("A1", seg.Rows[0]["SpurTypNr"]);
             Assert.Equal(500, Convert.ToInt32(seg.Rows[0]["SetValue"]));
+        }
+
+        [Fact]
+        public void DeleteProject_RemovesItsThreeDatabases()
+        {
+            Designer((designer, dir) =>
+            {
+                // A second project "Old" beside the open one.
+                string project = Path.Combine(dir, "DATA", "Old");
+                Assert.True(new PELRAVELConfDB().CreateNewProjectDatabase(Path.Combine(Bin, "Templates"), project));
+                ProgramConfig pc = new ProgramConfig();
+                Assert.True(pc.Open(MSIFILES.CONFIG(CONSTANTS.GetSwType())));
+                Assert.True(pc.AddProject(new CONFIG { szName = "Old", szBaseDir = dir.Replace('/', '\\'), szDataDir = "DATA" }, CONSTANTS.GetSwType()) && pc.Update());
+                Assert.True(pc.Open(MSIFILES.CONFIG(CONSTANTS.GetSwType())) && pc.SetProjectAsActive("Plant") && pc.Update());   // adding made it active
+                List<string> shown = Dialogs(() => Call(designer, "delProjectMI_Click", null, EventArgs.Empty), f =>
+                {
+                    if (!(f is ProjectSelection)) return DialogResult.Yes;     // the question
+                    ((ListBox)Field(f, "lBxProjects")).SelectedItem = "Old";
+                    return DialogResult.OK;
+                });
+                Assert.Equal(2, shown.Count);
+                foreach (string suffix in new[] { "", "_Progr", "_ProgrEuroTh" })
+                    Assert.False(File.Exists(project + suffix + ".cdb"), suffix);
+            });
+        }
+
+        [Fact]
+        public void GeneralConfiguration_ChangedDebugFileNameIsSaved()
+        {
+            Designer((designer, dir) =>
+            {
+                string cfg = MSIFILES.CONFIG(CONSTANTS.GetSwType());
+                CONFIGSERVER before = new CONFIGSERVER();
+                ProgramConfig pc = new ProgramConfig();
+                Assert.True(pc.Open(cfg) && pc.ReadConfiguration(ref before));
+                bool saveEnabled = false;
+                // The dialog from the designer's menu: the debug file name edited in the grid, then Save.
+                List<string> shown = Dialogs(() => Call(designer, "GeneralConfigMI_Click", null, EventArgs.Empty), f =>
+                {
+                    if (!(f is GeneralConfiguration)) return DialogResult.Cancel;
+                    C1.Win.C1FlexGrid.C1FlexGrid grid = (C1.Win.C1FlexGrid.C1FlexGrid)Field(f, "c1FG3");
+                    int row = Enumerable.Range(1, grid.Rows.Count - 1).Single(r => (grid.GetCellRange(r, 1).UserData as string) == "DebugFileName");
+                    grid[row, 1] = "Changed.log";
+                    Call(f, "c1FG3_AfterEdit", grid, new C1.Win.C1FlexGrid.RowColEventArgs(row, 1));
+                    saveEnabled = ((ToolStripMenuItem)Field(f, "SaveMI")).Enabled;
+                    Call(f, "SaveMI_Click", null, EventArgs.Empty);
+                    return DialogResult.OK;
+                });
+                Assert.Single(shown);
+                Assert.True(saveEnabled);
+                CONFIGSERVER after = new CONFIGSERVER();
+                Assert.True(pc.Open(cfg) && pc.ReadConfiguration(ref after));
+                Assert.Equal("Changed.log", after.DebugFileName);
+                // The other rows are read back into their own settings.
+                Assert.Equal(new object[] { before.Testmode, before.DefaultLocale, before.DbFormat, before.HisMode, before.SqlTimeout, before.SendVal, before.Exit },
+                    new object[] { after.Testmode, after.DefaultLocale, after.DbFormat, after.HisMode, after.SqlTimeout, after.SendVal, after.Exit });
+            });
+        }
+
+        [Fact]
+        public void Toolbox_ModbusTcpInterfaceOffersItsDevices()
+        {
+            Designer((designer, dir) =>
+            {
+                // A Modbus-TCP interface dropped from the toolbox and selected; then the toolbox opens.
+                ToolBoxItem tbi = new ToolBoxItem { Object = new IfcControl("en", IFCTYPE.MODBUSTCP) };
+                Call(designer, "MiddlePN_DragDrop", null, new DragEventArgs(new DataObject(tbi), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                IfcControl ifc = ((Panel)Field(designer, "MiddlePN")).Controls.OfType<IfcControl>().Single();
+                Call(designer, "ifc_Click", ifc, EventArgs.Empty);
+                Call(designer, "ToolboxBTN_MouseHover", null, EventArgs.Empty);
+                Assert.Equal(new[] { "KS108", "3504", "3508" }, ((ToolBox)Field(designer, "m_ToolBox"))[1].Items.Select(i => i.Caption));
+            });
         }
 
         static DataRow ItemRow(string hier, string name)

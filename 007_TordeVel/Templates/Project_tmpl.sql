@@ -23,6 +23,16 @@ CREATE TABLE Comports (
 CREATE TABLE Profibus (
   Nr BYTE NOT NULL PRIMARY KEY, Speicherformat BYTE, Busformat BYTE, Offset SHORT, Hersteller TEXT(50),
   UseSiemensOPC YESNO, WaitAfterAddItem SHORT);
+-- The rows of interfaces 1-32, COM1-COM8 and Profibus 1-4, which the designer's grids and the WPCI import
+-- update in place. An interface row holds what the designer gives a new one (ConfigDesigner.3
+-- CheckIfcParameterInDatabase); a COM port the designer's ISO 1745 defaults (IfcControl: 19200 baud,
+-- parity 1, 7 data bits) and one stop bit, stored as 0 as the server and the import count them.
+WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 32)
+INSERT INTO Interfaces SELECT i, 0, 0, 500, 1, '000.000.000.000', 0, 0, '', '' FROM n;
+WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 8)
+INSERT INTO Comports SELECT i, 19200, 1, 7, 0 FROM n;
+WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 4)
+INSERT INTO Profibus SELECT i, 0, 0, 0, '', 0, 0 FROM n;
 CREATE TABLE Devices (
   Interfacenummer SHORT NOT NULL, Adresse SHORT NOT NULL, GeraeteFamilie SHORT NOT NULL, GeraeteCodierung SHORT NOT NULL,
   GeraeteBeschreibung TEXT(255), SymbolDatei TEXT(255), PRIMARY KEY (Interfacenummer, Adresse, GeraeteFamilie, GeraeteCodierung));

@@ -866,7 +866,7 @@ namespace GardeRen
 								// installation folder instead of the new base directory.
 								if (szPath == null || szPath == "")
 								{
-									szPath = szDestPath + "\\Data";
+									szPath = szDestPath + "\\DATA";
 								}
 								else if (szPath.Substring(0,2) == ".\\")
 								{

@@ -460,7 +460,7 @@ namespace GardeRen
 								string file = cnfData.szBaseDir+"\\"+cnfData.szDataDir+"\\"+projectName+".cdb";
 								if(File.Exists(file))
 									File.Delete(file);
-								file = cnfData.szBaseDir+"\\"+cnfData.szDataDir+"\\"+projectName+"_progr.cdb";
+								file = cnfData.szBaseDir+"\\"+cnfData.szDataDir+"\\"+projectName+"_Progr.cdb";
 								if(File.Exists(file))
 									File.Delete(file);
 								file = cnfData.szBaseDir+"\\"+cnfData.szDataDir+"\\"+projectName+"_ProgrEuroTh.cdb";

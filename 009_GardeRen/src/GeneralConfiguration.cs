@@ -391,12 +391,17 @@ namespace GardeRen
                         short cfg = 0;      // CONFIG-wert
                         // The general rows are read strictly top to bottom by incrementing row,
                         // starting at row 1, so this order has to match the layout of the
-                        // general-data grid exactly. Inserting, removing or swapping a row there
-                        // shifts every value read below it into the wrong setting.
+                        // general-data grid (ConfigFG.SetGeneralDataToGrid) exactly. Inserting,
+                        // removing or swapping a row there shifts every value read below it into
+                        // the wrong setting.
                         row = 1;
+                        C1.Win.C1FlexGrid.CellRange range;
                         // allgemeine Daten wurden geändert
                         m_ChangedConfig.OPCServerType = Convert.ToString(this.c1FG3[row++, 1]);
                         m_ChangedData.OPCServerType = this.m_ChangedConfig.OPCServerType;
+                        range = this.c1FG3.GetCellRange(row, 1, row, 1);
+                        m_ChangedConfig.Testmode = Convert.ToByte(GetValueFromComboList("TESTMODE", range.Style.ComboList.Trim(), range.Style.UserData, c1FG3[row++, 1]));
+                        m_ChangedData.Testmode = m_ChangedConfig.Testmode;
                         m_ChangedConfig.DefaultLocale = Convert.ToString(this.c1FG3[row++, 1]);
                         m_ChangedData.DefaultLocale = this.m_ChangedConfig.DefaultLocale;
                         m_ChangedConfig.Locale2 = Convert.ToString(this.c1FG3[row++, 1]);
@@ -406,7 +411,12 @@ namespace GardeRen
                         m_ChangedConfig.Locale4 = Convert.ToString(this.c1FG3[row++, 1]);
                         m_ChangedData.Locale4 = this.m_ChangedConfig.Locale4;
                         m_ChangedConfig.Separator = Convert.ToString(this.c1FG3[row++, 1]);
-                        C1.Win.C1FlexGrid.CellRange range;
+                        range = this.c1FG3.GetCellRange(row, 1, row, 1);
+                        m_ChangedConfig.DbFormat = Convert.ToInt32(GetValueFromComboList("DBFORMAT", range.Style.ComboList.Trim(), range.Style.UserData, c1FG3[row++, 1]));
+                        m_ChangedData.DbFormat = m_ChangedConfig.DbFormat;
+                        range = this.c1FG3.GetCellRange(row, 1, row, 1);
+                        m_ChangedConfig.HisMode = Convert.ToUInt32(GetValueFromComboList("HISMODE", range.Style.ComboList.Trim(), range.Style.UserData, c1FG3[row++, 1]));
+                        m_ChangedData.HisMode = m_ChangedConfig.HisMode;
                         m_ChangedConfig.ReadOptimationModbus = (this.c1FG3.GetCellCheck(row++, 1) == C1.Win.C1FlexGrid.CheckEnum.Checked);
                         m_ChangedData.ReadOptimationModbus = this.m_ChangedConfig.ReadOptimationModbus;
                         // The four debug check boxes form a bit mask: Enable = 1, File = 2,
@@ -459,14 +469,36 @@ namespace GardeRen
                             m_ChangedConfig.DisableHighResClock = false;
                         }
                         m_ChangedData.DisableHighResClock = this.m_ChangedConfig.DisableHighResClock;
+                        m_ChangedConfig.TestModeDelay = System.Convert.ToInt32(this.c1FG3[row++, 1]);
+                        m_ChangedData.TestModeDelay = this.m_ChangedConfig.TestModeDelay;
+                        m_ChangedConfig.StartupApplication = Convert.ToString(this.c1FG3[row++, 1]);
+                        m_ChangedData.StartupApplication = this.m_ChangedConfig.StartupApplication;
+                        m_ChangedConfig.SqlServer = Convert.ToString(this.c1FG3[row++, 1]);
+                        m_ChangedData.SqlServer = this.m_ChangedConfig.SqlServer;
+                        m_ChangedConfig.SqlSecurity = Convert.ToString(this.c1FG3[row++, 1]);
+                        m_ChangedData.SqlSecurity = this.m_ChangedConfig.SqlSecurity;
+                        m_ChangedConfig.SqlUserInstance = Convert.ToString(this.c1FG3[row++, 1]);
+                        m_ChangedData.SqlUserInstance = this.m_ChangedConfig.SqlUserInstance;
+                        m_ChangedConfig.SqlTimeout = Convert.ToString(this.c1FG3[row++, 1]);
+                        m_ChangedData.SqlTimeout = this.m_ChangedConfig.SqlTimeout;
 
                         // Password
+                        // The password levels (send value, alarm acknowledge, configuration, exit)
+                        // are stored in the combo as text. Each is turned back into its number
+                        // through the style's user data, and then into a user right. A cast
+                        // failure here ends the whole update in the catch below.
                         range = this.c1FG3.GetCellRange(row, 1, row, 1);
-                        // The password level is stored in the combo as text. It is turned back
-                        // into its number through the row's user data, and then into a user right.
-                        // A cast failure here ends the whole update in the catch below.
+                        m_ChangedConfig.SendVal = UserAccountClass.GetUserRightFromIntval((Int32)GetValueFromComboList("Password", range.Style.ComboList.Trim(), range.Style.UserData, c1FG3[row++, 1]));
+                        m_ChangedData.SendVal = m_ChangedConfig.SendVal;
+                        range = this.c1FG3.GetCellRange(row, 1, row, 1);
+                        m_ChangedConfig.AlarmAck = UserAccountClass.GetUserRightFromIntval((Int32)GetValueFromComboList("Password", range.Style.ComboList.Trim(), range.Style.UserData, c1FG3[row++, 1]));
+                        m_ChangedData.AlarmAck = m_ChangedConfig.AlarmAck;
+                        range = this.c1FG3.GetCellRange(row, 1, row, 1);
                         m_ChangedConfig.Config = UserAccountClass.GetUserRightFromIntval((Int32)GetValueFromComboList("Password", range.Style.ComboList.Trim(), range.Style.UserData, c1FG3[row++, 1]));
                         m_ChangedData.Config = m_ChangedConfig.Config;
+                        range = this.c1FG3.GetCellRange(row, 1, row, 1);
+                        m_ChangedConfig.Exit = UserAccountClass.GetUserRightFromIntval((Int32)GetValueFromComboList("Password", range.Style.ComboList.Trim(), range.Style.UserData, c1FG3[row++, 1]));
+                        m_ChangedData.Exit = m_ChangedConfig.Exit;
                         m_ChangedConfig.User1 = Convert.ToString(this.c1FG3[row++, 1]);
                         m_ChangedData.User1 = this.m_ChangedConfig.User1;
                         m_ChangedConfig.PW_User1 = Convert.ToString(this.c1FG3[row++, 1]);
