@@ -202,66 +202,71 @@ namespace Tests
         [Fact]
         public void ImportProgEd_ProgrammersTracksAndPrograms()
         {
-            string project = NewProject("ProgEd");
-            string dir = Path.GetDirectoryName(project);
-            Directory.CreateDirectory(Path.Combine(dir, "PE", "DATA"));
-            // The converter finds the old program files beside ...\DATA\PELRAVELProgEdit.mdb.
-            string source = Path.Combine(dir, "PE", "DATA").Replace('/', '\\') + "\\PELRAVELProgEdit.mdb";
-            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), source.Replace('\\', '/'));
-            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "PE", "DATA", "Ofen.mdb"));
-            using (OleDbConnection conn = Open(source))
+            Designer((designer, dir) =>
             {
-                Exec(conn, "CREATE TABLE Programmgeber (Prog_ID LONG, Name TEXT(50), Gruppe TEXT(50), [Time] SINGLE, TimeBase TEXT(20), Gradient TEXT(20), ComPort TEXT(20), BaudRate LONG, Parity LONG, Directory TEXT(255), DBFile TEXT(255), Device TEXT(50), DeviceType BYTE, Nr_Progs SHORT, Anz_Segm SHORT, Nr_a_spur SHORT, Nr_d_spur SHORT, Show YESNO, Anz_Add SHORT, AccessType SHORT, Username TEXT(50))");
-                Exec(conn, "CREATE TABLE ProgSpuren (Programmgeber_nr SHORT, Spur_Nr BYTE, Spur_Typ TEXT(10), Name TEXT(50), Dev_Address SHORT, Dev_Channel BYTE, MaxValue SINGLE, MinValue SINGLE, Time_scale YESNO, Gradient YESNO, Sprung YESNO)");
-                Exec(conn, "CREATE TABLE Programme (Programmgeber_nr LONG, Programm_Nr LONG, Dev_Block_A_Sp1 TEXT(50), Dev_Block_A_Sp2 TEXT(50), Dev_Block_A_Sp3 TEXT(50), Dev_Block_A_Sp4 TEXT(50), Dev_Block_A_Sp5 TEXT(50), Dev_Block_A_Sp6 TEXT(50), Dev_Block_D_Sp1 TEXT(50), Dev_Block_D_Sp2 TEXT(50))");
-                Exec(conn, "CREATE TABLE ProgBitText (Programmgeber_nr LONG, Spur_Nr LONG, Bit1 TEXT(50), Bit2 TEXT(50), Bit3 TEXT(50), Bit4 TEXT(50), Bit5 TEXT(50), Bit6 TEXT(50), Bit7 TEXT(50), Bit8 TEXT(50))");
-                // Programmer 1 is a KS90 on COM2; programmer 2 names no known device and is left out.
-                Exec(conn, "INSERT INTO Programmgeber (Prog_ID, Name, ComPort, BaudRate, Parity, DBFile, Device, Nr_Progs, Anz_Segm, Nr_a_spur, Nr_d_spur, Show) VALUES (1, 'Ofen', 'COM2', 9600, 2, 'Ofen.mdb', 'KS90', 4, 10, 1, 1, 1)");
-                Exec(conn, "INSERT INTO Programmgeber (Prog_ID, Name, ComPort, DBFile, Device) VALUES (2, 'Alt', 'COM2', 'Alt.mdb', 'XY')");
-                Exec(conn, "INSERT INTO ProgSpuren (Programmgeber_nr, Spur_Nr, Spur_Typ, Name, Dev_Address, Dev_Channel, MaxValue, MinValue) VALUES (1, 1, 'A', 'Temp', 7, 1, 1200, 0)");
-                Exec(conn, "INSERT INTO ProgSpuren (Programmgeber_nr, Spur_Nr, Spur_Typ, Name, Dev_Address) VALUES (2, 1, 'A', 'X', 9)");
-                Exec(conn, "INSERT INTO Programme (Programmgeber_nr, Programm_Nr, Dev_Block_A_Sp1, Dev_Block_D_Sp1) VALUES (1, 1, 'B1', 'B2')");
-                Exec(conn, "INSERT INTO ProgBitText (Programmgeber_nr, Spur_Nr, Bit1) VALUES (1, 1, 'Door open')");
-            }
-            using (OleDbConnection conn = Open(Path.Combine(dir, "PE", "DATA", "Ofen.mdb")))
-            {
-                Exec(conn, "CREATE TABLE Spuren (ProgName TEXT(50), SegmentNr SHORT, TimeAI1 LONG, AI1 LONG, GradAI1 SINGLE, TimeDI1 LONG, DI1 LONG)");
-                Exec(conn, "INSERT INTO Spuren VALUES ('P1', 1, 60, 500, 0.5, 60, 1)");
-                Exec(conn, "INSERT INTO Spuren VALUES ('P1', 11, 60, 500, 0.5, 60, 1)");   // beyond Anz_Segm: skipped
-            }
+                string project = Path.Combine(dir, "DATA", "Plant");
+                string old = Path.Combine(dir, "PE");
+                Directory.CreateDirectory(Path.Combine(old, "DATA"));
+                // The old program files are in DATA beside PELRAVELProgEdit.mdb.
+                string source = Path.Combine(old, "DATA", "PELRAVELProgEdit.mdb");
+                File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), source);
+                File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(old, "DATA", "Ofen.mdb"));
+                using (OleDbConnection conn = Open(source))
+                {
+                    Exec(conn, "CREATE TABLE Programmgeber (Prog_ID LONG, Name TEXT(50), Gruppe TEXT(50), [Time] SINGLE, TimeBase TEXT(20), Gradient TEXT(20), ComPort TEXT(20), BaudRate LONG, Parity LONG, Directory TEXT(255), DBFile TEXT(255), Device TEXT(50), DeviceType BYTE, Nr_Progs SHORT, Anz_Segm SHORT, Nr_a_spur SHORT, Nr_d_spur SHORT, Show YESNO, Anz_Add SHORT, AccessType SHORT, Username TEXT(50))");
+                    Exec(conn, "CREATE TABLE ProgSpuren (Programmgeber_nr SHORT, Spur_Nr BYTE, Spur_Typ TEXT(10), Name TEXT(50), Dev_Address SHORT, Dev_Channel BYTE, MaxValue SINGLE, MinValue SINGLE, Time_scale YESNO, Gradient YESNO, Sprung YESNO)");
+                    Exec(conn, "CREATE TABLE Programme (Programmgeber_nr LONG, Programm_Nr LONG, Dev_Block_A_Sp1 TEXT(50), Dev_Block_A_Sp2 TEXT(50), Dev_Block_A_Sp3 TEXT(50), Dev_Block_A_Sp4 TEXT(50), Dev_Block_A_Sp5 TEXT(50), Dev_Block_A_Sp6 TEXT(50), Dev_Block_D_Sp1 TEXT(50), Dev_Block_D_Sp2 TEXT(50))");
+                    Exec(conn, "CREATE TABLE ProgBitText (Programmgeber_nr LONG, Spur_Nr LONG, Bit1 TEXT(50), Bit2 TEXT(50), Bit3 TEXT(50), Bit4 TEXT(50), Bit5 TEXT(50), Bit6 TEXT(50), Bit7 TEXT(50), Bit8 TEXT(50))");
+                    // Programmer 1 is a KS90 on COM2; programmer 2 names no known device and is left out.
+                    Exec(conn, "INSERT INTO Programmgeber (Prog_ID, Name, ComPort, BaudRate, Parity, DBFile, Device, Nr_Progs, Anz_Segm, Nr_a_spur, Nr_d_spur, Show) VALUES (1, 'Ofen', 'COM2', 9600, 2, 'Ofen.mdb', 'KS90', 4, 10, 1, 1, 1)");
+                    Exec(conn, "INSERT INTO Programmgeber (Prog_ID, Name, ComPort, DBFile, Device) VALUES (2, 'Alt', 'COM2', 'Alt.mdb', 'XY')");
+                    Exec(conn, "INSERT INTO ProgSpuren (Programmgeber_nr, Spur_Nr, Spur_Typ, Name, Dev_Address, Dev_Channel, MaxValue, MinValue) VALUES (1, 1, 'A', 'Temp', 7, 1, 1200, 0)");
+                    Exec(conn, "INSERT INTO ProgSpuren (Programmgeber_nr, Spur_Nr, Spur_Typ, Name, Dev_Address) VALUES (2, 1, 'A', 'X', 9)");
+                    Exec(conn, "INSERT INTO Programme (Programmgeber_nr, Programm_Nr, Dev_Block_A_Sp1, Dev_Block_D_Sp1) VALUES (1, 1, 'B1', 'B2')");
+                    Exec(conn, "INSERT INTO ProgBitText (Programmgeber_nr, Spur_Nr, Bit1) VALUES (1, 1, 'Door open')");
+                }
+                using (OleDbConnection conn = Open(Path.Combine(old, "DATA", "Ofen.mdb")))
+                {
+                    Exec(conn, "CREATE TABLE Spuren (ProgName TEXT(50), SegmentNr SHORT, TimeAI1 LONG, AI1 LONG, GradAI1 SINGLE, TimeDI1 LONG, DI1 LONG)");
+                    Exec(conn, "INSERT INTO Spuren VALUES ('P1', 1, 60, 500, 0.5, 60, 1)");
+                    Exec(conn, "INSERT INTO Spuren VALUES ('P1', 11, 60, 500, 0.5, 60, 1)");   // beyond Anz_Segm: skipped
+                }
 
-            // New program files are made from the template in the base directory (the test host is not the program folder).
-            Directory.CreateDirectory(Path.Combine(dir, "Templates"));
-            File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "Templates", "His_tmpl.cdb"));
-            MSICONFIGSTRUCT cnf = new MSICONFIGSTRUCT();
-            cnf.CnfData.szBaseDir = dir.Replace('/', '\\');   // as the configuration holds it
-            cnf.CnfData.szDataDir = "DATA";
-            ConfConvertProgEd conv = new ConfConvertProgEd(source, project + ".cdb", "en", cnf);
-            Assert.True(conv.ReadOldProgrammerConfig());
-            Assert.True(conv.WriteNewStandardFile());
-            Assert.True(conv.WriteToNewProgrammerFile());
-            Assert.Empty(Dialogs(() => conv.ConvertProgramFiles()));
+                // New program files are made from the template in the base directory (the test host is not the program folder).
+                Directory.CreateDirectory(Path.Combine(dir, "Templates"));
+                File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "Templates", "His_tmpl.cdb"));
+                // Import from the designer's menu: the old folder chosen.
+                List<string> shown = Dialogs(() => Call(designer, "ImportProgEdMI_Click", null, EventArgs.Empty), f =>
+                {
+                    if (!(f is ImportProgEdConfigFrm)) return DialogResult.Cancel;
+                    ((ImportProgEdConfigFrm)f).txtDbSource.Text = old.Replace('/', '\\');
+                    Call(f, "CheckSourceAndDestFiles");
+                    ((Button)Field(f, "ImportBTN")).PerformClick();
+                    return f.DialogResult;
+                });
+                Assert.Single(shown);
 
-            DataTable dev = Table(project + ".cdb", "SELECT * FROM Devices");
-            Assert.Equal(1, dev.Rows.Count);
-            Assert.Equal(7, Convert.ToInt32(dev.Rows[0]["Adresse"]));
-            Assert.Equal((int)DEVICETYPE.KS90, Convert.ToInt32(dev.Rows[0]["GeraeteCodierung"]));
-            Assert.Equal(0, Convert.ToInt32(dev.Rows[0]["GeraeteFamilie"]));   // a code below 10 on a port below COM20
-            DataTable items = Table(project + ".cdb", "SELECT * FROM Items");
-            Assert.Equal("CH001", items.Rows[0]["Itemname"]);
-            Assert.Equal(1, Convert.ToInt32(Table(project + ".cdb", "SELECT * FROM PID").Rows[0]["LastPid"]));
-            DataTable prog = Table(project + "_Progr.cdb", "SELECT * FROM Programmgeber");
-            Assert.Equal(1, prog.Rows.Count);
-            Assert.Equal("Ofen", prog.Rows[0]["DBFile"]);
-            Assert.Equal(7, Convert.ToInt32(prog.Rows[0]["DevAddr"]));
-            Assert.Equal(1, Convert.ToInt32(prog.Rows[0]["IfcNo"]));
-            Assert.Equal(8, Table(project + "_Progr.cdb", "SELECT * FROM Programme").Rows.Count);   // six analog and two digital tracks
-            Assert.Equal("Door open", Table(project + "_Progr.cdb", "SELECT * FROM ProgBitText").Rows[0]["Bit1"]);
-            // The program file: segment 1 of the one analog and one digital track.
-            DataTable seg = Table(Path.Combine(dir, "DATA", "Ofen.cdb"), "SELECT * FROM Spuren ORDER BY SpurTypNr");
-            Assert.Equal(2, seg.Rows.Count);
-            Assert.Equal("A1", seg.Rows[0]["SpurTypNr"]);
-            Assert.Equal(500, Convert.ToInt32(seg.Rows[0]["SetValue"]));
+                DataTable dev = Table(project + ".cdb", "SELECT * FROM Devices");
+                Assert.Equal(1, dev.Rows.Count);
+                Assert.Equal(7, Convert.ToInt32(dev.Rows[0]["Adresse"]));
+                Assert.Equal((int)DEVICETYPE.KS90, Convert.ToInt32(dev.Rows[0]["GeraeteCodierung"]));
+                Assert.Equal(0, Convert.ToInt32(dev.Rows[0]["GeraeteFamilie"]));   // a code below 10 on a port below COM20
+                DataTable items = Table(project + ".cdb", "SELECT * FROM Items");
+                Assert.Equal("CH001", items.Rows[0]["Itemname"]);
+                Assert.Equal(1, Convert.ToInt32(Table(project + ".cdb", "SELECT * FROM PID").Rows[0]["LastPid"]));
+                DataTable prog = Table(project + "_Progr.cdb", "SELECT * FROM Programmgeber");
+                Assert.Equal(1, prog.Rows.Count);
+                Assert.Equal("Ofen", prog.Rows[0]["DBFile"]);
+                Assert.Equal(7, Convert.ToInt32(prog.Rows[0]["DevAddr"]));
+                Assert.Equal(1, Convert.ToInt32(prog.Rows[0]["IfcNo"]));
+                Assert.Equal(8, Table(project + "_Progr.cdb", "SELECT * FROM Programme").Rows.Count);   // six analog and two digital tracks
+                Assert.Equal("Door open", Table(project + "_Progr.cdb", "SELECT * FROM ProgBitText").Rows[0]["Bit1"]);
+                // The program file: segment 1 of the one analog and one digital track.
+                DataTable seg = Table(Path.Combine(dir, "DATA", "Ofen.cdb"), "SELECT * FROM Spuren ORDER BY SpurTypNr");
+                Assert.Equal(2, seg.Rows.Count);
+                Assert.Equal("A1", seg.Rows[0]["SpurTypNr"]);
+                Assert.Equal(500, Convert.ToInt32(seg.Rows[0]["SetValue"]));
+            });
         }
 
         [Fact]
