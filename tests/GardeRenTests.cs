@@ -118,6 +118,20 @@ namespace Tests
             }
         }
 
+        /// <summary>An import from the designer's menu: the old installation's folder chosen in the import dialog, options set, Import.</summary>
+        static List<string> Import<T>(ConfigDesigner designer, string menu, string folder, Action<T> options = null) where T : Form
+        {
+            return Dialogs(() => Call(designer, menu, null, EventArgs.Empty), f =>
+            {
+                if (!(f is T)) return DialogResult.Cancel;
+                ((TextBox)Field(f, "txtDbSource")).Text = folder.Replace('/', '\\');
+                options?.Invoke((T)f);
+                Call(f, "CheckSourceAndDestFiles");
+                ((Button)Field(f, "ImportBTN")).PerformClick();
+                return f.DialogResult;
+            });
+        }
+
         [Fact]
         public void Designer_SavesItemsOfTheProject()
         {
@@ -170,17 +184,8 @@ namespace Tests
                 // Interface 1: ISO 1745 on COM2; the adapter's and the port's settings in the section COM2.
                 File.WriteAllText(Path.Combine(old, "PELRAVEL-WIN.ini"), "[INTERFACE]\nIFC1ADAPTER=COM2\nIFC1PROT=ISO1745\n[COM2]\nTIMEOUT=800\nRETRIES=3\nBAUD=9600\nPARITY=E\nDATABITS=7\nSTOPBITS=2\n");
 
-                // Import from the designer's menu: the old folder chosen, ISO 1745 only.
-                List<string> shown = Dialogs(() => Call(designer, "ImportMI_Click", null, EventArgs.Empty), f =>
-                {
-                    if (!(f is ImportConfigFrm)) return DialogResult.Cancel;
-                    ((ImportConfigFrm)f).txtDbSource.Text = old.Replace('/', '\\');
-                    ((CheckBox)Field(f, "modbusCHKBX")).Checked = false;
-                    Call(f, "CheckSourceAndDestFiles");
-                    ((Button)Field(f, "ImportBTN")).PerformClick();
-                    return f.DialogResult;
-                });
-                Assert.Single(shown);
+                // ISO 1745 only.
+                Assert.Single(Import<ImportConfigFrm>(designer, "ImportMI_Click", old, f => ((CheckBox)Field(f, "modbusCHKBX")).Checked = false));
 
                 DataTable devices = Table(project + ".cdb", "SELECT * FROM Devices");
                 Assert.Equal(1, devices.Rows.Count);
@@ -235,16 +240,7 @@ namespace Tests
                 // New program files are made from the template in the base directory (the test host is not the program folder).
                 Directory.CreateDirectory(Path.Combine(dir, "Templates"));
                 File.Copy(Path.Combine(Bin, "Templates", "His_tmpl.cdb"), Path.Combine(dir, "Templates", "His_tmpl.cdb"));
-                // Import from the designer's menu: the old folder chosen.
-                List<string> shown = Dialogs(() => Call(designer, "ImportProgEdMI_Click", null, EventArgs.Empty), f =>
-                {
-                    if (!(f is ImportProgEdConfigFrm)) return DialogResult.Cancel;
-                    ((ImportProgEdConfigFrm)f).txtDbSource.Text = old.Replace('/', '\\');
-                    Call(f, "CheckSourceAndDestFiles");
-                    ((Button)Field(f, "ImportBTN")).PerformClick();
-                    return f.DialogResult;
-                });
-                Assert.Single(shown);
+                Assert.Single(Import<ImportProgEdConfigFrm>(designer, "ImportProgEdMI_Click", old));
 
                 DataTable dev = Table(project + ".cdb", "SELECT * FROM Devices");
                 Assert.Equal(1, dev.Rows.Count);
