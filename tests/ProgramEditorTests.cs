@@ -76,8 +76,8 @@ namespace Tests
                 const string item = "INSERT INTO Items (PID,Hierachie,Itemname,Interfacenummer,Adresse,GeraeteFamilie,GeraeteCodierung,Accessrights,CanonialType,Intervall," +
                     "LowInstrumentRange,HighInstrumentRange,LowScale,HighScale,DeviceParameter1,DeviceParameter2,DeviceParameter3,Defaultwert,Deaktiviert,OpcItem) VALUES ";
                 foreach (string sql in new[] {
-                    "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (7,15,0,500,1,'localhost',502,0)",
-                    "INSERT INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (8,6,0,500,1,'localhost',502,0)",
+                    "INSERT OR REPLACE INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (7,15,0,500,1,'localhost',502,0)",
+                    "INSERT OR REPLACE INTO Interfaces (Nr,Protokoll,Schnittstelle,Timeout,Retries,IpAdresse,Port,BlockAdresse) VALUES (8,6,0,500,1,'localhost',502,0)",
                     "INSERT INTO Devices VALUES (7,1,6,0,'KS108',NULL)", "INSERT INTO Devices VALUES (8,1,6,0,'3504',NULL)",
                     item + "(101,'Ofen108','./SP',7,1,6,0,3,9,100,0,1000,0,1000,10,3,16,0,0,0)",
                     item + "(102,'Ofen3504','./SP',8,1,6,0,3,9,100,0,1000,0,1000,10,3,16,0,0,0)" })
