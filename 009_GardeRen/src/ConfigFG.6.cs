@@ -34,9 +34,9 @@ namespace GardeRen
 			// must add exactly one entry, even an empty one.
 			this.arrHelpInfo.Add(""); // Node gets no helpinfo
 			
-			// Node rows take their visibility from the caller, while data rows use
-			// CheckForVisible.
-			c1FG.Rows[rowNo].Visible = bOpcVisible;
+			// Node rows take their visibility from the caller in the OPC server products and are
+			// shown in the others, while data rows use CheckForVisible.
+			c1FG.Rows[rowNo].Visible = bOpcVisible || !CONSTANTS.GetSwType().StartsWith("MSIOPCSERVER");
 		}
 
 		private void AddToRow(String szText, String szColumn, String szInfo, DataRow dr, bool bVis)
@@ -110,7 +110,7 @@ namespace GardeRen
 			this.arrHelpInfo.Add(szInfo);
 		
 			// The bVis argument is not used; visibility always comes from CheckForVisible with the
-			// OPC server rule on and the device rule off.
+			// OPC server rule asked for and the device rule off.
 			c1FG.Rows[rowNo].Visible = CheckForVisible(szColumn, true, false);
 
             // PID rows stay read-only even though CheckForOPCVisible already hides them under the
@@ -256,7 +256,8 @@ namespace GardeRen
                 case "LastModified":            return false;
                 case "Created":                 return false;
             }
-            if (bOPCServer)
+            // The OPC-server rule applies to the OPC server products only (their software types).
+            if (bOPCServer && CONSTANTS.GetSwType().StartsWith("MSIOPCSERVER"))
                 return this.CheckForOPCVisible(szColName);
 			
             return true;

@@ -441,7 +441,7 @@ namespace GardeRen
                 }
 
                 uiErrorCode = 0;
-                PELRAVELFunction ExpressionChecker = new PELRAVELFunction();
+                SytaLin.PELRAVELFunction ExpressionChecker = new SytaLin.PELRAVELFunction(null);
                 object unusedresult = null;
                 ExpressionChecker.ParseExpression(szExpr, ref unusedresult);
                 // The parser's verdict is read only from the result. Null means the expression is

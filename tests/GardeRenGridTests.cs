@@ -1,0 +1,218 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
+using GardeRen;
+using Mono.Data.Sqlite;
+using TordeVel;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The designer's grids, through its own form and handlers: the server tests' project (ServerProject.Write) made
+    /// active in the configuration the designer reads (beside the test host); both configurations are restored afterwards.
+    /// </summary>
+    [Collection("SytaLin")]
+    public class GardeRenGridTests : IDisposable
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        readonly string[] configs = { Path.Combine(ServerProject.Bin, "PELRAVEL-NICE.Config.xml"), Path.Combine(Application.StartupPath, "PELRAVEL-NICE.Config.xml") };
+        readonly byte[][] saved;
+        readonly string dir;
+
+        public GardeRenGridTests()
+        {
+            saved = configs.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
+            dir = ServerProject.Write();
+            DesignerItems("./Temp", "./Level", "./Flow");
+        }
+
+        /// <summary>The items of interface 1 (its device, address 1) replaced by items as the designer adds them (MSIItemDB: every column set).</summary>
+        void DesignerItems(params string[] names)
+        {
+            using (OleDbConnection c = new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(dir, "DATA", "SytaLinTest.cdb")))
+            {
+                c.Open();
+                new OleDbCommand("DELETE FROM Items WHERE Interfacenummer = 1", c).ExecuteNonQuery();
+                OleDbDataAdapter da = new OleDbDataAdapter("SELECT * FROM Items", c);
+                da.InsertCommand = new OleDbCommandBuilder(da).GetInsertCommand();
+                DataTable dt = new DataTable("Items");
+                da.Fill(dt);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    new MSIItemDB("en").AddSingleItemToTable(dt, new DEVPARA { Addr = 1, IfcNr = 1, IfcType = IFCTYPE.ISO1745, DevType = 7, iPid = 100 + i }, "Ofen", false);
+                    dt.Rows[dt.Rows.Count - 1]["Itemname"] = names[i];
+                }
+                da.Update(dt);
+            }
+        }
+
+        public void Dispose()
+        {
+            for (int i = 1; i >= 0; i--)
+                if (saved[i] != null) File.WriteAllBytes(configs[i], saved[i]);
+                else File.Delete(configs[i]);
+            Directory.Delete(dir, true);
+        }
+
+        static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
+
+        static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, All).Invoke(o, args); }
+
+        /// <summary>Runs a job; a timer hands each modal dialog that opens to the answer (which closes it).</summary>
+        static void Answer(Func<Form, bool> answer, Action job)
+        {
+            using (Timer t = new Timer { Interval = 150 })
+            {
+                t.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                        if (answer(f)) f.Close();
+                };
+                t.Start();
+                job();
+            }
+        }
+
+        static void Wait(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!done() && DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }
+        }
+
+        ConfigDesigner Open()
+        {
+            if (configs[1] != configs[0]) File.Copy(configs[0], configs[1], true);
+            ConfigDesigner d = new ConfigDesigner("en");
+            Answer(f => true, d.Show);   // messages of the start (templates beside the test host) are confirmed
+            Application.DoEvents();
+            return d;
+        }
+
+        static C1FlexGrid Grid(ConfigDesigner d, string name) { return (C1FlexGrid)Field(d, name); }
+
+        static Control Symbol(ConfigDesigner d, Type type, int n) { return ((Control)Field(d, "MiddlePN")).Controls.Cast<Control>().Where(c => c.GetType() == type).ElementAt(n); }
+
+        /// <summary>Clicks a cell as the user does: the grid's current cell moves there.</summary>
+        static void Click(C1FlexGrid g, int row, int col) { g.Select(row, col); Application.DoEvents(); }
+
+        /// <summary>Clicks the ellipsis button of a cell: the cell becomes current, then a click on the button at its right edge.</summary>
+        static void ClickButton(C1FlexGrid g, int row, int col)
+        {
+            Click(g, row, col);
+            System.Drawing.Rectangle r = g.GetCellDisplayRectangle(col, row - 1, false);
+            MouseEventArgs m = new MouseEventArgs(MouseButtons.Left, 1, r.Right - 4, r.Top + r.Height / 2, 0);
+            typeof(DataGridView).GetMethod("OnMouseDown", All).Invoke(g, new object[] { m });
+            typeof(DataGridView).GetMethod("OnMouseUp", All).Invoke(g, new object[] { m });
+        }
+
+        static int RowOf(C1FlexGrid g, string col, object value) { return RowOf(g, g.Cols[col].Index, value); }
+
+        static int RowOf(C1FlexGrid g, int col, object value)
+        {
+            for (int r = g.Rows.Fixed; r < g.Rows.Count; r++) if (Equals(Convert.ToString(g[r, col]), Convert.ToString(value))) return r;
+            return -1;
+        }
+
+        static DataTable Items(string dir)
+        {
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "DATA", "SytaLinTest.cdb")))
+            {
+                DataTable dt = new DataTable();
+                new SqliteDataAdapter("SELECT * FROM Items ORDER BY PID", c).Fill(dt);
+                return dt;
+            }
+        }
+
+        [Fact]
+        public void SearchAndReplace_ItemNames()
+        {
+            using (ConfigDesigner d = Open())
+            {
+                Call(d, "ifc_Click", Symbol(d, typeof(IfcControl), 0), EventArgs.Empty);
+                C1FlexGrid items = Grid(d, "c1FG2");
+                int row = RowOf(items, "Itemname", "./Temp");
+                Assert.True(row > 1);
+                Click(items, row, items.Cols["Itemname"].Index);
+                bool opened = false, found = true;
+                Answer(f =>
+                {
+                    SearchAndChange s = (SearchAndChange)f;
+                    opened = true;
+                    s.searchText.Text = "./Nothing";
+                    ((Button)Field(s, "searchBTN")).PerformClick();
+                    found = ((Button)Field(s, "replaceBTN")).Enabled;   // found: the single replace is offered
+                    s.searchText.Text = "./Temp";
+                    s.replaceText.Text = "./Heat";
+                    ((Button)Field(s, "replaceAllBTN")).PerformClick();
+                    ((Button)Field(s, "closeBTN")).PerformClick();
+                    return false;
+                }, () => Call(d, "SearchAndReplaceMI_Click", null, EventArgs.Empty));
+                Assert.True(opened);
+                Assert.False(found);
+                Call(d, "SaveDatabaseChanges");
+            }
+            DataTable dt = Items(dir);
+            Assert.Equal(1, dt.Select("Itemname = './Heat'").Length);
+            Assert.Equal(0, dt.Select("Itemname = './Temp'").Length);
+        }
+    
+        /// <summary>Answers the formula or function editor: the first opened gets a text with a syntax error (refused with a
+        /// message, after which this Mono closes the editor), the next the good text.</summary>
+        static Func<Form, bool> Editor(string bad, string good, Action<string> message)
+        {
+            Form first = null;
+            return f =>
+            {
+                if (f.GetType().Name.StartsWith("MessageBox")) { message(f.Text); return true; }
+                if (first == null) first = f;
+                ((TextBox)Field(f, "formelTextBox")).Text = f == first ? bad : good;
+                f.BeginInvoke((Action)((Button)Field(f, "btnExecute")).PerformClick);
+                return false;
+            };
+        }
+
+        /// <summary>Clicks a cell's "..." button until the editor it opens has given the cell a text.</summary>
+        static void EnterThroughButton(C1FlexGrid g, int row, int col, Func<Form, bool> editor)
+        {
+            Answer(editor, () =>
+            {
+                for (int i = 0; i < 2 && Convert.ToString(g[row, col]) == ""; i++)
+                {
+                    ClickButton(g, row, col);
+                    Wait(() => Application.OpenForms.Cast<Form>().Any(f => f.Modal));
+                    Wait(() => !Application.OpenForms.Cast<Form>().Any(f => f.Modal));
+                }
+            });
+        }
+
+        [Fact]
+        public void FormulaAndFunction_ThroughTheGridButtons()
+        {
+            string formulaError = null, functionError = null;
+            using (ConfigDesigner d = Open())
+            {
+                Call(d, "ifc_Click", Symbol(d, typeof(IfcControl), 0), EventArgs.Empty);
+                C1FlexGrid items = Grid(d, "c1FG2"), item = Grid(d, "c1FG1");
+                int row = RowOf(items, "Itemname", "./Level");
+                Click(items, row, items.Cols["Itemname"].Index);
+                Assert.Equal("./Level", Convert.ToString(item[RowOf(item, 1, "./Level"), 1]));   // the detail grid shows the selected item
+                // the formula in the item grid's Formel column, the function in the item's detail grid
+                EnterThroughButton(items, row, items.Cols["Formel"].Index, Editor("#PID100*(2", "#PID100*2", m => formulaError = m));
+                int fn = Enumerable.Range(1, item.Rows.Count - 1).Single(r => "PELRAVELFunktion".Equals(item.GetUserData(r, 1)));
+                EnterThroughButton(item, fn, 1, Editor("WriteValu(#PID102;false;false)", "WriteValue(#PID102;false;false)", m => functionError = m));
+                Call(d, "saveProjectMI_Click", null, EventArgs.Empty);
+            }
+            Assert.NotNull(formulaError);
+            Assert.NotNull(functionError);
+            DataRow level = Items(dir).Select("Itemname = './Level'")[0];
+            Assert.Contains("*2", Convert.ToString(level["Formel"]));
+            Assert.StartsWith("WriteValue(", Convert.ToString(level["PELRAVELFunktion"]));
+        }
+    }
+}
