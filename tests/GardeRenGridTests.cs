@@ -214,5 +214,53 @@ namespace Tests
             Assert.Contains("*2", Convert.ToString(level["Formel"]));
             Assert.StartsWith("WriteValue(", Convert.ToString(level["PELRAVELFunktion"]));
         }
+    
+        [Fact]
+        public void ProjectSwitch_ThenInterfacesDevicesAndItems()
+        {
+            // a second project: a copy of the first, whose item ./Flow is renamed
+            File.Copy(Path.Combine(dir, "DATA", "SytaLinTest.cdb"), Path.Combine(dir, "DATA", "Second.cdb"));
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "DATA", "Second.cdb")))
+            {
+                c.Open();
+                new SqliteCommand("UPDATE Items SET Itemname = './Pressure' WHERE Itemname = './Flow'", c).ExecuteNonQuery();
+            }
+            ProgramConfig pc = new ProgramConfig();
+            Assert.True(pc.Open(configs[0]));
+            Assert.True(pc.AddProject(new CONFIG { szName = "Second", szBaseDir = dir.Replace('/', '\\'), szDataDir = "DATA", szHisDir = "HIS", szAlrDir = "ALR" }, "PELRAVEL-NICE"));
+            Assert.True(pc.Update());
+            string cwd = Environment.CurrentDirectory, exception = null;
+            Environment.CurrentDirectory = Application.StartupPath;   // the project list is read and written there, as beside the program
+            try
+            {
+                using (ConfigDesigner d = Open())
+                {
+                    C1FlexGrid items = Grid(d, "c1FG2"), item = Grid(d, "c1FG1");
+                    Call(d, "ifc_Click", Symbol(d, typeof(IfcControl), 0), EventArgs.Empty);
+                    Click(items, RowOf(items, "Itemname", "./Flow"), items.Cols["Itemname"].Index);
+                    Answer(f =>
+                    {
+                        if (!(f is ProjectSelection)) return true;   // messages of the new project's start, as at the first
+                        ListBox list = (ListBox)Field(f, "lBxProjects");
+                        list.SelectedIndex = list.Items.IndexOf("Second");
+                        ((Button)Field(f, "BtnOK")).PerformClick();
+                        return false;
+                    }, () => Call(d, "openProjectMI_Click", null, EventArgs.Empty));
+                    Answer(f => { if (f.Text == "Exception") exception = f.GetType().GetFields(All).Select(x => x.GetValue(f)).OfType<string>().FirstOrDefault(); return true; }, () =>
+                    {
+                        Call(d, "ifc_Click", Symbol(d, typeof(IfcControl), 0), EventArgs.Empty);
+                        int row = RowOf(items, "Itemname", "./Pressure");
+                        Assert.True(row > 0);
+                        Click(items, row, items.Cols["Itemname"].Index);
+                        Assert.Equal("./Pressure", Convert.ToString(item[RowOf(item, 1, "./Pressure"), 1]));
+                        Call(d, "dev_Click", Symbol(d, typeof(DeviceControl), 0), EventArgs.Empty);
+                        Click(items, RowOf(items, "Itemname", "./Temp"), items.Cols["Itemname"].Index);
+                        Assert.Equal("./Temp", Convert.ToString(item[RowOf(item, 1, "./Temp"), 1]));
+                    });
+                }
+            }
+            finally { Environment.CurrentDirectory = cwd; }
+            Assert.Null(exception);
+        }
     }
 }
