@@ -180,15 +180,19 @@ namespace Tests
         /// <summary>Clicks a cell's "..." button until the editor it opens has given the cell a text.</summary>
         static void EnterThroughButton(C1FlexGrid g, int row, int col, Func<Form, bool> editor)
         {
+            bool done = false;
+            RowColEventHandler after = (o, e) => done = true;   // after the designer's handler, whose editor has closed
+            g.CellButtonClick += after;
             Answer(editor, () =>
             {
                 for (int i = 0; i < 2 && Convert.ToString(g[row, col]) == ""; i++)
                 {
+                    done = false;
                     ClickButton(g, row, col);
-                    Wait(() => Application.OpenForms.Cast<Form>().Any(f => f.Modal));
-                    Wait(() => !Application.OpenForms.Cast<Form>().Any(f => f.Modal));
+                    Wait(() => done);
                 }
             });
+            g.CellButtonClick -= after;
         }
 
         [Fact]
