@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.Data.OleDb;
 using System.IO;
 using System.Linq;
@@ -265,6 +266,49 @@ namespace Tests
             }
             finally { Environment.CurrentDirectory = cwd; }
             Assert.Null(exception);
+        }
+    
+        static C1.Win.C1Chart.ChartDataSeriesCollection Series(Form f) { return ((C1.Win.C1Chart.C1Chart)Field(f, "LineChart")).ChartGroups.Group0.ChartData.SeriesList; }
+
+        MSICONFIGSTRUCT ReadConfig()
+        {
+            MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
+            Assert.True(new ProgramConfig().Init(ref cd, Application.StartupPath, "PELRAVEL-NICE", "en"));
+            return cd;
+        }
+
+        [Fact]
+        public void LineTracks_StoredShownOneChangedOthersKept()
+        {
+            File.Copy(configs[0], configs[1], true);
+            MSICONFIGSTRUCT cd = ReadConfig();
+            SINGLELINECONFIG[] lines = new SINGLELINECONFIG[32];
+            for (int i = 0; i < 32; i++) lines[i] = i < cd.SingleLines.Length ? cd.SingleLines[i] : new SINGLELINECONFIG { szName = cd.CnfData.szName, LineColor = Color.Black };
+            lines[1].LineColor = Color.Red;     // analog track 2
+            lines[16].LineColor = Color.Green;  // digital track 1
+            ProgramConfig pc = new ProgramConfig();
+            Assert.True(pc.Open(configs[1]));
+            Assert.True(pc.AddOrChangeLineChartData(cd.LineChartData, lines));
+            Assert.True(pc.Update());
+            pc.Close();
+
+            using (Form analog = new LinediaAnalogTracks("en", ReadConfig(), new PELRAVELResources("en")))
+            {
+                analog.Show();
+                Assert.Equal(16, Series(analog).Count);
+                Assert.Equal(Color.Red.ToArgb(), Series(analog)[1].LineStyle.Color.ToArgb());
+                Series(analog)[2].LineStyle.Color = Color.Blue;
+                Call(analog, "speichernToolStripButton_Click", null, EventArgs.Empty);
+            }
+            using (Form digital = new LinediaDigitalTracks("en", ReadConfig(), new PELRAVELResources("en")))
+            {
+                digital.Show();
+                Assert.Equal(Color.Green.ToArgb(), Series(digital)[0].LineStyle.Color.ToArgb());
+                Series(digital)[1].LineStyle.Color = Color.Yellow;
+                Call(digital, "speichernToolStripButton_Click", null, EventArgs.Empty);
+            }
+            SINGLELINECONFIG[] saved = ReadConfig().SingleLines;
+            Assert.Equal(new[] { Color.Red, Color.Blue, Color.Green, Color.Yellow }.Select(c => c.ToArgb()), new[] { 1, 2, 16, 17 }.Select(i => saved[i].LineColor.ToArgb()));
         }
     }
 }
