@@ -33,7 +33,13 @@ namespace OpcServerExample
                 {
                     int eq = arg.IndexOf('=');
                     if (eq < 0) reads.Add(new Item { ItemName = arg });
-                    else writes.Add(new ItemValue(arg.Substring(0, eq)) { Value = arg.Substring(eq + 1) });
+                    else
+                    {
+                        // A number is written as a number (the server converts text in its own locale).
+                        double number;
+                        string text = arg.Substring(eq + 1);
+                        writes.Add(new ItemValue(arg.Substring(0, eq)) { Value = Double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number) ? (object)number : text });
+                    }
                 }
                 if (writes.Count > 0)
                     foreach (IdentifiedResult r in server.Write(writes.ToArray()))
