@@ -268,6 +268,40 @@ namespace Tests
             Assert.Null(exception);
         }
     
+        [Fact]
+        public void ProgrammerGrids_EditTheSelectedProgrammersTracks()
+        {
+            string messages = "";
+            foreach (string db in new[] { "_Progr", "_ProgrEuroTh" })   // the programmer databases, as a new project gets them
+                File.Copy(Path.Combine(ServerProject.Bin, "Templates", "Project" + db + "_tmpl.cdb"), Path.Combine(dir, "DATA", "SytaLinTest" + db + ".cdb"));
+            using (ConfigDesigner d = Open())
+            {
+                DeviceControl dev = (DeviceControl)Symbol(d, typeof(DeviceControl), 0);
+                for (int i = 0; i < 2; i++)   // two programmers added as the designer adds them: OK in its dialog, the track and program dialogs cancelled
+                    Answer(f => { if (!(f is AddNewProgrammerFrm)) return true; f.DialogResult = DialogResult.OK; return false; },
+                        () => Call(d, "AddProgrammerDeviceToPictureBox", dev.m_deviceType, dev.m_usAddr, dev, (short)0));
+                Answer(f => { messages += f.GetType().GetFields(All).Select(x => x.GetValue(f)).OfType<string>().FirstOrDefault(); return true; }, () =>
+                {
+                    Call(d, "saveProjectMI_Click", null, EventArgs.Empty);
+                    Call(d, "prog_Click", Symbol(d, typeof(ProgrammerControl), 0), EventArgs.Empty);
+                    C1FlexGrid progs = Grid(d, "C1FG_Prog"), prog = Grid(d, "c1FG1");
+                    Click(progs, RowOf(progs, 0, 1), 1);
+                    Click(progs, RowOf(progs, 0, 2), 1);
+                    int tracks = Enumerable.Range(1, prog.Rows.Count - 1).Single(r => "Nr_a_spur".Equals(prog.GetUserData(r, 1)));
+                    prog[tracks, 1] = 5;
+                    Call(d, "c1FG1_AfterEdit", prog, new RowColEventArgs(tracks, 1));
+                    Call(d, "saveProjectMI_Click", null, EventArgs.Empty);
+                });
+            }
+            Assert.Equal("", messages);
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "DATA", "SytaLinTest_Progr.cdb")))
+            {
+                DataTable dt = new DataTable();
+                new SqliteDataAdapter("SELECT Prog_ID, Nr_a_spur FROM Programmgeber ORDER BY Prog_ID", c).Fill(dt);
+                Assert.Equal(new[] { 1, 5 }, dt.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["Nr_a_spur"])));
+            }
+        }
+
         static C1.Win.C1Chart.ChartDataSeriesCollection Series(Form f) { return ((C1.Win.C1Chart.C1Chart)Field(f, "LineChart")).ChartGroups.Group0.ChartData.SeriesList; }
 
         MSICONFIGSTRUCT ReadConfig()
