@@ -542,6 +542,7 @@ namespace GardeRen
                 {
                     LineChart.ChartGroups.Group0.ChartData.SeriesList.AddNewSeries();
                     LineChart.ChartGroups.Group0.ChartData.SeriesList[j].Label=m_Res.GetString("TRACK")+(LineNr).ToString("#0");
+                    SetLineAttributs(0, j, j);
                     LineNr++;
                     // The loop stops below 6.0, so it adds X = 1, 2, 3, 4 and 5.
                     for(X=1.0; X < 6.0; X++)

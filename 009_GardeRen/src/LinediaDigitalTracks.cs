@@ -565,14 +565,15 @@ namespace GardeRen
         {
             try
             {
-                // Replaces all series with exactly 16 sample tracks. No style from m_SingleLines
-                // is applied here, so the next save stores whatever styles these new series carry.
+                // Replaces all series with exactly 16 sample tracks, each with its stored style,
+                // so a save after New keeps the stored settings.
                 LineChart.ChartGroups.Group0.ChartData.SeriesList.Clear();
                 int no = 1;
                 for (int i = 0; i < 16; i++)
                 {
                     LineChart.ChartGroups.Group0.ChartData.SeriesList.AddNewSeries();
                     LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label = m_Res.GetString("TRACK") + no.ToString("#0");
+                    SetLineAttributs(0, i, i + 16);
                     no++;
 
                     // Each sample track gets five points at x = 1 to 5 on a flat line at y = 1.5 +
