@@ -338,6 +338,7 @@ namespace Tests
             {
                 digital.Show();
                 Assert.Equal(Color.Green.ToArgb(), Series(digital)[0].LineStyle.Color.ToArgb());
+                Call(digital, "neuToolStripButton_Click", null, EventArgs.Empty);   // New keeps the stored settings
                 Series(digital)[1].LineStyle.Color = Color.Yellow;
                 Call(digital, "speichernToolStripButton_Click", null, EventArgs.Empty);
             }
