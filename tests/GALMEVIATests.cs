@@ -29,23 +29,19 @@ namespace Tests
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         // The server's configuration beside SytaLin.dll and the viewer's beside its program (here the test host)
-        readonly string[] configs = { Path.Combine(ServerProject.Bin, "PELRAVEL-NICE.Config.xml"), Path.Combine(Application.StartupPath, "PELRAVEL-NICE.Config.xml") };
-        readonly byte[][] saved;
+        readonly KeptFiles configs = new KeptFiles(Path.Combine(ServerProject.Bin, "PELRAVEL-NICE.Config.xml"), Path.Combine(Application.StartupPath, "PELRAVEL-NICE.Config.xml"));
         readonly string project;
 
         /// <summary>Both read the one configuration, as in the program folder.</summary>
         public GALMEVIATests()
         {
-            saved = configs.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
             project = ServerProject.Write();
             File.Copy(configs[0], configs[1], true);
         }
 
         public void Dispose()
         {
-            for (int i = 0; i < configs.Length; i++)
-                if (saved[i] != null) File.WriteAllBytes(configs[i], saved[i]);
-                else File.Delete(configs[i]);
+            configs.Dispose();
             Directory.Delete(project, true);
         }
 

@@ -22,13 +22,11 @@ namespace Tests
     public class GardeRenGridTests : IDisposable
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-        readonly string[] configs = { Path.Combine(ServerProject.Bin, "PELRAVEL-NICE.Config.xml"), Path.Combine(Application.StartupPath, "PELRAVEL-NICE.Config.xml") };
-        readonly byte[][] saved;
+        readonly KeptFiles configs = new KeptFiles(Path.Combine(ServerProject.Bin, "PELRAVEL-NICE.Config.xml"), Path.Combine(Application.StartupPath, "PELRAVEL-NICE.Config.xml"));
         readonly string dir;
 
         public GardeRenGridTests()
         {
-            saved = configs.Select(f => File.Exists(f) ? File.ReadAllBytes(f) : null).ToArray();
             dir = ServerProject.Write();
             DesignerItems("./Temp", "./Level", "./Flow");
         }
@@ -55,9 +53,7 @@ namespace Tests
 
         public void Dispose()
         {
-            for (int i = 1; i >= 0; i--)
-                if (saved[i] != null) File.WriteAllBytes(configs[i], saved[i]);
-                else File.Delete(configs[i]);
+            configs.Dispose();
             Directory.Delete(dir, true);
         }
 

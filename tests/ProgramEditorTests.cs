@@ -99,14 +99,7 @@ namespace Tests
         /// <summary>Runs a job that writes the configuration beside the programs, and puts back what was there.</summary>
         static void KeepingConfig(Action job)
         {
-            string config = Path.Combine(Bin, "PELRAVEL-NICE.Config.xml");
-            byte[] saved = File.Exists(config) ? File.ReadAllBytes(config) : null;
-            try { job(); }
-            finally
-            {
-                if (saved != null) File.WriteAllBytes(config, saved);
-                else File.Delete(config);
-            }
+            using (new KeptFiles(Path.Combine(Bin, "PELRAVEL-NICE.Config.xml"))) job();
         }
 
         static Opc.Da.qualityBits Quality(Opc.Da.Server server, string item) { return server.Read(new[] { new Opc.Da.Item { ItemName = item } })[0].Quality.QualityBits; }
