@@ -1,20 +1,28 @@
 /* Stand-in for the Modbus driver library MBusRTU.dll (Modbus RTU on a COM line, Modbus TCP): the
    functions SytaLin's Modbus class imports. A line (COM line id, or host and TCP port) opened gets a
-   handle; the devices behind it are an image in memory, holding registers and coils per unit
-   address. Reads (functions 1 to 4) answer as a Modbus reply does: unit, function, byte count, then
-   the data high byte first; function 4 reads the holding registers and 2 the coils. Writes
-   (5, 6, 15, 16) go into the image; 23 writes, then reads. What is written is read back. A handle
-   that is not open, or a unit nothing wrote, gets no answer: -7, the timeout the callers test for.
-   A register or coil nothing wrote gives the Modbus exception 2 (illegal data address), another
-   function the exception 1. Built into bin/ as libMBusRTU.so by SytaLin.csproj, which maps
-   MBusRTU.dll to it. */
+   handle. A line opened with dll_mbus_openEthernet connects to its host and port, and each request
+   goes to the device there as Modbus TCP: an MBAP header, then unit, function and data; the device's
+   reply (unit, function, then its data) is handed back, an exception reply as its code. A refused
+   connection or a missing reply gives -7, the timeout the callers test for; the next request
+   connects again. Behind a COM line the devices are an image in memory, holding registers and coils
+   per unit address. Reads (functions 1 to 4) answer as a Modbus reply does: unit, function, byte
+   count, then the data high byte first; function 4 reads the holding registers and 2 the coils.
+   Writes (5, 6, 15, 16) go into the image; 23 writes, then reads. What is written is read back. A
+   handle that is not open, or a unit nothing wrote, gets no answer: -7. A register or coil nothing
+   wrote gives the Modbus exception 2 (illegal data address), another function the exception 1.
+   Built into bin/ as libMBusRTU.so by SytaLin.csproj, which maps MBusRTU.dll to it. */
 #include "lines.h"
 #include <stdlib.h>
+#include <netdb.h>
+#include <sys/socket.h>
+#include <sys/time.h>
+#include <unistd.h>
 
 #define UNITS 64
 #define EX_FUNCTION 1 /* Modbus exception: illegal function */
 #define EX_ADDRESS 2  /* Modbus exception: illegal data address */
 #define EX_VALUE 3    /* Modbus exception: illegal data value (reply longer than the buffer) */
+#define PDU 272       /* room for a request or reply: unit, function, up to 11 bytes, a byte count of data */
 
 typedef struct {
     short line, addr;
@@ -63,13 +71,72 @@ static short read_coils(UNIT *u, unsigned short mem, int n, int maxLen, unsigned
     return 0;
 }
 
+static int fd[HANDLES];        /* socket + 1 of an Ethernet handle's connection, 0 when none */
+static short wait_ms[HANDLES]; /* the handle's timeout for a reply */
+
+/* Connects the handle's line "host:port": the socket, or -1. */
+static int connect_line(short h) {
+    char name[64], *colon;
+    struct addrinfo hints = {0}, *ai, *a;
+    struct timeval tv = { wait_ms[h] / 1000, wait_ms[h] % 1000 * 1000 };
+    int s = -1;
+    snprintf(name, sizeof name, "%s", lines[line_of(h)]);
+    colon = strrchr(name, ':');
+    *colon = 0;
+    hints.ai_socktype = SOCK_STREAM;
+    if (getaddrinfo(name, colon + 1, &hints, &ai)) return -1;
+    for (a = ai; a && s < 0; a = a->ai_next) {
+        if ((s = socket(a->ai_family, SOCK_STREAM, 0)) < 0) continue;
+        setsockopt(s, SOL_SOCKET, SO_RCVTIMEO, &tv, sizeof tv);
+        setsockopt(s, SOL_SOCKET, SO_SNDTIMEO, &tv, sizeof tv); /* also bounds the connect */
+        if (connect(s, a->ai_addr, a->ai_addrlen)) {
+            close(s);
+            s = -1;
+        }
+    }
+    freeaddrinfo(ai);
+    return s;
+}
+static int recv_all(int s, unsigned char *p, int n) {
+    int r;
+    for (; n > 0; p += r, n -= r) if ((r = recv(s, p, n, 0)) <= 0) return -1;
+    return 0;
+}
+/* One Modbus TCP exchange on an Ethernet handle: pdu (unit, function, data) behind an MBAP header;
+   the reply, from its unit on, into ret. */
+static short exchange(short h, const unsigned char *pdu, int n, short maxLen, unsigned char *ret) {
+    unsigned char b[6 + PDU] = { 0, 1, 0, 0, n >> 8, n & 0xff }; /* transaction 1, protocol 0, length */
+    int len;
+    memcpy(b + 6, pdu, n);
+    if (!fd[h]) fd[h] = connect_line(h) + 1;
+    if (!fd[h] || send(fd[h] - 1, b, 6 + n, MSG_NOSIGNAL) != 6 + n || recv_all(fd[h] - 1, b, 6)
+        || (len = b[4] << 8 | b[5]) < 3 || len > PDU || recv_all(fd[h] - 1, b + 6, len)) {
+        if (fd[h]) close(fd[h] - 1);
+        fd[h] = 0;
+        return ERR_TIMEOUT;
+    }
+    if (b[7] & 0x80) return b[8];
+    if (len > maxLen) return EX_VALUE;
+    memcpy(ret, b + 6, len);
+    return 0;
+}
+
 short dll_mbus_open(short line_id, int baud, short nr_bits, short parity, short stopbits, short retries, short time_out, short mode, short *h_line) {
     return open_com(line_id, h_line);
 }
 short dll_mbus_openEthernet(const char *szIPAddress, unsigned short usTcpPort, short retries, short time_out, short mode, short *p_h_line) {
-    return open_tcp(szIPAddress, usTcpPort, p_h_line);
+    short rc = open_tcp(szIPAddress, usTcpPort, p_h_line);
+    if (rc) return rc;
+    wait_ms[*p_h_line] = time_out;
+    if ((fd[*p_h_line] = connect_line(*p_h_line) + 1)) return 0;
+    close_line(*p_h_line);
+    return ERR_TIMEOUT;
 }
 short dll_mbus_close(short h_line) {
+    if (line_of(h_line) >= 0 && fd[h_line]) {
+        close(fd[h_line] - 1);
+        fd[h_line] = 0;
+    }
     return close_line(h_line);
 }
 /* One request: noWords registers (for functions 1, 2, 15: bits) at memAddr; sendBuffer holds the data of a write. */
@@ -77,6 +144,15 @@ short dll_mbus_ReadWrite(short h_line, short addr, short func, unsigned short me
                          unsigned char *retBuffer, const unsigned char *sendBuffer) {
     int i, line = line_of(h_line), write = func == 5 || func == 6 || func == 15 || func == 16;
     UNIT *u;
+    unsigned char q[PDU] = { addr, func, memAddr >> 8, memAddr & 0xff, noWords >> 8, noWords & 0xff };
+    if (line >= 0 && strchr(lines[line], ':')) { /* Ethernet: a single write sends its value, a multiple one a byte count and the data */
+        if (func == 5) { q[4] = sendBuffer[0] || sendBuffer[1] ? 0xff : 0; q[5] = 0; }
+        if (func == 6) { q[4] = sendBuffer[0]; q[5] = sendBuffer[1]; }
+        if (func != 15 && func != 16) return exchange(h_line, q, 6, maxLen, retBuffer);
+        q[6] = func == 15 ? (noWords + 7) / 8 : 2 * noWords;
+        memcpy(q + 7, sendBuffer, q[6]);
+        return exchange(h_line, q, 7 + q[6], maxLen, retBuffer);
+    }
     if (line < 0 || !(u = unit(line, addr, write && sendBuffer))) return ERR_TIMEOUT;
     retBuffer[0] = (unsigned char)addr;
     retBuffer[1] = (unsigned char)func;
@@ -105,6 +181,14 @@ short dll_mbus_BlockReadWrite(short h_line, short addr, short func, unsigned sho
     int line = line_of(h_line);
     UNIT *u;
     short rc;
+    unsigned char q[PDU] = { addr, func, memAddrRecv >> 8, memAddrRecv & 0xff, noWordsRecv >> 8, noWordsRecv & 0xff,
+                             memAddrSend >> 8, memAddrSend & 0xff, noWordsSend >> 8, noWordsSend & 0xff, 2 * noWordsSend };
+    if (line >= 0 && strchr(lines[line], ':')) { /* Ethernet: the read and the written registers, byte count, data */
+        memcpy(q + 11, sendBuffer, q[10]);
+        rc = exchange(h_line, q, 11 + q[10], maxLen, retBuffer);
+        *CountRecv = rc ? 0 : retBuffer[2];
+        return rc;
+    }
     if (line < 0 || !(u = unit(line, addr, sendBuffer != 0))) return ERR_TIMEOUT;
     if (func != 23) return EX_FUNCTION;
     retBuffer[0] = (unsigned char)addr;
