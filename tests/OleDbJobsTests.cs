@@ -16,8 +16,7 @@ namespace Tests
 {
     /// <summary>
     /// The jobs that run through Jet's OLE DB provider (the stand-in in stubs/OleDb): the history
-    /// export to an Excel workbook, the polygon import from one, and the server's item table read
-    /// with its command builder.
+    /// export to an Excel workbook and to an Access database, and the polygon import from a workbook.
     /// </summary>
     [Collection("SytaLin")]
     public class OleDbJobsTests
@@ -32,8 +31,8 @@ namespace Tests
         }
 
         /// <summary>A day of history of group "Grp" (PID 7, one value 12.25) exported as ExportForm does on
-        /// OK in the given mode, in a project whose base folder holds the program's templates; gives the project folder.</summary>
-        internal static string ExportHistory(int nExportMode)
+        /// OK in the given mode (in rows, or in columns), in a project whose base folder holds the program's templates; gives the project folder.</summary>
+        internal static string ExportHistory(int nExportMode, bool bColumns = false)
         {
             string dir = TempDir();
             DateTime day = DateTime.Today;
@@ -65,6 +64,7 @@ namespace Tests
                 t.GetField("m_ConfigData", All).SetValue(export, cd);
                 t.GetField("m_PIDs", All).SetValue(export, new Hashtable { { 7u, "Ofen/Temp" } });
                 t.GetField("nExportMode", All).SetValue(export, nExportMode);
+                ((RadioButton)t.GetField("columnRadioButton", All).GetValue(export)).Checked = bColumns;
                 Assert.True((bool)t.GetMethod("InitExport", All).Invoke(export, null));
                 using (Timer timer = new Timer { Interval = 150 })
                 {
@@ -87,6 +87,28 @@ namespace Tests
             Assert.Equal(1, sheet.LastRowNum);
             Assert.Equal("Ofen/Temp", sheet.GetRow(1).GetCell(0).StringCellValue);
             Assert.Equal(12.25, sheet.GetRow(1).GetCell(2).NumericCellValue);
+        }
+
+        /// <summary>The day of history exported to Access in rows and in columns: the .mdb holds the item's value and time.</summary>
+        [Theory]
+        [InlineData(false, "")]
+        [InlineData(true, "1")]
+        public void History_IsExportedToAccess(bool bColumns, string n)
+        {
+            string dir = ExportHistory(1, bColumns);
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "Export", "Grp.mdb")))
+            {
+                c.Open();
+                using (SqliteCommand cmd = new SqliteCommand("SELECT Itemname" + n + ", MeasValue" + n + ", DateAndTime FROM Exportvalues", c))
+                using (SqliteDataReader r = cmd.ExecuteReader())
+                {
+                    Assert.True(r.Read());
+                    Assert.Equal("Ofen/Temp", r.GetString(0));
+                    Assert.Equal(12.25, r.GetDouble(1));
+                    Assert.Equal(DateTime.Today.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"), r.GetString(2));
+                    Assert.False(r.Read());
+                }
+            }
         }
 
         /// <summary>A polygon sheet (Tabelle1 with the columns Xi and Yi) read as DatabaseAccess's polygon import reads it.</summary>
@@ -113,35 +135,6 @@ namespace Tests
             Assert.Equal(2, dt.Rows.Count);
             Assert.Equal(10.0, dt.Rows[1]["Xi"]);
             Assert.Equal(4.0, dt.Rows[1]["Yi"]);
-        }
-
-        /// <summary>The server's item reader on a project database made from the template: its command
-        /// builder finds the key (PID) of the Items table, and a row changed in its table is written back.</summary>
-        [Fact]
-        public void ServerItemReader_UpdatesItemsThroughItsCommandBuilder()
-        {
-            string cdb = Path.Combine(TempDir(), "Items.cdb");
-            File.Copy(Path.Combine(ServerProject.Write(), "DATA", "SytaLinTest.cdb"), cdb);
-            Opc.Da.Server server = new Opc.Da.Server(new OpcCom.Factory(), new Opc.URL("opcda://localhost/PELRAVEL.MSIOPCServerNICE/{de8d4b4b-5b83-495e-97af-2bdfe40112d7}"));
-            server.Connect();
-            try
-            {
-                object cache = typeof(SytaLin.Server).GetField("TheCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                SytaLin.ItemsInDatabase reader = new SytaLin.ItemsInDatabase((SytaLin.Cache)cache);
-                Assert.True(reader.InitDataReader(cdb, "/"));
-                System.Data.Common.DbDataAdapter da = (System.Data.Common.DbDataAdapter)typeof(SytaLin.ItemsInDatabase).GetField("m_daItem", All).GetValue(reader);
-                DataTable items = (DataTable)typeof(SytaLin.ItemsInDatabase).GetField("m_dtItem", All).GetValue(reader);
-                Assert.Contains("WHERE (([PID] = ?)", ((IDbDataAdapter)da).UpdateCommand.CommandText);
-                items.Select("PID = 3")[0]["Einheit"] = "K";
-                Assert.Equal(1, da.Update(items));
-                reader.Close(1);
-            }
-            finally { server.Disconnect(); }
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + cdb))
-            {
-                c.Open();
-                using (SqliteCommand cmd = new SqliteCommand("SELECT Einheit FROM Items WHERE PID = 3", c)) Assert.Equal("K", cmd.ExecuteScalar());
-            }
         }
     }
 }

@@ -2874,14 +2874,17 @@ namespace TordeVel
                         if (m_connType != Database.EXCELAPPEND)
                         {
                             // In per-channel mode, the time columns are added only once, before
-                            // channel 1. For non-Excel stores this happens only for CSV, because
-                            // the keyed layout has already added them above.
+                            // channel 1, unless the keyed layout has already added them above.
                             if (((mode & 0x02) == 2) && (i2 == 0) && (m_connType == Database.CSVAPPEND))
                             {
                                 ds.Tables["Exportvalues"].Columns.Add("DateAndTime", typeof(System.String));
                                 ds.Tables["Exportvalues"].Columns["DateAndTime"].MaxLength = 30;
                             }
-                            if (((mode & 0x04) == 4) && (i2 == 0) && (m_connType == Database.CSVAPPEND))
+                            else if (((mode & 0x02) == 2) && (i2 == 0) && !ds.Tables["Exportvalues"].Columns.Contains("DateAndTime"))
+                            {
+                                ds.Tables["Exportvalues"].Columns.Add("DateAndTime", typeof(System.DateTime));
+                            }
+                            if (((mode & 0x04) == 4) && (i2 == 0) && !ds.Tables["Exportvalues"].Columns.Contains("dwNanoSec"))
                             {
                                 ds.Tables["Exportvalues"].Columns.Add("dwNanoSec", typeof(System.Int32));
                             }

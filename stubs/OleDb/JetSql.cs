@@ -12,7 +12,8 @@ namespace System.Data.OleDb
 
         // '?' markers become @p0, @p1 ... in order; #date# literals become text dates in the form the
         // parameters store; '&' concatenates; "text" is a string; SELECT TOP n becomes LIMIT n; an
-        // AUTOINCREMENT or COUNTER column type becomes SQLite's auto-numbered integer.
+        // AUTOINCREMENT or COUNTER column type becomes SQLite's auto-numbered integer, taking over a
+        // PRIMARY KEY clause that names that column alone.
         internal static string Translate(string sql, out int nMarkers)
         {
             StringBuilder sb = new StringBuilder(sql.Length + 16);
@@ -61,6 +62,9 @@ namespace System.Data.OleDb
                 s = "SELECT " + top.Groups[1].Value + s.Substring(top.Length).TrimEnd().TrimEnd(';') + " LIMIT " + top.Groups[2].Value;
             if (Regex.IsMatch(s, @"^\s*CREATE\s+TABLE\b", RegexOptions.IgnoreCase))
             {
+                Match key = Regex.Match(s, @",\s*PRIMARY\s+KEY\s*\(\s*(\[[^\]]+\]|\w+)\s*\)", RegexOptions.IgnoreCase);
+                if (key.Success && Regex.IsMatch(s, @"(?<!\w)" + Regex.Escape(key.Groups[1].Value) + @"\s+(AUTOINCREMENT|COUNTER)\b", RegexOptions.IgnoreCase))
+                    s = s.Remove(key.Index, key.Length);
                 string szAuto = Regex.IsMatch(s, @"\bPRIMARY\s+KEY\b", RegexOptions.IgnoreCase) ? " INTEGER" : " INTEGER PRIMARY KEY AUTOINCREMENT";
                 s = Regex.Replace(s, @"(?<=[\]\w])\s+(?<!KEY\s+)(AUTOINCREMENT|COUNTER)\b", szAuto, RegexOptions.IgnoreCase);
             }
