@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -30,7 +31,7 @@ namespace Tests
             return dir;
         }
 
-        /// <summary>A day of history of group "Grp" (PID 7, one value 12.25) exported as ExportForm does on
+        /// <summary>A day of history of group "Grp" (one row: PID 7 12.25, PID 8 3.5) exported as ExportForm does on
         /// OK in the given mode (in rows, or in columns), in a project whose base folder holds the program's templates; gives the project folder.</summary>
         internal static string ExportHistory(int nExportMode, bool bColumns = false)
         {
@@ -43,9 +44,9 @@ namespace Tests
             using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(his, "Grp_" + day.ToString("ddMMyyyy") + ".mdb")))
             {
                 c.Open();
-                using (SqliteCommand cmd = new SqliteCommand("CREATE TABLE Measvalues (DateAndTime DATETIME, dwNanoSec INTEGER, PID1 INTEGER, Quality1 INTEGER, MeasValue1 DOUBLE, Modified1 SMALLINT, IntRef1 INTEGER)", c))
+                using (SqliteCommand cmd = new SqliteCommand("CREATE TABLE Measvalues (DateAndTime DATETIME, dwNanoSec LONG, PID1 LONG, Quality1 LONG, MeasValue1 DOUBLE, Modified1 SMALLINT, PID2 LONG, Quality2 LONG, MeasValue2 DOUBLE, Modified2 SMALLINT)", c))
                     cmd.ExecuteNonQuery();
-                using (SqliteCommand cmd = new SqliteCommand("INSERT INTO Measvalues VALUES (@t, 0, 7, 192, 12.25, 0, 1)", c))
+                using (SqliteCommand cmd = new SqliteCommand("INSERT INTO Measvalues VALUES (@t, 0, 7, 192, 12.25, 0, 8, 192, 3.5, 0)", c))
                 {
                     cmd.Parameters.AddWithValue("@t", day.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"));
                     cmd.ExecuteNonQuery();
@@ -57,12 +58,12 @@ namespace Tests
             Type t = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.ExportForm");
             using (Form export = (Form)Activator.CreateInstance(t, All, null, new object[] { "en", new PELRAVELResources("en") }, null))
             {
-                t.GetField("SelectedItems", All).SetValue(export, new ArrayList[] { new ArrayList { "Ofen/Temp" } });
+                t.GetField("SelectedItems", All).SetValue(export, new ArrayList[] { new ArrayList { "Ofen/Temp", "Ofen/Druck" } });
                 t.GetField("HisGroupName", All).SetValue(export, "Grp");
                 t.GetField("StartTime", All).SetValue(export, day);
                 t.GetField("EndTime", All).SetValue(export, day.AddDays(1));
                 t.GetField("m_ConfigData", All).SetValue(export, cd);
-                t.GetField("m_PIDs", All).SetValue(export, new Hashtable { { 7u, "Ofen/Temp" } });
+                t.GetField("m_PIDs", All).SetValue(export, new Hashtable { { 7u, "Ofen/Temp" }, { 8u, "Ofen/Druck" } });
                 t.GetField("nExportMode", All).SetValue(export, nExportMode);
                 ((RadioButton)t.GetField("columnRadioButton", All).GetValue(export)).Checked = bColumns;
                 Assert.True((bool)t.GetMethod("InitExport", All).Invoke(export, null));
@@ -84,31 +85,23 @@ namespace Tests
             using (FileStream fs = File.OpenRead(Path.Combine(dir, "Export", "Grp.xls"))) book = new HSSFWorkbook(fs);
             ISheet sheet = book.GetSheet("Exportvalues");
             Assert.Equal("Itemname", sheet.GetRow(0).GetCell(0).StringCellValue);
-            Assert.Equal(1, sheet.LastRowNum);
+            Assert.Equal(2, sheet.LastRowNum);
             Assert.Equal("Ofen/Temp", sheet.GetRow(1).GetCell(0).StringCellValue);
             Assert.Equal(12.25, sheet.GetRow(1).GetCell(2).NumericCellValue);
         }
 
-        /// <summary>The day of history exported to Access in rows and in columns: the .mdb holds the item's value and time.</summary>
+        /// <summary>The day of history exported to Access in rows and in columns: the .mdb holds each item's value and time.</summary>
         [Theory]
-        [InlineData(false, "")]
-        [InlineData(true, "1")]
-        public void History_IsExportedToAccess(bool bColumns, string n)
+        [InlineData(false, "SELECT Itemname, MeasValue, DateAndTime FROM Exportvalues ORDER BY RefNo")]
+        [InlineData(true, "SELECT Itemname1, MeasValue1, DateAndTime FROM Exportvalues UNION ALL SELECT Itemname2, MeasValue2, DateAndTime FROM Exportvalues")]
+        public void History_IsExportedToAccess(bool bColumns, string sql)
         {
             string dir = ExportHistory(1, bColumns);
+            DataTable dt = new DataTable();
             using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "Export", "Grp.mdb")))
-            {
-                c.Open();
-                using (SqliteCommand cmd = new SqliteCommand("SELECT Itemname" + n + ", MeasValue" + n + ", DateAndTime FROM Exportvalues", c))
-                using (SqliteDataReader r = cmd.ExecuteReader())
-                {
-                    Assert.True(r.Read());
-                    Assert.Equal("Ofen/Temp", r.GetString(0));
-                    Assert.Equal(12.25, r.GetDouble(1));
-                    Assert.Equal(DateTime.Today.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"), r.GetString(2));
-                    Assert.False(r.Read());
-                }
-            }
+            using (SqliteDataAdapter da = new SqliteDataAdapter(sql, c)) da.Fill(dt);
+            Assert.Equal(new object[] { "Ofen/Temp", 12.25, "Ofen/Druck", 3.5 }, dt.Rows.Cast<DataRow>().SelectMany(r => new[] { r[0], r[1] }));
+            Assert.All(dt.Rows.Cast<DataRow>(), r => Assert.Equal(DateTime.Today.AddHours(1), Convert.ToDateTime(r[2], CultureInfo.InvariantCulture)));
         }
 
         /// <summary>A polygon sheet (Tabelle1 with the columns Xi and Yi) read as DatabaseAccess's polygon import reads it.</summary>

@@ -1026,6 +1026,15 @@ namespace GALMEVIA
                     int nRows = 0;
                     foreach (HISCHANNEL hisChan in Pids)
                     {
+                        // Row mode writes one row per value: a filled row is written before the
+                        // next channel starts a new one.
+                        if (!bColumnMode && nRows > 0)
+                        {
+                            dbExp.WriteExport(drExp);
+                            count++;
+                            drExp = dbExp.NewDataRow();
+                            nRows = 0;
+                        }
                         if (DateTimeChkB.Checked && nRows == 0)
                         {
                             if (this.nExportMode != 9) // kein Excel
