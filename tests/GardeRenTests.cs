@@ -323,17 +323,36 @@ namespace Tests
         }
 
         [Fact]
-        public void Toolbox_ModbusTcpInterfaceOffersItsDevices()
+        public void Toolbox_DevicesOnModbusRtuTcpAndIso1745_ItemsUnderTheirFamily()
         {
             Designer((designer, dir) =>
             {
-                // A Modbus-TCP interface dropped from the toolbox and selected; then the toolbox opens.
-                ToolBoxItem tbi = new ToolBoxItem { Object = new IfcControl("en", IFCTYPE.MODBUSTCP) };
-                Call(designer, "MiddlePN_DragDrop", null, new DragEventArgs(new DataObject(tbi), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
-                IfcControl ifc = ((Panel)Field(designer, "MiddlePN")).Controls.OfType<IfcControl>().Single();
-                Call(designer, "ifc_Click", ifc, EventArgs.Empty);
-                Call(designer, "ToolboxBTN_MouseHover", null, EventArgs.Empty);
-                Assert.Equal(new[] { "KS108", "3504", "3508" }, ((ToolBox)Field(designer, "m_ToolBox"))[1].Items.Select(i => i.Caption));
+                var cases = new[] {
+                    new { Ifc = IFCTYPE.MODBUS, Devices = new[] { "KS90-1P", "KS92-1P", "KS98-1", "2404", "2408", "3204", "3208", "3216", "3504", "3508" }, Item = "MODBUS/IFC1/ADR00" },
+                    new { Ifc = IFCTYPE.MODBUSTCP, Devices = new[] { "KS108", "3504", "3508" }, Item = "MODBUS/IFC0/ADR01" },
+                    new { Ifc = IFCTYPE.SERIAL1745, Devices = new[] { "KS94", "KS98 / -1" }, Item = "ISO1745/IFC2/ADR00" } };
+                Action<ToolBoxItem> drop = tbi => Call(designer, "MiddlePN_DragDrop", null, new DragEventArgs(new DataObject(tbi), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                foreach (var c in cases)
+                {
+                    // An interface dropped from the toolbox and selected; the toolbox opens with its devices.
+                    drop(new ToolBoxItem { Object = new IfcControl("en", c.Ifc) });
+                    IfcControl ifc = ((Panel)Field(designer, "MiddlePN")).Controls.OfType<IfcControl>().Last();
+                    Call(designer, "ifc_Click", ifc, EventArgs.Empty);
+                    Call(designer, "ToolboxBTN_MouseHover", null, EventArgs.Empty);
+                    List<ToolBoxItem> offered = ((ToolBox)Field(designer, "m_ToolBox"))[1].Items.ToList();
+                    Assert.Equal(c.Devices, offered.Select(i => i.Caption));
+                    // The first device dragged onto it; its dialog adds one channel, named automatically.
+                    List<string> shown = Dialogs(() => drop(offered[0]), f =>
+                    {
+                        ((Button)Field(f, "btnExecute")).PerformClick();
+                        return f.DialogResult;
+                    });
+                    Assert.StartsWith("AddNewDeviceFrm", Assert.Single(shown));
+                }
+                Assert.Empty(Dialogs(() => Call(designer, "saveProjectMI_Click", null, EventArgs.Empty)));
+
+                DataTable items = Table(Path.Combine(dir, "DATA", "Plant") + ".cdb", "SELECT Hierachie FROM Items ORDER BY PID");
+                Assert.Equal(cases.Select(c => c.Item), items.Rows.Cast<DataRow>().Select(r => (string)r["Hierachie"]));
             });
         }
 

@@ -33,29 +33,27 @@ namespace TordeVel
         }
     }
 
-    /// <summary>Device families (see DEVICETYPE.Names).</summary>
+    /// <summary>Device families, numbered as the IFCTYPE codes that IFCTYPE.GetFamilyType maps them to.</summary>
     public class DEVICEFAMILY
     {
-        public const short BLUELOG = 0;
-        public const short NICELOG = 1;
-        public const short NICECONFIG = 2;
-        public const short NICERING = 3;
-        public const short NICEPROFIBUS = 4;
-        public const short NICEPROFIBUS_X = 5;
-        public const short NICEMODBUS = 6;
-        public const short NICEMODBUST = 7;
-        public const short NICEPBUS = 8;
-        public const short NICEMODETH = 9;
-        public const short NICEMODETHGATE = 10;
-        public const short NICEPROFI = 11;
-        public const short NICEPROFI_X = 12;
-        public const short NICEARITH = 13;
-        public const short NICECANBUS = 14;
-        public const short NICEOPCSERVER = 15;
-        public const short NICEEGATE = 16;
-        public const short NICEPROGRAM = 17;
-        public const short KSUPER108 = 18;
-        public const short ISO1745 = 19;
+        public const short BLUELOG = IFCTYPE.ISO1745;
+        public const short NICELOG = IFCTYPE.ISO1745_IQT605;
+        public const short NICECONFIG = IFCTYPE.ISO1745_EXT;
+        public const short NICERING = IFCTYPE.ISO1745_ETHERNET;
+        public const short NICEPROFIBUS = IFCTYPE.ISO1745_PROFIBUS;
+        public const short NICEPROFIBUS_X = IFCTYPE.ISO1745_PROFIBUSX;
+        public const short NICEMODBUS = IFCTYPE.MODBUS;
+        public const short NICEMODBUST = IFCTYPE.MODBUSTCPIP;
+        public const short NICEPBUS = IFCTYPE.MODBUS_PBUSKOPPLER;
+        public const short NICEMODETH = IFCTYPE.MODBUS_ETHERNET;
+        public const short NICEMODETHGATE = IFCTYPE.MODBUSTCPIPGATEWAY;
+        public const short NICEPROFI = IFCTYPE.PROFIBUS;
+        public const short NICEPROFI_X = IFCTYPE.PROFIBUSX;
+        public const short NICEARITH = IFCTYPE.ARITHMETIC;
+        public const short NICECANBUS = IFCTYPE.CANBUS;
+        public const short NICEOPCSERVER = IFCTYPE.OPCSERVER;
+        public const short NICEEGATE = IFCTYPE.EGATE;
+        public const short NICEPROGRAM = IFCTYPE.PROGRAMMER;
     }
 
     /// <summary>Output bits of DebugInfo (the configuration's DebugMode).</summary>

@@ -155,7 +155,7 @@ namespace GardeRen
         }
 
 		/// <summary>
-		/// mode 0 compares the interface type of an IfcControl, mode 1 compares the device type
+		/// mode 0 compares the interface family of an IfcControl, mode 1 compares the device type
 		/// of a DeviceControl, and mode 2 is true only for null; any other mode returns false. The
 		/// exact type check means subclasses never match.
 		/// </summary>
@@ -167,14 +167,10 @@ namespace GardeRen
 					return false;
 				if (ctrl.GetType() != typeof(IfcControl))
 					return false;
-				short ifcType = ((IfcControl)ctrl).m_ifcType;
-				// The variants of ISO 1745 (Ethernet, Profibus) and of Modbus (Ethernet, bus coupler)
-				// offer the devices of their protocol.
-				if (ifcType <= IFCTYPE.ISO1745_PROFIBUS || ifcType == IFCTYPE.ISO1745_PROFIBUSX)
-					ifcType = IFCTYPE.ISO1745;
-				else if (ifcType == IFCTYPE.MODBUS_ETHERNET || ifcType == IFCTYPE.MODBUS_PBUSKOPPLER)
-					ifcType = IFCTYPE.MODBUS;
-				return type == ifcType;
+				else if (type == IFCTYPE.GetFamilyType(((IfcControl)ctrl).m_ifcType))
+					return true;
+				else
+					return false;
 			}
 			else if (mode == 1) //checks the DeviceType
 			{
