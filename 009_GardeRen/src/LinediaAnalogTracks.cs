@@ -527,8 +527,8 @@ namespace GardeRen
 		
 		/// <summary>
 		/// This replaces all series with 16 sample tracks. Each has five points at X = 1 to 5 and a
-		/// flat Y of 1.5 + j, so the third track (j = 2) lies at 3.5. New series are not styled
-		/// from the configuration here.
+		/// flat Y of 1.5 + j, so the third track (j = 2) lies at 3.5. SetLineAttributs styles the
+		/// new series from the configuration.
 		/// </summary>
 		private void neuToolStripButton_Click(object sender, System.EventArgs e)
 		{
