@@ -150,8 +150,8 @@ namespace Tests
             short pos = 0;
             Assert.Equal(20.0, fp.EvaluateFormel("sqrt(16)+pow(2;3)*2", ref err, ref pos), 9);
             Assert.Equal(0UL, err);
-            // && and || are logical, looser than the bitwise &, ^ and |; && binds tighter than ||.
-            foreach (var c in new[] { new { F = "(3>2)&&fabs(-1)", V = 1.0 }, new { F = "(5>3)&&(2>9)", V = 0.0 }, new { F = "0||1", V = 1.0 }, new { F = "1||0&&0", V = 1.0 }, new { F = "6&3|8^1", V = 11.0 } })
+            // && and || are logical, looser than the bitwise &, ^ and |; && binds tighter than ||; a blank may stand before them.
+            foreach (var c in new[] { new { F = "(3>2)&&fabs(-1)", V = 1.0 }, new { F = "(5>3)&&(2>9)", V = 0.0 }, new { F = "0||1", V = 1.0 }, new { F = "1||0&&0", V = 1.0 }, new { F = "6&3|8^1", V = 11.0 }, new { F = "0 || 7", V = 1.0 }, new { F = "0>5 || 7>5", V = 1.0 }, new { F = "1 && 0", V = 0.0 } })
             {
                 err = 0;
                 Assert.Equal(c.V, fp.EvaluateFormel(c.F, ref err, ref pos));

@@ -727,6 +727,7 @@ namespace TordeVel
                 }
             }
 
+            szExpr = szExpr.TrimStart();    // the blanks before the next operator, so "0 || 7" reaches "||"
             return dErg1;
         }
 
