@@ -186,6 +186,75 @@ namespace Tests
             }
         }
 
+        /// <summary>Shows the editor and runs the jobs one by one in its message loop, as a user's keys and clicks come.</summary>
+        static void Shown(Form editor, params Action[] jobs)
+        {
+            Queue<Action> next = new Queue<Action>(jobs);
+            using (Timer tm = new Timer { Interval = 300 })
+            {
+                tm.Tick += delegate
+                {
+                    if (next.Count > 0) next.Dequeue()();
+                    else editor.Close();
+                };
+                editor.Shown += delegate { tm.Start(); };
+                Application.Run(editor);
+            }
+        }
+
+        /// <summary>Types a value into a cell of the editor's grid and leaves it with a key.</summary>
+        static void Type(C1.Win.C1FlexGrid.C1FlexGrid fg, int row, int col, string text, Keys key)
+        {
+            fg.Focus();
+            fg.Select(row, col);
+            fg.BeginEdit(true);
+            fg.EditingControl.Text = text;
+            Call(fg.EditingControl, "ProcessDialogKey", key);
+        }
+
+        [Fact]
+        public void KS108_CellsEditedWithEnterAndTab_AreSavedWithSaveAndReopened()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            SavedKS108Recipe(cnf);
+            Form editor = Editor(cnf, "Ofen108", null, null, "Nothing");
+            C1.Win.C1FlexGrid.C1FlexGrid fg = Grid(editor);
+            int height = 0;
+            // segment 2 of track 1: two hours (typed into the time mask) up to 750; the caption row keeps its height
+            Shown(editor, () => height = fg.Rows[0].Height,
+                () => Type(fg, 4, 4, "0020000", Keys.Tab), () => Type(fg, 4, 5, "750", Keys.Enter),
+                () => Type(fg, 3, 5, "600", Keys.Enter), () => Type(fg, 4, 5, "750", Keys.Enter),
+                () => Assert.Equal(height, fg.Rows[0].Height),
+                () => Call(editor, "SaveMI_Click", null, EventArgs.Empty));
+            using (editor = Editor(cnf, "Ofen108"))
+            {
+                Assert.Equal(6, (short)Field(editor, "m_AnzSegmente"));
+                Assert.Equal(600f, SegmKS108(editor, 0, 1, "SetValue"));
+                Assert.Equal(7200, SegmKS108(editor, 0, 2, "SegmTime"));
+                Assert.Equal(750f, SegmKS108(editor, 0, 2, "SetValue"));
+            }
+        }
+
+        [Fact]
+        public void KS108_SegmentInserted_IsInTheGridAndTheChart()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            SavedKS108Recipe(cnf);
+            using (Form editor = Editor(cnf, "Ofen108"))
+            {
+                // before the start segment: the start segment (without time) becomes segment 1
+                Grid(editor).Select(2, 5);
+                Call(editor, "insertSegmMI_Click", null, EventArgs.Empty);
+                Assert.Equal(7, (short)Field(editor, "m_AnzSegmente"));
+                Assert.Equal(9, Grid(editor).Rows.Count);
+                Assert.Equal(500f, SegmKS108(editor, 0, 2, "SetValue"));
+                // the door track is drawn to the end of the program
+                C1.Win.C1Chart.ChartDataArray a = ((C1.Win.C1Chart.C1Chart)Field(editor, "c1Chart1")).ChartGroups.Group0.ChartData.SeriesList[0].X;
+                C1.Win.C1Chart.ChartDataArray d = ((C1.Win.C1Chart.C1Chart)Field(editor, "c1Chart2")).ChartGroups.Group0.ChartData.SeriesList[0].X;
+                Assert.Equal(a[a.Length - 1], d[d.Length - 1]);
+            }
+        }
+
         [Fact]
         public void KS108_RecipeTextExportImport()
         {

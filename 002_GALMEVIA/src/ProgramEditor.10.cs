@@ -178,15 +178,13 @@ namespace GALMEVIA
 			long [] alBreakTim = new long[m_nDigitaleSpuren];
 
 			// Index into chart 1's group 0, series 0, of the last point that analog track 0 added
-			// for the current segment. It is raised once per segment and once more when track 0
-			// adds a step point. The digital tracks use it as the segment end, so they must be
+			// for the current segment. It is raised for each segment track 0 draws and once more when
+			// track 0 adds a step point. The digital tracks use it as the segment end, so they must be
 			// drawn after the analog tracks of the same segment.
 			int iGroup1Point = -1;
 
 			for (int iSegm = 0; iSegm < m_AnzSegmente; iSegm++)
 			{
-				iGroup1Point ++;
-
 				for (int iTrack = 0; iTrack < m_nAnalogeSpuren; iTrack++)
 				{
 					// Segments with negative time are skipped, except segment 0, which always sits
@@ -195,6 +193,8 @@ namespace GALMEVIA
 					{
 						DateTime dtStart = new DateTime (2006, 1, 1);
 						double dSegmTime = 0;
+						if (iTrack == 0)
+							iGroup1Point ++;
 
 						if (iSegm == 0)
 						{
