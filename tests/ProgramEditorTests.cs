@@ -339,7 +339,7 @@ namespace Tests
         }
 
         [Fact]
-        public void KS108_Download_ReachesTheServersEngToolItem_WhichRefusesUnlicensed()
+        public void KS108_DownloadAndUpload_ReachTheServersEngToolItem_WhichRefusesUnlicensed()
         {
             MSICONFIGSTRUCT cnf = NewProject();
             SavedKS108Recipe(cnf);
@@ -353,6 +353,10 @@ namespace Tests
                     Assert.Equal("SendRecipeFrm", said[0]);
                     Assert.EndsWith("ResultID= S_FALSE", said.Last());
                     Assert.Equal(Opc.Da.qualityBits.badConfigurationError, Quality(server, "PELRAVEL_Internals/KS108EngTool_7"));
+                    // the upload's listing of the device's folder is refused: the user is told before the empty list
+                    said = Answered(f => DialogResult.Cancel, () => Call(editor, "uploadtoolStripButton_Click", null, EventArgs.Empty));
+                    Assert.EndsWith("ResultID= S_FALSE", said[0]);
+                    Assert.Equal("SendRecipeFrm", said[1]);
                 }
             });
         }

@@ -142,6 +142,8 @@ namespace GALMEVIA
                         if (parts[parts.Length - 1].EndsWith(".prf"))
                             m_List.Items.Add(parts[parts.Length - 1]);
                     }
+                else    // the server refused the listing: the user is told why the list is empty
+                    MessageBox.Show(Res.GetString("MSG_ERRORSTARTDOWNLOAD") + "\n\r" + m_Error, Res.GetString("ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             else if (Directory.Exists(bUpload ? szSimPath : szPath))
                 foreach (string szFile in Directory.GetFiles(bUpload ? szSimPath : szPath, "*.prf"))
