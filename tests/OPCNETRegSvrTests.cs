@@ -48,13 +48,16 @@ namespace Tests
         [Fact]
         public void RegistrationAttemptIsLogged()
         {
-            long before = File.Exists(Log) ? new FileInfo(Log).Length : 0;
-            Run("/s \"" + typeof(VeltaRen.Modbus).Assembly.Location + "\"");
-            string added = File.ReadAllText(Log).Substring((int)before);
-            Assert.Contains("The following exception occurred:", added);
+            using (new KeptFiles(Log))
+            {
+                long before = File.Exists(Log) ? new FileInfo(Log).Length : 0;
+                Run("/s \"" + typeof(VeltaRen.Modbus).Assembly.Location + "\"");
+                string added = File.ReadAllText(Log).Substring((int)before);
+                Assert.Contains("The following exception occurred:", added);
 
-            Run("/s /nofile.dll");
-            Assert.Contains("File '/nofile.dll' does not exist.", File.ReadAllText(Log));
+                Run("/s /nofile.dll");
+                Assert.Contains("File '/nofile.dll' does not exist.", File.ReadAllText(Log));
+            }
         }
     }
 }

@@ -99,7 +99,7 @@ namespace Tests
         /// <summary>Runs a job that writes the configuration beside the programs, and puts back what was there.</summary>
         static void KeepingConfig(Action job)
         {
-            using (new KeptFiles(Path.Combine(Bin, "PELRAVEL-NICE.Config.xml"))) job();
+            using (new KeptFiles(Path.Combine(Bin, "PELRAVEL-NICE.Config.xml"), Path.Combine(Bin, "PELRAVEL-NICE-SERVER.log"))) job();
         }
 
         static Opc.Da.qualityBits Quality(Opc.Da.Server server, string item) { return server.Read(new[] { new Opc.Da.Item { ItemName = item } })[0].Quality.QualityBits; }
