@@ -12,10 +12,12 @@
    wrote gives the Modbus exception 2 (illegal data address), another function the exception 1.
    Built into bin/ as libMBusRTU.so by SytaLin.csproj, which maps MBusRTU.dll to it. */
 #include "lines.h"
+#include <errno.h>
 #include <stdlib.h>
 #include <netdb.h>
 #include <sys/socket.h>
 #include <sys/time.h>
+#include <time.h>
 #include <unistd.h>
 
 #define UNITS 64
@@ -74,12 +76,23 @@ static short read_coils(UNIT *u, unsigned short mem, int n, int maxLen, unsigned
 static int fd[HANDLES];        /* socket + 1 of an Ethernet handle's connection, 0 when none */
 static short wait_ms[HANDLES]; /* the handle's timeout for a reply */
 
+static long now_ms(void) {
+    struct timespec t;
+    clock_gettime(CLOCK_MONOTONIC, &t);
+    return t.tv_sec * 1000L + t.tv_nsec / 1000000;
+}
+/* Whether a call on handle h begun at start (now_ms) that failed is made again: a signal (Mono's
+   garbage collector signals every thread) interrupted it within the handle's timeout. */
+static int again(short h, long start) {
+    return errno == EINTR && (wait_ms[h] <= 0 || now_ms() - start < wait_ms[h]);
+}
 /* Connects the handle's line "host:port": the socket, or -1. */
 static int connect_line(short h) {
     char name[64], *colon;
     struct addrinfo hints = {0}, *ai, *a;
     struct timeval tv = { wait_ms[h] / 1000, wait_ms[h] % 1000 * 1000 };
-    int s = -1;
+    int s = -1, r;
+    long start = now_ms();
     snprintf(name, sizeof name, "%s", lines[line_of(h)]);
     colon = strrchr(name, ':');
     *colon = 0;
@@ -89,7 +102,9 @@ static int connect_line(short h) {
         if ((s = socket(a->ai_family, SOCK_STREAM, 0)) < 0) continue;
         setsockopt(s, SOL_SOCKET, SO_RCVTIMEO, &tv, sizeof tv);
         setsockopt(s, SOL_SOCKET, SO_SNDTIMEO, &tv, sizeof tv); /* also bounds the connect */
-        if (connect(s, a->ai_addr, a->ai_addrlen)) {
+        /* again after a signal: on Linux a connect under way is then waited for once more */
+        while ((r = connect(s, a->ai_addr, a->ai_addrlen)) && again(h, start));
+        if (r && errno != EISCONN) {
             close(s);
             s = -1;
         }
@@ -97,9 +112,13 @@ static int connect_line(short h) {
     freeaddrinfo(ai);
     return s;
 }
-static int recv_all(int s, unsigned char *p, int n) {
+/* Sends (out set) or receives n bytes on handle h's connection: 0, or -1 on a timeout or a closed connection. */
+static int io_all(short h, unsigned char *p, int n, int out) {
     int r;
-    for (; n > 0; p += r, n -= r) if ((r = recv(s, p, n, 0)) <= 0) return -1;
+    long start = now_ms();
+    for (; n > 0; p += r, n -= r)
+        while ((r = out ? send(fd[h] - 1, p, n, MSG_NOSIGNAL) : recv(fd[h] - 1, p, n, 0)) <= 0)
+            if (r == 0 || !again(h, start)) return -1;
     return 0;
 }
 /* One Modbus TCP exchange on an Ethernet handle: pdu (unit, function, data) behind an MBAP header;
@@ -109,8 +128,8 @@ static short exchange(short h, const unsigned char *pdu, int n, short maxLen, un
     int len;
     memcpy(b + 6, pdu, n);
     if (!fd[h]) fd[h] = connect_line(h) + 1;
-    if (!fd[h] || send(fd[h] - 1, b, 6 + n, MSG_NOSIGNAL) != 6 + n || recv_all(fd[h] - 1, b, 6)
-        || (len = b[4] << 8 | b[5]) < 3 || len > PDU || recv_all(fd[h] - 1, b + 6, len)) {
+    if (!fd[h] || io_all(h, b, 6 + n, 1) || io_all(h, b, 6, 0)
+        || (len = b[4] << 8 | b[5]) < 3 || len > PDU || io_all(h, b + 6, len, 0)) {
         if (fd[h]) close(fd[h] - 1);
         fd[h] = 0;
         return ERR_TIMEOUT;
