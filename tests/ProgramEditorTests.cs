@@ -220,8 +220,10 @@ namespace Tests
             Form editor = Editor(cnf, "Ofen108", null, null, "Nothing");
             C1.Win.C1FlexGrid.C1FlexGrid fg = Grid(editor);
             int height = 0;
-            // segment 2 of track 1: two hours (typed into the time mask) up to 750; the caption row keeps its height
+            // segment 2 of track 1: two hours (typed into the time mask) up to 750; the caption row keeps its height;
+            // segments 1 and 2 renamed as typed, the edit of segment 3's name left with Esc
             Shown(editor, () => height = fg.Rows[0].Height,
+                () => Type(fg, 3, 1, "Halten", Keys.Enter), () => Type(fg, 4, 1, "Seg 2", Keys.Enter), () => Type(fg, 5, 1, "Weg", Keys.Escape),
                 () => Type(fg, 4, 4, "0020000", Keys.Tab), () => Type(fg, 4, 5, "750", Keys.Enter),
                 () => Type(fg, 3, 5, "600", Keys.Enter), () => Type(fg, 4, 5, "750", Keys.Enter),
                 () => Assert.Equal(height, fg.Rows[0].Height),
@@ -232,6 +234,7 @@ namespace Tests
                 Assert.Equal(600f, SegmKS108(editor, 0, 1, "SetValue"));
                 Assert.Equal(7200, SegmKS108(editor, 0, 2, "SegmTime"));
                 Assert.Equal(750f, SegmKS108(editor, 0, 2, "SetValue"));
+                Assert.Equal(new[] { "Halten", "Seg 2", "Segment3" }, new[] { 1, 2, 3 }.Select(i => (string)SegmKS108(editor, 0, i, "Name")));
             }
         }
 
