@@ -395,7 +395,11 @@ namespace Tests
         [Fact]
         public void Viewer_ProgramEditorMenu_OpensTheEditorOnTheActiveProject()
         {
-            // dialogs of a first start (language, databases) and of the editor are cancelled
+            // dialogs of a first start (language, databases) and of the editor are cancelled; the
+            // viewer's message log beside the programs is put back too
+            string messages = Path.Combine(Bin, "MSG");
+            bool hadMessages = Directory.Exists(messages);
+            using (new KeptFiles(Path.Combine(messages, "Message.log")))
             KeepingConfig(() => Answered(f => DialogResult.Cancel, () =>
             {
                 GalmeViaMainForm main = new GalmeViaMainForm();
@@ -408,6 +412,7 @@ namespace Tests
                 editor.Dispose();
                 main.Close();   // closing the viewer disconnects it from the server
             }));
+            if (!hadMessages) Directory.Delete(messages, true);
         }
     }
 }
