@@ -327,32 +327,58 @@ namespace Tests
         {
             Designer((designer, dir) =>
             {
+                // Each Modbus TCP device gets an interface number and row of its own.
                 var cases = new[] {
-                    new { Ifc = IFCTYPE.MODBUS, Devices = new[] { "KS90-1P", "KS92-1P", "KS98-1", "2404", "2408", "3204", "3208", "3216", "3504", "3508" }, Item = "MODBUS/IFC1/ADR00" },
-                    new { Ifc = IFCTYPE.MODBUSTCP, Devices = new[] { "KS108", "3504", "3508" }, Item = "MODBUS/IFC0/ADR01" },
-                    new { Ifc = IFCTYPE.SERIAL1745, Devices = new[] { "KS94", "KS98 / -1" }, Item = "ISO1745/IFC2/ADR00" } };
+                    new { Ifc = IFCTYPE.MODBUS, Devices = new[] { "KS90-1P", "KS92-1P", "KS98-1", "2404", "2408", "3204", "3208", "3216", "3504", "3508" }, Items = new[] { "MODBUS/IFC1/ADR00" } },
+                    new { Ifc = IFCTYPE.MODBUSTCP, Devices = new[] { "KS108", "3504", "3508" }, Items = new[] { "MODBUS/IFC2/ADR01", "MODBUS/IFC3/ADR01" } },
+                    new { Ifc = IFCTYPE.SERIAL1745, Devices = new[] { "KS94", "KS98 / -1" }, Items = new[] { "ISO1745/IFC4/ADR00" } } };
                 Action<ToolBoxItem> drop = tbi => Call(designer, "MiddlePN_DragDrop", null, new DragEventArgs(new DataObject(tbi), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
                 foreach (var c in cases)
                 {
                     // An interface dropped from the toolbox and selected; the toolbox opens with its devices.
                     drop(new ToolBoxItem { Object = new IfcControl("en", c.Ifc) });
                     IfcControl ifc = ((Panel)Field(designer, "MiddlePN")).Controls.OfType<IfcControl>().Last();
-                    Call(designer, "ifc_Click", ifc, EventArgs.Empty);
-                    Call(designer, "ToolboxBTN_MouseHover", null, EventArgs.Empty);
-                    List<ToolBoxItem> offered = ((ToolBox)Field(designer, "m_ToolBox"))[1].Items.ToList();
-                    Assert.Equal(c.Devices, offered.Select(i => i.Caption));
-                    // The first device dragged onto it; its dialog adds one channel, named automatically.
-                    List<string> shown = Dialogs(() => drop(offered[0]), f =>
+                    for (int i = 0; i < c.Items.Length; i++)
                     {
-                        ((Button)Field(f, "btnExecute")).PerformClick();
-                        return f.DialogResult;
-                    });
-                    Assert.StartsWith("AddNewDeviceFrm", Assert.Single(shown));
+                        Call(designer, "ifc_Click", ifc, EventArgs.Empty);
+                        Call(designer, "ToolboxBTN_MouseHover", null, EventArgs.Empty);
+                        List<ToolBoxItem> offered = ((ToolBox)Field(designer, "m_ToolBox"))[1].Items.ToList();
+                        Assert.Equal(c.Devices, offered.Select(d => d.Caption));
+                        // A device dragged onto it; its dialog adds one channel, named automatically.
+                        List<string> shown = Dialogs(() => drop(offered[i]), f =>
+                        {
+                            ((Button)Field(f, "btnExecute")).PerformClick();
+                            return f.DialogResult;
+                        });
+                        Assert.StartsWith("AddNewDeviceFrm", Assert.Single(shown));
+                    }
+                    if (c.Ifc == IFCTYPE.MODBUS)
+                    {
+                        // The COM port of a new project shows one stop bit; choosing 2 stores 1.
+                        Call(designer, "ifc_Click", ifc, EventArgs.Empty);
+                        C1.Win.C1FlexGrid.C1FlexGrid com = (C1.Win.C1FlexGrid.C1FlexGrid)Field(designer, "c1FG3");
+                        Assert.Equal("1", Convert.ToString(com[5, 1]));
+                        com[5, 1] = "2";
+                        Call(designer, "c1FG3_AfterEdit", com, new C1.Win.C1FlexGrid.RowColEventArgs(5, 1));
+                    }
                 }
                 Assert.Empty(Dialogs(() => Call(designer, "saveProjectMI_Click", null, EventArgs.Empty)));
 
-                DataTable items = Table(Path.Combine(dir, "DATA", "Plant") + ".cdb", "SELECT Hierachie FROM Items ORDER BY PID");
-                Assert.Equal(cases.Select(c => c.Item), items.Rows.Cast<DataRow>().Select(r => (string)r["Hierachie"]));
+                string cdb = Path.Combine(dir, "DATA", "Plant") + ".cdb";
+                DataTable items = Table(cdb, "SELECT Hierachie FROM Items ORDER BY PID");
+                Assert.Equal(cases.SelectMany(c => c.Items), items.Rows.Cast<DataRow>().Select(r => (string)r["Hierachie"]));
+                DataTable tcp = Table(cdb, "SELECT Nr, IpAdresse, Port FROM Interfaces WHERE Protokoll = 15 AND Nr > 0 ORDER BY Nr");
+                Assert.Equal(new[] { "2 000.000.000.000 502", "3 000.000.000.000 502" }, tcp.Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1] + " " + r[2]));
+                Assert.Equal(1, Convert.ToInt32(Table(cdb, "SELECT Stopbits FROM Comports WHERE ComPort = 1").Rows[0][0]));
+
+                // Opened again, the Modbus TCP interface and both its devices are drawn.
+                using (ConfigDesigner again = new ConfigDesigner("en"))
+                {
+                    Assert.Empty(Dialogs(() => again.Show()));
+                    Control.ControlCollection drawn = ((Panel)Field(again, "MiddlePN")).Controls;
+                    IfcControl tcpIfc = Assert.Single(drawn.OfType<IfcControl>(), i => i.m_ifcType == IFCTYPE.MODBUSTCP);
+                    Assert.Equal(new[] { 2, 3 }, drawn.OfType<DeviceControl>().Where(d => d.m_ParentIfcCtrl == tcpIfc).Select(d => (int)d.m_DevIfcNr).OrderBy(n => n));
+                }
             });
         }
 

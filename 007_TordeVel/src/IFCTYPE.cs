@@ -20,11 +20,11 @@ namespace TordeVel
         public const byte EGATE = (13);
         public const byte PROGRAMMER = (14);
         public const byte MODBUSTCPIP = (15);
-        // The designer's names; SERCOS is a Modbus TCP interface of its own for one device
+        // The designer's names; SERCOS is the Modbus TCP code of a device's own interface row
         // (IP address, port 502), INTERFACE_MSIDEFAULT the family of items without a device.
         public const byte SERIAL1745 = ISO1745;
         public const byte MODBUSTCP = MODBUSTCPIP;
-        public const byte SERCOS = (19);
+        public const byte SERCOS = MODBUSTCPIP;
         public const byte INTERFACE_MSIDEFAULT = ARITHMETIC;
 
         public IFCTYPE()

@@ -538,8 +538,8 @@ namespace GardeRen
 
 					nDevIfcNr = CheckForNewDeviceIfcNr(devControl, nDevIfcNr);
 
-					// A non-positive number cancels the add, except on Modbus TCP, where devices
-					// always use device interface number 0.
+					// A non-positive number cancels the add, except on Modbus TCP, where a device
+					// that got no interface number of its own (all taken) keeps number 0.
 					if (nDevIfcNr > 0)
 					{ 
 						devControl.m_DevIfcNr = nDevIfcNr;
