@@ -155,17 +155,18 @@ namespace C1.Win.C1Chart
     public class ChartDataArray : IEnumerable
     {
         internal readonly List<double> _v = new List<double>();
+        static int s_stamps; internal int _stamp;   // each change stamps the array anew, so that the chart's timer sees the data changed
         internal static double ToDouble(object o) { return o is DateTime ? ((DateTime)o).ToOADate() : System.Convert.ToDouble(o, CultureInfo.InvariantCulture); }
         public object this[int i]
         {
             get { return _v[i]; }
-            set { while (_v.Count <= i) _v.Add(0); _v[i] = ToDouble(value); }
+            set { while (_v.Count <= i) _v.Add(0); _v[i] = ToDouble(value); _stamp = ++s_stamps; }
         }
-        public int Length { get { return _v.Count; } set { while (_v.Count > value) _v.RemoveAt(_v.Count - 1); while (_v.Count < value) _v.Add(0); } }
-        public int Add(object val) { _v.Add(ToDouble(val)); return _v.Count - 1; }
-        public void Clear() { _v.Clear(); }
-        public void RemoveAt(int i) { _v.RemoveAt(i); }
-        public void CopyDataIn(object data) { _v.Clear(); foreach (object o in (IEnumerable)data) _v.Add(ToDouble(o)); }
+        public int Length { get { return _v.Count; } set { while (_v.Count > value) _v.RemoveAt(_v.Count - 1); while (_v.Count < value) _v.Add(0); _stamp = ++s_stamps; } }
+        public int Add(object val) { _v.Add(ToDouble(val)); _stamp = ++s_stamps; return _v.Count - 1; }
+        public void Clear() { _v.Clear(); _stamp = ++s_stamps; }
+        public void RemoveAt(int i) { _v.RemoveAt(i); _stamp = ++s_stamps; }
+        public void CopyDataIn(object data) { _v.Clear(); foreach (object o in (IEnumerable)data) _v.Add(ToDouble(o)); _stamp = ++s_stamps; }
         public object CopyDataOut() { return _v.ToArray(); }
         public IEnumerator GetEnumerator() { return _v.GetEnumerator(); }
     }
@@ -277,6 +278,7 @@ namespace C1.Win.C1Chart
         }
         readonly ZedGraphControl _zg;
         readonly Timer _timer = new Timer { Interval = 500 };   // data added to the series shows without a call to Refresh
+        int _synced;   // Signature() when the model was last copied: the timer draws again only when it changed (each drawing copies the whole model)
         ValueLabel _drag; Axis _dragAxis;
 
         public C1Chart()
@@ -289,7 +291,7 @@ namespace C1.Win.C1Chart
             _zg.PointValueEvent += OnPointValue;
             _zg.MouseClick += (s, e) => OnMouseClick(e); _zg.MouseDoubleClick += (s, e) => OnMouseDoubleClick(e);
             _zg.MouseMove += (s, e) => OnMouseMove(e); _zg.MouseDown += (s, e) => OnMouseDown(e); _zg.MouseUp += (s, e) => OnMouseUp(e);
-            _timer.Tick += (s, e) => { if (Visible && IsHandleCreated) _zg.Invalidate(); };
+            _timer.Tick += (s, e) => { if (Visible && IsHandleCreated && _repaint && Signature() != _synced) _zg.Invalidate(); };
             _timer.Start();
             Header.Visible = true; Legend.Visible = true;
         }
@@ -317,6 +319,22 @@ namespace C1.Win.C1Chart
         public bool Repaint { get { return _repaint; } set { _repaint = value; if (value) _zg.Invalidate(); } }
         protected override void OnInvalidated(InvalidateEventArgs e) { base.OnInvalidated(e); _zg.Invalidate(); }
         protected override void Dispose(bool disposing) { if (disposing) _timer.Dispose(); base.Dispose(disposing); }
+
+        /// <summary>The model's parts that change without a call to Refresh: the series' data, the axes' ranges and their value labels (a form moves a second chart's marker with the first's).</summary>
+        int Signature()
+        {
+            int h = 0;
+            unchecked
+            {
+                foreach (ChartGroup g in ChartGroups) foreach (ChartDataSeries s in g.ChartData.SeriesList) h = h * 31 + s.X._stamp * 7 + s.Y._stamp + 1;
+                foreach (var a in new[] { ChartArea.AxisX, ChartArea.AxisY, ChartArea.AxisY2 })
+                {
+                    h = h * 31 + (a.Min.GetHashCode() ^ a.Max.GetHashCode() * 7);
+                    foreach (ValueLabel v in a.ValueLabels) h = h * 31 + (v.NumericValue.GetHashCode() ^ v.Text.GetHashCode());
+                }
+            }
+            return h;
+        }
 
         static readonly SymbolType[] Symbols = { SymbolType.None, SymbolType.Circle, SymbolType.Square, SymbolType.Triangle, SymbolType.Diamond, SymbolType.Star, SymbolType.VDash, SymbolType.HDash, SymbolType.Plus, SymbolType.Circle, SymbolType.Square, SymbolType.TriangleDown, SymbolType.Triangle, SymbolType.TriangleDown, SymbolType.Diamond, SymbolType.XCross };
         static readonly DashStyle[] Dashes = { DashStyle.Solid, DashStyle.Dash, DashStyle.Dot, DashStyle.DashDot, DashStyle.DashDotDot, DashStyle.Solid };
@@ -452,6 +470,7 @@ namespace C1.Win.C1Chart
             if (ChartArea.AxisX.AutoMin) ChartArea.AxisX.Min = p.XAxis.Scale.Min; if (ChartArea.AxisX.AutoMax) ChartArea.AxisX.Max = p.XAxis.Scale.Max;
             if (ChartArea.AxisY.AutoMin) ChartArea.AxisY.Min = p.YAxis.Scale.Min; if (ChartArea.AxisY.AutoMax) ChartArea.AxisY.Max = p.YAxis.Scale.Max;
             if (ChartArea.AxisY2.AutoMin) ChartArea.AxisY2.Min = p.Y2Axis.Scale.Min; if (ChartArea.AxisY2.AutoMax) ChartArea.AxisY2.Max = p.Y2Axis.Scale.Max;
+            _synced = Signature();
         }
 
         PointD[] ZonePolygon(AlarmZone z)
