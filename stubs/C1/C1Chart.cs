@@ -84,11 +84,13 @@ namespace C1.Win.C1Chart
     {
         readonly Axis _axis; double _spacing; internal GridStyle(Axis axis) { _axis = axis; }
         public bool Visible; public bool AutoSpace = true; public LinePatternEnum Pattern = LinePatternEnum.Dash; public Color Color = Color.LightGray;
-        internal double _drawn;
-        /// <summary>Distance of the grid lines; with AutoSpace the step drawn (before the first drawing a fifth of the range).</summary>
+        double _step, _min, _max;
+        /// <summary>The step drawn last, recorded with the axis range it was drawn for.</summary>
+        internal double _drawn { set { _step = value; _min = _axis.Min; _max = _axis.Max; } }
+        /// <summary>Distance of the grid lines; with AutoSpace the step drawn while the axis keeps the range drawn (else a fifth of the range).</summary>
         public double Spacing
         {
-            get { if (!AutoSpace && _spacing > 0) return _spacing; if (_drawn > 0) return _drawn; double r = Math.Abs(_axis.Max - _axis.Min); return r > 0 ? r / 5 : 1; }
+            get { if (!AutoSpace && _spacing > 0) return _spacing; if (_step > 0 && _axis.Min == _min && _axis.Max == _max) return _step; double r = Math.Abs(_axis.Max - _axis.Min); return r > 0 ? r / 5 : 1; }
             set { _spacing = value; AutoSpace = false; }
         }
     }
@@ -465,11 +467,11 @@ namespace C1.Win.C1Chart
             p.Margin.Bottom = ChartArea.Margins.Bottom + (Footer.Visible && Footer.Text.Length > 0 ? 14 : 0);
             using (Graphics gr = _zg.CreateGraphics()) p.AxisChange(gr);
             // the axes keep the ranges drawn, as the original control reports them
-            ChartArea.AxisX.GridMajor._drawn = p.XAxis.Scale.MajorStep; ChartArea.AxisY.GridMajor._drawn = p.YAxis.Scale.MajorStep; ChartArea.AxisY2.GridMajor._drawn = p.Y2Axis.Scale.MajorStep;
-            ChartArea.AxisX.GridMinor._drawn = p.XAxis.Scale.MinorStep; ChartArea.AxisY.GridMinor._drawn = p.YAxis.Scale.MinorStep; ChartArea.AxisY2.GridMinor._drawn = p.Y2Axis.Scale.MinorStep;
             if (ChartArea.AxisX.AutoMin) ChartArea.AxisX.Min = p.XAxis.Scale.Min; if (ChartArea.AxisX.AutoMax) ChartArea.AxisX.Max = p.XAxis.Scale.Max;
             if (ChartArea.AxisY.AutoMin) ChartArea.AxisY.Min = p.YAxis.Scale.Min; if (ChartArea.AxisY.AutoMax) ChartArea.AxisY.Max = p.YAxis.Scale.Max;
             if (ChartArea.AxisY2.AutoMin) ChartArea.AxisY2.Min = p.Y2Axis.Scale.Min; if (ChartArea.AxisY2.AutoMax) ChartArea.AxisY2.Max = p.Y2Axis.Scale.Max;
+            ChartArea.AxisX.GridMajor._drawn = p.XAxis.Scale.MajorStep; ChartArea.AxisY.GridMajor._drawn = p.YAxis.Scale.MajorStep; ChartArea.AxisY2.GridMajor._drawn = p.Y2Axis.Scale.MajorStep;
+            ChartArea.AxisX.GridMinor._drawn = p.XAxis.Scale.MinorStep; ChartArea.AxisY.GridMinor._drawn = p.YAxis.Scale.MinorStep; ChartArea.AxisY2.GridMinor._drawn = p.Y2Axis.Scale.MinorStep;
             _synced = Signature();
         }
 
