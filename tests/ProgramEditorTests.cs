@@ -412,7 +412,7 @@ namespace Tests
                 editor.Dispose();
                 main.Close();   // closing the viewer disconnects it from the server
             }));
-            if (!hadMessages) Directory.Delete(messages, true);
+            if (!hadMessages && Directory.Exists(messages)) Directory.Delete(messages, true);
         }
     }
 }
