@@ -434,7 +434,7 @@ namespace C1.Win.C1Chart
                     o.ZOrder = ZOrder.E_BehindCurves; o.Location.CoordinateFrame = ct; p.GraphObjList.Add(o);
                 }
             }
-            float lw = 0;   // the widest value label of a left Y axis annotated with them: ZedGraph, its own labels hidden, leaves them no room
+            var left = new List<TextObj>();   // the value labels of a left Y axis annotated with them: ZedGraph, its own labels hidden, leaves them no room
             foreach (var ax in new[] { ChartArea.AxisX, ChartArea.AxisY, ChartArea.AxisY2 })
                 foreach (ValueLabel v in ax.ValueLabels)
                 {
@@ -451,7 +451,7 @@ namespace C1.Win.C1Chart
                                     : new TextObj(v.Text, -0.01, v.NumericValue, ax == ChartArea.AxisY2 ? CoordType.XChartFractionY2Scale : CoordType.XChartFractionYScale, AlignH.Right, AlignV.Center);
                         t.FontSpec.Border.IsVisible = false; t.FontSpec.Fill.IsVisible = false; t.FontSpec.FontColor = v.Color; t.FontSpec.Size = 9;
                         p.GraphObjList.Add(t);
-                        if (ax == ChartArea.AxisY && ax.Visible && ax.AnnoMethod == AnnotationMethodEnum.ValueLabels) using (Graphics gr = _zg.CreateGraphics()) lw = Math.Max(lw, t.FontSpec.BoundingBox(gr, v.Text, p.CalcScaleFactor()).Width);
+                        if (ax == ChartArea.AxisY && ax.Visible && ax.AnnoMethod == AnnotationMethodEnum.ValueLabels) left.Add(t);
                     }
                 }
             foreach (Label l in ChartLabels.LabelsCollection)
@@ -465,9 +465,14 @@ namespace C1.Win.C1Chart
             }
             if (Footer.Visible && Footer.Text.Length > 0)
                 p.GraphObjList.Add(new TextObj(Footer.Text, 0.5, 0.99, CoordType.PaneFraction, AlignH.Center, AlignV.Bottom) { FontSpec = { Border = { IsVisible = false }, Fill = { IsVisible = false } } });
-            p.Margin.Left = ChartArea.Margins.Left + (lw > 0 ? (lw + 0.01f * p.Rect.Width) / p.CalcScaleFactor() : 0); p.Margin.Right = ChartArea.Margins.Right; p.Margin.Top = ChartArea.Margins.Top;
+            p.Margin.Right = ChartArea.Margins.Right; p.Margin.Top = ChartArea.Margins.Top;
             p.Margin.Bottom = ChartArea.Margins.Bottom + (Footer.Visible && Footer.Text.Length > 0 ? 14 : 0);
-            using (Graphics gr = _zg.CreateGraphics()) p.AxisChange(gr);
+            using (Graphics gr = _zg.CreateGraphics())
+            {   // the left margin widened by the widest of those labels and their gap to the plot area
+                float f = p.CalcScaleFactor(), lw = left.Count == 0 ? 0 : left.Max(t => t.FontSpec.BoundingBox(gr, t.Text, f).Width);
+                p.Margin.Left = ChartArea.Margins.Left + (lw > 0 ? (lw + 0.01f * p.Rect.Width) / f : 0);
+                p.AxisChange(gr);
+            }
             // the axes keep the ranges drawn, as the original control reports them
             if (ChartArea.AxisX.AutoMin) ChartArea.AxisX.Min = p.XAxis.Scale.Min; if (ChartArea.AxisX.AutoMax) ChartArea.AxisX.Max = p.XAxis.Scale.Max;
             if (ChartArea.AxisY.AutoMin) ChartArea.AxisY.Min = p.YAxis.Scale.Min; if (ChartArea.AxisY.AutoMax) ChartArea.AxisY.Max = p.YAxis.Scale.Max;
