@@ -312,10 +312,11 @@ namespace VeltaRen
 
                 sr = new StreamReader(Response.GetResponseStream());
 
-                // Peek returns -1 at end of stream, so reading stops there.
-                while (sr.Peek() > 0)
+                // ReadLine returns null at end of stream, so reading stops there.
+                string entry;
+                while ((entry = sr.ReadLine()) != null)
                 {
-                    list.Add(sr.ReadLine());
+                    list.Add(entry);
                 }
 
                 // An empty listing leaves strList null, so callers cannot tell an empty directory
