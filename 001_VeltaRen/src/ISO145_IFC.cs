@@ -284,7 +284,7 @@ namespace VeltaRen
 
         /// <summary>
         /// Writes a function block in the same field order FbRead parses: type, real count, reals,
-        /// integer count, integers. Values are appended without separators between them.
+        /// integer count, integers. Fields are separated by commas.
         /// </summary>
         public int FbWrite(short nAddr, short nFbNr, short nFNr, short nCode, ICS_FB_RB fbWrite)
         {
@@ -304,17 +304,21 @@ namespace VeltaRen
 
                 MsgOut[iLen++] = 61; //'='
                 iLen = GetBytesFromIntValue(ref MsgOut, iLen, fbWrite.fb_typ_nr, false);
+                MsgOut[iLen++] = 44; //Komma
                 iLen = GetBytesFromIntValue(ref MsgOut, iLen, fbWrite.nr_real, false);
 
                 for (int i = 0; i < fbWrite.nr_real && i < fbWrite.data_real.Length; i++)
                 {
+                    MsgOut[iLen++] = 44; //Komma
                     iLen = GetBytesFromFloatValue(ref MsgOut, iLen, fbWrite.data_real[i]);
                 }
 
+                MsgOut[iLen++] = 44; //Komma
                 iLen = GetBytesFromIntValue(ref MsgOut, iLen, fbWrite.nr_int, false);
 
                 for (int i = 0; i < fbWrite.nr_int && i < fbWrite.data_int.Length; i++)
                 {
+                    MsgOut[iLen++] = 44; //Komma
                     iLen = GetBytesFromIntValue(ref MsgOut, iLen, fbWrite.data_int[i], false);
                 }
 
