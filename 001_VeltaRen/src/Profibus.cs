@@ -179,9 +179,9 @@ namespace VeltaRen
                 {
                     return (retCode);
                 }
-                // This condition is the same as iFormat <= 3, so the 32-bit formats and float are
-                // never scaled. NoDec 2 turns 1234 into 12.34.
-                if (r[0].iFormat < 2 || r[0].iFormat == 2 || r[0].iFormat == 3)
+                // Every format except float (6) is scaled, matching WriteData. NoDec 2 turns 1234
+                // into 12.34.
+                if (r[0].iFormat != 6)
                 {
                     for (Int16 i = (Int16)r[0].NoDec; i > 0; i--)
                     {
@@ -239,10 +239,15 @@ namespace VeltaRen
                 Single[] iValue2 = new Single[1];
                 Byte iBit = (Byte)w[0].bitNr;
                 // bitNr is cleared on the caller's element so that ReadData returns the whole
-                // word. It stays 0 in the caller's array afterwards.
+                // word. It is restored in the caller's array afterwards.
                 w[0].bitNr = 0;
                 retCode = ReadData(w, ref iValue2, 1, true);
-                // If that read fails, writeVal keeps the caller's value unchanged.
+                w[0].bitNr = iBit;
+                // If that read fails, nothing is written.
+                if (retCode != 0)
+                {
+                    return (retCode);
+                }
                 if (retCode == 0)
                 {
                     UInt16 sValue = (UInt16)iValue2[0];
