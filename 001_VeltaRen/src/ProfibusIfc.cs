@@ -346,6 +346,7 @@ namespace VeltaRen //***********************************************************
                         {
                             return 0;
                         }
+                        Index++;
 
                     }
                     // Returned when both passes end without a matching answer.
@@ -744,6 +745,7 @@ namespace VeltaRen //***********************************************************
                         {
                             return 0;
                         }
+                        Index++;
 
                     }
                     // Returned when both passes end without a matching answer.
