@@ -229,9 +229,14 @@ namespace VeltaRen
             {
                 Single[] iValue2 = new Single[1];
                 Byte iBit = (Byte)w[0].bitNr;
-                // This clears bitNr in the caller's array so the read returns the whole word.
+                // bitNr is cleared for the read so it returns the whole word, then restored.
                 w[0].bitNr = 0;
                 retCode = ReadData(w, ref iValue2, 1, true);
+                w[0].bitNr = iBit;
+                if (retCode != 0)
+                {
+                    return (retCode);
+                }
                 if (retCode == 0)
                 {
                     UInt16 sValue = (UInt16)iValue2[0];
