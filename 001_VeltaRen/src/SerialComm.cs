@@ -109,11 +109,11 @@ namespace VeltaRen //***********************************************************
 
                 lock (thisLock)
                 {
-                    // Enqueues the whole array sized from BytesToRead, even if Read returned fewer
-                    // bytes (iRead).
-                    foreach (byte b in recByte)
+                    // Enqueues only the bytes Read actually returned (iRead), which may be fewer
+                    // than BytesToRead.
+                    for (int i = 0; i < iRead; i++)
                     {
-                        receiveQueue.Enqueue(b);
+                        receiveQueue.Enqueue(recByte[i]);
                     }
                 }
             }
