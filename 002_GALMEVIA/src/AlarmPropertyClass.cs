@@ -196,6 +196,8 @@ namespace GALMEVIA
         string Path = DataDir + @"\" + m_LineDiaAZ[m_ZoneIndex].PolygonFile;
         // When ReadPolygon reports failure, the zone's points are left as they were.
         if (AppCode.ReadPolygon(ref PolyData, Path, "PELRAVEL-NICE", m_CultureString)) {
+          m_LineDiaAZ[m_ZoneIndex].AZ.PolygonData.X.Clear();
+          m_LineDiaAZ[m_ZoneIndex].AZ.PolygonData.Y.Clear();
           // Stopping at the shorter array keeps X and Y paired point by point; 5 X values and 4 Y
           // values add 4 points.
           for (int i = 0; i < PolyData.Xi.Length && i < PolyData.Yi.Length; i++) {
