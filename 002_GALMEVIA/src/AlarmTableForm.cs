@@ -221,6 +221,10 @@ namespace GALMEVIA
                             jsp++;
                             c1FlexGrid1[jR, jsp++] = DBUTILS.GetDbValue("", "UserName", dR);//Username
                         }
+                        else
+                        {
+                            jsp += 2;
+                        }
                         c1FlexGrid1[jR, jsp++] = DBUTILS.GetDbValue("", "Comment", dR);//Kommentar
                         if (String.IsNullOrEmpty(c1FlexGrid1[jR, jsp - 1].ToString()))
                         {
