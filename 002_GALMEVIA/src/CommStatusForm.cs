@@ -234,7 +234,7 @@ namespace GALMEVIA
 									string SubStr = Val.Substring(a+"Status=".Length,pos-1);
 									iStatus = System.Convert.ToInt32(SubStr);
 
-									Val = Val.Substring(pos+"Status=".Length);
+									Val = Val.Substring(a+pos+"Status=".Length);
 									C1FG[i,4] = Val;
 									// Any status other than lost or OK, including the -2 default,
 									// gives the white style.
