@@ -82,7 +82,7 @@ namespace Tests
         {
             string dir = ExportHistory(9);
             HSSFWorkbook book;
-            using (FileStream fs = File.OpenRead(Path.Combine(dir, "Export", "Grp.xls"))) book = new HSSFWorkbook(fs);
+            using (FileStream fs = File.OpenRead(Path.Combine(dir, "Export", "Grp_Export.xls"))) book = new HSSFWorkbook(fs);
             ISheet sheet = book.GetSheet("Exportvalues");
             Assert.Equal("Itemname", sheet.GetRow(0).GetCell(0).StringCellValue);
             Assert.Equal(2, sheet.LastRowNum);
@@ -98,7 +98,7 @@ namespace Tests
         {
             string dir = ExportHistory(1, bColumns);
             DataTable dt = new DataTable();
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "Export", "Grp.mdb")))
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "Export", "Grp_Export.mdb")))
             using (SqliteDataAdapter da = new SqliteDataAdapter(sql, c)) da.Fill(dt);
             Assert.Equal(new object[] { "Ofen/Temp", 12.25, "Ofen/Druck", 3.5 }, dt.Rows.Cast<DataRow>().SelectMany(r => new[] { r[0], r[1] }));
             Assert.All(dt.Rows.Cast<DataRow>(), r => Assert.Equal(DateTime.Today.AddHours(1), Convert.ToDateTime(r[2], CultureInfo.InvariantCulture)));

@@ -557,8 +557,8 @@ namespace GALMEVIA
                     }
                     string Filename = FileNameTB.Text.Trim();
                     // Splits "C:\Exp\Grp_Export.csv" into the path "C:\Exp" and "Grp_Export". Pos
-                    // > 0 keeps a name that starts with a dot whole. Only the directory is stored
-                    // back; m_DbFile.FileName keeps what InitExport or FileBTN_Click set.
+                    // > 0 keeps a name that starts with a dot whole. The directory and the name
+                    // are both stored back into m_DbFile.
                     int Pos = Filename.LastIndexOf("\\");
                     if (Pos != -1)
                     {
@@ -570,6 +570,7 @@ namespace GALMEVIA
                             Filename = Filename.Substring(0, Pos);
                         }
                     }
+                    m_DbFile.FileName = Filename;
 
                     System.Data.DataTable dt = new System.Data.DataTable();
                     dbExp = new DatabaseAccess(m_DbFile, null, OverwriteChkB.Checked, iExportMode, PidNums, 6, (short)options, m_CultureString, m_ConfigData.CnfConfig);
