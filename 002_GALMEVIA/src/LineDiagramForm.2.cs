@@ -238,6 +238,10 @@ namespace GALMEVIA
                 lineSelect.Items.Clear();
 
                 string tmpText = null;
+                // init reduction channels array
+                m_rChannels = new REDUCTIONCHANNEL[m_SelectedItems[0].Count + m_SelectedItems[1].Count];
+                HISUTIL.InitReductionChannels(ref m_rChannels);
+
                 if (selectedItems[0].Count > 0)
                 {
                     for (int i = 0; i < selectedItems[0].Count; i++)
@@ -276,10 +280,6 @@ namespace GALMEVIA
                         ItemID[pIndex] = new ItemIdentifier(str);
                         pIndex++;
                     }
-
-                    // init reduction channels array
-                    m_rChannels = new REDUCTIONCHANNEL[m_SelectedItems[0].Count + m_SelectedItems[1].Count];
-                    HISUTIL.InitReductionChannels(ref m_rChannels);
 
                     // The indices into each returned property collection follow this array: 0 =
                     // LOWEU, 1 = HIGHEU, 2 = HISGROUP, 3 = DATATYPE. Reordering the array changes
