@@ -282,12 +282,12 @@ namespace GALMEVIA
 									// In time modes (0 and 1) each series' point buffer is
 									// enlarged by the number of rows just read, so the rows can be
 									// stored after the points already there.
-									LineChart.ChartGroups.Group0.ChartData.SeriesList[0].PointData.Length +=  m_DT.Rows.Count;
+									LineChart.ChartGroups.Group0.ChartData.SeriesList[iy1].PointData.Length +=  m_DT.Rows.Count;
 								}
 								int nSeriesCount2 = LineChart.ChartGroups.Group1.ChartData.SeriesList.Count;
 								for (int iy2 = 0; iy2 < nSeriesCount2; iy2++)
 								{
-									LineChart.ChartGroups.Group1.ChartData.SeriesList[0].PointData.Length +=  m_DT.Rows.Count;
+									LineChart.ChartGroups.Group1.ChartData.SeriesList[iy2].PointData.Length +=  m_DT.Rows.Count;
 								}
 							}
                     }
@@ -621,6 +621,16 @@ namespace GALMEVIA
                                 }
                             }
                         }
+                    }
+                    if (axisMin == double.MaxValue)
+                    {
+                        axisMin = 0.0;
+                        minAuto = true;
+                    }
+                    if (axisMax == double.MinValue)
+                    {
+                        axisMax = 100.0;
+                        maxAuto = true;
                     }
                     LineChart.ChartArea.AxisY.Min = axisMin;
                     LineChart.ChartArea.AxisY.Max = axisMax;
