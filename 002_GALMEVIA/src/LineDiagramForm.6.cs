@@ -348,7 +348,7 @@ namespace GALMEVIA
                         // Booleans are plotted as 0 and 1.
                         boolValue = (bool)value.Value ? 1 : 0;
                         bobr1 = this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y.Length - 1;
-                        if (bobr1 >= 0)
+                        if (bobr1 >= 0 && Convert.ToDouble(this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y[bobr1]) != Convert.ToDouble(this.LineChart.ChartGroups.Group0.ChartData.Hole))
                         {
                             last = Convert.ToInt32(value: this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y[bobr1]);
                             // When the state changes, an extra point with the old state is added
@@ -404,7 +404,7 @@ namespace GALMEVIA
                     {
                         boolValuej = (bool)value.Value ? 1 : 0;
                         lastj = this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Length - 1;
-                        if (lastj >= 0)
+                        if (lastj >= 0 && Convert.ToDouble(this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y[lastj]) != Convert.ToDouble(this.LineChart.ChartGroups.Group1.ChartData.Hole))
                         {
                             newValuej = Convert.ToInt32(value: this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y[lastj]);
                             if (newValuej != boolValuej)
