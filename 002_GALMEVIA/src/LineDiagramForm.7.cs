@@ -513,9 +513,14 @@ namespace GALMEVIA
             }
             catch (Exception err)
             {
-                // An exception skips both the timer restart and Repaint = true, which stops the
-                // archive loading.
+                // An exception stops the archive loading; repaint is restored and, in mode -1
+                // with a subscription, the live display is started.
                 MESSAGE.Exception(err.Message);
+                this.LineChart.Repaint = true;
+                if (this.m_DiagramMode == -1 && this.m_Subscription != null)
+                {
+                    this.StartActualDisplay();
+                }
             }
         }
 
@@ -683,6 +688,7 @@ namespace GALMEVIA
                             if (i0 > 0)
                             {
                                 // remove items from OPC                            
+                                Array.Resize(ref _rgItems, i0);
                                 this.m_Subscription.RemoveItems(_rgItems);
                             }
                         }
