@@ -62,6 +62,7 @@ namespace GALMEVIA
 
                     if (m_Subscription != null)
                     {
+                        m_Subscription.DataChanged += new DataChangedEventHandler(OnDataChanged);
                         if (m_Subscription.Items.Length > 0)
                         {
                             ItemPropertyCollection[] values = null;
