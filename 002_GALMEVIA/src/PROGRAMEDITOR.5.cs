@@ -485,7 +485,7 @@ namespace GALMEVIA
                                     // time.
                                     if (ASpuren[j].bTimeScale)
                                     {
-                                        c1FG[i + 2, col] = timeString(analogsegTimes[0]);
+                                        c1FG[i + 2, col] = timeString(Track0TimeUpTo(i));
                                     }
                                     else
                                     {
@@ -534,8 +534,8 @@ namespace GALMEVIA
                         {
                             if (DSpuren[j].bTimeScale)
                             {
-                                c1FG[i + 2, col + 1] = timeString(SegmASpuren[j, i].SegmTime);
-                                c1FG[i + 2, col] = timeString(analogsegTimes[0]);
+                                c1FG[i + 2, col + 1] = timeString(SegmASpuren[0, i].SegmTime);
+                                c1FG[i + 2, col] = timeString(Track0TimeUpTo(i));
                             }
                             else
                             {
@@ -560,6 +560,22 @@ namespace GALMEVIA
                 DebugInfo.AddMessageToLogFile(1, "(NI-PED5) Exception: " + ex.Message);
                 this.ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
+        }
+
+        /// <summary>
+        /// Cumulative time of analog track 0 from row 1 up to the given row, counting set times only.
+        /// </summary>
+        private long Track0TimeUpTo(int row)
+        {
+            long sum = 0;
+            for (int k = 1; k <= row; k++)
+            {
+                if (SegmASpuren[0, k].SegmTime != -32000)
+                {
+                    sum += SegmASpuren[0, k].SegmTime;
+                }
+            }
+            return sum;
         }
 
 
