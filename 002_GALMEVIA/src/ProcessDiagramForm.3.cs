@@ -520,6 +520,9 @@ namespace GALMEVIA
                                                 Opc.Da.Property.ACCESSRIGHTS,
                                                 Opc.Da.Property.DATATYPE
                                                 }, true);
+                        // The five entries are moved to their places in the full layout, and the
+                        // other places hold entries whose result is not S_OK.
+                        itemProps = ExpandToFullLayout(itemProps);
                     }
                     // Starts above any real scan rate so the first value read always replaces it
                     // in the minimum.
@@ -531,10 +534,10 @@ namespace GALMEVIA
                     // does not match the items cannot overrun either one.
                     for (int i = 0; i < itemProps.Length && i < m_Subscription.Items.Length; i++)
                     {
-                        // Only lists with more than 12 entries hold the scan rate at index 12, so
-                        // the shorter list never affects scanRate. The smallest rate wins. For
+                        // Only lists with a value at index 12 hold the scan rate, so the shorter
+                        // list never affects scanRate. The smallest rate wins. For
                         // example, items at 2000 and 1500 give 1500.
-                        if (((System.Collections.ArrayList)itemProps[i]).Count > 12)
+                        if (((System.Collections.ArrayList)itemProps[i]).Count > 12 && itemProps[i][12].Value != null)
                             scanRate = (float)itemProps[i][12].Value < scanRate ?
                                 (float)itemProps[i][12].Value : scanRate;
                     }
@@ -1087,7 +1090,7 @@ namespace GALMEVIA
                     // Rates below 1000 are ignored, so the update rate never drops below the 1000
                     // the subscription was created with. ModifyState is called only when the rate
                     // actually changes, and the state it returns replaces the local copy.
-                    if (scanRate >= 1000 && scanRate != state.UpdateRate)
+                    if (scanRate >= 1000 && scanRate < int.MaxValue && scanRate != state.UpdateRate)
                     {
                         state.UpdateRate = Convert.ToInt32(scanRate);
                         state = m_Subscription.ModifyState((int)Opc.Da.StateMask.UpdateRate, state);
@@ -1112,6 +1115,38 @@ namespace GALMEVIA
                 DebugInfo.AddMessageToLogFile(1, "PG: InitSubscription: "  + e.Message);
             }
        }
+
+        /// <summary>
+        /// Places the five entries asked for from other servers at their positions in the full
+        /// property layout. The remaining positions get entries with a failed result.
+        /// </summary>
+        private static ItemPropertyCollection[] ExpandToFullLayout(ItemPropertyCollection[] props)
+        {
+            if (props == null) return props;
+            int[] slots = { 0, 1, 10, 14, 15 };
+            const int fullCount = 17;
+            for (int n = 0; n < props.Length; n++)
+            {
+                ItemPropertyCollection src = props[n];
+                if (src == null || src.Count != slots.Length) continue;
+                ItemPropertyCollection full = new ItemPropertyCollection();
+                full.ItemName = src.ItemName;
+                full.ItemPath = src.ItemPath;
+                full.ResultID = src.ResultID;
+                for (int k = 0; k < fullCount; k++)
+                {
+                    ItemProperty p = new ItemProperty();
+                    p.ResultID = Opc.ResultID.E_FAIL;
+                    full.Add(p);
+                }
+                for (int k = 0; k < slots.Length; k++)
+                {
+                    full[slots[k]] = src[k];
+                }
+                props[n] = full;
+            }
+            return props;
+        }
 
     }
 }
