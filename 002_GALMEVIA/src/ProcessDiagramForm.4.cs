@@ -347,6 +347,10 @@ namespace GALMEVIA
             {
                 DebugInfo.AddMessageToLogFile((short)1, "PG: CheckvaluesForDisplaying: " + ex.Message);
             }
+            finally
+            {
+                graph.Dispose();
+            }
 
         }
 
