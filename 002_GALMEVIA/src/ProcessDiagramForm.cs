@@ -196,6 +196,8 @@ namespace GALMEVIA
                 figures.Add(sq);
                 figuresOrg.Add(sq.Clone());
 
+                CheckPictureBoxSize(sq.Location, sq.Height, sq.Width);
+
                 break;
 
               case "Triangle":
