@@ -559,6 +559,7 @@ namespace GALMEVIA
 			for (int iTrack = 0; iTrack < m_nDigitaleSpuren; iTrack++)
 			{
 				int nOldValue = 0;
+				int iTrack0Point = -1;
 
 				for (int iSegm = 0; iSegm < m_AnzSegmente; iSegm++)
 				{
@@ -582,9 +583,11 @@ namespace GALMEVIA
 
 							// The digital switch time is the preceding segment's X from analog
 							// track 0 plus the delay.
-							dSegmTime = (double)this.c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X[iSegm-1] + date.AddSeconds(alBreakTim[iTrack]).ToOADate();
+							dSegmTime = (double)this.c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X[iTrack0Point] + date.AddSeconds(alBreakTim[iTrack]).ToOADate();
 						}          
           
+						iTrack0Point += (this.SegmASpurenKS108[0, iSegm].Type == 3 || this.SegmASpurenKS108[0, iSegm].Type == 7) ? 2 : 1;
+
 						int nIndex = c1Chart1.ChartGroups.Group1.ChartData.SeriesList[iTrack].Y.Length-1;
 						
 
