@@ -45,11 +45,11 @@ namespace GALMEVIA
 			else if (grp == 1)
 			{
 				#region 2. chart (Digitalkurven)
-				if (series < c1Chart1.ChartGroups.Group1.ChartData.SeriesList.Count)	
+				if (series < c1Chart2.ChartGroups.Group1.ChartData.SeriesList.Count)	
 				{
 					c1Chart2.ChartGroups.Group1.ChartData.SeriesList[series].LineStyle.Color = m_ConfigData.SingleLines[lineNo].LineColor; 
 					c1Chart2.ChartGroups.Group1.ChartData.SeriesList[series].LineStyle.Thickness = m_ConfigData.SingleLines[lineNo].LineThickness;
-					c1Chart1.ChartGroups.Group1.ChartData.SeriesList[series].LineStyle.Pattern = m_ConfigData.SingleLines[lineNo].LinePattern;
+					c1Chart2.ChartGroups.Group1.ChartData.SeriesList[series].LineStyle.Pattern = m_ConfigData.SingleLines[lineNo].LinePattern;
 
 					c1Chart2.ChartGroups.Group1.ChartData.SeriesList[series].SymbolStyle.Color = m_ConfigData.SingleLines[lineNo].SymbolColor;
 					c1Chart2.ChartGroups.Group1.ChartData.SeriesList[series].SymbolStyle.Shape = m_ConfigData.SingleLines[lineNo].SymbolShape;
@@ -767,8 +767,16 @@ namespace GALMEVIA
 						bInitDone = false;
 						ProgramComboBox.Items.Add(szNewProg);
 						ProgramComboBox.SelectedIndex = ProgramComboBox.Items.Count-1;
-						ClearProgram350x();
-						Save3504ToDatabase(szNewProg, 0);
+						if (m_DeviceType == 53 || m_DeviceType == 54)
+						{
+							ClearProgram350x();
+							Save3504ToDatabase(szNewProg, 0);
+						}
+						else
+						{
+							Init240xDefaultSegments(m_AnzSegmente);
+							Save2404ToDatabase(szNewProg, 0);
+						}
 						
 						InitProgramEditor(szNewProg, szProgrammer, -1, true, false);
 						SetButtonsAndVariables();
@@ -961,7 +969,8 @@ namespace GALMEVIA
 								dB.CloseForWriting("SpurenKS108Analog");
 							}
 						}
-						dT.Dispose();
+						if (dT != null)
+							dT.Dispose();
 						dT = null;
 						stmt = "SELECT * FROM SpurenKS108Digital WHERE ProgName = '" + szProg.Replace("'", "''") + "' AND RezeptNr = " + nPNr.ToString();
 						if (dB.GetDataTableForWriting(ref dT, stmt, "SpurenKS108Digital"))
