@@ -532,6 +532,7 @@ namespace GALMEVIA
 			catch(Exception exc)
 			{
 				TordeVel.MESSAGE.Exception(exc.Message);
+				bInitDone = true;
 			}
 		}
 
@@ -646,6 +647,7 @@ namespace GALMEVIA
 			catch(Exception exc)
 			{
 				TordeVel.MESSAGE.Exception(exc.Message);
+				bInitDone = true;
 			}
 		}
 
@@ -740,7 +742,7 @@ namespace GALMEVIA
 										// A chunk that contains "NoMoreBytesToDownload" or starts
 										// with five NUL characters ends the loop and is not
 										// written to the file.
-										if(strLine.IndexOf("NoMoreBytesToDownload") != -1 || strLine.Substring(0, 5) == "\0\0\0\0\0")
+										if(strLine.IndexOf("NoMoreBytesToDownload") != -1 || strLine.StartsWith("\0\0\0\0\0", StringComparison.Ordinal))
 										{
 											valuesWrite[0].Value = System.Text.Encoding.Default.GetBytes("EndDownloadFile"); 
 											resultsWrite = m_Server.Write(valuesWrite);
