@@ -223,7 +223,7 @@ namespace GALMEVIA
 					string szCommand = "DeleteFile: " + SpurenKS108.RecDir.Trim() + "/" + szRec;
 					ItemValue[] values = new ItemValue[1];
 					values[0] = new ItemValue();
-					values[0].ItemName = "PELRAVEL_Internals/KS108EngTool_1";
+					values[0].ItemName = "PELRAVEL_Internals/KS108EngTool_" + m_nIfc.ToString();
 					values[0].ItemPath = null;
 					values[0].ClientHandle = values[0].ItemName.GetHashCode();
 					values[0].Value = System.Text.Encoding.Default.GetBytes(szCommand);
