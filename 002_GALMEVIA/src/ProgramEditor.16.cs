@@ -54,9 +54,9 @@ namespace GALMEVIA {
                 cs.TextAlign = TextAlignEnum.CenterCenter;
                 cs.DataType = typeof(float);		    // cell contains a float
                 // noDecs of 2 gives format F2, so 12.5 shows as 12.50. Zero or negative takes the
-                // D branch instead.
+                // F0 branch instead.
                 if( noDecs <= 0 ) {
-                    cs.Format = "D";
+                    cs.Format = "F0";
                 } else {
                     cs.Format = "F" + noDecs.ToString();
                 }
@@ -248,7 +248,7 @@ namespace GALMEVIA {
 
             // Rows 4 and 5 are ramp and dwell units, which share the seconds, minutes, hours list.
             rngTemp = c1FG2.GetCellRange(4, 2, 5, 2);
-            rngTemp.Style = c1FG.Styles["RampUnits"];
+            rngTemp.Style = c1FG2.Styles["RampUnits"];
         }
 
         private void MakeProgramParameterGrid2404() {
@@ -275,7 +275,7 @@ namespace GALMEVIA {
             rngTemp.UserData = (short)2;			// Bereich als nicht editierbar markieren
 
             rngTemp = c1FG2.GetCellRange(3, 2, 4, 2);
-            rngTemp.Style = c1FG.Styles["RampUnits"];
+            rngTemp.Style = c1FG2.Styles["RampUnits"];
             // Holdback einzeln
             rngTemp = c1FG2.GetCellRange(1, 2, 1, 2);
             rngTemp.Style = c1FG.Styles["HoldBack"];
