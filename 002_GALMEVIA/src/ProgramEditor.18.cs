@@ -210,7 +210,7 @@ namespace GALMEVIA
                         else
                         {
                             PNrComboBox.Items.Clear();
-                            Init350xDefaultSegments((short)SegmSpuren3504.Length);
+                            Init350xDefaultSegments(m_AnzSegmente);
                         }
 
                     }
@@ -488,7 +488,7 @@ namespace GALMEVIA
                         else
                         {
                             PNrComboBox.Items.Clear();
-                            Init240xDefaultSegments((short)SegmSpuren2404.Length);
+                            Init240xDefaultSegments(m_AnzSegmente);
                         }
 
                     }
