@@ -189,6 +189,7 @@ namespace GALMEVIA
 									else if (fSegmentTarget < 0 && SegmSpuren3504[i].Ramprate > 0){ SegmSpuren3504[i].Ramprate *= -1; }
 
 									//  negative Werte bei Soak sind im Programm möglich 
+									if (SegmSpuren3504[i].Ramprate != 0)
 										SegmSpuren3504[i].Duration = (int)(fSegmentTarget / SegmSpuren3504[i].Ramprate * iTimeFactor);
 
 									// digitale Spuren darstellen
@@ -446,7 +447,7 @@ namespace GALMEVIA
 
 							SetCellToCombolistItem(i + 2, iOffset + 5, SegmSpuren3504[i].Holdback1);				// holdback 1
 
-							SetCellToCombolistItem(i + 2, iOffset + 8, SegmSpuren3504[i].Holdback1);				// holdback 2
+							SetCellToCombolistItem(i + 2, iOffset + 8, SegmSpuren3504[i].Holdback2);				// holdback 2
 
 							SetCellToCombolistItem(i + 2, iOffset + ENDTYPE_COL, SegmSpuren3504[i].EndType);				// EndTyp
 						
