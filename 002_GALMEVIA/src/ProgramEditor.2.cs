@@ -55,23 +55,23 @@ namespace GALMEVIA
 			Bitwidth = Bitwidth*2/3;
 			Bitwidth = Bitwidth/(ENDTYPE_COL*m_nDigitaleSpuren);
 				
+			long[] SegmSumTimeD = new long[m_nDigitaleSpuren];
 			for(int jch = 0; jch < m_nDigitaleSpuren; jch++) {
 				for(int sn = 0; sn < m_AnzSegmente; sn++) {
-					if(SegmASpuren[jch,sn].SegmTime > 0 || sn == 0) {
+					if(SegmASpuren[0,sn].SegmTime > 0 || sn == 0) {
 						DateTime dt = new DateTime(2006, 1, 1);
 						double dt_d = 0;
 						if(sn == 0) {
-							SegmSumTime[jch] = 0;
+							SegmSumTimeD[jch] = 0;
 							dt_d = dt.ToOADate();
 						}
 						else {
-							SegmSumTime[jch] = SegmSumTime[jch] + SegmASpuren[0,sn].SegmTime;
-							DateTime dt3 = dt.AddSeconds(SegmSumTime[jch]);
+							SegmSumTimeD[jch] = SegmSumTimeD[jch] + SegmASpuren[0,sn].SegmTime;
+							DateTime dt3 = dt.AddSeconds(SegmSumTimeD[jch]);
 							dt_d = dt3.ToOADate();
 						}
 
 						#region
-						c1Chart1.ChartGroups.Group0.ChartData.SeriesList[jch].X.Add(dt_d);
 						int val = (int) SegmDSpuren[jch,sn].SetValue;
 						double y0 = (1*Bitwidth);
 						double y1 = (3*Bitwidth);
