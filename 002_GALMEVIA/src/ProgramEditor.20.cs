@@ -94,10 +94,9 @@ namespace GALMEVIA
                                     if (m_nDigitaleSpuren > 0)
                                     {
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
-                                        // The range runs from digitalCol to digitalCol + 7 *
-                                        // m_nDigitaleSpuren inclusive, which is eight columns for
-                                        // one track.
-                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 7 * m_nDigitaleSpuren);
+                                        // The range covers the 8 * m_nDigitaleSpuren checkbox
+                                        // columns from digitalCol, eight for each track.
+                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
                                         cellRange.UserData = (short)1;
 
@@ -160,7 +159,7 @@ namespace GALMEVIA
                                     if (m_nDigitaleSpuren > 0)
                                     {
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
-                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 7 * m_nDigitaleSpuren);
+                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
                                         cellRange.UserData = (short)1;
 
@@ -188,7 +187,7 @@ namespace GALMEVIA
                                     if (m_nDigitaleSpuren > 0)
                                     {
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
-                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 7 * m_nDigitaleSpuren);
+                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
                                         cellRange.UserData = (short)1;
 
@@ -234,7 +233,7 @@ namespace GALMEVIA
                                     if (m_nDigitaleSpuren > 0)
                                     {
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
-                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 7 * m_nDigitaleSpuren);
+                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
                                         cellRange.UserData = (short)1;
 
@@ -261,7 +260,7 @@ namespace GALMEVIA
                                     if (m_nDigitaleSpuren > 0)
                                     {
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
-                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 7 * m_nDigitaleSpuren);
+                                        cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
                                         cellRange.UserData = (short)1;
 
@@ -411,7 +410,7 @@ namespace GALMEVIA
                         // analog track.
                         if (m_nAnalogeSpuren > 1)
                         {
-                            SegmSpuren3504[l].TargetSP2 = CheckSetVal3504(GetInputFieldValue(c1FG[l + 2, fixCols + SEG350X.TGT2], -32768f), 0);
+                            SegmSpuren3504[l].TargetSP2 = CheckSetVal3504(GetInputFieldValue(c1FG[l + 2, fixCols + SEG350X.TGT2], -32768f), 1);
                             SegmSpuren3504[l].Holdback2 = GetCombolistItemFrom(l + 2, fixCols + SEG350X.HB2);
                         }
                         SegmSpuren3504[l].GobackCycles = CheckGoBackCycles3504(c1FG[l + 2, fixCols + GBCYCLES_COL]);
@@ -428,7 +427,7 @@ namespace GALMEVIA
                         SegmSpuren3504[l].SegType = 2;
                         SegmSpuren3504[l].TargetSP1 = CheckSetVal3504(GetInputFieldValue(c1FG[l + 2, fixCols + SEG350X.TGT], -32768f), 0);
                         SegmSpuren3504[l].Holdback1 = 0;
-                        SegmSpuren3504[l].TargetSP2 = CheckSetVal3504(GetInputFieldValue(c1FG[l + 2, fixCols + SEG350X.TGT2], -32768f), 0);
+                        SegmSpuren3504[l].TargetSP2 = CheckSetVal3504(GetInputFieldValue(c1FG[l + 2, fixCols + SEG350X.TGT2], -32768f), 1);
                         SegmSpuren3504[l].Holdback2 = 0;
                         SegmSpuren3504[l].GobackCycles = 0;
                         SegmSpuren3504[l].GobackSeg = 0;
