@@ -122,6 +122,16 @@ namespace GALMEVIA
                 }
 
 
+                // A non-blank newProgName replaces the selected name from here on, so
+                // segments, program parameters and additional parameters are all stored under
+                // it, and the segment query below reads the rows of that name. For example, with "P1"
+                // selected and newProgName "P2", the new rows carry "P2". newProgName is used
+                // as given, without the Trim applied to the selected name.
+                if (newProgName != null && newProgName.Trim() != "")
+                {
+                    progName = newProgName;
+                }
+
                 // Quotes in the name are doubled so the name stays one SQL string literal. A name
                 // A'1 is sent as 'A''1'. The same doubling keeps the DataTable.Select filters
                 // below valid.
@@ -147,20 +157,11 @@ namespace GALMEVIA
                     DataRow[] rows;
                     //Den alten Datensatz löschen
                     int i = 0;
-                    // A non-blank newProgName replaces the selected name from here on, so
-                    // segments, program parameters and additional parameters are all stored under
-                    // it. The query above still used the selected name. For example, with "P1"
-                    // selected and newProgName "P2", the new rows carry "P2". newProgName is used
-                    // as given, without the Trim applied to the selected name.
-                    if (newProgName != null && newProgName.Trim() != "")
-                    {
-                        progName = newProgName;
-                    }
-                    // The match is on ProgName only and runs over whatever rows were loaded. When
-                    // the whole-table fallback was loaded, this removes the segments of every
-                    // program number stored under that name, not only nProgNr. Row.Delete marks
+                    // The match is on ProgName and ProgNr and runs over whatever rows were loaded.
+                    // When the whole-table fallback was loaded, only the segments of nProgNr
+                    // stored under that name are removed. Row.Delete marks
                     // the rows as deleted; CloseForWriting below writes that state back.
-                    rows = table.Select("ProgName = '" + progName.Replace("'", "''") + "'", "SegmentNr");
+                    rows = table.Select("ProgName = '" + progName.Replace("'", "''") + "' AND ProgNr = " + nProgNr.ToString(), "SegmentNr");
                     if (rows.Length > 0)
                     {
                         for (i = 0; i < rows.Length; i++)
@@ -374,6 +375,13 @@ namespace GALMEVIA
                 }
 
 
+                // A non-blank newProgName replaces the selected name for every table written
+                // below, as in Save3504ToDatabase.
+                if (newProgName != null && newProgName.Trim() != "")
+                {
+                    progName = newProgName;
+                }
+
                 sqlAnweisung = "SELECT * FROM Segmente240x WHERE ProgName = '" + progName.Replace("'", "''") + "' AND ProgNr = " + nProgNr.ToString();
 
                 if (!dba.GetDataTableForWriting(ref table, sqlAnweisung, "Segmente240x"))
@@ -393,15 +401,9 @@ namespace GALMEVIA
                     DataRow[] rows;
                     //Den alten Datensatz löschen
                     int i = 0;
-                    // A non-blank newProgName replaces the selected name for every table written
-                    // below, as in Save3504ToDatabase.
-                    if (newProgName != null && newProgName.Trim() != "")
-                    {
-                        progName = newProgName;
-                    }
-                    // The match is on ProgName only. When the whole-table fallback was loaded, the
-                    // segments of every program number under that name are removed.
-                    rows = table.Select("ProgName = '" + progName.Replace("'", "''") + "'", "SegmentNr");
+                    // The match is on ProgName and ProgNr. When the whole-table fallback was loaded,
+                    // only the segments of nProgNr under that name are removed.
+                    rows = table.Select("ProgName = '" + progName.Replace("'", "''") + "' AND ProgNr = " + nProgNr.ToString(), "SegmentNr");
                     if (rows.Length > 0)
                     {
                         for (i = 0; i < rows.Length; i++)
