@@ -69,8 +69,8 @@ namespace GALMEVIA
             DataRow row = table.Rows[progIndexToSelect];
             m_nAnalogeSpuren = DBUTILS.GetDbValue(m_nAnalogeSpuren, "ATracks", row);
             m_nDigitaleSpuren = DBUTILS.GetDbValue(m_nDigitaleSpuren, "DTracks", row);
-            m_ProgramPath = DBUTILS.GetDbValue(m_ProgramFile, "Directory", row);
-            m_ProgramFile = DBUTILS.GetDbValue(m_ProgramPath, "DBFile", row);
+            m_ProgramPath = DBUTILS.GetDbValue(m_ProgramPath, "Directory", row);
+            m_ProgramFile = DBUTILS.GetDbValue(m_ProgramFile, "DBFile", row);
             m_ProgID = DBUTILS.GetDbValue(m_ProgID, "Prog_ID", row);
             m_DeviceType = 41;
             m_nIfc = DBUTILS.GetDbValue(m_nIfc, "IfcNo", row);
@@ -200,7 +200,7 @@ namespace GALMEVIA
                   }
                 }
               }
-              table.Dispose();
+              if (table != null) table.Dispose();
               table = null;
 
               if (ProgramComboBox.Items.Count > 0 && !bDefaultRecipe)
@@ -277,12 +277,16 @@ namespace GALMEVIA
                       query = "SELECT * FROM SpurenKS108Digital WHERE ProgName = '" + szProgram.Replace("'", "''") + "' ORDER BY RezeptNr";
                     if (fileDb.GetDataTable(ref table, query, "SpurenKS108Digital"))
                     {
-                      row = table.Rows[0];
-                      szProgName = DBUTILS.GetDbValue(szProgName, "ProgName", row);
-                      szProgName = szProgName.Trim();
-                      rezn = DBUTILS.GetDbValue((short)1, "RezeptNr", row);
-                      query = "ProgName = '" + szProgName.Replace("'", "''") + "' AND RezeptNr = " + rezn.ToString();
-                      DataRow[] digiRows = table.Select(query, "SegmentNr");
+                      DataRow[] digiRows = new DataRow[0];
+                      if (table.Rows.Count > 0)
+                      {
+                        row = table.Rows[0];
+                        szProgName = DBUTILS.GetDbValue(szProgName, "ProgName", row);
+                        szProgName = szProgName.Trim();
+                        rezn = DBUTILS.GetDbValue((short)1, "RezeptNr", row);
+                        query = "ProgName = '" + szProgName.Replace("'", "''") + "' AND RezeptNr = " + rezn.ToString();
+                        digiRows = table.Select(query, "SegmentNr");
+                      }
 
                       // The segment count becomes the larger of the analog and digital row counts,
                       // and the digital array is sized to it. The analog array keeps the size set
