@@ -246,6 +246,8 @@ namespace GALMEVIA
                     currRezeptNr = nRezeptNr;
 
                 CurrProgName = CurrProgName.Trim();
+                if (!string.IsNullOrEmpty(newProgName))
+                    CurrProgName = newProgName;
                 // Doubling single quotes keeps a name that contains an apostrophe inside the
                 // string literal. The same escaping is used for the DataTable.Select filters
                 // below.
@@ -268,13 +270,11 @@ namespace GALMEVIA
                     DataRow row = null;
                     DataRow[] selRows;
                     int j = 0;
-                    if (!string.IsNullOrEmpty(newProgName))
-                        CurrProgName = newProgName;
 
-                    // The in-memory select matches by name only, so every loaded row of that name
-                    // is deleted, whatever its RezeptNr. Which rows are loaded depends on whether
+                    // The in-memory select matches by name and RezeptNr, so only the loaded rows of
+                    // the current recipe are deleted. Which rows are loaded depends on whether
                     // the filtered query or the fallback query succeeded.
-                    selRows = table.Select("ProgName = '" + CurrProgName.Replace("'", "''") + "'", "RezeptNr, SegmentNr");
+                    selRows = table.Select("ProgName = '" + CurrProgName.Replace("'", "''") + "' AND RezeptNr = " + currRezeptNr.ToString(), "RezeptNr, SegmentNr");
                     if (selRows.Length > 0)
                     {
                         for (int i = 0; i < selRows.Length; i++)
@@ -351,7 +351,7 @@ namespace GALMEVIA
                         if (newProgName != null && newProgName.Trim() != "")
                             CurrProgName = newProgName;
 
-                        selRows = table.Select("ProgName = '" + CurrProgName.Replace("'", "''") + "'", "RezeptNr, SegmentNr");
+                        selRows = table.Select("ProgName = '" + CurrProgName.Replace("'", "''") + "' AND RezeptNr = " + currRezeptNr.ToString(), "RezeptNr, SegmentNr");
                         if (selRows.Length > 0)
                         {
                             for (int i = 0; i < selRows.Length; i++)
@@ -428,6 +428,8 @@ namespace GALMEVIA
                 if (CurrProgName == null || CurrProgName.Trim() == "")
                     return;
                 CurrProgName = CurrProgName.Trim();
+                if (newProgName != null && newProgName.Trim() != "")
+                    CurrProgName = newProgName;
                 strSelect = "SELECT * FROM Spuren WHERE ProgName = '" + CurrProgName.Replace("'", "''") + "'";
 
                 if (!DB.GetDataTableForWriting(ref table, strSelect, "Spuren"))
@@ -445,9 +447,6 @@ namespace GALMEVIA
                     DataRow row = null;
                     DataRow[] selRows;
                     int j = 0;
-
-                    if (newProgName != null && newProgName.Trim() != "")
-                        CurrProgName = newProgName;
 
                     selRows = table.Select("ProgName = '" + CurrProgName.Replace("'", "''") + "'", "SpurTypNr, SegmentNr");
                     if (selRows.Length > 0)
