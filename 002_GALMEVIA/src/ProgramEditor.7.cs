@@ -83,9 +83,8 @@ namespace GALMEVIA
                     cr.Style = c1FG.Styles["Grey"];
                     cr.UserData = (short)2;
 
-                    // Column 2 + grt2 is greyed from row 2 down. For the first track that is the
-                    // total column; for the second track it is column 7.
-                    cr = c1FG.GetCellRange(2, 2 + grt2, c1FG.Rows.Count - 1, 2 + grt2);
+                    // The total column 2 is greyed from row 2 down.
+                    cr = c1FG.GetCellRange(2, 2, c1FG.Rows.Count - 1, 2);
                     cr.Style = c1FG.Styles["Grey"];
                     cr.UserData = (short)2;
 
