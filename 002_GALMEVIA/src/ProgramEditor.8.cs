@@ -33,7 +33,7 @@ namespace GALMEVIA
                 // gradient columns, and each digital track takes total, time and m_noBits bit
                 // columns. For example, 2 analog tracks and 1 digital track with 8 bits give 1 + 8
                 // + 1 + 9 = 19 columns.
-                c1FG.Cols.Count = 1 + (m_nAnalogeSpuren * 4) + 1 + (m_nDigitaleSpuren * (m_noBits + 1));
+                c1FG.Cols.Count = 1 + (m_nAnalogeSpuren * 4) + 1 + (m_nDigitaleSpuren * (m_noBits + 1)) + System.Math.Max(0, m_nDigitaleSpuren - 1);
                 c1FG.Rows[0].AllowMerging = true;
                 c1FG.AutoResize = true;
 
@@ -225,7 +225,7 @@ namespace GALMEVIA
                     }
 
                     c1FG[0, 2 + y + m_noBits] = DSpuren[i].Name.Trim();
-                    y += m_noBits + 3;
+                    y += m_noBits + 2;
                 }
 
                 //--------------------- Startzeit 
