@@ -283,8 +283,8 @@ namespace GALMEVIA
                     // segment ends here
                     if (i == 0)
                     {
-                        XA = 0;
-                        X = dt.ToOADate();
+                        if (!bIsGoback) XA = 0;
+                        X = dt.AddSeconds(XA).ToOADate();
                     }
                     else
                     {
@@ -293,7 +293,7 @@ namespace GALMEVIA
                         X = Dm.ToOADate();
                     }
 
-                    if (SegmSpuren3504[i].SegType == 3 || SegmSpuren3504[i].SegType == 4)  // JUMP, JSRG
+                    if ((SegmSpuren3504[i].SegType == 3 || SegmSpuren3504[i].SegType == 4) && m_nAnalogeSpuren > 0)  // JUMP, JSRG
                     {
                         if (i == 0)
                         {
@@ -329,8 +329,11 @@ namespace GALMEVIA
                             X = dt.AddSeconds(XA).ToOADate();
                         }
                     }
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(X);
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].Y.Add(Get3504AnalogSpurValue(0, i));
+                    if (m_nAnalogeSpuren > 0)
+                    {
+                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(X);
+                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].Y.Add(Get3504AnalogSpurValue(0, i));
+                    }
 
                     if (m_nAnalogeSpuren > 1)
                     {
@@ -352,7 +355,7 @@ namespace GALMEVIA
                         DateTime dt = new DateTime(2006, 1, 1);
                         double X = 0;
     
-                        if (i == 0)
+                        if (i == 0 && !bIsGoback)
                         {
                             X = dt.ToOADate();
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
@@ -368,8 +371,7 @@ namespace GALMEVIA
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(X_VAL);
 
-                            lastpoint = c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Length - 1;
-                            X = (double)c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X[lastpoint];
+                            X = dt.AddSeconds(XA).ToOADate();
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(X_VAL);
                         }
@@ -759,9 +761,9 @@ namespace GALMEVIA
         private Boolean Get3504BitValue(int segm, int bitNo)
         {
             short EventOuts = SegmSpuren3504[segm].EventOuts;
-            Byte bitset = 0;
+            int bitset = 0;
 
-            bitset = (Byte)(1 << bitNo);
+            bitset = 1 << bitNo;
             if ((EventOuts & bitset) == bitset)
                 return true;
             else
