@@ -397,7 +397,7 @@ namespace GALMEVIA
                         }
                     }
 
-                    vor += 8;                   //Spalte
+                    vor += 7;                   //Spalte
                 }
                 
                
