@@ -689,8 +689,8 @@ namespace GALMEVIA
                         m_nDigitaleSpuren = DBUTILS.GetDbValue(m_nDigitaleSpuren, "DTracks", dr);
                         m_AnzSegmente = DBUTILS.GetDbValue(m_AnzSegmente, "Anz_Segm", dr);
                         m_AnzProgs = DBUTILS.GetDbValue(m_AnzProgs, "Nr_Progs", dr);
-                        m_ProgramPath = DBUTILS.GetDbValue(m_ProgramFile, "Directory", dr);
-                        m_ProgramFile = DBUTILS.GetDbValue(m_ProgramPath, "DBFile", dr);
+                        m_ProgramPath = DBUTILS.GetDbValue(m_ProgramPath, "Directory", dr);
+                        m_ProgramFile = DBUTILS.GetDbValue(m_ProgramFile, "DBFile", dr);
                         m_ProgID = DBUTILS.GetDbValue(m_ProgID, "Prog_ID", dr);
                         // NI_MAXI_3504 is the device type used when the row has no DeviceType
                         // value.
