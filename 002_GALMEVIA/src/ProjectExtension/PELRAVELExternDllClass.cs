@@ -424,7 +424,7 @@ namespace GALMEVIA.ProjectExtension
 			{
 				// Subscriptions are matched to a batch by their client handle. A change from an
 				// unmatched subscription is dropped.
-				if (subscriptionHandle == m_Subscription[i].ClientHandle)
+				if (m_Subscription[i] != null && subscriptionHandle == m_Subscription[i].ClientHandle)
 				{
 					nBatchNr = i;
 					m_Project.NewItemValues(values, nBatchNr);
