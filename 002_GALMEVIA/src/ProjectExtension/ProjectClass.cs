@@ -82,6 +82,8 @@ namespace GALMEVIA.ProjectExtension
                 {
                     // Directory.GetFiles returns full paths; only the names are kept, as Init
                     // prefixes the plug-in folder.
+                    if (!Directory.Exists(sPath))
+                        return false;
                     string[] aszDsn = Directory.GetFiles(sPath, "PELRAVELBatch*.dll");
                     if (aszDsn == null || aszDsn.Length < 1)
                         return false;
