@@ -192,13 +192,13 @@ namespace GALMEVIA
 
 							// The digital array is sized to the larger of the analog and digital
 							// segment counts, so both arrays can be walked with one index.
-							nSegmente=(short)System.Math.Max(nSegmente, rows.Length);		
+							short nDigSegmente=(short)System.Math.Max(nSegmente, rows.Length);
 
-							segmDigital	= new SEGMENTKS108DIGITAL[nAnzDigital, nSegmente];
+							segmDigital	= new SEGMENTKS108DIGITAL[nAnzDigital, nDigSegmente];
 	
 							for	(int i=0; i<nAnzDigital; i++)
 							{
-								for	(int k=0; k<nSegmente; k++)
+								for	(int k=0; k<nDigSegmente; k++)
 								{
 									segmDigital[i,k].DTime    = -32000;
 									segmDigital[i,k].OTime    = -32000;
