@@ -146,6 +146,8 @@ namespace GALMEVIA
 			
 				listBoxGroup1Items.Items.Clear();
 				listBoxGroup2Items.Items.Clear();
+				m_selItemsGroup1 = new ArrayList();
+				m_selItemsGroup2 = new ArrayList();
 
 				//Show the Dialognow
 				//Set standard value for display interval
@@ -198,13 +200,14 @@ namespace GALMEVIA
 
 				//Set refresh interval value
 				string strRefreshTime=tbRefresh.Text.Trim();
-				// Only the first character is tested. An empty or non-digit start keeps the
-				// caller's value. Text such as "12a" passes this test, and then Convert.ToInt32
-				// throws out of this method, through the finally block.
+				// An empty or non-digit start keeps the caller's value. Text such as "12a" that
+				// cannot be read as a number also keeps the caller's value.
+				int nRefresh;
 				if(strRefreshTime!=null 
 					&& strRefreshTime.Length>0 
-					&& Char.IsNumber(strRefreshTime,0) == true)
-					refreshInterval = Convert.ToInt32(strRefreshTime, 10);
+					&& Char.IsNumber(strRefreshTime,0) == true
+					&& Int32.TryParse(strRefreshTime, out nRefresh))
+					refreshInterval = nRefresh;
 
 				//Set display interval value
 				switch(timeCB.SelectedIndex)
@@ -322,10 +325,12 @@ namespace GALMEVIA
 
 				//Set refresh interval value
 				string strRefreshTime=tbRefresh.Text.Trim();
+				int nRefresh;
 				if(strRefreshTime!=null 
 					&& strRefreshTime.Length>0 
-					&& Char.IsNumber(strRefreshTime,0) == true)
-					refreshInterval = Convert.ToInt32(strRefreshTime, 10);
+					&& Char.IsNumber(strRefreshTime,0) == true
+					&& Int32.TryParse(strRefreshTime, out nRefresh))
+					refreshInterval = nRefresh;
 				return m_selItems;
 			}
 			finally
