@@ -64,6 +64,9 @@ namespace GALMEVIA
         itemTV.Sort();
         listBoxGroup1Items.Items.Clear();
         listBoxGroup2Items.Items.Clear();
+        m_selItemsGroup1 = new ArrayList();
+        m_selItemsGroup2 = new ArrayList();
+        m_SelNode = null;
         maskedTextBoxStart.Text = dtStart.ToString();
         maskedTextBoxEnd.Text = dtEnd.ToString();
         ReductionCB.Visible = false;
@@ -165,6 +168,7 @@ namespace GALMEVIA
         maskedTextBoxStart.Text = dtStart.ToString();
         maskedTextBoxEnd.Text = dtEnd.ToString();
         ReductionGB.Visible = true;
+        m_bTwoScales = bTwoScales;
         // Defaults the reduction period to its first entry when none is set.
         if (ReductionCB.SelectedIndex < 0) ReductionCB.SelectedIndex = 0;
         ValMode = m_ValMode;
@@ -741,8 +745,8 @@ namespace GALMEVIA
         {
           if (IsBrowseElementNode(node.Nodes[0]))
           {
-            BrowseElement nextElement = (BrowseElement)node.Nodes[0].Tag;
-            if (nextElement.IsItem)
+            BrowseElement nextElement = node.Nodes[0].Tag as BrowseElement;
+            if (nextElement == null || nextElement.IsItem)
             {
               PopUpMenu.Items[1].Enabled = true;
             }
@@ -750,8 +754,8 @@ namespace GALMEVIA
         }
         else if (node.Nodes.Count < 1 && IsBrowseElementNode(node))
         {
-          BrowseElement nextElement = (BrowseElement)node.Tag;
-          if (nextElement.IsItem)
+          BrowseElement nextElement = node.Tag as BrowseElement;
+          if (nextElement == null || nextElement.IsItem)
           {
             PopUpMenu.Items[0].Enabled = true;
           }
