@@ -85,8 +85,8 @@ namespace GALMEVIA
 
 					// Minimum and Maximum must be set before Value. NumericUpDown throws when
 					// Value lies outside the current range.
-					num.Minimum = Convert.ToDecimal(LowVal);
-					num.Maximum = Convert.ToDecimal(HighVal);
+					num.Minimum = Convert.ToDouble(LowVal) < (double)decimal.MinValue ? decimal.MinValue : Convert.ToDecimal(LowVal);
+					num.Maximum = Convert.ToDouble(HighVal) > (double)decimal.MaxValue ? decimal.MaxValue : Convert.ToDecimal(HighVal);
 
 					int NoDec = NoDecimals;
 					
@@ -98,7 +98,8 @@ namespace GALMEVIA
 
 					num.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;				
 					
-					num.Value = (decimal)Opc.Convert.ChangeType(NewValue, num.Value.GetType());
+					decimal initVal = (decimal)Opc.Convert.ChangeType(NewValue, num.Value.GetType());
+					num.Value = Math.Min(num.Maximum, Math.Max(num.Minimum, initVal));
 						
 					// The handler is attached after the initial Value, so presetting the value
 					// does not enable OK. Only an operator change does.
@@ -570,6 +571,8 @@ namespace GALMEVIA
             }
 
             double ValRange = Math.Abs(MaxVal - MinVal);
+            if (double.IsInfinity(ValRange))
+                ValRange = double.MaxValue;
             if (ValRange > 0)
             {
                 // Digits before the separator come from the width of the range. For 0..100:
@@ -733,6 +736,9 @@ namespace GALMEVIA
 				}
 
 
+				if (PlusMinusSetatStart && index == 1)
+					return false;
+
 				decimal tempVal=Convert.ToDecimal(parsedStr);
 				double val = Convert.ToDouble(tempVal);
 				int useDataIndex=0;
@@ -759,7 +765,7 @@ namespace GALMEVIA
 
 				// Text is rewritten only when it differs, because the assignment re-enters this
 				// check through NewValueTB_TextChanged.
-				if (NewValueTB.Text != val.ToString(sizeSet))
+				if (NewValueTB.Text != val.ToString(sizeSet) && !sizeSet.EndsWith("."))
 				{
 					NewValueTB.Text = val.ToString(sizeSet);
 				
@@ -824,7 +830,11 @@ namespace GALMEVIA
                     }
                     // The method succeeds only if at least one segment produced an entry.
                     if (cnt > 0)
+                    {
+                        Array.Resize(ref ComboItems, cnt);
+                        Array.Resize(ref ComboData, cnt);
                         return true;
+                    }
                 }
             }
             catch (Exception ex)
