@@ -163,8 +163,9 @@ namespace GALMEVIA
                     return true;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MESSAGE.Exception(ex.Message);
             }
             return false;
         }
