@@ -242,7 +242,7 @@ namespace GALMEVIA
             Type vartype = (Type)TypeObject;
             // For an enum type this gives the code of its underlying integer type, so the enum
             // maps like that integer.
-            TypeCode tc = Type.GetTypeCode((Type)vartype);
+            TypeCode tc = Type.GetTypeCode(vartype.IsArray ? vartype.GetElementType() : (Type)vartype);
             switch (vartype.IsArray)
             {
                 case false:
