@@ -253,8 +253,8 @@ namespace GALMEVIA
 									m_NoDecimals[m_subscription.Items[(int)index].ItemName] = 
 										results[i][2].Value != null ? results[i][2].Value : 3;
 							}
-							index++;
 						}
+						index++;
 					}
 
 				}
@@ -918,9 +918,9 @@ namespace GALMEVIA
 									&& results[i][2].ResultID == ResultID.S_OK && results[i][2].Value != null)
 									m_NoDecimals[m_subscription.Items[i].ItemName] = 
 										results[i][2].Value != null ? results[i][2].Value : 3;
-								index++;
 							}
 						}
+						index++;
 					}
 				}
 
