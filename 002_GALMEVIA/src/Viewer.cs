@@ -1277,11 +1277,11 @@ namespace GALMEVIA
             {
                 if (szValue == null || szValue.Trim() == "" || itemID == null || itemID.Trim() == "") return false;
                 
-                for (int j = 0; j < m_Subscription.Items.Length; j++)
+                for (int j = 0; j < m_selItemsGroup1.Count; j++)
                 {
-                    // Indexes m_Properties by the subscription position, so this relies on the
-                    // subscription items being in the same order as the picked items.
-                    if (itemID == ((ItemIdentifier)m_Subscription.Items[j]).ItemName && m_Properties[j].GetType() == typeof(Opc.Da.ItemProperty[]))
+                    // Indexes m_Properties by the picked item position, which m_selItemsGroup1
+                    // shares with m_Properties.
+                    if (itemID == ((ItemIdentifier)m_selItemsGroup1[j]).ItemName && m_Properties[j].GetType() == typeof(Opc.Da.ItemProperty[]))
                     {
                         Opc.Da.ItemProperty[] vitems = (Opc.Da.ItemProperty[])m_Properties[j];
                         System.Type dType = (System.Type)vitems[4].Value;
@@ -1422,8 +1422,8 @@ namespace GALMEVIA
 
         private void CheckTimer_Tick(object sender, EventArgs e)
         {
-            // The timer stays off while the tick runs and is turned back on at the end, so a slow
-            // rebuild cannot overlap the next tick.
+            // The timer stays off while the tick runs and is turned back on at the end while a
+            // subscription exists, so a slow rebuild cannot overlap the next tick.
             CheckTimer.Enabled = false;
             // A subscription whose server is gone marks every row not connected and in the ERROR
             // colour, then rebuilds the table, which creates a new subscription on m_server.
@@ -1447,7 +1447,7 @@ namespace GALMEVIA
                 // selection.
                 MakeViewerTable(m_selItems);
             }
-            CheckTimer.Enabled = true;
+            CheckTimer.Enabled = m_Subscription != null;
         }
 
 
