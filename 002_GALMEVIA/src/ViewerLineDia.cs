@@ -1145,7 +1145,7 @@ namespace GALMEVIA
 					iNoDecimals, sMemName, 0, null, false, "--------") == DialogResult.OK)
 				{
 					C1FG[e.Row, e.Col] = val;
-					this.bDontValidate = true;
+					this.bDontValidate = C1FG.Editor != null;
 					this.WriteItemValue(e.Row, e.Col, val, Ventry.m_Username);
 				}
 			}
@@ -1331,13 +1331,13 @@ namespace GALMEVIA
 				// Blank text or a blank item name fails without a message.
 				if(szValue == null || szValue.Trim() == "" || itemID == null || itemID.Trim() == "")
 					return false;
-				for(int ii = 0; ii < m_Subscription.Items.Length; ii++)
+				for(int ii = 0; ii < m_selItemsGroup1.Count && ii < m_Properties.Count; ii++)
 				{
-					if(itemID == m_Subscription.Items[ii].ItemName)
+					if(itemID == ((Opc.ItemIdentifier)m_selItemsGroup1[ii]).ItemName)
 					{
 						Opc.Da.ItemProperty[] ip;
 						
-						// m_Properties is indexed with the subscription index, so both must be in
+						// m_Properties is indexed with the selection index, so both must be in
 						// the same order.
 						if(m_Properties[ii].GetType() == typeof(Opc.Da.ItemProperty[]))
 						{								
@@ -1360,8 +1360,8 @@ namespace GALMEVIA
 								value = long.Parse(szValue);
 							else
 								value = Opc.Convert.ChangeType(szValue, tp);
-							double lowlimit = Convert.ToDouble(ip[5].Value);
-							double highlimit = Convert.ToDouble(ip[6].Value);
+							double lowlimit = ip[5].Value != null ? Convert.ToDouble(ip[5].Value) : Double.MinValue;
+							double highlimit = ip[6].Value != null ? Convert.ToDouble(ip[6].Value) : Double.MaxValue;
 							// The range is inclusive at both ends. Example: with 0 and 100 on a
 							// float item, "100" passes and "100.5" fails. Parse exceptions show a
 							// message and also return false.
@@ -1653,8 +1653,16 @@ namespace GALMEVIA
 						LineChart.ChartArea.AxisX.Min = newMin;
 					}
 
+					double c1;
+					try
+					{
+						c1 = Convert.ToDouble(value.Value);
+					}
+					catch (Exception)
+					{
+						continue;
+					}
 					LineChart.ChartGroups.Group0.ChartData.SeriesList[jj].X.Add(dtOADate);
-					double c1 = Convert.ToDouble(value.Value);
 					LineChart.ChartGroups.Group0.ChartData.SeriesList[jj].Y.Add(c1);
 					valueData = LineChart.ChartGroups.Group0.ChartData.SeriesList[jj].Label.PadRight(m_maxChar);
 					((System.Collections.ArrayList)this.valueText)[indexOfValue] = valueData + " = " + ((Opc.Da.ItemValue)value).Value.ToString() + "   " + (((Opc.Da.ItemValue)value).TimestampSpecified ? ((Opc.Da.ItemValue)value).Timestamp.ToString() : "" );
