@@ -145,17 +145,28 @@ namespace GardeRen
                         c1FG.SetCellStyle(c1FG.Rows.Count - 1, 1, c1FG.Styles["Password"]);
                         SetCellToCombolistItem(c1FG.Rows.Count - 1, 1);
 
-                        // Unlike the in-memory overload, these user and password rows get no
-                        // special style and no hidden copy in UserData, so passwords read from the
-                        // file show as plain values.
+                        // Unlike the in-memory overload, these user rows get no special style;
+                        // the password rows get the hidden password style and a copy in UserData.
                         AddToRow(res.GetString("PW_USER1"), "User1", "", row, true);
                         AddToRow(res.GetString("PW_PASSW1"), "PW_User1", "", row, true);
+                        c1FG.SetCellStyle(c1FG.Rows.Count - 1, 1, c1FG.Styles["PasswordUser"]);
+                        CellRange crCell = c1FG.GetCellRange(c1FG.Rows.Count - 1, 1);
+                        crCell.UserData = c1FG[c1FG.Rows.Count - 1, 1];
+                        c1FG.Rows[c1FG.Rows.Count - 1].UserData = "Password";
 
                         AddToRow(res.GetString("PW_USER2"), "User2", "", row, true);
                         AddToRow(res.GetString("PW_PASSW2"), "PW_User2", "", row, true);
+                        c1FG.SetCellStyle(c1FG.Rows.Count - 1, 1, c1FG.Styles["PasswordUser"]);
+                        crCell = c1FG.GetCellRange(c1FG.Rows.Count - 1, 1);
+                        crCell.UserData = c1FG[c1FG.Rows.Count - 1, 1];
+                        c1FG.Rows[c1FG.Rows.Count - 1].UserData = "Password";
 
                         AddToRow(res.GetString("PW_USER3"), "User3", "", row, true);
                         AddToRow(res.GetString("PW_PASSW3"), "PW_User3", "", row, true);
+                        c1FG.SetCellStyle(c1FG.Rows.Count - 1, 1, c1FG.Styles["PasswordUser"]);
+                        crCell = c1FG.GetCellRange(c1FG.Rows.Count - 1, 1);
+                        crCell.UserData = c1FG[c1FG.Rows.Count - 1, 1];
+                        c1FG.Rows[c1FG.Rows.Count - 1].UserData = "Password";
 
                         AddToRow(res.GetString("LBL_SHOW_MENU"), "MenuVisible", "", row, true);
                         AddToRow(res.GetString("LBL_SHOW_TOOLSTRIP"), "ToolStripVisible", "", row, true);
