@@ -25,6 +25,8 @@ namespace GardeRen
 		/// </summary>
 		private void openProjectMI_Click(object sender, System.EventArgs e)
 		{
+			// Pending edits are handled before any project is switched or deleted.
+			CheckForSavingChanges();
 			ProgramConfig pc;
 			ProjectSelection ps = new ProjectSelection(m_CultureString);
 			string szProject = ps.GetProjectName(m_cnfData.szName);
