@@ -340,6 +340,13 @@ namespace GardeRen
             if (searchText.Text.Length > 0)
             {
                 searchBTN.Enabled = true;
+                replaceText_TextChanged(sender, e);
+            }
+            else
+            {
+                searchBTN.Enabled = false;
+                replaceBTN.Enabled = false;
+                replaceAllBTN.Enabled = false;
             }
 		}
 
