@@ -149,7 +149,7 @@ namespace SyreFen
 			term = BinaeresXOR(ref szExpr,ref ulError);
 
 			szExpr = szExpr.Trim();
-			while(ulError==0 && GetFunctionOrOperand(ref szExpr,opArray)!=null)
+			while(ulError==0 && !szExpr.StartsWith("||", StringComparison.Ordinal) && GetFunctionOrOperand(ref szExpr,opArray)!=null)
 			{
 				exp = BinaeresXOR(ref szExpr,ref ulError);
 				if(ulError==0)
@@ -185,7 +185,7 @@ namespace SyreFen
 			term = CMP(ref szExpr,ref ulError);
 
 			szExpr = szExpr.Trim();
-			while(ulError==0 && GetFunctionOrOperand(ref szExpr,opArray)!=null)
+			while(ulError==0 && !szExpr.StartsWith("&&", StringComparison.Ordinal) && GetFunctionOrOperand(ref szExpr,opArray)!=null)
 			{
 				exp = CMP(ref szExpr,ref ulError);
 				if(ulError==0)
@@ -530,7 +530,7 @@ namespace SyreFen
 							// positions in the rewritten text still line up with szOriginal. For
 							// example, "#PID12" (6 chars) becomes "12.000".
 							string szValueTmp = MakeValueForPID(szValStr,szValStr.Length + 4);
-							szExpr = szExpr.Replace("#PID" + szValStr,szValueTmp);
+							szExpr = szExpr.Substring(0,nPosPID) + szValueTmp + szExpr.Substring(nPosPID + 4 + szValStr.Length);
 
 						}
 						else
