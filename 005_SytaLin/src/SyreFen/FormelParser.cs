@@ -136,7 +136,7 @@ namespace SyreFen
             double dValue2;
 
             dValue = BinaeresXOR(ref szExpr, ref ulError,ref nPos);
-            while ((ulError == 0) && (GetFunctionOrOperand(ref szExpr, szFunOrOP) != null))
+            while ((ulError == 0) && !szExpr.TrimStart().StartsWith("||", StringComparison.Ordinal) && (GetFunctionOrOperand(ref szExpr, szFunOrOP) != null))
             {
                 dValue2 = BinaeresXOR(ref szExpr, ref ulError, ref nPos);
                 if (ulError == 0)
@@ -176,7 +176,7 @@ namespace SyreFen
             double dValue2;
 
             dValue = CMP(ref szExpr, ref ulError, ref nPos);
-            while ((ulError == 0) && (GetFunctionOrOperand(ref szExpr, szFunOrOP) != null))
+            while ((ulError == 0) && !szExpr.TrimStart().StartsWith("&&", StringComparison.Ordinal) && (GetFunctionOrOperand(ref szExpr, szFunOrOP) != null))
             {
                 dValue2 = CMP(ref szExpr, ref ulError, ref nPos);
                 if (ulError == 0)
@@ -319,7 +319,7 @@ namespace SyreFen
             // prefix.
             string[] szTimeFunction = {"d","min","ms","m","y","h","s","ticks","totalms","totalsec", "" };
             // The longer names come before "sum" and "act" for the same reason.
-            string[] szTimeOPFunction = { "summs", "sumh", "sum", "actms", "acth", "act", "" };
+            string[] szTimeOPFunction = { "summs", "summin", "sumh", "sum", "actms", "actmin", "acth", "act", "" };
             // Function names are tried before Constant, and "sqrt" comes before "sqr" so the
             // longer name matches. A name must be followed directly by "(" after trimming, or the
             // result is error -15.
@@ -865,6 +865,7 @@ namespace SyreFen
         /// </summary>
         private static string GetFunctionOrOperand(ref string szExpr, string[] szCompArray)
         {
+            szExpr = szExpr.TrimStart();
             foreach (string s in szCompArray)
             {
                 if ((szExpr.Length >= s.Length) && (s.Length > 0))
