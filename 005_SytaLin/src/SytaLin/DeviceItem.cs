@@ -285,9 +285,9 @@ namespace SytaLin
                 return 0;
             }
 
-            // One millisecond is 10000 ticks, so a 500 ms rate gives 5,000,000 ticks per slot. A
-            // sampling rate of 0 would make the division below fail.
-            long Intervall = this.m_samplingRate * 10000L;
+            // One millisecond is 10000 ticks, so a 500 ms rate gives 5,000,000 ticks per slot. The
+            // rate is raised to the device family minimum, so the division below never fails.
+            long Intervall = GetAccurateScanrateForDevice(this.m_samplingRate, this.m_DeviceFamily) * 10000L;
 
             long UtcNowTicks = TordeVel.HighResClock.UtcNowTicks;
             // The slot number is the current time divided by the interval, so updates line up with
@@ -412,9 +412,9 @@ namespace SytaLin
             {
                 if ((this.m_LastUpdateTimer > 0))
                 {
-                    // Any update more than 0.5 ms after the previous one is flagged -1, so almost
-                    // every update after the first gives -1 here.
-                    if (TordeVel.HighResClock.CalcTimeSpan(this.m_LastUpdateTimer, UtcNowTicks).TotalMilliseconds > 0.5)
+                    // An update more than two sampling intervals after the previous one is flagged
+                    // -1, as in Update1.
+                    if (TordeVel.HighResClock.CalcTimeSpan(this.m_LastUpdateTimer, UtcNowTicks).TotalMilliseconds > 2.0 * this.m_samplingRate)
                     {
                         error = -1;
                     }
