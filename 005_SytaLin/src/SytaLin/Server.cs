@@ -40,9 +40,9 @@ namespace SytaLin
         /// </summary>
         public virtual void Initialize(bool supportsCOM) 
         {
-            // This lock covers only this instance. TheCache and TheDevice are static and shared by
+            // This lock is on the type, because TheCache and TheDevice are static and shared by
             // every Server object.
-            lock (this)
+            lock (typeof(Server))
             {
                 // Set but not read in the lines shown here.
                 bool isFirstInstance = false;
@@ -509,13 +509,13 @@ namespace SytaLin
                             ErrorText = ErrorText + "\\" + HighResClock.Now.ToString("HH:mm:ss.fffffff");
                         }
 
-                        if (item.Value != null && itemResult.ResultID.Succeeded())
+                        if (item.Value != null && itemResult != null && itemResult.ResultID.Succeeded())
                         {
                             ErrorText = ErrorText + " Written value[" + item.Value.ToString() + "] Item " + item.ItemName;
                         }
                         else
                         {
-                            ErrorText = ErrorText + "Write value[" + ((item.Value != null) ? item.Value.ToString() : "null") + "] Error= " + itemResult.ResultID.ToString() + " Item " + item.ItemName;
+                            ErrorText = ErrorText + "Write value[" + ((item.Value != null) ? item.Value.ToString() : "null") + "] Error= " + ((itemResult != null) ? itemResult.ResultID.ToString() : ResultID.E_FAIL.ToString()) + " Item " + item.ItemName;
                             bErrorOccurs = true;
 
                         }
