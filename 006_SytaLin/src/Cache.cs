@@ -136,6 +136,7 @@ namespace SytaLin
                 foreach (string strName_ in m_HisGroups.Keys)
                 {
                     strName = strName_;              
+                    bFlag = false;
                     foreach (Thread thread_ in m_UpdateHisThreads)
                     {
                         if (thread_.Name == strName)
@@ -2305,6 +2306,9 @@ namespace SytaLin
                             {
                                 VALUEINFO value = ReadLastValue(Pid);
                                 ItemValueResult ivr = (ItemValueResult)value.value;
+
+                                if (value.value.Value == null)
+                                    continue;
 
                                 TordeVel.HISCHANNEL histVal = new TordeVel.HISCHANNEL();
                                 // Array values cannot be reduced to a double and are stored as 0.
