@@ -464,10 +464,9 @@ namespace SytaLin
                 // Zeit zum Lesen erreicht
                 if (m_LastUpdateTimer > 0)
                 {
-                    // Any gap above 0.5 ms since the last update counts as missed;
-                    // m_LastUpdateTimer is only set after this check, so the gap also includes the
-                    // whole sampling period.
-                    if (TordeVel.HighResClock.CalcTimeSpan(m_LastUpdateTimer, utcNow).TotalMilliseconds > 0.5)
+                    // Being more than 0.5 ms past the due time (last update plus one sampling
+                    // period) counts as missed.
+                    if (TordeVel.HighResClock.CalcTimeSpan(utcNowAdjusted, utcNow).TotalMilliseconds > 0.5)
                     {
                         // Item wurde letztendlich nicht gelesen
                         iUpdateResult = -1;
