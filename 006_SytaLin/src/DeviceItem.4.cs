@@ -152,9 +152,9 @@ namespace SytaLin
                                     {
                                         if (item.m_active == true)
                                         {
-                                            // Items with this item's own ID are skipped here and
-                                            // do not advance p; this item was already handled in
-                                            // slot 0.
+                                            // Items with this item's own ID are skipped here but
+                                            // still advance p, as the fill loop gave them a slot;
+                                            // this item was already handled in slot 0.
                                             if ((m_itemID != item.m_itemID))
                                             {
                                                 obj = mvs[p];
@@ -165,8 +165,8 @@ namespace SytaLin
                                                 // the read and then applies its own sampling-rate
                                                 // gate.
                                                 item.UpdateValueOfReadlist(readValue, qu, parameters[p], NowTicks, ts);
-                                                p++;
                                             }
+                                            p++;
                                         }
                                     }
                                 }
@@ -421,8 +421,8 @@ namespace SytaLin
                                 values[xx] = obj;
                             }
                             DateTime ts = actTimeStamp;
-                            // Here the function check changes the local qa, not item.m_quality.
-                            value = CheckPELRAVELFunction(paramArray[xx], values[xx], ref qa, ref ts);
+                            // Here the function check changes item.m_quality.
+                            value = CheckPELRAVELFunction(paramArray[xx], values[xx], ref item.m_quality, ref ts);
                             value = Opc.Convert.ChangeType(value, m_datatype);
                             value = CalculateUpdateValue(value, paramArray[xx]);
                             item.m_GradientValue = CalculateGradient(item.m_value, value, item.m_timestamp, actTimeStamp);
@@ -664,13 +664,12 @@ namespace SytaLin
                 return value;
             }
             byte VendorBits = 0;
-            // Casting a double outside the decimal range to decimal throws, so very large bounds
-            // make the cycle fail through the caller's catch.
-            if (value > (decimal)parameters.MaxValue || value < (decimal)parameters.MinValue)
+            // Bounds outside the decimal range are compared as the nearest decimal limit.
+            if (value > ToDecimalBound(parameters.MaxValue) || value < ToDecimalBound(parameters.MinValue))
             {
                 quality = Quality.Bad;		// alarm condition
                 quality.QualityBits = qualityBits.badSensorFailure;
-                if (value > (decimal)parameters.MaxValue)
+                if (value > ToDecimalBound(parameters.MaxValue))
                 {
                     VendorBits = (byte)PELRAVELDataCacheNetApi.DCDeviceStatus.OVERFLOW;
                     value = (decimal)parameters.MaxValue;
@@ -681,19 +680,19 @@ namespace SytaLin
                     value = (decimal)parameters.MinValue;
                 }
             }
-            else if (value > (decimal)parameters.HighEU || value < (decimal)parameters.LowEU)
+            else if (value > ToDecimalBound(parameters.HighEU) || value < ToDecimalBound(parameters.LowEU))
             {
                 quality = Quality.Bad;		// alarm condition
                 quality.QualityBits = qualityBits.uncertainEUExceeded;
-                if (value > (decimal)parameters.MaxValue)
+                if (value > ToDecimalBound(parameters.MaxValue))
                 {
                     value = (decimal)parameters.MaxValue;
                 }
-                else if (value < (decimal)parameters.MinValue)
+                else if (value < ToDecimalBound(parameters.MinValue))
                 {
                     value = (decimal)parameters.MinValue;
                 }
-                else if (value > (decimal)parameters.HighEU)
+                else if (value > ToDecimalBound(parameters.HighEU))
                 {
                     VendorBits = (byte)PELRAVELDataCacheNetApi.DCDeviceStatus.LSL;
                 }
@@ -739,6 +738,18 @@ namespace SytaLin
             object ret;
             ret = value;
             return ret;
+        }
+
+        /// <summary>
+        /// Converts a double bound to decimal, saturating at the decimal limits.
+        /// </summary>
+        private static decimal ToDecimalBound(double bound)
+        {
+            if (bound >= (double)decimal.MaxValue)
+                return decimal.MaxValue;
+            if (bound <= (double)decimal.MinValue)
+                return decimal.MinValue;
+            return (decimal)bound;
         }
 
         /// <summary>
