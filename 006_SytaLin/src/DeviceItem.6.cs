@@ -331,6 +331,7 @@ namespace SytaLin
                 catch (Exception ex)
                 {
                     m_cache.AddMessageToLogFile(1, "(DI42) Exception error: " + ex.Message);
+                    result.ResultID = ResultID.E_FAIL;
                 }
             }
             return result;
