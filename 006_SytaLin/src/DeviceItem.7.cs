@@ -205,7 +205,16 @@ namespace SytaLin
                             else
                             {
                                 m_cache.AddMessageToLogFile((short)FormDivers.AppDebLevel.ErrMessages, "(DI=313) Error (rc=" + readc + ") Read Segment: " + segmNo);
-                                pRet[i + ((int)IndexMemData.MemData)] = value[i + ((int)IndexMemData.MemData)];
+                                result.ResultID = Opc.ResultID.S_FALSE;
+                                for (int j = (int)IndexMemData.MemData; j + 1 < value.Length; j += 2)
+                                {
+                                    if (end == (ushort)value[j])
+                                    {
+                                        pRet[j] = value[j];
+                                        pRet[j + 1] = value[j + 1];
+                                    }
+                                }
+                                continue;
                             }
                         }
 
@@ -807,7 +816,16 @@ namespace SytaLin
                             else
                             {
                                 m_cache.AddMessageToLogFile((short)FormDivers.AppDebLevel.ErrMessages, "(DI=212) Error (rc=" + readc + ") Read Progpara; MemAddr: " + rw[i].memAddr);
-                                pRet[i + ((int)IndexMemData.MemData)] = value[i + ((int)IndexMemData.MemData)];
+                                result.ResultID = Opc.ResultID.S_FALSE;
+                                for (int j = (int)IndexMemData.MemData; j + 1 < value.Length; j += 2)
+                                {
+                                    if (end == (short)value[j])
+                                    {
+                                        pRet[j] = value[j];
+                                        pRet[j + 1] = value[j + 1];
+                                    }
+                                }
+                                continue;
                             }
                         }
                         else
