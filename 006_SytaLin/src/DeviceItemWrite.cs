@@ -70,7 +70,7 @@ namespace SytaLin
 				// After the five header entries, the array alternates between a short key index
 				// and the value for that key. Keys whose OPC name can't be resolved are logged and
 				// skipped, so the lists can be shorter than the pair count.
-				for (int ii = 5; ii < value.Length; ii += 2)
+				for (int ii = 5; ii + 1 < value.Length; ii += 2)
 				{
 					m_cache.AddMessageToLogFile((short)DEBUGLEVEL.LL_MINIMUM, "ii = " + ii.ToString());
 					i = (short)value[ii];   // get the key index
@@ -169,7 +169,7 @@ namespace SytaLin
 					}
 				}
 			}
-			return result;
+			return lResult;
 		}
 
 		private byte[] GetBytesFromValue(long lVal)
@@ -732,10 +732,11 @@ namespace SytaLin
 
 						string FormularBracket = "[";
 						string FormularBracketEnd = "]";
-						// Only the first "[" in the whole formula is used as the array index,
-						// along with the first "]". An index that doesn't belong to this reference
-						// can therefore be picked up.
-						int posIndex = Formular.IndexOf(FormularBracket); // start position
+						// Only a "[" directly after the closing quote of this reference is used as
+						// the array index, along with the next "]" after it.
+						int posIndex = pos + 3 + posAnführungszeichen; // start position
+						if (posIndex >= Formular.Length || Formular[posIndex] != FormularBracket[0])
+							posIndex = -1;
 
 						int nIndex = -1;
 						string szFormu = "";
@@ -743,7 +744,7 @@ namespace SytaLin
 						{
 							formtmp = Formular.Substring(posIndex+1);
 							nIndex = ExtractNumber(formtmp);
-							int posIndexEnd = Formular.IndexOf(FormularBracketEnd); // end position
+							int posIndexEnd = Formular.IndexOf(FormularBracketEnd, posIndex); // end position
 							if ((posIndexEnd == -1) || (posIndexEnd <= posIndex))	// no end or not at the end
 							{
 								retQuality = Opc.Da.Quality.Bad;
