@@ -5,6 +5,7 @@ using System.Data.OleDb;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using TordeVel;
 
 
@@ -729,7 +730,7 @@ namespace SytaLin
 				ItemData.Kanalname	= null;
 			}
 
-			ChangeSeparatorInItemname(ItemData.Itemname, m_Separator);
+			ItemData.Itemname		= ChangeSeparatorInItemname(ItemData.Itemname, m_Separator);
 
 			// PID is read as int and reinterpreted as uint, so a negative stored value becomes a
 			// large PID.
@@ -1456,7 +1457,7 @@ namespace SytaLin
 								// Replace changes every occurrence of the token, so a PID that is
 								// used twice is resolved once. The search then restarts from the
 								// start of the rewritten text.
-								szExpr			= szExpr.Replace("#PID"+szPID, "#'" + szItemName + "'");
+								szExpr			= Regex.Replace(szExpr, "#PID" + szPID + "(?!\\d)", ("#'" + szItemName + "'").Replace("$", "$$"));
 							}
 							else
 							{
