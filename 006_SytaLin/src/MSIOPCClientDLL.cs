@@ -293,6 +293,7 @@ namespace SytaLin
                 for(int i = 0; i < szItemName.Length; i++)
 				{
 					sub[i] = null; 
+					quality.QualityBits = Opc.Da.qualityBits.badWaitingForInitialData;
 			        itemResult[i] = new Opc.Da.ItemValueResult();
 					itemResult[i] = GetSubscriptionAndItem(nIntv, szItemName[i], ref sub[i]);
 					
@@ -568,7 +569,7 @@ namespace SytaLin
 			}
 			catch (Exception ex)
 			{
-				for(int i = 0; i < szItemNames.Length; i++)
+				for(int i = 0; i < noValues; i++)
 				{
 				    m_cache.AddMessageToLogFile(MessageChannel.valueSyncFromExtServerEvent, "(OC31) Exception Read (" + ((szItemNames[i] != null) ? szItemNames[i] : "  ") + ") from " + m_server.Name + ":" + ex.Message);
 				    retQuality[i].QualityBits =	 Opc.Da.qualityBits.badOutOfService; 
