@@ -74,12 +74,12 @@ namespace SytaLin
             // Set first so that SaveHistory and OnSaveHis return without doing anything once
             // finalization has begun.
             m_disposed = true;
-            // Waits in 20 ms steps while the file is still open for writing, so it is not closed
-            // in the middle of a write.
-            do
+            // No write can still be running once the object is unreachable, so a file that is
+            // still open for writing is closed for writing here.
+            if (m_his != null && m_his.HisFileStatus == DatabaseAccess.STATUS.DB_OPENINIT)
             {
-                HighResClock.Sleep(20);
-            } while (m_his != null && m_his.HisFileStatus == DatabaseAccess.STATUS.DB_OPENINIT);
+                m_his.CloseForHisWriting();
+            }
 
             if (m_his != null)
             {
@@ -92,20 +92,21 @@ namespace SytaLin
             var HisChQueueCloseness = new Queue();
             
             lock (this)
+            lock (thisLock)
             {
                 // Set under the lock so no new list is queued after the final flush below.
                 m_disposed = true;
-                if (m_HisChQueue.Count > 0 && m_his != null)
+                if (m_HisChQueue.Count > 0)
                 {
                     // Queued lists are written in this thread so that nothing still in the queue
                     // is lost on shutdown.
                     WriteQueValuesToHisFileNow();
                 }
+                if (m_his != null)
+                {
+                    m_his.CloseDB();
+                }
             } //lock
-            if (m_his != null)
-            {
-                m_his.CloseDB();
-            }
         } // ReSharper restore InconsistentlySynchronizedField
 
         private void AddItemToGroup(string itemID, HISCHANNEL hisCh)
@@ -259,6 +260,7 @@ namespace SytaLin
             try
             {
                 lock (this)
+                lock (thisLock)
                 {
                     if (m_disposed)
                     {
@@ -328,6 +330,7 @@ namespace SytaLin
             try
             {
                 lock (this)
+                lock (thisLock)
                 {
                     long startTimeTicks = HighResClock.NowTicks;
                     var arrHisVal = new ArrayList();
@@ -487,7 +490,7 @@ namespace SytaLin
 
                 // DB_OPENINIT means the file is still open for writing. Closing it here flushes
                 // the data written in this pass.
-                if (m_his.HisFileStatus == DatabaseAccess.STATUS.DB_OPENINIT)
+                if (m_his != null && m_his.HisFileStatus == DatabaseAccess.STATUS.DB_OPENINIT)
                 {
                     startTicks = HighResClock.UtcNowTicks;
                     m_his.CloseForHisWriting();
@@ -503,7 +506,10 @@ namespace SytaLin
             {
                // Runs even after an exception. Any lists still queued are then dropped, and the
                // next write opens the file again.
-               m_his.CloseDB();
+               if (m_his != null)
+               {
+                   m_his.CloseDB();
+               }
 
                 if (m_HisChQueue.Count > 0)
                 {
@@ -596,6 +602,7 @@ namespace SytaLin
         public bool CloseOpenHistory()
         {
             lock (this)
+            lock (thisLock)
             {
                 try
                 {
