@@ -43,7 +43,10 @@ namespace TordeVel
             // The type tests run in a fixed order and the first match wins. A value of any type
             // not listed, including null when the column is DBNull, is returned unchanged.
             if (typeof(sbyte).IsInstanceOfType(value))
-                return GetDbValue((sbyte)value, szDbItem, dr);
+            {
+                sbyte sbValue = (sbyte)value;
+                return GetDbValue(ref sbValue, szDbItem, dr);
+            }
             if (typeof(byte).IsInstanceOfType(value))
                 return GetDbValue((byte)value, szDbItem, dr);
             if (typeof(short).IsInstanceOfType(value))
