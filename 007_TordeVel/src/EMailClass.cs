@@ -16,6 +16,7 @@ namespace TordeVel
 		private static bool mailSent = true;
 		private static int m_NoEmail = 0;
 		private static bool bInit = false;
+		private static MailMessage pendingMessage = null;
 
 		public EMailClass()
 		{
@@ -89,6 +90,7 @@ namespace TordeVel
 				bInit = true;
 				// The running counter is passed as the user state, so the callback can log which
 				// mail finished.
+				pendingMessage = mailMessage;
 				smtpClient.SendAsync(mailMessage, m_NoEmail++);
 
 				DebugInfo.AddMessageToLogFile(DebugInfo.DBG_LEVEL.ALL, "Gesendet");
@@ -99,6 +101,9 @@ namespace TordeVel
 			catch (Exception dbe)
 			{
 				// Resets the flag so a failure before SendAsync does not block all later sends.
+				if (pendingMessage == mailMessage)
+					pendingMessage = null;
+				mailMessage.Dispose();
 				mailSent = true;
 				string text = "Send Email Failed." + dbe.Message;
 				DebugInfo.AddMessageToLogFile(DebugInfo.DBG_LEVEL.ACCESS_VIOLATION, text);
@@ -127,6 +132,12 @@ namespace TordeVel
 			else
 			{
 				DebugInfo.AddMessageToLogFile(DebugInfo.DBG_LEVEL.ALL, "Mail " + token.ToString() + " gesendet");
+			}
+
+			if (pendingMessage != null)
+			{
+				pendingMessage.Dispose();
+				pendingMessage = null;
 			}
 
 			// Set for success, error and cancel alike, so the next SendMail can go ahead.
