@@ -602,6 +602,10 @@ namespace TordeVel
                             // detected in the next pass.
                             CountValues = false;
                         }
+                        else
+                        {
+                            break;
+                        }
                     } while (drDatTim > dtEndTime);
                 }
             }   // End Foreach
@@ -1115,8 +1119,8 @@ namespace TordeVel
                     {
                         // The time sum is kept in value-hours, because each sample is weighted by
                         // its ticks divided by TimeSpan.TicksPerHour. The time count is kept in
-                        // raw ticks, and 10000000 is the number of ticks per second.
-                        return (rChannel.dTimeSum / rChannel.dTimeCount * 10000000);
+                        // raw ticks, so the quotient is scaled by the ticks per hour.
+                        return (rChannel.dTimeSum / rChannel.dTimeCount * TimeSpan.TicksPerHour);
                     }
                     else
                     {
