@@ -168,8 +168,8 @@ namespace TordeVel
         }
 
         /// <summary>
-        /// "PROFIBUSX" has no case, so a name from GetFamilyName for NICEPROFI_X comes back as
-        /// ISO1745. Unknown names also give ISO1745.
+        /// A name from GetFamilyName for NICEPROFI_X comes back as PROFIBUSX. Unknown names
+        /// give ISO1745.
         /// </summary>
         public static byte GetFamilyTypeFromName(string szDevFamily)
         {
@@ -183,6 +183,9 @@ namespace TordeVel
 
                 case "PROFIBUS":
                     return PROFIBUS;
+
+                case "PROFIBUSX":
+                    return PROFIBUSX;
 
                 case "ARITHMETIC":
                     return ARITHMETIC;
