@@ -1327,7 +1327,7 @@ namespace TordeVel
                         cnfData.szAuthor = DBUTILS.GetDbValue("", "Author", myRow);
                         szDir = DBUTILS.GetDbValue("", "ProjectDir", myRow);
                         szDir = szDir.Trim();
-                        if (szDir.Substring(0, 2) == @".\") // Verzeichnis unterhalb eines startup Ordners -> Startup/Verzeichnis
+                        if (szDir.StartsWith(@".\", StringComparison.Ordinal)) // Verzeichnis unterhalb eines startup Ordners -> Startup/Verzeichnis
                         {
                             // Verzeichnis in eine Gültige Struktur wandeln
                             szDir = szDir.Substring(2);
@@ -1337,14 +1337,17 @@ namespace TordeVel
                                 cnfData.szBaseDir = cnfData.szBaseDir + @"\" + szDir;
                             }
                         }
-                        else if (szDir.Substring(0, 3) == @"..\") // Verzeichnis oberhalb eines startup Ordners -> Startup/../Verzeichnis
+                        else if (szDir.StartsWith(@"..\", StringComparison.Ordinal)) // Verzeichnis oberhalb eines startup Ordners -> Startup/../Verzeichnis
                         {
                             // Verzeichnis in eine Gültige Struktur wandeln
                             szDir = szDir.Substring(3);
                             if (szDir.Length > 0)
                             {
                                 szDir = szDir.Replace("/", @"\");
-                                cnfData.szBaseDir = cnfData.szBaseDir + @"\" + szDir;
+                                // Elternordner direkt bilden, denn ein "..\" im Pfad lesen GetHisPath u. a. als relative Angabe
+                                string szParent = cnfData.szBaseDir.TrimEnd('\\');
+                                int nParent = szParent.LastIndexOf(@"\");
+                                cnfData.szBaseDir = (nParent >= 0 ? szParent.Substring(0, nParent) : szParent) + @"\" + szDir;
                             }
                         }
                         else
@@ -1947,16 +1950,28 @@ namespace TordeVel
                 {
                     DataTable myTable1 = m_Config.Tables["PELRAVELClient"];
                     DataRow myRow = null;
+                    bool bAppendNew = false;
+                    // ohne Projektnamen (Designer) gilt das aktive Projekt
+                    if (String.IsNullOrEmpty(genData.szName) && m_Config.Tables["Standard"].Rows.Count > 0)
+                        genData.szName = DBUTILS.GetDbValue("", "ActiveProject", m_Config.Tables["Standard"].Rows[0]);
 
-                    if (myTable1.Rows.Count > 0)
-                        myRow = myTable1.Rows[0];
+                    DataRow[] Rows = myTable1.Select("ProjectName = '" + genData.szName + "'");
+                    if (Rows.Length > 0)
+                        myRow = Rows[0];
                     else
+                    {
                         myRow = myTable1.NewRow();
+                        myRow["ProjectName"] = genData.szName;
+                        bAppendNew = true;
+                    }
 
                     myRow["StartApplication"] = genData.szStartApplication;
                     myRow["MI_EditVisible"] = genData.bEditMI_Visible;
                     myRow["ProgID_URL"] = genData.ProgID_URL;
                     myRow["MachineName"] = genData.MachineName;
+
+                    if (bAppendNew)
+                        myTable1.Rows.Add(myRow);
 
                     myTable1.AcceptChanges();
 
