@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Drawing;
 using System.Drawing.Design;
+using System.Globalization;
 
 namespace TordeVel
 {
@@ -437,7 +438,7 @@ namespace TordeVel
                         dr["DiagramMode"] = m_LineChart[i].DiagramMode;
                         dr["HisGroup"] = m_LineChart[i].HisGroup;
                         dr["xItem"] = m_LineChart[i].xItem;
-                        // Colours are stored by Name and restored with Color.FromName.
+                        // Colours are stored by Name and restored with ColorFromStoredName.
                         dr["ChartBackColor"] = m_LineChart[i].ChartBackColor.Name;
                         // Enum values are stored by name because the read side turns them back
                         // with Enum.Parse.
@@ -608,8 +609,8 @@ namespace TordeVel
                         dr["BarNo"] = ii;
                         dr["ItemID"] = m_BarChart[i].Bars[ii].ItemID;
                         dr["StandardColor"] = m_BarChart[i].Bars[ii].StandardColor.Name;
-                        // ErrorColor is written here, but ReadBarChartConfiguration does not read
-                        // it back.
+                        // ErrorColor is written here and read back by
+                        // ReadBarChartConfiguration.
                         dr["ErrorColor"] = m_BarChart[i].Bars[ii].ErrorColor.Name;
                         dr["LoLoAlarmColor"] = m_BarChart[i].Bars[ii].LoLoAlarmColor.Name;
                         dr["LoAlarmColor"] = m_BarChart[i].Bars[ii].LoAlarmColor.Name;
@@ -790,12 +791,12 @@ namespace TordeVel
                         m_LineChart[i].DiagramMode = DBUTILS.GetDbValue((short)0, "DiagramMode", dr);
                         m_LineChart[i].HisGroup = DBUTILS.GetDbValue("", "HisGroup", dr);
                         m_LineChart[i].xItem = DBUTILS.GetDbValue("", "xItem", dr);
-                        m_LineChart[i].ChartBackColor = Color.FromName(DBUTILS.GetDbValue("", "ChartBackColor", dr));
+                        m_LineChart[i].ChartBackColor = ColorFromStoredName(DBUTILS.GetDbValue("", "ChartBackColor", dr));
                         // Enum.Parse throws on an empty or unknown name, and with a missing column
                         // the default "" does just that. The catch then ends the whole line chart
                         // read, which leaves later slots and all line groups unread.
                         m_LineChart[i].ChartBorder = (BorderStyle)Enum.Parse(typeof(BorderStyle), DBUTILS.GetDbValue("", "ChartBorder", dr));
-                        m_LineChart[i].PlotBackcolor = Color.FromName(DBUTILS.GetDbValue("", "PlotBackcolor", dr));
+                        m_LineChart[i].PlotBackcolor = ColorFromStoredName(DBUTILS.GetDbValue("", "PlotBackcolor", dr));
                         m_LineChart[i].FontName = DBUTILS.GetDbValue("", "FontName", dr);
                         // The defaults given to GetDbValue apply only when a column is missing or
                         // empty. Here that means Refresh 1000, DisplayIntv 10000 and FontSize
@@ -819,26 +820,26 @@ namespace TordeVel
                         m_LineChart[i].LegendVisible = DBUTILS.GetDbValue(true, "LegendVisible", dr);
                         m_LineChart[i].LegendPosition = (C1.Win.C1Chart.CompassEnum)Enum.Parse(typeof(C1.Win.C1Chart.CompassEnum), DBUTILS.GetDbValue("", "LegendPosition", dr));
                         m_LineChart[i].LoLoAlarmZoneVisible = DBUTILS.GetDbValue(false, "LoLoAlarmZoneVisible", dr);
-                        m_LineChart[i].LoLoAlarmZoneColor = Color.FromName(DBUTILS.GetDbValue("", "LoLoAlarmZoneColor", dr));
+                        m_LineChart[i].LoLoAlarmZoneColor = ColorFromStoredName(DBUTILS.GetDbValue("", "LoLoAlarmZoneColor", dr));
                         m_LineChart[i].LoLoAlarmZoneShape = (C1.Win.C1Chart.AlarmZoneShapeEnum)Enum.Parse(typeof(C1.Win.C1Chart.AlarmZoneShapeEnum), DBUTILS.GetDbValue("", "LoLoAlarmZoneShape", dr));
                         m_LineChart[i].LoLoAlarmZoneSource = (C1.Win.C1Chart.PolygonSourceEnum)Enum.Parse(typeof(C1.Win.C1Chart.PolygonSourceEnum), DBUTILS.GetDbValue("", "LoLoAlarmZoneSource", dr));
                         m_LineChart[i].LoLoAlarmZoneLineIndex = DBUTILS.GetDbValue((int)0, "LoLoAlarmZoneLineIndex", dr);
                         m_LineChart[i].LoLoAlarmZonePolygonFile = DBUTILS.GetDbValue("", "LoLoAlarmZonePolygonFile", dr);
                         m_LineChart[i].LoAlarmZoneVisible = DBUTILS.GetDbValue(false, "LoAlarmZoneVisible", dr);
-                        m_LineChart[i].LoAlarmZoneColor = Color.FromName(DBUTILS.GetDbValue("", "LoAlarmZoneColor", dr));
+                        m_LineChart[i].LoAlarmZoneColor = ColorFromStoredName(DBUTILS.GetDbValue("", "LoAlarmZoneColor", dr));
                         m_LineChart[i].LoAlarmZoneShape = (C1.Win.C1Chart.AlarmZoneShapeEnum)Enum.Parse(typeof(C1.Win.C1Chart.AlarmZoneShapeEnum), DBUTILS.GetDbValue("", "LoAlarmZoneShape", dr));
                         m_LineChart[i].LoAlarmZoneSource = (C1.Win.C1Chart.PolygonSourceEnum)Enum.Parse(typeof(C1.Win.C1Chart.PolygonSourceEnum), DBUTILS.GetDbValue("", "LoAlarmZoneSource", dr));
                         m_LineChart[i].LoAlarmZoneLineIndex = DBUTILS.GetDbValue((int)0, "LoAlarmZoneLineIndex", dr);
                         m_LineChart[i].LoAlarmZonePolygonFile = DBUTILS.GetDbValue("", "LoAlarmZonePolygonFile", dr);
                         m_LineChart[i].HiAlarmZoneVisible = DBUTILS.GetDbValue(false, "HiAlarmZoneVisible", dr);
                         // A direct cast as well. A DBNull colour value throws into the catch.
-                        m_LineChart[i].HiAlarmZoneColor = Color.FromName((string)dr["HiAlarmZoneColor"]);
+                        m_LineChart[i].HiAlarmZoneColor = ColorFromStoredName((string)dr["HiAlarmZoneColor"]);
                         m_LineChart[i].HiAlarmZoneShape = (C1.Win.C1Chart.AlarmZoneShapeEnum)Enum.Parse(typeof(C1.Win.C1Chart.AlarmZoneShapeEnum), DBUTILS.GetDbValue("", "HiAlarmZoneShape", dr));
                         m_LineChart[i].HiAlarmZoneSource = (C1.Win.C1Chart.PolygonSourceEnum)Enum.Parse(typeof(C1.Win.C1Chart.PolygonSourceEnum), DBUTILS.GetDbValue("", "HiAlarmZoneSource", dr));
                         m_LineChart[i].HiAlarmZoneLineIndex = DBUTILS.GetDbValue((int)0, "HiAlarmZoneLineIndex", dr);
                         m_LineChart[i].HiAlarmZonePolygonFile = DBUTILS.GetDbValue("", "HiAlarmZonePolygonFile", dr);
                         m_LineChart[i].HiHiAlarmZoneVisible = DBUTILS.GetDbValue(false, "HiHiAlarmZoneVisible", dr);
-                        m_LineChart[i].HiHiAlarmZoneColor = Color.FromName(DBUTILS.GetDbValue("", "HiHiAlarmZoneColor", dr));
+                        m_LineChart[i].HiHiAlarmZoneColor = ColorFromStoredName(DBUTILS.GetDbValue("", "HiHiAlarmZoneColor", dr));
                         m_LineChart[i].HiHiAlarmZoneShape = (C1.Win.C1Chart.AlarmZoneShapeEnum)Enum.Parse(typeof(C1.Win.C1Chart.AlarmZoneShapeEnum), DBUTILS.GetDbValue("", "HiHiAlarmZoneShape", dr));
                         m_LineChart[i].HiHiAlarmZoneSource = (C1.Win.C1Chart.PolygonSourceEnum)Enum.Parse(typeof(C1.Win.C1Chart.PolygonSourceEnum), DBUTILS.GetDbValue("", "HiHiAlarmZoneSource", dr));
                         m_LineChart[i].HiHiAlarmZoneLineIndex = DBUTILS.GetDbValue((int)0, "HiHiAlarmZoneLineIndex", dr);
@@ -881,10 +882,10 @@ namespace TordeVel
                         {
                             m_LineChart[i].LinesGrp0[iLineNo] = new SINGLELINE();
                             m_LineChart[i].LinesGrp0[iLineNo].ItemID = DBUTILS.GetDbValue("", "ItemID", dr);
-                            m_LineChart[i].LinesGrp0[iLineNo].LineColor = Color.FromName(DBUTILS.GetDbValue("", "LineColor", dr));
+                            m_LineChart[i].LinesGrp0[iLineNo].LineColor = ColorFromStoredName(DBUTILS.GetDbValue("", "LineColor", dr));
                             m_LineChart[i].LinesGrp0[iLineNo].LinePattern = (C1.Win.C1Chart.LinePatternEnum)Enum.Parse(typeof(C1.Win.C1Chart.LinePatternEnum), DBUTILS.GetDbValue("", "LinePattern", dr));
                             m_LineChart[i].LinesGrp0[iLineNo].LineThickness = DBUTILS.GetDbValue((int)0, "LineThickness", dr);
-                            m_LineChart[i].LinesGrp0[iLineNo].SymbolColor = Color.FromName(DBUTILS.GetDbValue("", "SymbolColor", dr));
+                            m_LineChart[i].LinesGrp0[iLineNo].SymbolColor = ColorFromStoredName(DBUTILS.GetDbValue("", "SymbolColor", dr));
                             m_LineChart[i].LinesGrp0[iLineNo].SymbolShape = (C1.Win.C1Chart.SymbolShapeEnum)Enum.Parse(typeof(C1.Win.C1Chart.SymbolShapeEnum), DBUTILS.GetDbValue("", "SymbolShape", dr));
                             m_LineChart[i].LinesGrp0[iLineNo].SymbolSize = DBUTILS.GetDbValue((int)0, "SymbolSize", dr);
                             m_LineChart[i].LinesGrp0[iLineNo].SymbolOutline = DBUTILS.GetDbValue((bool)false, "SymbolOutline", dr);
@@ -909,10 +910,10 @@ namespace TordeVel
                         {
                             m_LineChart[i].LinesGrp1[iLineNo] = new SINGLELINE();
                             m_LineChart[i].LinesGrp1[iLineNo].ItemID = DBUTILS.GetDbValue("", "ItemID", dr);
-                            m_LineChart[i].LinesGrp1[iLineNo].LineColor = Color.FromName(DBUTILS.GetDbValue("", "LineColor", dr));
+                            m_LineChart[i].LinesGrp1[iLineNo].LineColor = ColorFromStoredName(DBUTILS.GetDbValue("", "LineColor", dr));
                             m_LineChart[i].LinesGrp1[iLineNo].LinePattern = (C1.Win.C1Chart.LinePatternEnum)Enum.Parse(typeof(C1.Win.C1Chart.LinePatternEnum), DBUTILS.GetDbValue("", "LinePattern", dr));
                             m_LineChart[i].LinesGrp1[iLineNo].LineThickness = DBUTILS.GetDbValue((int)0, "LineThickness", dr);
-                            m_LineChart[i].LinesGrp1[iLineNo].SymbolColor =Color.FromName( DBUTILS.GetDbValue("", "SymbolColor", dr));
+                            m_LineChart[i].LinesGrp1[iLineNo].SymbolColor =ColorFromStoredName( DBUTILS.GetDbValue("", "SymbolColor", dr));
                             m_LineChart[i].LinesGrp1[iLineNo].SymbolShape = (C1.Win.C1Chart.SymbolShapeEnum)Enum.Parse(typeof(C1.Win.C1Chart.SymbolShapeEnum), DBUTILS.GetDbValue("", "SymbolShape", dr));
                             m_LineChart[i].LinesGrp1[iLineNo].SymbolSize = DBUTILS.GetDbValue((int)0, "SymbolSize", dr);
                             m_LineChart[i].LinesGrp1[iLineNo].SymbolOutline = DBUTILS.GetDbValue((bool)false, "SymbolOutline", dr);
@@ -955,9 +956,9 @@ namespace TordeVel
                         dr = x[0];
                         m_BarChart[i].szName = DBUTILS.GetDbValue("", "ProjectName", dr);
                         m_BarChart[i].Refresh = DBUTILS.GetDbValue((int)1000, "Refresh", dr);
-                        m_BarChart[i].ChartBackColor = Color.FromName(DBUTILS.GetDbValue("", "ChartBackColor", dr));
+                        m_BarChart[i].ChartBackColor = ColorFromStoredName(DBUTILS.GetDbValue("", "ChartBackColor", dr));
                         m_BarChart[i].ChartBorder = (BorderStyle)Enum.Parse(typeof(BorderStyle), DBUTILS.GetDbValue("", "ChartBorder", dr));
-                        m_BarChart[i].PlotBackcolor = Color.FromName(DBUTILS.GetDbValue("", "PlotBackcolor", dr));
+                        m_BarChart[i].PlotBackcolor = ColorFromStoredName(DBUTILS.GetDbValue("", "PlotBackcolor", dr));
                         m_BarChart[i].FontName = DBUTILS.GetDbValue("", "FontName", dr);
                         // The FontSize default here is 0, not 8.25 as for line charts.
                         m_BarChart[i].FontSize = DBUTILS.GetDbValue((float)0, "FontSize", dr);
@@ -997,11 +998,12 @@ namespace TordeVel
                             // A direct cast. A DBNull ItemID throws into the catch and ends the
                             // bar read.
                             m_BarChart[i].Bars[iBarNo].ItemID = (string)dr["ItemID"];
-                            m_BarChart[i].Bars[iBarNo].StandardColor = Color.FromName(DBUTILS.GetDbValue("", "StandardColor", dr));
-                            m_BarChart[i].Bars[iBarNo].LoLoAlarmColor = Color.FromName(DBUTILS.GetDbValue("", "LoLoAlarmColor", dr));
-                            m_BarChart[i].Bars[iBarNo].LoAlarmColor = Color.FromName(DBUTILS.GetDbValue("", "LoAlarmColor", dr));
-                            m_BarChart[i].Bars[iBarNo].HiAlarmColor = Color.FromName(DBUTILS.GetDbValue("", "HiAlarmColor", dr));
-                            m_BarChart[i].Bars[iBarNo].HiHiAlarmColor = Color.FromName(DBUTILS.GetDbValue("", "HiHiAlarmColor", dr));
+                            m_BarChart[i].Bars[iBarNo].StandardColor = ColorFromStoredName(DBUTILS.GetDbValue("", "StandardColor", dr));
+                            m_BarChart[i].Bars[iBarNo].ErrorColor = ColorFromStoredName(DBUTILS.GetDbValue("", "ErrorColor", dr));
+                            m_BarChart[i].Bars[iBarNo].LoLoAlarmColor = ColorFromStoredName(DBUTILS.GetDbValue("", "LoLoAlarmColor", dr));
+                            m_BarChart[i].Bars[iBarNo].LoAlarmColor = ColorFromStoredName(DBUTILS.GetDbValue("", "LoAlarmColor", dr));
+                            m_BarChart[i].Bars[iBarNo].HiAlarmColor = ColorFromStoredName(DBUTILS.GetDbValue("", "HiAlarmColor", dr));
+                            m_BarChart[i].Bars[iBarNo].HiHiAlarmColor = ColorFromStoredName(DBUTILS.GetDbValue("", "HiHiAlarmColor", dr));
                             // Bars fall back to a visible footer and header but a hidden legend,
                             // the opposite of the line chart legend default.
                             m_BarChart[i].Bars[iBarNo].FooterVisible = DBUTILS.GetDbValue((bool)true, "FooterVisible", dr);
@@ -1146,6 +1148,21 @@ namespace TordeVel
                 return null;
             }
             return szValue.Replace("'", "''");
+        }
+
+        /// <summary>
+        /// Turns a stored colour name back into a Color. A name that is not a known colour but
+        /// holds an ARGB hex value, as Color.Name gives for custom colours, is read as that value.
+        /// </summary>
+        private static Color ColorFromStoredName(string szName)
+        {
+            Color c = Color.FromName(szName);
+            int iArgb;
+            if (!c.IsKnownColor && int.TryParse(szName, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out iArgb))
+            {
+                return Color.FromArgb(iArgb);
+            }
+            return c;
         }
 
         /// <summary>
