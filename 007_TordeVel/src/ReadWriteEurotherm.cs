@@ -123,28 +123,29 @@ namespace TordeVel
                         // The fields are taken in order, and each missing element returns its own
                         // code from -4 to -7. Fields already assigned keep their new values.
                         int i = 0;
+                        object[] vals = (object[])reads[0].Value;
                         // value is array of objects 
-                        progPara.Hb = (short)Opc.Convert.ChangeType(reads[i++].Value, progPara.Hb.GetType());
-                        if (i < reads.Length)
+                        progPara.Hb = (short)Opc.Convert.ChangeType(vals[i++], progPara.Hb.GetType());
+                        if (i < vals.Length)
                         {
-                            progPara.Hb_V = (float)Opc.Convert.ChangeType(reads[i++].Value, progPara.Hb_V.GetType());
+                            progPara.Hb_V = (float)Opc.Convert.ChangeType(vals[i++], progPara.Hb_V.GetType());
                         }
                         else { return -4; }
                         
-                        if (i < reads.Length)
+                        if (i < vals.Length)
                         {
-                            progPara.rmPU = (short)Opc.Convert.ChangeType(reads[i++].Value, progPara.rmPU.GetType());
+                            progPara.rmPU = (short)Opc.Convert.ChangeType(vals[i++], progPara.rmPU.GetType());
                         }
                         else { return -5; }
                         
-                        if (i < reads.Length)
+                        if (i < vals.Length)
                         {
-                            progPara.dwLU = (short)Opc.Convert.ChangeType(reads[i++].Value, progPara.dwLU.GetType());
+                            progPara.dwLU = (short)Opc.Convert.ChangeType(vals[i++], progPara.dwLU.GetType());
                         }
                         else { return -6; }
-                        if (i < reads.Length)
+                        if (i < vals.Length)
                         {
-                            progPara.CYCn = (short)Opc.Convert.ChangeType(reads[i++].Value, progPara.CYCn.GetType()); 
+                            progPara.CYCn = (short)Opc.Convert.ChangeType(vals[i++], progPara.CYCn.GetType()); 
                         }
                         else { return -7; }
                     }
@@ -201,6 +202,8 @@ namespace TordeVel
 
                     short shChannelNo = 0;
                     int index = 0;
+
+                    bReachedEnd = false;
 
                     // The track selects the channel bits. A single track uses 0. With two or more
                     // tracks, track 0 uses 16, track 1 uses 32, and any further track falls back
@@ -290,7 +293,7 @@ namespace TordeVel
 
                     // Segments start at index 1, so element 0 of the array is never sent. The loop
                     // stops after the first segment with SegType 0. That end segment is still
-                    // written, and bReachedEnd stays set, so later tracks write no segments.
+                    // written, and bReachedEnd is cleared again at the start of each track.
                     for (int sgmNo = 1; sgmNo < segmParameters.Length && !bReachedEnd; sgmNo++)
                     {
                         // Segment Settings
@@ -783,6 +786,10 @@ namespace TordeVel
                             // otherwise -21 is returned.
                             if (pData.Length >= 21)
                             {
+                                if (szOPCPrefix.IndexOf("NotOPC") == -1)
+                                {   // direct connection is used, resolution is 1/1000
+                                    factor = 1;
+                                }
                                 progPara.HoldbackVal = (float)Opc.Convert.ChangeType(pData[6], progPara.HoldbackVal.GetType());
                                 // Scaling is reversed by dividing by the decimal factor. The
                                 // not-used marker -32768 passes through unchanged.
@@ -955,7 +962,7 @@ namespace TordeVel
                                     if (szOPCPrefix.IndexOf("NotOPC") == -1)
                                     {   // direct connection is used, resolution is 1/1000
                                         factor = 1;
-                                        tunit = 1000;
+                                        tunit = 0.001f;
                                     }
 									
 									// 6 entfernt, da auch in diesem Array die Header werte existieren
@@ -1144,6 +1151,10 @@ namespace TordeVel
                                 // Hb is taken unscaled. Only Hb_V is divided by the decimal
                                 // factor.
                                 progPara.Hb = (short)Opc.Convert.ChangeType(pData[6], progPara.Hb.GetType());
+                                if (szOPCPrefix.IndexOf("NotOPC") == -1)
+                                {   // direct connection is used, resolution is 1/1000
+                                    factor = 1;
+                                }
                                 progPara.Hb_V = (float)Opc.Convert.ChangeType(pData[8], progPara.Hb_V.GetType());
                                 progPara.Hb_V = DivideValue(progPara.Hb_V, factor);
                                 
@@ -1264,7 +1275,7 @@ namespace TordeVel
                                     if (szOPCPrefix.IndexOf("NotOPC") == -1)
                                     {   // direct connection is used, resolution is 1/1000
                                         factor = 1;
-                                        tunit = 1000;
+                                        tunit = 0.001f;
                                     }
 
                                     // The segment values begin at offset 6, after the five header
