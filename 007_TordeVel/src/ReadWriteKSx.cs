@@ -1097,11 +1097,11 @@ namespace TordeVel
 
             string sStartValue;
             // Analog layout: the setpoints come first, then the times. There are 14 setpoints for
-            // block 11 and 11 for all other blocks, and always one time fewer than setpoints.
+            // blocks 11, 15 and 19 and 11 for all other blocks, and always one time fewer than setpoints.
             if (!bDigitalTrack)
             {
                 int nTimeNo;
-                if (nBlkNo == 11)
+                if (nBlkNo == 11 || nBlkNo == 15 || nBlkNo == 19)
                 {
                     nTimeNo = 14;
                 }
@@ -1145,9 +1145,9 @@ namespace TordeVel
             else
             {
                 // Digital layout: ten times come first, then the setpoints. There are 11 setpoints
-                // for block 13 and 10 for all other blocks.
+                // for blocks 13, 17 and 21 and 10 for all other blocks.
                 int nTimeNo;
-                if (nBlkNo == 13)
+                if (nBlkNo == 13 || nBlkNo == 17 || nBlkNo == 21)
                 {
                     nTimeNo = 11;
                 }
@@ -1173,7 +1173,11 @@ namespace TordeVel
                         {
                             if (iVal < nTimeNo)
                             {
-                                fSetValues[iVal++] = x_d_f(sStartValue);
+                                // The pattern has bit 0 leftmost, as written, so it is reversed
+                                // before conversion.
+                                char[] acBits = sStartValue.ToCharArray();
+                                Array.Reverse(acBits);
+                                fSetValues[iVal++] = x_d_f(new string(acBits));
                             }
                         }
                         iSet++;
