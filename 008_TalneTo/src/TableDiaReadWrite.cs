@@ -487,10 +487,10 @@ namespace TalneTo
 						}
 						itemValues[j].Value = Opc.Convert.Clone(newValue[j]);
 						C1FG[i+1,3] = newValue[j].ToString();
-						// Pairs the j-th written row with the j-th subscription item, which
-						// matches only while the grid rows and the subscription items keep the
-						// same order and no row above has an empty write cell.
-						itemValues[j].ServerHandle = m_subscription.Items[j].ServerHandle;
+						// Pairs grid row i+1 with the i-th subscription item, which matches
+						// only while the grid rows and the subscription items keep the same
+						// order.
+						itemValues[j].ServerHandle = m_subscription.Items[i].ServerHandle;
 						j++;
 					}
 				}
