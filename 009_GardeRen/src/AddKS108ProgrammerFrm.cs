@@ -507,19 +507,23 @@ namespace GardeRen
 
 			for (int i = 0; i < dt.Rows.Count; i++)
 			{
-				dr = dt.Rows[i];
 				iID1 = Convert.ToInt16(i + 1);
-				// Only finds a gap if the rows are ordered by ascending Prog_ID. Row i is expected
-				// to hold i+1, and the first row holding more marks the gap. Example: IDs 1,2,4
-				// give 3; IDs 1,2,3 give 4; a row holding less than expected, as in 1,1,3, does
-				// not stop the scan.
-				iID2 = DBUTILS.GetDbValue(iID1, "Prog_ID", dr);
-				if (iID2 != iID1)
+				// Candidate i+1 is free if no row holds it, whatever the order of the rows.
+				// Example: IDs 1,2,4 or 4,2,1 give 3; IDs 1,2,3 give 4.
+				bool bUsed = false;
+				for (int j = 0; j < dt.Rows.Count; j++)
 				{
-					if (iID2 > iID1)
+					dr = dt.Rows[j];
+					iID2 = DBUTILS.GetDbValue((short)0, "Prog_ID", dr);
+					if (iID2 == iID1)
 					{
-						return (iID1);
+						bUsed = true;
+						break;
 					}
+				}
+				if (!bUsed)
+				{
+					return (iID1);
 				}
 			}
 			iID1 = Convert.ToInt16(dt.Rows.Count + 1);
