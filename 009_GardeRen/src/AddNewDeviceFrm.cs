@@ -888,8 +888,8 @@ namespace GardeRen
             //
             if (symbolDateiRBTN.Checked == true)
             {
-                // Family 0 uses the ISO1745 adder and 5 the Modbus adder. Family 15 uses the
-                // Modbus adder, or the KS108 adder for device type 41. Each adder only accepts its
+                // Family 0 uses the ISO1745 adder. Families 5 and 15 use the Modbus adder, or
+                // the KS108 adder for device type 41. Each adder only accepts its
                 // own parameter type from m_items.
                 if (IFCTYPE.GetFamilyType(m_bIfcType) == 0)
                 {
@@ -897,7 +897,14 @@ namespace GardeRen
                 }
                 else if (IFCTYPE.GetFamilyType(m_bIfcType) == 5)
                 {
-                    AddSelectedModbusSymbolItems();
+                    if (m_DevType == 41)
+                    {
+                        AddSelectedModbusKS108SymbolItems();
+                    }
+                    else
+                    {
+                        AddSelectedModbusSymbolItems();
+                    }
                 }
                 else if (IFCTYPE.GetFamilyType(m_bIfcType) == 15)
                 {
@@ -1723,7 +1730,7 @@ namespace GardeRen
                     string szNode = szItem.Substring(0, index);
                     string szRest = szItem.Substring(index + 1);
 
-                    iNode = FindNode(tnc, szNode);
+                    iNode = FindNode(tnc, szNode.Replace("%REPLACED%", "/"));
 
                     //
                     //noch nicht vorhanden, hinzufuegen
@@ -1882,6 +1889,16 @@ namespace GardeRen
                     //
                     //zeile in geraetetabelle erzeugen
                     //
+                    if (m_bAddItems == true)
+                    {
+                        string szSymbolFile = m_drDev["SymbolDatei"] as string;
+                        if (szSymbolFile == null || szSymbolFile.Trim() == "")
+                        {
+                            m_drDev["SymbolDatei"] = m_szSymbolFile;
+                        }
+                    }
+                    else
+                    {
                     drDev = m_dtDev.NewRow();
                     drDev["Adresse"] = Convert.ToByte(adrComboB.Items[adrComboB.SelectedIndex]);
                     drDev["Interfacenummer"] = m_bIfcNr;
@@ -1895,6 +1912,7 @@ namespace GardeRen
                     // the file again without a file dialog.
                     drDev["SymbolDatei"] = m_szSymbolFile;
                     m_dtDev.Rows.Add(drDev);
+                    }
                 }
             }
             catch (Exception ex)
@@ -1989,6 +2007,16 @@ namespace GardeRen
                     //
                     //zeile in geraetetabelle erzeugen
                     //
+                    if (m_bAddItems == true)
+                    {
+                        string szSymbolFile = m_drDev["SymbolDatei"] as string;
+                        if (szSymbolFile == null || szSymbolFile.Trim() == "")
+                        {
+                            m_drDev["SymbolDatei"] = m_szSymbolFile;
+                        }
+                    }
+                    else
+                    {
                     drDev = m_dtDev.NewRow();
                     drDev["Adresse"] = Convert.ToByte(adrComboB.Items[adrComboB.SelectedIndex]);
                     drDev["Interfacenummer"] = m_bIfcNr;
@@ -2000,6 +2028,7 @@ namespace GardeRen
                     }
                     drDev["SymbolDatei"] = m_szSymbolFile;
                     m_dtDev.Rows.Add(drDev);
+                    }
                 }
             }
             catch (Exception ex)
@@ -2139,9 +2168,12 @@ namespace GardeRen
 			{
 				prefixTXT.Visible = true;
 				prefixTXT.Enabled = false;
-				// Needs a selected address. Address 7 gives "ADR07".
+				// Without a selected address the text stays as is. Address 7 gives "ADR07".
+				if (adrComboB.SelectedIndex >= 0)
+				{
 				byte addr = Convert.ToByte(adrComboB.Items[adrComboB.SelectedIndex]);
 				prefixTXT.Text = m_szPrefix + "/ADR" + addr.ToString("00");			
+				}
 			}
 		}
 
