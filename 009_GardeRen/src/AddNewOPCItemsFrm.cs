@@ -1220,13 +1220,16 @@ namespace GardeRen
 					}
 					m_drPid["LastPid"] = iPid;
 
-					dr = m_dtDev.NewRow();
-					// Uses dp.Addr, so the device row takes the same address as its items.
-					dr["Adresse"] = dp.Addr;
-					dr["Interfacenummer"] = m_bIfcNr;
-					dr["GeraeteFamilie"] = this.m_bIfcType;
-					dr["GeraeteCodierung"] = this.m_DevType;
-					m_dtDev.Rows.Add(dr);
+					if(m_bAddItems == false)
+					{
+						dr = m_dtDev.NewRow();
+						// Uses dp.Addr, so the device row takes the same address as its items.
+						dr["Adresse"] = dp.Addr;
+						dr["Interfacenummer"] = m_bIfcNr;
+						dr["GeraeteFamilie"] = this.m_bIfcType;
+						dr["GeraeteCodierung"] = this.m_DevType;
+						m_dtDev.Rows.Add(dr);
+					}
 				}
 			}
 			catch (Exception ex)
