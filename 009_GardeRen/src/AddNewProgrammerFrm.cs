@@ -1,6 +1,7 @@
 namespace GardeRen
 {
 	using System;
+	using System.Collections.Generic;
 	using System.IO;
 	using System.Windows.Forms;
 	using TordeVel;
@@ -128,19 +129,20 @@ namespace GardeRen
             DataRow rw;
             Int16 i = 1, iD = 1;
 
-            // Assumes rows are sorted by Prog_ID and returns the first gap: for IDs 1, 2, 4, the
-            // row at index 2 holds 4 but expects 3, so 3 is returned. Rows whose ID is below their
-            // position are skipped.
+            // Collects all Prog_IDs regardless of row order and returns the first gap: for IDs
+            // 1, 2, 4, the value 3 is not used, so 3 is returned.
+            List<Int16> usedIDs = new List<Int16>();
             for (int loop = 0; loop < dt.Rows.Count; loop++)
             {
                 rw = dt.Rows[loop];
                 i = Convert.ToInt16(loop + 1);
                 iD = DBUTILS.GetDbValue(i, "Prog_ID", rw);
-
-                if (iD != i)
-                {
-                    if (iD > i) return i;
-                }
+                usedIDs.Add(iD);
+            }
+            for (int loop = 0; loop < dt.Rows.Count; loop++)
+            {
+                i = Convert.ToInt16(loop + 1);
+                if (!usedIDs.Contains(i)) return i;
             }
             // No gap was found, so the next ID follows the last row: IDs 1, 2, 3 give 4.
             // Convert.ToInt16 throws OverflowException above 32767.
