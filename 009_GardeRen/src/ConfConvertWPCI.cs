@@ -112,10 +112,10 @@ namespace GardeRen
                 try
                 {
                     canonialType = 8;
-                    // paramsByType still holds the previous row's Option3 here, because it is
-                    // filled further down. The first row therefore always uses 0, which maps to 8.
+                    // paramsByType is filled further down, so Option3 of the current row is read
+                    // here directly.
                     if (softwareType != 0)
-                        canonialType = GetCanonialType(paramsByType[2]);
+                        canonialType = GetCanonialType((uint)(int)GetDbValue("Option3", typeof(int)));
                     row = dataTable.NewRow();
 
                     szTemp = (string)GetDbValue("Kanalname", typeof(string));
@@ -316,9 +316,8 @@ namespace GardeRen
                     row["LoLoAlrBit"] = 0;
                     row["LimitLo"] = (double)GetDbValue("Grafikgrenzwert unten", typeof(double));
                     row["LimitLoAktivieren"] = (bool)GetDbValue("GRGWunten aktivieren", typeof(bool));
-                    // The lower alarm text is written to AlarmtextLoLo, overwriting the empty
-                    // string assigned a few lines above. AlarmtextLo is never set.
-                    row["AlarmtextLoLo"] = (string)GetDbValue("Alarmtext unten", typeof(string));
+                    // The lower alarm text is written to AlarmtextLo.
+                    row["AlarmtextLo"] = (string)GetDbValue("Alarmtext unten", typeof(string));
                     row["LoAlrBit"] = (short)GetDbValue("LowAlrBit", typeof(short));
                     row["Defaultwert"] = (canonialType == 12 ? 0D : (double)row["HighScale"]);
                     row["Softwarealarme"] = (bool)GetDbValue("Softwarealarme", typeof(bool));
@@ -541,6 +540,8 @@ namespace GardeRen
                 {
                     progDlg.Close();
                     MessageBox.Show(ex.Message, m_Res.GetString("ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    if (dataSet != null)
+                        dataSet.Tables[0].Rows.Clear();
                 }
             }
             if (progDlg != null)
@@ -852,8 +853,7 @@ namespace GardeRen
             DataRow row = null;
             OleDbCommandBuilder cmd = null;
 
-            // Updates the first row if there is one. When the table is empty, the row created here
-            // is never added to the table, so nothing is saved.
+            // Updates the first row if there is one. When the table is empty, a new row is added.
             dbAdpt = new OleDbDataAdapter("SELECT * FROM PID ORDER BY LastPid", conn);
             cmd = new OleDbCommandBuilder(dbAdpt);
             dbAdpt.Fill(dataSet, "PID");
@@ -862,6 +862,8 @@ namespace GardeRen
                 row = dataTable.NewRow();
             else row = dataTable.Rows[0];
             row["LastPid"] = lastPid;
+            if (row.RowState == DataRowState.Detached)
+                dataTable.Rows.Add(row);
             dbAdpt.UpdateCommand = cmd.GetUpdateCommand();
             dbAdpt.Update(dataSet, "PID");
         }
