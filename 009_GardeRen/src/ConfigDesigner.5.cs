@@ -71,6 +71,11 @@ namespace GardeRen
           // nIfcNrNew ist frei
           break;
         }
+        if (nIfcNrNew >= 32)
+        {
+          System.Windows.Forms.MessageBox.Show(this.res.GetString("MSG_TOOMANYIFC"), this.res.GetString("MSG_INFO"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+          return 0;
+        }
         // The table is re-read before the lookup, so the row check below sees the current
         // interface rows.
         ReadInterface();
@@ -330,12 +335,15 @@ namespace GardeRen
       return 0;
     }
 
+    private bool m_bImportOk = false;
+
     private void ImportConfig()
     {
       DialogResult	dr;
       ImportConfigFrm	frm = new ImportConfigFrm(m_CultureString);
 
       dr = frm.ShowDialog();
+      this.m_bImportOk = (dr == DialogResult.OK);
       if(dr == DialogResult.OK)
       {
         // m_bInitDone stays false for the whole reload and is set true again even if InitDesigner
@@ -391,8 +399,12 @@ namespace GardeRen
       else if(e.Button == this.ImportTLB)
       {
         // ImportConfig reloads only when its dialog returns OK. The code below then clears
-        // everything and reloads again, whatever the dialog returned.
+        // everything and reloads again, only when the dialog returned OK.
         this.ImportConfig();
+        if(this.m_bImportOk == false)
+        {
+          return;
+        }
 
         this.m_bInitDone = false;
 
@@ -693,6 +705,7 @@ namespace GardeRen
       }
       else
       {
+        this.CopyTLB.Enabled = false;
         this.DeleteTLB.Enabled = true;
         this.RightPN.Width = 4;
         this.splitterRight.Visible = false;
