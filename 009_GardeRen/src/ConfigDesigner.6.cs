@@ -1097,7 +1097,7 @@ namespace GardeRen
                         }
                         else
                         {
-                            CopyProgrammerKS108(newDevCtrl, nIfcNr, -1);
+                            CopyProgrammer(newDevCtrl, nIfcNr, -1);
                         }
                         m_bInitDone = true;
                     }
