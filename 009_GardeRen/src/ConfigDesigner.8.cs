@@ -541,7 +541,7 @@ namespace GardeRen
 					}
 					SaveTLB.Enabled = true;
 					saveProjectMI.Enabled = true;
-					m_bProg_ET_DtChanged = true;
+					m_bProgDtChanged = true;
 					SetToDesignView();
 					return true;
 				}
@@ -858,6 +858,10 @@ namespace GardeRen
 						{
 							m_bProgDtKS108Changed = true;
 						}													
+						else if (DEVICETYPE.CheckForEurothermDevices(dev.m_deviceType))
+						{
+							m_bProg_ET_DtChanged = true;
+						}
 						else
 						{
 							m_bProgDtChanged = true;							
