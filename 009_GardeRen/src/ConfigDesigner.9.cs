@@ -383,7 +383,7 @@ namespace GardeRen
                 }
                 DataSet ds = m_ProgDTKS108.DataSet;
                 m_ProgDB.UpdateDataAdapter(PROG_DB_OLEDB, m_daProgKS108, ds, "ProgrammgeberKS108");
-                m_ProgDT.AcceptChanges();
+                m_ProgDTKS108.AcceptChanges();
                 m_bProgDtKS108Changed = false;
             }
             if (m_bProg_ET_DtChanged)
@@ -762,7 +762,9 @@ namespace GardeRen
                                     }
                                 } // end if (c1FG1[i, 1] != null...
                                 // The table flag decides which block is written on the next save.
-                                if (this.m_ActiveDeviceType != 41)
+                                if (this.m_ActiveDeviceType >= 46)
+                                    m_bProg_ET_DtChanged = true;
+                                else if (this.m_ActiveDeviceType != 41)
                                     m_bProgDtChanged = true;
                                 else m_bProgDtKS108Changed = true;
                                 this.SaveTLB.Enabled = true;
