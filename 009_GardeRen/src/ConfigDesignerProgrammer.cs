@@ -309,8 +309,8 @@ namespace GardeRen
                         Int16 pid = progArr[0];
                         if (pid >= 0)
                         {
-                            // Tracks, bit texts and extra parameters need at least six entries;
-                            // shorter arrays do nothing.
+                            // Tracks and bit texts need at least six entries, extra parameters
+                            // seven; shorter arrays do nothing.
                             if (progArr.Length > 5)
                             {
 
@@ -371,11 +371,9 @@ namespace GardeRen
                         Int16 pid = progArr[0];
                         if (pid >= 0)
                         {
-                            if (progArr.Length > 5)
+                            if (progArr.Length > 6)
                             {
-                                // Index 6 is read when the length is only checked to be above
-                                // five, so a six-entry array throws here and ends in the message
-                                // box.
+                                // Index 6 is read, so the array must hold at least seven entries.
                                 Int16 nMCNVorlage = progArr[6];
                                 ProgAddParametersFrm FrmAdPara = new ProgAddParametersFrm(m_CultureString, m_cnfData, nMCNVorlage, false);
                                 FrmAdPara.FillGridWithData(m_AddParaDT, pid);
