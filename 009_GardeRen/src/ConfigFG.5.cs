@@ -269,7 +269,7 @@ namespace GardeRen
                             }
                             else if (c1FG.Cols[nCol].Name.CompareTo("DeviceParameter1") == 0)
                             {
-                                if (dbo.GetType() == typeof(System.Int32))
+                                if (dbo != null && dbo.GetType() == typeof(System.Int32))
                                 {
                                     if (((int)dbo) < 0)
                                     {
