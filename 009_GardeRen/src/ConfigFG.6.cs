@@ -182,8 +182,8 @@ namespace GardeRen
 
 		/// <summary>
 		/// Shows one bit of a flag field as a checkbox: checked when the bit under mask is set, so
-		/// mask 0x04 with value 6 is checked and with value 3 is not. No help entry is added, so
-		/// arrHelpInfo is not advanced for this row.
+		/// mask 0x04 with value 6 is checked and with value 3 is not. An empty help entry is added,
+		/// so arrHelpInfo stays aligned with this row.
 		/// </summary>
 		private void AddBooleanRow(String szText, String szColumn, DataRow dr, short mask)
 		{
@@ -208,9 +208,10 @@ namespace GardeRen
 			}
 
 			c1FG.SetCellStyle(rowNo, 1, c1FG.Styles["Data"]);
+			this.arrHelpInfo.Add("");
 		}
 		/// <summary>
-		/// Same as the DataRow overload, taking the flag value directly; it also adds no help
+		/// Same as the DataRow overload, taking the flag value directly; it also adds an empty help
 		/// entry.
 		/// </summary>
 		private void AddBooleanRow(String szText, String szColumn, object value, short mask)
@@ -233,6 +234,7 @@ namespace GardeRen
 			}
 
 			c1FG.SetCellStyle(rowNo, 1, c1FG.Styles["Data"]);
+			this.arrHelpInfo.Add("");
 		}
 
         
