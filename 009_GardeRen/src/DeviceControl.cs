@@ -11,6 +11,7 @@ namespace GardeRen
 
         public string m_IpAddress = "";
         private string m_DevTypeStr = "";
+        private bool m_AddrChangeHidden = false;
 
 		/// <summary>
 		/// Builds the tile from the device type and addresses. Any exception is shown through
@@ -255,6 +256,7 @@ namespace GardeRen
                 !DEVICETYPE.CheckForEurothermDevices( deviceType ) )
             {
                 ChangeDevAddrMI.Visible = false;
+                m_AddrChangeHidden = true;
             }
         }
 
@@ -369,7 +371,7 @@ namespace GardeRen
         private void DeviceControl_MouseLeave(object sender, EventArgs e)
         {
             CopyDevMI.Visible = true;
-            ChangeDevAddrMI.Visible = true;
+            ChangeDevAddrMI.Visible = !m_AddrChangeHidden;
         }
 
         /// <summary>
