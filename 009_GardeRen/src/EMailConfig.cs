@@ -32,7 +32,7 @@ namespace GardeRen
         private bool m_bProjectChanged = false;
 
 		/// <summary>
-		/// Stores the configuration and culture only. The grid is filled in
+		/// Stores the configuration and culture, then fills the grid through
 		/// InitListViewForEmailData.
 		/// </summary>
 		public EMailConfig(string CultureString, TordeVel.CONFIG cnfData)
@@ -43,6 +43,7 @@ namespace GardeRen
 			// Erforderlich für die Unterstützung des Windows Forms-Designers
 			//
 			InitializeComponent();
+			InitListViewForEmailData();
 		}
         /// <summary>
         /// Loads the e-mail rows for the project named m_cnfData.szName. Saving stays disabled
@@ -64,6 +65,11 @@ namespace GardeRen
         private void speichernToolStripButton_Click(object sender, System.EventArgs e)
         {
             SaveChanges();
+        }
+
+        private void ExitMI_Click(object sender, System.EventArgs e)
+        {
+            this.Close();
         }
 
         /// <summary>
@@ -247,6 +253,7 @@ namespace GardeRen
             this.ExitMI.Size = new System.Drawing.Size(152, 22);
             this.ExitMI.Tag = "ExitMI";
             this.ExitMI.Text = "Beenden";
+            this.ExitMI.Click += new System.EventHandler(this.ExitMI_Click);
             // 
             // c1FG3
             // 
