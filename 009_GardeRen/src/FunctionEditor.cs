@@ -294,13 +294,12 @@ namespace GardeRen
                     if (posIndex != -1)
                     {
                         // The search for the closing ';' starts after the seven characters of
-                        // "#PID???". The text from the placeholder up to that ';' is what gets
-                        // replaced. If no ';' follows, the pick changes nothing.
+                        // "#PID???". Only this first placeholder is replaced, and the text after
+                        // it is kept. If no ';' follows, the pick changes nothing.
                         int endIndex = formelTextBox.Text.IndexOf(";", posIndex + 7);
                         if(endIndex != -1 && endIndex > posIndex)
                         {
-                            string repStr = formelTextBox.Text.Substring(posIndex, endIndex - posIndex);
-                            formelTextBox.Text = formelTextBox.Text.Replace(repStr, "#PID" + nItemPID.ToString());
+                            formelTextBox.Text = formelTextBox.Text.Remove(posIndex, 7).Insert(posIndex, "#PID" + nItemPID.ToString());
                             return;
                         }
                     }
@@ -423,7 +422,7 @@ namespace GardeRen
                         {
                             foundRow = foundRows[0];
                             ItemName = Convert.ToString(foundRow["Itemname"]);
-                            szExpr = szExpr.Replace("#PID" + szVal, "#'" + ItemName + "'");
+                            szExpr = szExpr.Remove(PIDIdx, 4 + szVal.Length).Insert(PIDIdx, "#'" + ItemName + "'");
                         }
                         else
                         {
