@@ -190,6 +190,8 @@ namespace GALMEVIA
                 // If reading fails, the point lists are left as they are.
                 if (RW.ReadPolygon(ref PolyD, wholePath, "MSI-NICE", m_CultureString))
                 {
+                    m_LineDiaAZ[m_ZoneIndex].AZ.PolygonData.X.Clear();
+                    m_LineDiaAZ[m_ZoneIndex].AZ.PolygonData.Y.Clear();
                     // Points are paired by index up to the shorter array. With 5 X and 4 Y values,
                     // only 4 points are added.
                     for (int i = 0; i < PolyD.Xi.Length && i < PolyD.Yi.Length; i++)
