@@ -411,6 +411,7 @@ namespace GardeRen
                         m_ChangedConfig.Locale4 = Convert.ToString(this.c1FG3[row++, 1]);
                         m_ChangedData.Locale4 = this.m_ChangedConfig.Locale4;
                         m_ChangedConfig.Separator = Convert.ToString(this.c1FG3[row++, 1]);
+                        m_ChangedData.Separator = this.m_ChangedConfig.Separator;
                         range = this.c1FG3.GetCellRange(row, 1, row, 1);
                         m_ChangedConfig.DbFormat = Convert.ToInt32(GetValueFromComboList("DBFORMAT", range.Style.ComboList.Trim(), range.Style.UserData, c1FG3[row++, 1]));
                         m_ChangedData.DbFormat = m_ChangedConfig.DbFormat;
@@ -932,6 +933,7 @@ namespace GardeRen
                 // The grid reuses the same text editor for every cell, so the mask is cleared
                 // again for rows that are not password rows. Only rows whose user data is the
                 // string "Password" are masked and limited to 10 characters.
+                tb.MaxLength = 32767;
                 if ((c1FG3.Rows[e.Row].UserData == null) || (c1FG3.Rows[e.Row].UserData.GetType() != typeof(String)))
                 {
                     tb.PasswordChar = '\0';
