@@ -57,6 +57,9 @@ namespace GardeRen
             // the connect call runs on the UI thread.
             this.timer1.Enabled = true;
             DialogResult result = base.ShowDialog();
+            // The connection is released when the dialog closes; showing it again connects anew.
+            this.timer1.Enabled = false;
+            this.Disconnect();
             if (result == DialogResult.OK)
             {
                 szServer = this.m_szServer;
