@@ -80,7 +80,7 @@ namespace GardeRen
 					foreach (DataRow dr in m_dt.Rows)
 					{
 						// Grid row i shows m_dt.Rows[i-1], because row 0 is the header. AfterEdit
-						// relies on this offset to find the DataRow.
+						// counts only rows not marked Deleted to find the DataRow.
 						c1FG1[i, 0] = dr[0];	// Historiengruppe	
 						c1FG1[i, 1] = dr[2];	// Path
 						c1FG1[i, 2] = dr[1];	// Intv
@@ -205,10 +205,10 @@ namespace GardeRen
 				int lastModifiedCol = e.Col;
 				if(lastModifiedRow > 0 && lastModifiedRow <= m_dt.Rows.Count)
 				{
-					dr = m_dt.Rows[lastModifiedRow-1];
+					dr = GetDataRowForGridRow(lastModifiedRow);
 					// A row marked Deleted stays in m_dt.Rows until AcceptChanges, and writing to
 					// it would throw.
-					if (dr.RowState == DataRowState.Deleted) return;
+					if (dr == null || dr.RowState == DataRowState.Deleted) return;
 					if(lastModifiedCol >= 0 && lastModifiedCol < c1FG1.Cols.Count &&
 						lastModifiedCol < dr.ItemArray.Length)
 					{
@@ -252,6 +252,18 @@ namespace GardeRen
 			{
 				MESSAGE.Exception(ex.Message);
 			}
+		}
+
+		private DataRow GetDataRowForGridRow(int gridRow)
+		{
+			int n = 0;
+			foreach (DataRow r in m_dt.Rows)
+			{
+				if (r.RowState == DataRowState.Deleted) continue;
+				n++;
+				if (n == gridRow) return r;
+			}
+			return null;
 		}
 
 		/// <summary>
@@ -418,9 +430,11 @@ namespace GardeRen
 		/// <param name="e"></param>
 		private void TSBtn_DelHisGrp_Click(object sender, EventArgs e)
 		{
-			string szGrp = Convert.ToString(c1FG1[c1FG1.Selection.r1, 0]);
+			int selRow = c1FG1.Selection.r1;
+			string szGrp = Convert.ToString(c1FG1[selRow, 0]);
 			if(DeleteRow(szGrp))
 			{
+				c1FG1.Rows.Remove(selRow);
 				TSBtn_SaveHisGrp.Enabled = true;
 			}
 		}
@@ -436,6 +450,7 @@ namespace GardeRen
 				if(itemName !=null && itemID > 0)
 				{
 				  c1FG1[e.Row, e.Col] = itemID;
+				  c1FG1_AfterEdit(sender, e);
 				}
 			}
 		}
