@@ -142,8 +142,8 @@ namespace GardeRen
                 int cnt = m_ConfigData.SingleLines.Length;
 
                 // Slots present in the configuration are taken as they are. The rest get defaults
-                // copied from the designer series, offset by the number already loaded. With 10
-                // loaded lines, slot 10 takes series 0 and slot 31 takes series 21.
+                // copied from the designer series, offset by the number already loaded and wrapped
+                // round the series list. With 10 loaded lines, slot 10 takes series 0.
                 for (int e = 0; e < m_SingleLines.Length; e++)
                 {
                     if (m_ConfigData.SingleLines != null && cnt > e)
@@ -153,15 +153,16 @@ namespace GardeRen
                     }
 
                     m_SingleLines[e] = new SINGLELINECONFIG();
-                    m_SingleLines[e].LineColor = LineChart.ChartGroups.Group0.ChartData.SeriesList[e - cnt].LineStyle.Color;
-                    m_SingleLines[e].LinePattern = LineChart.ChartGroups.Group0.ChartData.SeriesList[e - cnt].LineStyle.Pattern;
-                    m_SingleLines[e].LineThickness = LineChart.ChartGroups.Group0.ChartData.SeriesList[e - cnt].LineStyle.Thickness;
+                    int src = (e - cnt) % LineChart.ChartGroups.Group0.ChartData.SeriesList.Count;
+                    m_SingleLines[e].LineColor = LineChart.ChartGroups.Group0.ChartData.SeriesList[src].LineStyle.Color;
+                    m_SingleLines[e].LinePattern = LineChart.ChartGroups.Group0.ChartData.SeriesList[src].LineStyle.Pattern;
+                    m_SingleLines[e].LineThickness = LineChart.ChartGroups.Group0.ChartData.SeriesList[src].LineStyle.Thickness;
 
-                    m_SingleLines[e].SymbolColor = LineChart.ChartGroups.Group0.ChartData.SeriesList[e - cnt].SymbolStyle.Color;
-                    m_SingleLines[e].SymbolShape = LineChart.ChartGroups.Group0.ChartData.SeriesList[e - cnt].SymbolStyle.Shape;
-                    m_SingleLines[e].SymbolSize = LineChart.ChartGroups.Group0.ChartData.SeriesList[e - cnt].SymbolStyle.Size;
+                    m_SingleLines[e].SymbolColor = LineChart.ChartGroups.Group0.ChartData.SeriesList[src].SymbolStyle.Color;
+                    m_SingleLines[e].SymbolShape = LineChart.ChartGroups.Group0.ChartData.SeriesList[src].SymbolStyle.Shape;
+                    m_SingleLines[e].SymbolSize = LineChart.ChartGroups.Group0.ChartData.SeriesList[src].SymbolStyle.Size;
 
-                    if (LineChart.ChartGroups.Group0.ChartData.SeriesList[e - cnt].SymbolStyle.OutlineWidth > 0)
+                    if (LineChart.ChartGroups.Group0.ChartData.SeriesList[src].SymbolStyle.OutlineWidth > 0)
                         m_SingleLines[e].SymbolOutline = true;
                     else
                         m_SingleLines[e].SymbolOutline = false;
@@ -195,7 +196,7 @@ namespace GardeRen
                     // through to the save.
                     SetLineAttributs(0, i, i + 16);
                     // "#0" prints the number without padding, giving labels that end in 1 to 16.
-                    LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label = m_Res.GetString("TRACK") + no.ToString("#0");
+                    LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label = (m_Res != null ? m_Res.GetString("TRACK") : "") + no.ToString("#0");
                 }
 
                 this.LineChart.BackColor = m_ConfigData.LineChartData.ChartBackColor;
@@ -239,7 +240,7 @@ namespace GardeRen
             {
                 // Any error ends construction early and is only shown. The form still opens with
                 // whatever was set before the failure.
-                System.Windows.Forms.MessageBox.Show(ex.Message, m_Res.GetString("ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                System.Windows.Forms.MessageBox.Show(ex.Message, (m_Res != null ? m_Res.GetString("ERROR") : ""), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
