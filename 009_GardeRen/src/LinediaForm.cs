@@ -323,11 +323,11 @@ namespace GardeRen
 				AlarmZoneselect.Visible = true;
 				AlarmZonesCollection zones = LineChart.ChartArea.PlotArea.AlarmZones;
 				//
-				// Get selected line
+				// Get selected zone
 				//
-				for (int i = 0; i < lineSelect.Items.Count; i++)
+				for (int i = 0; i < AlarmZoneselect.Items.Count; i++)
 				{
-					if (lineSelect.GetItemCheckState(i) == CheckState.Checked)
+					if (AlarmZoneselect.GetItemCheckState(i) == CheckState.Checked)
 					{
 						selectedItem = i;
 						break;
