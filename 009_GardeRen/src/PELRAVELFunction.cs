@@ -22,13 +22,12 @@ namespace GardeRen
         /// </summary>
         public ushort ParseExpression(string szExpr, ref object PelravelFunc)
         {
-            string[] strToCompare = { "WriteValue", "WriteDifferentValue", "WriteValueOnCondition", "DynamicLimits1", "DynamicLimits2", "1Of2"};
+            string[] strToCompare = { "WriteValueOnCondition", "WriteDifferentValue", "WriteValue", "DynamicLimits1", "DynamicLimits2", "1Of2"};
 
             PelravelFunc = null;
 
-            // Candidates are tried in array order on the prefix, so "WriteValue" is matched before
-            // the longer names it prefixes; "WriteValueOnCondition" therefore parses as WriteValue
-            // with "OnCondition(..." left in szExpr.
+            // Candidates are tried in array order on the prefix, so longer names are listed before
+            // the shorter names that prefix them.
             string szFunc = GetFunctionOrOperand(ref szExpr, strToCompare);
             if (szFunc == null)
                 return 0;
@@ -214,6 +213,7 @@ namespace GardeRen
 
             // extract TimeStamp Flag 
             writeValueOnCondition.bWithTimestamp = CheckForBooleanOperand(ref szExpr);
+            GetFunctionOrOperand(ref szExpr, new string[2] { ";", "" });
 
             // extract Quality Flag 
             writeValueOnCondition.bWithQuality = CheckForBooleanOperand(ref szExpr);
@@ -301,11 +301,12 @@ namespace GardeRen
 
                 szExpr = szExpr.Substring(nIndex + szBoolFlag.Length);
                 // Leading digits after the second ';' give the mode, e.g. ";2)" gives 2. Non-digit
-                // text gives -1.
+                // text gives -1, and no function results.
                 goodOf2ValuesStruct.nMode = ExtractNumber(szExpr);
-                // Skips exactly the digits ExtractNumber read, by re-printing nMode. With no
-                // leading digit nMode is -1, so two characters are skipped; leading zeros ("007")
-                // re-print shorter than read and leave digits behind.
+                if (goodOf2ValuesStruct.nMode == -1)
+                    return null;
+                // Skips exactly the digits ExtractNumber read, by re-printing nMode. Leading zeros
+                // ("007") re-print shorter than read and leave digits behind.
                 szExpr = szExpr.Substring(goodOf2ValuesStruct.nMode.ToString("0").Length);
 
                 // should be end with ')'
