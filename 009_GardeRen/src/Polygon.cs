@@ -247,7 +247,14 @@ namespace GardeRen
 			string szFile = SaveDialog();
 			if(szFile != null && szFile.Trim() != "")
 			{
-				SaveToFile(szFile);
+				try
+				{
+					SaveToFile(szFile);
+				}
+				catch(System.Exception er)
+				{
+					System.Windows.Forms.MessageBox.Show(er.Message,res.GetString("ERROR"),MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 			}
 		}
 		/// <summary>
@@ -409,14 +416,18 @@ namespace GardeRen
 						polyData.Yi = new double[iCounter];
 
 						iCounter = 0;
-						// Second pass takes X from column 1 and Y from column 2 of every row from
-						// index 3 where both cells are non-null, and does not stop at a gap.
+						// Second pass takes X from column 1 and Y from column 2 of rows from
+						// index 3 where X is a number and Y is non-null, until the arrays are full.
 						for (int iRow = 3; iRow < sheet.Rows.Count; iRow++)
 						{
 							C1.C1Excel.XLCell	cell1 = sheet.GetCell(iRow, 1);
 							C1.C1Excel.XLCell	cell2 = sheet.GetCell(iRow, 2);
 
-							if (cell1.Value != null && cell2.Value != null)
+							if (iCounter >= polyData.Xi.Length)
+							{
+								break;
+							}
+							if (cell1.Value != null && cell1.Value.GetType() == typeof(Double) && cell2.Value != null)
 							{
 								polyData.Xi[iCounter] = System.Convert.ToDouble(cell1.Value);
 								polyData.Yi[iCounter] = System.Convert.ToDouble(cell2.Value);
