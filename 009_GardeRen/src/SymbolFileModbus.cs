@@ -166,7 +166,7 @@ namespace GardeRen
 			// find all functions
 			DataTable tr			= ds.Function;
 			string szKey;
-			foreach (DataRow drow in tr.Select() )
+			foreach (DataRow drow in tr.Select("FunctionList_Id = " + Id.ToString()) )
 			{
 				int id = Convert.ToInt32( drow["Function_Id"]);
 				//read all Parameters for the function
@@ -187,6 +187,9 @@ namespace GardeRen
             string szKey;
             foreach (DataRow drow in tr.Select())
             {
+                // only the functions of the channels in this channel list
+                if (Convert.ToInt32(drow.GetParentRow("FunctionListCh_FunctionCh").GetParentRow("Channel_FunctionListCh")["ChannelList_Id"]) != Id)
+                    continue;
                 int id = Convert.ToInt32(drow["FunctionCh_Id"]);
                 //read all Parameters for the function
                 szKey = "Parameter/" + ((string)drow[NAME]).Trim();
