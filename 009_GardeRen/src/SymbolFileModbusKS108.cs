@@ -297,9 +297,11 @@ namespace GardeRen {
             // later row with the same name overwrites the earlier value.
             if (bOnlyProgrammer) {
                 // Read Text and Parameter for Programmer
-                ReadParameterlist(ds, Id, ref symPara, Ident, bOnlyProgrammer);
+                DataRow[] listRows = ds.ConfigurationList.Select("ConfigurationList_Id = " + Id.ToString());
+                int functionblockId = Convert.ToInt32(listRows[0]["Functionblock_Id"]);
+                ReadParameterlist(ds, functionblockId, ref symPara, Ident, bOnlyProgrammer);
 
-                ReadTextlist(ds, Id, ref symPara, Ident, bOnlyProgrammer);
+                ReadTextlist(ds, functionblockId, ref symPara, Ident, bOnlyProgrammer);
 
                 // Key
                 itemKS108.ItemName = szKey.Trim();
