@@ -254,6 +254,7 @@ public class UTILSCONFIG
 									    	// In the old format the data type and start address
 									    	// rows are hidden, because they are not part of
 									    	// DeviceParameter5 there.
+									    	row[colName] = c1FG1[i, 1];
 									    	c1FG1.SetCellStyle(i - 1, 1, c1FG1.Styles["MODBUSFORMAT"]);
 									    	SetCellToCombolistItem(c1FG1, i - 1, 1);
 									    	c1FG1.SetCellStyle(i - 4, 1, c1FG1.Styles["DATA"]);
@@ -274,6 +275,7 @@ public class UTILSCONFIG
 									    	// New format: the format row is at i-2 and the byte
 									    	// order row at i-1. Both are shown with the values
 									    	// just collected.
+									    	row[colName] = c1FG1[i, 1];
 									    	c1FG1[i - 2, 1] = new_ModbusDeviceParam4;
 									    	c1FG1[i - 1, 1] = newByteOrder;
 									    	c1FG1.SetCellStyle(i - 2, 1, c1FG1.Styles["MODBUSFORMAT_NEW"]);
@@ -493,6 +495,7 @@ public class UTILSCONFIG
 							case Opc.Da.accessRights.readWritable:
 								c1FG1.SetCellStyle(
 							    	row_deviceparameter3, 1, c1FG1.Styles["DATA"]);
+								c1FG1.Rows[row_deviceparameter3].AllowEditing = true;
 								break;
 							default:
 								if (deviceParameter3 != 0)
@@ -1159,7 +1162,7 @@ public class UTILSCONFIG
 							if (deviceParameter2 != 0)
 								row2["DeviceParameter2"] = 0;
 						}
-						else
+						else if (row_deviceparameter2 > 0)
 						{
 							c1FG.SetCellStyle(row, row_deviceparameter2, c1FG.Styles["DATA"]);
 							c1FG.SetUserData(row, row_deviceparameter2, null);
@@ -1175,7 +1178,7 @@ public class UTILSCONFIG
 							if (deviceParameter3 != 0)
 								row2["DeviceParameter3"] = 0;
 						}
-						else
+						else if (row_deviceparameter3 > 0)
 						{
 							c1FG.SetCellStyle(row, row_deviceparameter3, c1FG.Styles["DATA"]);
 							c1FG.SetUserData(row, row_deviceparameter3, null);
