@@ -611,7 +611,7 @@ namespace GardeRen
             this.C1FG.Cols[0].AllowEditing = false;
 
             this.C1FG[0, 1] = m_Res.GetString("MEASVAL");
-            this.C1FG.Cols[1].AllowEditing = false;
+            this.C1FG.Cols[1].AllowEditing = true;
 
             this.C1FG[0, 2] = m_Res.GetString("CANONIALTYPE");
             this.C1FG.Cols[2].AllowEditing = false;
@@ -678,25 +678,28 @@ namespace GardeRen
 					string szName = ((ItemIdentifier)m_Subscription.Items[ij]).ItemName;
 
 					// Every segment before the last becomes a node row at its depth, but only when
-					// it differs from the previous item's segment at that depth. For example,
+					// it or a segment above it differs from the previous item's. For example,
 					// "A/B/x" then "A/C/y" adds node A at level 0 and B at level 1, then only C at
 					// level 1.
 					String[] szNode = szName.Split('/');
           
 					int jj = 0;
+					bool bNewBranch = false;
 					foreach(string szStr in szNode) 
 					{
 						if (jj < szNode.Length - 1)
 						{
-							if (jj >= szNodeOld.Length)
+							if (bNewBranch || jj >= szNodeOld.Length)
 							{
 								MakeNode(szStr, jj);
+								bNewBranch = true;
 							}
 							else
 							{
 								if (szStr != szNodeOld[jj])
 								{
 									MakeNode(szStr, jj);
+									bNewBranch = true;
 								}
 							}
 						}
@@ -913,7 +916,7 @@ namespace GardeRen
 					if (value.ResultID == Opc.ResultID.S_OK)
 					{
                         #region Remainder
-                        if (((Opc.Da.ItemValue)value).Value.GetType() == typeof(bool))
+                        if (((Opc.Da.ItemValue)value).Value != null && ((Opc.Da.ItemValue)value).Value.GetType() == typeof(bool))
 						{
 							if ((bool)((Opc.Da.ItemValue)value).Value)
 							{
@@ -1154,9 +1157,9 @@ namespace GardeRen
 				{
 					return false;
 				}
-				for (int i = 0; i < m_Subscription.Items.Length; i++)
+				for (int i = 0; i < m_selItemsGroup1.Count; i++)
 				{
-					if (itemID == ((ItemIdentifier)m_Subscription.Items[i]).ItemName
+					if (itemID == ((ItemIdentifier)m_selItemsGroup1[i]).ItemName
 						&& m_Properties[i].GetType() == typeof(ItemProperty[]))
 					{
 						ItemProperty[] ptrop = (ItemProperty[])m_Properties[i];
@@ -1195,9 +1198,9 @@ namespace GardeRen
 						}
                         #endregion
 
-						// A missing range bound converts to 0.
-						dLow = System.Convert.ToDouble(ptrop[5].Value);
-						dHigh = System.Convert.ToDouble(ptrop[6].Value);
+						// A missing range bound leaves that side open.
+						dLow = (ptrop[5].Value != null) ? System.Convert.ToDouble(ptrop[5].Value) : double.MinValue;
+						dHigh = (ptrop[6].Value != null) ? System.Convert.ToDouble(ptrop[6].Value) : double.MaxValue;
 						// Both bounds are inclusive. With 0 ... 100, the values 0 and 100 pass and
 						// 100.5 fails.
 						if (System.Convert.ToDouble(value) >= dLow 
