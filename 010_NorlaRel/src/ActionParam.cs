@@ -51,9 +51,18 @@ namespace NorlaRel
 			WRITEOPTIONS = ap.WRITEOPTIONS;
 			if (ap.m_Items!=null)
 			{
-				// Array.Clone is shallow. The copy holds the same ITEMANDPID objects, so changing
-				// an item through one Actionparam also changes it in the other.
-				m_Items = (ITEMANDPID[])ap.m_Items.Clone();
+				// Each item is copied into a new ITEMANDPID, so changing an item through one
+				// Actionparam does not change it in the other.
+				m_Items = new ITEMANDPID[ap.m_Items.Length];
+				for (int i=0; i<ap.m_Items.Length; i++)
+				{
+					if (ap.m_Items[i]!=null)
+					{
+						m_Items[i] = new ITEMANDPID();
+						m_Items[i].ItemName = ap.m_Items[i].ItemName;
+						m_Items[i].Pid = ap.m_Items[i].Pid;
+					}
+				}
 			}
 			else
 			{
