@@ -120,6 +120,7 @@ namespace NorlaRel
             LowEU = rhs.LowEU;
             YAxisText = rhs.YAxisText;
             this.HEADEROUTPUT = rhs.HEADEROUTPUT;
+            m_TempValue = rhs.m_TempValue;
             // The chart back colour is the same value as ChartColor, so this repeats the
             // assignment above.
             this.BarChart.BackColor = rhs.BarChart.BackColor;
