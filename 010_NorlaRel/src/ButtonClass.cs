@@ -110,7 +110,7 @@ namespace NorlaRel
 
             m_Button.Text = "Text";
             m_Button.BackColor = Color.Gray;
-            m_Button.FlatStyle = FlatStyle.System;
+            m_Button.FlatStyle = FlatStyle.Standard;
 
             // The Button's bounds come from anchors[0], so this call must come after the anchors
             // are filled.
@@ -177,7 +177,6 @@ namespace NorlaRel
             m_Button.Top = Convert.ToInt32(anchors[0].CenterY);
             m_Button.Height = Convert.ToInt32(Height);
             m_Button.Width = Convert.ToInt32(Width);
-            m_Button.FlatStyle = FlatStyle.Standard;
             m_Button.Visible = true;
         }
 
@@ -454,8 +453,8 @@ namespace NorlaRel
                     h = prevMousePoint.Y - newMousePoint.Y;
                     newHeight = height + h;
                     newWidth = width + w;
-                    x = newMousePoint.X;
-                    y = newMousePoint.Y;
+                    x = newMousePoint.X - scrollOffset.Width;
+                    y = newMousePoint.Y - scrollOffset.Height;
                     currentCursor = Cursors.SizeNWSE;
                     break;
                 case ButtonAnchors.TopMiddle:
@@ -463,7 +462,7 @@ namespace NorlaRel
                     newHeight = height + h;
                     newWidth = width;
                     x = anchors[ButtonAnchorsToInt(ButtonAnchors.TopLeft)].CenterX;
-                    y = newMousePoint.Y;
+                    y = newMousePoint.Y - scrollOffset.Height;
                     currentCursor = Cursors.SizeNS;
                     break;
                 case ButtonAnchors.TopRight:
@@ -472,14 +471,14 @@ namespace NorlaRel
                     newHeight = height + h;
                     newWidth = width + w;
                     x = anchors[ButtonAnchorsToInt(ButtonAnchors.TopLeft)].CenterX;
-                    y = newMousePoint.Y;
+                    y = newMousePoint.Y - scrollOffset.Height;
                     currentCursor = Cursors.SizeNESW;
                     break;
                 case ButtonAnchors.CenterLeft:
                     w = prevMousePoint.X - newMousePoint.X;
                     newHeight = height;
                     newWidth = width + w;
-                    x = newMousePoint.X;
+                    x = newMousePoint.X - scrollOffset.Width;
                     y = anchors[ButtonAnchorsToInt(ButtonAnchors.TopLeft)].CenterY;
                     currentCursor = Cursors.SizeWE;
                     break;
@@ -488,7 +487,7 @@ namespace NorlaRel
                     h = newMousePoint.Y - prevMousePoint.Y;
                     newHeight = height + h;
                     newWidth = width + w;
-                    x = newMousePoint.X;
+                    x = newMousePoint.X - scrollOffset.Width;
                     y = anchors[ButtonAnchorsToInt(ButtonAnchors.TopLeft)].CenterY;
                     currentCursor = Cursors.SizeNESW;
                     break;
