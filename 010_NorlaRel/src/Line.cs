@@ -401,9 +401,9 @@ namespace NorlaRel
                 c = float.PositiveInfinity;
                 b = d = 0;
 
-                // The hit test is a box Style.Width wide around the X of the line. It only
-                // succeeds when start is above end, because ys must be at most ye.
-                if (cp.X >= xs && cp.X <= xe && cp.Y >= ys && cp.Y <= ye)
+                // The hit test is a box Style.Width wide around the X of the line. It spans the
+                // Y range between the two ends, whichever of them is higher.
+                if (cp.X >= xs && cp.X <= xe && cp.Y >= Math.Min(ys, ye) && cp.Y <= Math.Max(ys, ye))
                     return true;
                 return false;
 
@@ -439,8 +439,9 @@ namespace NorlaRel
                 c = (y2 - ye) / (x2 - x1);
                 d = ye - (c * x1);
             }
-            // There is no X range check, so the band extends past both endpoints across the whole
-            // width.
+            // The band is limited to the X range between the two endpoints.
+            if (cp.X < Math.Min(xs, xe) || cp.X > Math.Max(xs, xe))
+                return false;
             float upperYrange = cp.X * a + b;
             float lowerYrange = cp.X * c + d;
             // The test needs upperYrange ≥ lowerYrange. Both branches above build the band that
