@@ -303,12 +303,13 @@ namespace NorlaRel
                 LineItem li = myPane.AddCurve(m_Itemparam1[i].Itemname, x, y, m_Itemparam1[i].LineColor);
                 li.Symbol.Type = SymbolType.None;
             }
-            // Right-list curves go through the same AddCurve call as left-list ones, with no Y2
-            // axis assignment in this method.
+            // Right-list curves go through the same AddCurve call as left-list ones and are then
+            // assigned to the Y2 axis.
             for (int i = 0; m_Itemparam2 != null && i < m_Itemparam2.Length; ++i)
             {
                 LineItem li = myPane.AddCurve(m_Itemparam2[i].Itemname, x, y, m_Itemparam2[i].LineColor);
                 li.Symbol.Type = SymbolType.None;
+                li.IsY2Axis = true;
             }
 
             m_Linechart.Visible = true;
