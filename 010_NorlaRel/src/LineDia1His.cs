@@ -1709,11 +1709,16 @@ namespace NorlaRel
                 this.LastStartTime = m_StartTime;
                 this.LastEndTime = m_EndTime;
 
-                // Must run before SetBarChartParameter, because the property loop writes to
-                // m_Curve1 and m_Curve2, which already exist. SetBarChartParameter then rebuilds
-                // the curves with the new limits.
-                SetHisGroupsAndItems(server);
+                // SetBarChartParameter must run first, because the property loop writes the
+                // data-type tags to m_Curve1 and m_Curve2, which it rebuilds. The Y steps are
+                // then worked out again for the limits the loop set.
                 SetBarChartParameter();
+                SetHisGroupsAndItems(server);
+                GraphPane pane = m_Linechart.GraphPane;
+                pane.YAxis.Scale.MajorStep = pane.YAxis.Scale.CalcYStepSize(HighEU - LowEU);
+                pane.YAxis.Scale.MinorStep = pane.YAxis.Scale.CalcYStepSize(pane.YAxis.Scale.MajorStep * 2);
+                pane.Y2Axis.Scale.MajorStep = pane.Y2Axis.Scale.CalcYStepSize(HighEU2 - LowEU2);
+                pane.Y2Axis.Scale.MinorStep = pane.Y2Axis.Scale.CalcYStepSize(pane.Y2Axis.Scale.MajorStep * 2);
 
                 // Drawing starts asynchronously; this method returns before any history data has
                 // been read.
@@ -1737,9 +1742,8 @@ namespace NorlaRel
             itemsL = new System.Collections.ArrayList[1];
             itemsL[0] = new System.Collections.ArrayList();
 
-            // Both ItemParam1 and ItemParam2 must be non-null here; a null array throws before any
-            // item is collected.
-            m_ValMode = new REDUCTIONMODE[ItemParam1.Length + ItemParam2.Length];
+            // ItemParam1 must be non-null here; a null ItemParam2 counts as empty.
+            m_ValMode = new REDUCTIONMODE[ItemParam1.Length + (ItemParam2 != null ? ItemParam2.Length : 0)];
 
             #region ItemParam1
 
@@ -1772,7 +1776,7 @@ namespace NorlaRel
 
             #region ItemParam2
 
-            foreach (HisLineItemparam parm in ItemParam2)
+            foreach (HisLineItemparam parm in ItemParam2 ?? new HisLineItemparam[0])
             {
                 string itemname = NICEUTILS.GetItemname(parm.PID, m_PIDs);
                 m_ValMode[cnt++] = parm.ItemAndPid.ReductionMode;
@@ -1889,8 +1893,10 @@ namespace NorlaRel
 
                 minLowEU = Double.MaxValue;
                 maxHighEU = Double.MinValue;
-                foreach (HisLineItemparam parm in ItemParam2)
+                int curveIndex = -1;
+                foreach (HisLineItemparam parm in ItemParam2 ?? new HisLineItemparam[0])
                 {
+                    curveIndex++;
                     string itemname = NICEUTILS.GetItemname(parm.PID, m_PIDs);
 
                     if (!String.IsNullOrEmpty(itemname))
@@ -1924,7 +1930,7 @@ namespace NorlaRel
                                 }
                             }
                             if (pcList[index][15].Value != null && pcList[index][15].ResultID == Opc.ResultID.S_OK)
-                                m_Curve2[index].Tag = pcList[index][15].Value;
+                                m_Curve2[curveIndex].Tag = pcList[index][15].Value;
                         }
                     }
                 }
