@@ -218,15 +218,15 @@ namespace NorlaRel
 			this.BarChart.Header.Text = rhs.BarChart.Header.Text;
 
 			this.m_Itemparam1 = new HisLineItemparam[rhs.m_Itemparam1.Length];
-			// This requires rhs to have a right item array; a source with m_Itemparam2 null cannot
-			// be copied.
-			this.m_Itemparam2 = new HisLineItemparam[rhs.m_Itemparam2.Length];
+			// A source without a right item array leaves m_Itemparam2 null in the copy.
+			if (rhs.m_Itemparam2 != null)
+				this.m_Itemparam2 = new HisLineItemparam[rhs.m_Itemparam2.Length];
 
 			for (int i = 0; i < rhs.m_Itemparam1.Length; i++)
 			{
 				m_Itemparam1[i] = rhs.m_Itemparam1[i].Clone();
 			} // for
-			for (int i = 0; i < rhs.m_Itemparam2.Length; i++)
+			for (int i = 0; rhs.m_Itemparam2 != null && i < rhs.m_Itemparam2.Length; i++)
 			{
 				m_Itemparam2[i] = rhs.m_Itemparam2[i].Clone();
 			} // for
@@ -2641,8 +2641,11 @@ namespace NorlaRel
 				m_Linechart.ChartArea.AxisY.Max = undoZoom.MaxY;
 				m_Linechart.ChartArea.AxisY2.Min = undoZoom.MinY2;
 				m_Linechart.ChartArea.AxisY2.Max = undoZoom.MaxY2;
-				m_Linechart.ChartArea.AxisX.ValueLabels[0].Text = "";
-				m_Linechart.ChartArea.AxisX.ValueLabels[0].NumericValue = undoZoom.MinX;
+				if (m_Linechart.ChartArea.AxisX.ValueLabels.Count > 0)
+				{
+					m_Linechart.ChartArea.AxisX.ValueLabels[0].Text = "";
+					m_Linechart.ChartArea.AxisX.ValueLabels[0].NumericValue = undoZoom.MinX;
+				}
 
 				xMin = undoZoom.MinX;
 				xMax = undoZoom.MaxX;
@@ -2688,8 +2691,11 @@ namespace NorlaRel
 					m_Linechart.ChartArea.AxisY.Max = undoZoom.MaxY;
 					m_Linechart.ChartArea.AxisY2.Min = undoZoom.MinY2;
 					m_Linechart.ChartArea.AxisY2.Max = undoZoom.MaxY2;
-					m_Linechart.ChartArea.AxisX.ValueLabels[0].Text = "";
-					m_Linechart.ChartArea.AxisX.ValueLabels[0].NumericValue = undoZoom.MinX;
+					if (m_Linechart.ChartArea.AxisX.ValueLabels.Count > 0)
+					{
+						m_Linechart.ChartArea.AxisX.ValueLabels[0].Text = "";
+						m_Linechart.ChartArea.AxisX.ValueLabels[0].NumericValue = undoZoom.MinX;
+					}
 				}
 			}
 			if (ZoomData.Count > 0)
@@ -2727,8 +2733,11 @@ namespace NorlaRel
 			else
 				UnzoomAllMI.Enabled = false;
 			Area ARea = m_Linechart.ChartArea; 
-			ARea.AxisX.ValueLabels[0].Text = "";
-			ARea.AxisX.ValueLabels[0].NumericValue = e.MinX;
+			if (ARea.AxisX.ValueLabels.Count > 0)
+			{
+				ARea.AxisX.ValueLabels[0].Text = "";
+				ARea.AxisX.ValueLabels[0].NumericValue = e.MinX;
+			}
 
 			CheckSpecialFooterDisplay(e.MinX, e.MaxX);
 		}
