@@ -456,8 +456,13 @@ namespace NorlaRel
 
 		private void okBTN_Click(object sender, System.EventArgs e)
 		{
+			int nPid;
+			if( !int.TryParse(pidTextBox.Text, out nPid) )
+			{
+				return;
+			}
 			m_szItem = itemTextBox.Text.Trim();
-			m_nPid = Convert.ToInt32(pidTextBox.Text);
+			m_nPid = nPid;
 			// okBTN has no DialogResult set in the designer, so setting it here is what closes a
 			// modal dialog.
 			DialogResult = System.Windows.Forms.DialogResult.OK;
