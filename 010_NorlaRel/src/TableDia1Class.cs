@@ -1019,16 +1019,16 @@ namespace NorlaRel
 		{
 			get
 			{
-				// The value lives in row 1, column 1; with fewer than two rows the getter gives
-				// 0.0 and the setter does nothing.
-				if (this.m_TableDia.Rows.Count > 1)
+				// The value lives in row 1, column 1; with fewer than two rows or columns the
+				// getter gives 0.0 and the setter does nothing.
+				if (this.m_TableDia.Rows.Count > 1 && this.m_TableDia.Cols.Count > 1)
 					return this.m_TableDia[1, 1];
 				else
 					return 0d;
 			}
 			set
 			{
-				if (this.m_TableDia.Rows.Count > 1)
+				if (this.m_TableDia.Rows.Count > 1 && this.m_TableDia.Cols.Count > 1)
 					this.m_TableDia[1, 1] = value;
 			}
 		}
