@@ -109,7 +109,18 @@ namespace NorlaRel
                 m_Itemparam = null;
 
             if (rhs.m_Items != null)
-                m_Items = (ITEMANDPID[])rhs.m_Items.Clone();
+            {
+                m_Items = new ITEMANDPID[rhs.m_Items.Length];
+                for (int i = 0; i < m_Items.Length; i++)
+                {
+                    if (rhs.m_Items[i] != null)
+                    {
+                        m_Items[i] = new ITEMANDPID();
+                        m_Items[i].ItemName = rhs.m_Items[i].ItemName;
+                        m_Items[i].Pid = rhs.m_Items[i].Pid;
+                    }
+                }
+            }
             else
                 m_Items = null;
 
