@@ -1351,6 +1351,7 @@ namespace NorlaRel
                 m_ConfigData = configData;
                 m_CultureString = szCulture;
                 m_RowCount = 0;
+                m_ActGroupNo = -1;
                 // init marker values
                 LastStartTime = m_StartTime;
                 LastEndTime = m_EndTime;
@@ -1652,10 +1653,11 @@ namespace NorlaRel
                             break;
                     }
                 }
-                // A day is finished when no table came back or every row was drawn. m_StartTime
+                // A day is finished when no table came back, every row was drawn or the grid is
+                // full. m_StartTime
                 // then jumps to midnight of the next day, so the second and later days are read
                 // from 00:00 whatever the start time was.
-                if ((m_DT == null) || (m_RowCount >= m_DT.Rows.Count))
+                if ((m_DT == null) || (m_RowCount >= m_DT.Rows.Count) || (m_Rows >= m_TableDia.Rows.Count))
                 {
                     m_StartTime = m_StartTime.AddDays(1);
                     m_StartTime = new DateTime(m_StartTime.Year, m_StartTime.Month, m_StartTime.Day);
@@ -1798,7 +1800,7 @@ namespace NorlaRel
                             break;
                     }
                 }
-                if ((m_DT == null) || (m_RowCount >= m_DT.Rows.Count))
+                if ((m_DT == null) || (m_RowCount >= m_DT.Rows.Count) || (m_Rows >= m_TableDia.Rows.Count))
                 {
                     m_StartTime = m_StartTime.AddDays(1);
                     m_StartTime = new DateTime(m_StartTime.Year, m_StartTime.Month, m_StartTime.Day);
