@@ -59,9 +59,7 @@ namespace TordeVel
                                 szItemId = GetItemIdFromDataRow(drItem, cnfData);
                                 if (szItemId != null)
                                 {
-                                    // Replace also rewrites longer numbers that share the prefix.
-                                    // "#PID1" changes "#PID12" into "#'x'2".
-                                    szExpr = szExpr.Replace("#PID" + szNumber, "#'" + szItemId + "'");
+                                    szExpr = System.Text.RegularExpressions.Regex.Replace(szExpr, "#PID" + szNumber + "(?!\\d)", ("#'" + szItemId + "'").Replace("$", "$$"));
                                 }
                                 else
                                 {
