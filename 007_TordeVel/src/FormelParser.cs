@@ -1029,7 +1029,7 @@ namespace TordeVel
                             // The row that was found is not used further; the check only needs the
                             // PID to exist in dt.
                             string valuePid = MakeValueForPID(pid, pid.Length + 4);
-                            szExpr = szExpr.Replace("#PID" + pid, valuePid);
+                            szExpr = System.Text.RegularExpressions.Regex.Replace(szExpr, "#PID" + pid + "(?!\\d)", valuePid);
                         }
                         else
                         {
