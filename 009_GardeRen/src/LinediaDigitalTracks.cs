@@ -359,9 +359,9 @@ namespace GardeRen
 
                 C1.Win.C1Chart.AlarmZonesCollection alarmZones = LineChart.ChartArea.PlotArea.AlarmZones;
 
-                for (int i = 0; i < lineSelect.Items.Count; i++)
+                for (int i = 0; i < AlarmZoneselect.Items.Count; i++)
                 {
-                    if (this.lineSelect.GetItemCheckState(i) == System.Windows.Forms.CheckState.Checked)
+                    if (this.AlarmZoneselect.GetItemCheckState(i) == System.Windows.Forms.CheckState.Checked)
                     {
                         idx = i;
                         break;
