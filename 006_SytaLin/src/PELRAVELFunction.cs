@@ -428,6 +428,8 @@ namespace SytaLin
 
                 //Modus auslesen
                 item.nMode = ExtractNumber(szExpr);
+                if (item.nMode == -1)
+                    return null;
 
                 //Platz des gewandelten Modus ausschneiden
                 szExpr = szExpr.Substring(item.nMode.ToString("0").Length);
