@@ -331,9 +331,9 @@ namespace GardeRen
                 lineSelect.Visible = false;
                 AlarmZoneselect.Visible = true;
                 AlarmZonesCollection alarmCollection = LineChart.ChartArea.PlotArea.AlarmZones;
-                for (int i = 0; i < lineSelect.Items.Count; i++)
+                for (int i = 0; i < AlarmZoneselect.Items.Count; i++)
                 {
-                    if (lineSelect.GetItemCheckState(i) == CheckState.Checked)
+                    if (AlarmZoneselect.GetItemCheckState(i) == CheckState.Checked)
                     {
                         Zone = i;
                         break;
