@@ -190,7 +190,7 @@ namespace GardeRen
                     SetLineAttributs(0, i, i);
                     
 // Tracks Nummeriert nach ihrer Position
-                    LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label = m_Res.GetString("TRACK") + Nr.ToString("#0");
+                    LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label = (m_Res != null ? m_Res.GetString("TRACK") : "") + Nr.ToString("#0");
                 }
 
 				//Chart konfigurieren
@@ -217,7 +217,7 @@ namespace GardeRen
 				}
 			catch(Exception ex)
 			{
-				MessageBox.Show(ex.Message,m_Res.GetString("ERROR"),MessageBoxButtons.OK,MessageBoxIcon.Error);
+				MessageBox.Show(ex.Message,(m_Res != null ? m_Res.GetString("ERROR") : ""),MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
 
 			#endregion InitializeConstructor
