@@ -341,5 +341,20 @@ namespace Tests
             SINGLELINECONFIG[] saved = ReadConfig().SingleLines;
             Assert.Equal(new[] { Color.Red, Color.Blue, Color.Green, Color.Yellow }.Select(c => c.ToArgb()), new[] { 1, 2, 16, 17 }.Select(i => saved[i].LineColor.ToArgb()));
         }
+
+        [Fact]
+        public void DigitalTracks_ConfigurationWithoutLines_OpensLabelled()
+        {
+            File.Copy(configs[0], configs[1], true);
+            MSICONFIGSTRUCT cd = ReadConfig();
+            cd.SingleLines = new SINGLELINECONFIG[0];   // no line stored yet
+            string shown = null;
+            Answer(f => { shown = f.Text; return true; }, () =>
+            {
+                using (Form digital = new LinediaDigitalTracks("en", cd, new PELRAVELResources("en")))
+                    Assert.EndsWith("16", Series(digital)[15].Label);
+            });
+            Assert.Null(shown);
+        }
     }
 }

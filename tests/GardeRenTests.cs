@@ -162,6 +162,29 @@ namespace Tests
         }
 
         [Fact]
+        public void HisGroups_DeletedGroupLeavesTheGrid_LaterEditHitsItsOwnGroup()
+        {
+            string project = NewProject("Plant") + ".cdb";
+            using (OleDbConnection conn = Open(project))
+                foreach (string g in new[] { "A", "B", "C" })
+                    Exec(conn, "INSERT INTO HisGroups VALUES ('" + g + "', 5000, '.\\HIS', 1, 40, 0, 0)");
+            using (HisGroupForm f = new HisGroupForm("en", "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + project, false, new DataTable(), new CONFIG()))
+            {
+                f.Show();
+                C1.Win.C1FlexGrid.C1FlexGrid grid = (C1.Win.C1FlexGrid.C1FlexGrid)Field(f, "c1FG1");
+                // Group A deleted with the toolbar button (the question answered Yes), then the interval of C changed, then Save.
+                grid.Select(1, 0);
+                Assert.Single(Dialogs(() => Call(f, "TSBtn_DelHisGrp_Click", null, EventArgs.Empty), d => DialogResult.Yes));
+                Assert.Equal(new[] { "B", "C" }, Enumerable.Range(1, grid.Rows.Count - 1).Select(r => Convert.ToString(grid[r, 0])));
+                grid[2, 2] = 1000;
+                Call(f, "c1FG1_AfterEdit", grid, new C1.Win.C1FlexGrid.RowColEventArgs(2, 2));
+                Call(f, "speichernToolStripButton_Click", null, EventArgs.Empty);
+            }
+            DataTable dt = Table(project, "SELECT Historiengruppe, Speicherintervall FROM HisGroups ORDER BY Historiengruppe");
+            Assert.Equal(new[] { "B 5000", "C 1000" }, dt.Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1]));
+        }
+
+        [Fact]
         public void ImportWpci_DevicesChannelsAndInterfaceSettings()
         {
             Designer((designer, dir) =>
@@ -380,6 +403,29 @@ namespace Tests
                     Assert.Equal(new[] { 2, 3 }, drawn.OfType<DeviceControl>().Where(d => d.m_ParentIfcCtrl == tcpIfc).Select(d => (int)d.m_DevIfcNr).OrderBy(n => n));
                 }
             });
+        }
+
+        [Fact]
+        public void SymbolFileModbus_TwoFunctionAndTwoChannelLists_EachParameterOnce()
+        {
+            // A Modbus device file with two function lists and two channel lists, each holding one function with one parameter P.
+            GardeRen.ConfigFiles.XMLSchemaRENNEDORModbus ds = new GardeRen.ConfigFiles.XMLSchemaRENNEDORModbus();
+            Func<DataTable, string, DataRow, DataRow> add = (t, parent, p) => { DataRow r = t.NewRow(); if (p != null) r[parent + "_Id"] = p[parent + "_Id"]; t.Rows.Add(r); return r; };
+            Action<DataRow, string> set = (r, pairs) => { string[] v = pairs.Split('='); for (int i = 0; i < v.Length; i += 2) r[v[i]] = v[i + 1]; };
+            DataRow dev = add(ds.Device, "DeviceList", add(ds.DeviceList, null, null));
+            set(dev, "Type=T=Language=en=Protocol=MODBUS");
+            foreach (string n in new[] { "F1", "F2", "C1", "C2" })
+            {
+                DataRow f = n[0] == 'F' ? add(ds.Function, "FunctionList", add(ds.FunctionList, "Device", dev))
+                    : add(ds.FunctionCh, "FunctionListCh", add(ds.FunctionListCh, "Channel", add(ds.Channel, "ChannelList", add(ds.ChannelList, "Device", dev))));
+                f["Name"] = n;
+                set(n[0] == 'F' ? add(ds.Parameter, "ParameterList", add(ds.ParameterList, "Function", f)) : add(ds.ParameterCh, "ParameterListCh", add(ds.ParameterListCh, "FunctionCh", f)),
+                    "Name=P=Access=r=ValueMin=0=ValueMax=100=ModbusInt=10=Datatype=int");
+            }
+            string file = Path.Combine(Path.GetTempPath(), "garderen_" + Guid.NewGuid().ToString("N") + ".xml");
+            ds.WriteXml(file);
+            System.Collections.ArrayList items = new SymbolFileModbus("en", true).ReadDataset(file);
+            Assert.Equal(new[] { "F1", "F2", "C1", "C2" }.Select(n => "Parameter/" + n + "/Integer/P"), items.Cast<ITEM_MODBUS>().Select(i => i.ItemName));
         }
 
         static DataRow ItemRow(string hier, string name)
