@@ -639,7 +639,7 @@ namespace GALMEVIA
                         X = dt.AddSeconds(XA).ToOADate();
                     }
 
-                    if (SegmSpuren2404[i].Type == 3 || SegmSpuren2404[i].Type == 4)  // JUMP, JSRG
+                    if ((SegmSpuren2404[i].Type == 3 || SegmSpuren2404[i].Type == 4) && m_nAnalogeSpuren > 0)  // JUMP, JSRG
                     {
                         if (i == 0)
                         {
@@ -666,8 +666,11 @@ namespace GALMEVIA
                             c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].Y.Add(Get2404AnalogSpurValue(1, i));
                         }
                     }
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(X);
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].Y.Add(Get2404AnalogSpurValue(0, i));
+                    if (m_nAnalogeSpuren > 0)
+                    {
+                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(X);
+                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].Y.Add(Get2404AnalogSpurValue(0, i));
+                    }
 
                     if (m_nAnalogeSpuren > 1)
                     {
@@ -705,8 +708,7 @@ namespace GALMEVIA
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(X_VAL);
 
-                            lastpoint = c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Length - 1;
-                            X = (double)c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X[lastpoint];
+                            X = dt.AddSeconds(XA).ToOADate();
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
                             c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(X_VAL);
                         }
