@@ -12,15 +12,13 @@ namespace GALMEVIA
 	internal partial class ProgramEditor : System.Windows.Forms.Form
 	{
         /// <summary>
-        /// Returns true when bit bitNo of the segment's P_OP event outputs is set. The mask is a
-        /// byte, so only bits 0 to 7 can be tested. For bitNo 8 or more, the mask becomes 0 and the
-        /// test returns true.
+        /// Returns true when bit bitNo of the segment's P_OP event outputs is set.
         /// </summary>
         private bool Get2404BitValue(int segm, int bitNo)
         {
             short EvOuts = this.SegmSpuren2404[segm].P_OP;
-            byte altBit = 0;
-            altBit  = (byte) (1 << (bitNo));
+            int altBit = 0;
+            altBit  = 1 << (bitNo);
             
             if ((EvOuts & altBit) == altBit) return true;
             
@@ -31,14 +29,14 @@ namespace GALMEVIA
         /// Each event track owns a band one unit high, starting at AxisY.Min + spur. A cleared bit
         /// plots at the bottom of the band, and a set bit plots 0.6 above it, leaving 0.4 below the
         /// next band. For example, with Min 0 and spur 2 the value is 2.0 when off and 2.6 when on.
-        /// spur selects the bit directly, so only spurs 0 to 7 can show as set.
+        /// spur selects the bit directly.
         /// </summary>
         private double Get3504SpurValue(int spur, int segm)
         {
             short EvOuts = this.SegmSpuren3504[segm].EventOuts;
-            byte altBit = 0;
+            int altBit = 0;
             double val = 0;
-            altBit  = (byte) (1 << (spur-0));
+            altBit  = 1 << (spur-0);
             if ((EvOuts & altBit) == altBit)
             {
                 val = c1Chart2.ChartArea.AxisY.Min + (spur + 1 - 0.40);
@@ -56,9 +54,9 @@ namespace GALMEVIA
         private double Get2404SpurValue(int spur, int segm)
         {
             short EvOuts = this.SegmSpuren2404[segm].P_OP;
-            byte altBit = 0;
+            int altBit = 0;
             double val = 0;
-            altBit  = (byte) (1 << (spur-0));
+            altBit  = 1 << (spur-0);
             if ((EvOuts & altBit) == altBit)
             {
                 val = c1Chart2.ChartArea.AxisY.Min + (spur + 1 - 0.40);
