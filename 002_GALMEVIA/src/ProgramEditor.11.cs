@@ -872,6 +872,7 @@ namespace GALMEVIA
 			catch(Exception ex)
 			{
 				TordeVel.MESSAGE.Exception(ex.Message);
+				bInitDone = true;
 			}
 		}
 		// = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = =
