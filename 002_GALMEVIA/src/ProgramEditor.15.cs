@@ -261,6 +261,7 @@ namespace GALMEVIA
 			catch(System.Exception ex)
 			{
 				MESSAGE.Exception(ex.Message);
+				bInitDone = true;
 			}
 		}
 		#endregion
