@@ -302,6 +302,50 @@ namespace Tests
         }
 
         [Fact]
+        public void SavedAsAnExistingProgram_ReplacesItsSegments()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            SavedKS108Recipe(cnf);
+            // "Rampe1" shown, saved as "Kopie", edited and saved as "Kopie" again
+            using (Form editor = Editor(cnf, "Ofen108"))
+            {
+                Call(editor, "SaveKS108ToDatabase", "Kopie", (short)7);
+                Grid(editor)[3, 5] = "650";
+                Call(editor, "ReadEditorGridKS108");
+                Call(editor, "SaveKS108ToDatabase", "Kopie", (short)7);
+            }
+            using (Form editor = Editor(cnf, "Ofen108"))
+            {
+                Call(editor, "InitProgramEditor", "Kopie", "Ofen108", (short)-1, true, false);
+                Assert.Equal(650f, SegmKS108(editor, 0, 1, "SetValue"));
+            }
+            // the same on a 3504 programmer, from its default program
+            using (Form editor = Editor(cnf, "Ofen3504"))
+                foreach (string value in new[] { "800", "900" })
+                {
+                    Grid(editor)[3, 4] = value;
+                    Call(editor, "ReadEditorGrid3504", 0, (int)(short)Field(editor, "m_AnzSegmente"));
+                    Call(editor, "Save3504ToDatabase", "Haerten", (short)2);
+                }
+            using (Form editor = Editor(cnf, "Ofen3504"))
+                Assert.Equal(900f, ((TordeVel.SegmentParameter350x[])Field(editor, "SegmSpuren3504"))[1].TargetSP1);
+        }
+
+        [Fact]
+        public void Eurotherm2404_NewProgram_IsStoredAndReopened()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            Exec(Path.Combine(cnf.CnfData.szBaseDir, "Data", "Plant_ProgrEuroTh.cdb"), "INSERT INTO Programmgeber350x (Prog_ID, Name, Device, DeviceType, IfcNo, DevAddr, " +
+                "Directory, DBFile, NoDecs, Nr_Progs, Anz_Segm, Anz_Add, ATracks, DTracks, ATrack1Title, ATrack1Min, ATrack1Max) " +
+                "VALUES (3, 'Ofen2404', '2404', 46, 2, 1, '', 'Ofen2404', 1, 5, 8, 0, 1, 0, 'Temp', 0, 1200)");
+            // the New menu's dialog is answered OK with its proposed name
+            using (Form editor = Editor(cnf, "Ofen2404"))
+                Answered(f => DialogResult.OK, () => Call(editor, "NewMI_Click", null, EventArgs.Empty));
+            using (Form editor = Editor(cnf, "Ofen2404"))
+                Assert.Contains("ProgNo001", Combo(editor, "ProgramComboBox").Items.Cast<string>());
+        }
+
+        [Fact]
         public void Eurotherm3504_DownloadWithoutServer_IsReportedInTheErrorFile()
         {
             MSICONFIGSTRUCT cnf = NewProject();
