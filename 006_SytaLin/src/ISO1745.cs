@@ -947,6 +947,7 @@ namespace SytaLin
                     // not the MAKECHANNEL form.
                     channelInt = (ushort)(w[0].fbNr * 100 + w[0].fNr);
                     valInt = writeValues[0];
+                    bitNr = w[0].bitNr;
                     // An entry with ReadWrite 0 is refused with 1112.
                     if (w[0].ReadWrite == 0) return 1112L;
                     if (w[0].bitNr > 0)
@@ -954,12 +955,15 @@ namespace SytaLin
                         adrVvalues = new float[1];
                         bitNr = w[0].bitNr;
                         // bitNr is cleared on the caller's entry so the read returns the whole
-                        // word. The cleared value stays on w[0] and is also what goes into the job
-                        // string as 0.
+                        // word, and goes into the job string as 0; it is restored afterwards. If
+                        // the read fails, nothing is written.
                         w[0].bitNr = 0;
                         lRet = ReadData(w, ref adrVvalues, 1, ISO1745.PBREAD, true);
-                        // If this read fails, the plain writeValues[0] is sent instead of the
-                        // merged word.
+                        if (lRet != 0)
+                        {
+                            w[0].bitNr = bitNr;
+                            return lRet;
+                        }
                         if (lRet == 0)
                         {
                             val = (ushort)adrVvalues[0];
@@ -989,6 +993,7 @@ namespace SytaLin
                         "" + w[0].bitNr.ToString() + ";" +
                         "" + w[0].code.ToString("d") + ";" +
                         "" + valInt.ToString("f");
+                    w[0].bitNr = bitNr;
                     msg_in = IFCUTILS.ConvertStringToByteArray(szWindowsJobString);
                     m_CommActiveCount++;
                     lRet = dll_ali_dir(m_Hline, (short)msg.Length, ref msg[0], msg_in, ref retLen);
