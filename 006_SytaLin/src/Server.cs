@@ -62,7 +62,7 @@ namespace SytaLin
 		//			the COM version of the OPC specification can be created.
 		public virtual void Initialize(bool supportsCOM)
 		{
-			lock(this)
+			lock(typeof(Server))
 			{
 				bool bFirstColdReboot=false;
 				// Only the first instance builds the cache, loads the configuration and checks the
