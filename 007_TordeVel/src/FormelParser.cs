@@ -320,7 +320,7 @@ namespace TordeVel
             string[] szParClose = new string[2] { ")", "" };
             // Multi-letter selectors sharing a first letter must come before the shorter ones.
             string[] szTimeOP = new string[11] { "d", "min", "ms", "m", "y", "h", "s", "ticks", "total_ms", "total_s", "" };
-            string[] szCalcOP = new string[7] { "sum_s", "sum_ms", "sum_h", "act_s", "act_ms", "act_h", "" };
+            string[] szCalcOP = new string[9] { "sum_s", "sum_ms", "sum_min", "sum_h", "act_s", "act_ms", "act_min", "act_h", "" };
             // "sqrt" must stay before "sqr", or "sqrt(" would be read as "sqr" followed by "t(".
             string[] szOP = new string[20] { "sqrt", "log", "ln", "exp", "fabs", "sqr", "pow", "sin", "cos", "tan", "asin", "acos", "atan", "degree", "radian", "sawtooth", "toggle", "times", "elapsedtime", "gradient" };
 
@@ -782,8 +782,6 @@ namespace TordeVel
                         return (HighResClock.CalcTimeSpan(lastTimeTicks).TotalSeconds) * resetVal;
                     case "act_ms":
                         return (HighResClock.CalcTimeSpan(lastTimeTicks).TotalMilliseconds) * resetVal;
-                    // The act_min and sum_min cases cannot be reached from Faktor, because
-                    // szCalcOP does not list them.
                     case "act_min":
                         return (HighResClock.CalcTimeSpan(lastTimeTicks).TotalMinutes) * resetVal;
                     case "act_h":
