@@ -172,8 +172,8 @@ namespace VeltaRen
                 {
                     return (retCode);
                 }
-                // This equals iFormat <= 3; formats 4 to 6 are not scaled.
-                if (r[0].iFormat < 2 || r[0].iFormat == 2 || r[0].iFormat == 3)
+                // Every format except float (6) is scaled, matching WriteData.
+                if (r[0].iFormat != 6)
                 {
                     for (Int16 i = (Int16)r[0].NoDec; i > 0; i--)
                     {
