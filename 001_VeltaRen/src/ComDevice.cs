@@ -1023,6 +1023,7 @@ namespace VeltaRen
                 // 1203.
                 channelNo = (UInt16)(w[0].fbNr * 100 + w[0].fNr);
                 float fVal = writeValues[0];
+                byte savedBitNr = w[0].bitNr;
 
                 // Entries marked read-only (ReadWrite 0) are refused before anything is sent.
                 if (w[0].ReadWrite == 0)
@@ -1031,12 +1032,17 @@ namespace VeltaRen
                 if ((short)w[0].bitNr > 0)
                 {
                     float[] inpVal = new float[1]; //source value
-                    byte savedBitNr = w[0].bitNr;
                     // bitNr is set to 0 for the read so that the whole word comes back instead of
-                    // a single bit.
+                    // a single bit, and for the job string, which carries the whole word; it is
+                    // restored afterwards. If the read fails, nothing is written.
                     w[0].bitNr = 0;
       
                     erret = ReadData(w, ref inpVal, 1, ISO1745.PBREAD, true);   // Read data to write in specific bit 
+                    if (erret != 0)
+                    {
+                        w[0].bitNr = savedBitNr;
+                        return erret;
+                    }
                     if (erret == 0)
                     {
                         ushort wrt_val = (ushort)inpVal[0];
@@ -1069,6 +1075,7 @@ namespace VeltaRen
                 w[0].bitNr.ToString() + ";" +
                 w[0].code.ToString("d") + ";" +
                 fVal.ToString("f");   // Werte und Parameter
+                w[0].bitNr = savedBitNr;
 
                 msg_out = IFCUTILS.ConvertStringToByteArray(stringWrite);
 
