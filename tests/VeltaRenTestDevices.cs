@@ -40,8 +40,9 @@ namespace Tests
         }
     }
 
-    // An ISO 1745 device on TCP: answers "EOT aa cc,ff,nn ENQ" with "STX cc=value ETX BCC" and
-    // stores "EOT aa STX cc,ff,nn=value ETX BCC", answering ACK. A silent one never answers.
+    // An ISO 1745 device on TCP: answers "EOT aa cc,ff,nn ENQ" with "STX cc=value ETX BCC" (a
+    // function block, code B1 to B3, with "STX cc,ff,nn=block ETX BCC") and stores
+    // "EOT aa STX cc,ff,nn=value ETX BCC", answering ACK. A silent one never answers.
     sealed class Iso1745Device : IDisposable
     {
         readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -79,7 +80,7 @@ namespace Tests
                         {
                             string key = req.Substring(0, req.IndexOf('\x05')), v;
                             lock (values) values.TryGetValue(key, out v);
-                            string body = key.Substring(0, 2) + "=" + (v ?? "0") + "\x03";
+                            string body = (key[0] == 'B' ? key : key.Substring(0, 2)) + "=" + (v ?? "0") + "\x03";
                             byte bcc = 0;
                             foreach (char ch in body) bcc ^= (byte)ch;
                             reply = Encoding.ASCII.GetBytes("\x02" + body + (char)bcc);
@@ -95,6 +96,8 @@ namespace Tests
                 catch (Exception) { }
             }
         }
+
+        public void Store(string key, string value) { lock (values) values[key] = value; }
 
         public void Dispose() { listener.Stop(); }
     }

@@ -73,6 +73,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Iso1745WritesOneValueOfAFunctionBlock()
+        {
+            using (var dev = new Iso1745Device())
+            {
+                dev.Store("B1,03,04", "5,2,1.5,2.5,1,7");   // type 5, reals 1.5 and 2.5, integer 7
+                var iso = new ISO1745();
+                iso.SetTcpIpParameter("127.0.0.1", (ushort)dev.Port);
+                Assert.Equal(0, iso.OpenComport((short)PORTTYPES.TCPPORT));
+                Func<byte, short, ISO1745READWRITE> at = (array, pos) => new ISO1745READWRITE { devType = DEVICETYPE.KS98, addr = 1, fbNr = 3, fNr = 4, code = 0xB1, Float_Int = array, pos = pos };
+                Assert.Equal(0, iso.WriteData(new[] { at(ISO1745.IN_FLOAT_ARRAY, 1) }, new[] { 4.5f }, 1, ISO1745.ALIFBWRITE));
+                Assert.Equal(0, iso.WriteData(new[] { at(ISO1745.IN_INT_ARRAY, 0) }, new[] { 9f }, 1, ISO1745.ALIFBWRITE));
+                var v = new float[3];
+                Assert.Equal(0, iso.ReadData(new[] { at(ISO1745.IN_FLOAT_ARRAY, 0), at(ISO1745.IN_FLOAT_ARRAY, 1), at(ISO1745.IN_INT_ARRAY, 0) }, ref v, 3, ISO1745.ALIFBREAD, false));
+                Assert.Equal(new[] { 1.5f, 4.5f, 9f }, v);
+                Assert.Equal(0, iso.CloseComport());
+            }
+        }
+
+        [Fact]
         public void Iso1745DeviceThatDoesNotAnswerGivesNoComm()
         {
             using (var dev = new Iso1745Device(silent: true))
@@ -101,6 +120,21 @@ namespace Tests
             var v = new float[3];
             Assert.Equal(0, pb.ReadData(batch, ref v, 3, false));
             Assert.Equal(items.Select(i => i.Item3).ToArray(), v);
+            // int32 with two decimals comes back as written
+            var int32 = new[] { new PROFIBUSREADWRITE { usMemAddr = 40, iFormat = 4, NoDec = 2, ReadWrite = 1 } };
+            Assert.Equal(0, pb.WriteData(int32, new[] { -12.34f }, 1));
+            Assert.Equal(0, pb.ReadData(int32, ref v, 1, false));
+            Assert.Equal(-12.34f, v[0], 3);
+            // bit 3 of the word 0x00F0 set, then cleared through the same descriptor
+            var word = new[] { new PROFIBUSREADWRITE { usMemAddr = 50, iFormat = 3, ReadWrite = 1 } };
+            var bit = new[] { new PROFIBUSREADWRITE { usMemAddr = 50, iFormat = 3, ReadWrite = 1, bitNr = 3 } };
+            Assert.Equal(0, pb.WriteData(word, new[] { 240f }, 1));
+            Assert.Equal(0, pb.WriteData(bit, new[] { 1f }, 1));
+            Assert.Equal(0, pb.ReadData(word, ref v, 1, false));
+            Assert.Equal(244f, v[0]);
+            Assert.Equal(0, pb.WriteData(bit, new[] { 0f }, 1));
+            Assert.Equal(0, pb.ReadData(word, ref v, 1, false));
+            Assert.Equal(240f, v[0]);
             Assert.Equal(0, pb.CloseComport());
         }
 
@@ -110,12 +144,15 @@ namespace Tests
             string dir = Path.Combine(Path.GetTempPath(), "veltaftp" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "a.txt"), "alpha");
+            for (int i = 0; i < 2000; i++) File.WriteAllText(Path.Combine(dir, "f" + i + ".txt"), "");
             int port = VeltaRenTestDevices.FreePort();
             using (var server = VeltaRenTestDevices.Python(port, "-m", "pyftpdlib", "-i", "127.0.0.1", "-p", port.ToString(), "-w", "-d", dir, "-u", "root", "-P", "root"))
             try
             {
                 var ftp = new FtpClass { FtpRootURL = "ftp://127.0.0.1:" + port + "/" };
-                Assert.Contains(ftp.List(""), l => l.EndsWith("a.txt"));
+                string[] list = ftp.List("");
+                Assert.Contains(list, l => l.EndsWith("a.txt"));
+                Assert.Equal(2001, list.Length);
                 Assert.Equal(0, ftp.OpenDownload("a.txt"));
                 var buf = new byte[100];
                 int n = ftp.Download(buf);
