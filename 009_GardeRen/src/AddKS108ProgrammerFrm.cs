@@ -590,9 +590,8 @@ namespace GardeRen
 				{
 					string szElem = szItem.Substring(0, iPos);
 					string szChild = szItem.Substring(iPos + 1);
-					// Looked up by the still encoded segment, while a new node gets the decoded
-					// text.
-					int idx = FindNode(tnc, szElem);
+					// Looked up by the decoded segment, the text a new node gets.
+					int idx = FindNode(tnc, szElem.Replace("%REPLACED%", "/"));
 
 					TreeNode tn;
 
