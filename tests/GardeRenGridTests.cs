@@ -298,6 +298,40 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ProgrammerGrids_NewProgrammersTakeTheFreeIds()
+        {
+            string messages = "";
+            foreach (string db in new[] { "_Progr", "_ProgrEuroTh" })
+                File.Copy(Path.Combine(ServerProject.Bin, "Templates", "Project" + db + "_tmpl.cdb"), Path.Combine(dir, "DATA", "SytaLinTest" + db + ".cdb"));
+            string progr = "Data Source=" + Path.Combine(dir, "DATA", "SytaLinTest_Progr.cdb");
+            using (SqliteConnection c = new SqliteConnection(progr))
+            {
+                c.Open();   // programmers 1, 2 and 4 stored; 3 was deleted
+                new SqliteCommand("INSERT INTO Programmgeber (Prog_ID, Name, IfcNo, DevAddr) VALUES (1, 'P1', 1, 1), (2, 'P2', 1, 1), (4, 'P4', 1, 1)", c).ExecuteNonQuery();
+            }
+            using (ConfigDesigner d = Open())
+            {
+                DeviceControl dev = (DeviceControl)Symbol(d, typeof(DeviceControl), 0);
+                Func<Form, bool> answer = f =>
+                {
+                    if (f is AddNewProgrammerFrm) { f.DialogResult = DialogResult.OK; return false; }
+                    if (f.GetType().Name.StartsWith("MessageBox")) messages += f.Text;
+                    return true;
+                };
+                for (int i = 0; i < 2; i++)   // two programmers added, the track and program dialogs cancelled
+                    Answer(answer, () => Call(d, "AddProgrammerDeviceToPictureBox", dev.m_deviceType, dev.m_usAddr, dev, (short)0));
+                Answer(answer, () => Call(d, "saveProjectMI_Click", null, EventArgs.Empty));
+            }
+            Assert.Equal("", messages);
+            using (SqliteConnection c = new SqliteConnection(progr))
+            {
+                DataTable dt = new DataTable();
+                new SqliteDataAdapter("SELECT Prog_ID FROM Programmgeber ORDER BY Prog_ID", c).Fill(dt);
+                Assert.Equal(new[] { 1, 2, 3, 4, 5 }, dt.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["Prog_ID"])));
+            }
+        }
+
         static C1.Win.C1Chart.ChartDataSeriesCollection Series(Form f) { return ((C1.Win.C1Chart.C1Chart)Field(f, "LineChart")).ChartGroups.Group0.ChartData.SeriesList; }
 
         MSICONFIGSTRUCT ReadConfig()
