@@ -332,6 +332,45 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ProgrammerGrids_EurothermDetailEditIsSaved()
+        {
+            string messages = "";
+            foreach (string db in new[] { "_Progr", "_ProgrEuroTh" })
+                File.Copy(Path.Combine(ServerProject.Bin, "Templates", "Project" + db + "_tmpl.cdb"), Path.Combine(dir, "DATA", "SytaLinTest" + db + ".cdb"));
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(dir, "DATA", "SytaLinTest.cdb")))
+            {
+                c.Open();   // the Modbus device of interface 3 is a Eurotherm 3504
+                new SqliteCommand("UPDATE Devices SET GeraeteCodierung = 53 WHERE Interfacenummer = 3", c).ExecuteNonQuery();
+            }
+            string et = "Data Source=" + Path.Combine(dir, "DATA", "SytaLinTest_ProgrEuroTh.cdb");
+            using (SqliteConnection c = new SqliteConnection(et))
+            {
+                c.Open();   // its programmer, with one analog track
+                new SqliteCommand("INSERT INTO Programmgeber350x (Prog_ID, Name, Device, DeviceType, IfcNo, DevAddr, Nr_Progs, Anz_Segm, Anz_Add, Nr_a_spur, Nr_d_spur, Show) VALUES (1, 'E1', '3504', 53, 3, 1, 1, 10, 0, 1, 1, 1)", c).ExecuteNonQuery();
+            }
+            using (ConfigDesigner d = Open())
+            {
+                Answer(f => { messages += f.GetType().GetFields(All).Select(x => x.GetValue(f)).OfType<string>().FirstOrDefault(); return true; }, () =>
+                {   // two tracks entered in its detail grid, then saved
+                    Call(d, "prog_Click", Symbol(d, typeof(ProgrammerControl), 0), EventArgs.Empty);
+                    C1FlexGrid progs = Grid(d, "C1FG_Prog"), prog = Grid(d, "c1FG1");
+                    Click(progs, RowOf(progs, 0, 1), 1);
+                    int tracks = Enumerable.Range(1, prog.Rows.Count - 1).Single(r => "Nr_a_spur".Equals(prog.GetUserData(r, 1)));
+                    prog[tracks, 1] = 2;
+                    Call(d, "c1FG1_AfterEdit", prog, new RowColEventArgs(tracks, 1));
+                    Call(d, "saveProjectMI_Click", null, EventArgs.Empty);
+                });
+            }
+            Assert.Equal("", messages);
+            using (SqliteConnection c = new SqliteConnection(et))
+            {
+                DataTable dt = new DataTable();
+                new SqliteDataAdapter("SELECT Nr_a_spur FROM Programmgeber350x", c).Fill(dt);
+                Assert.Equal(2, Convert.ToInt32(dt.Rows[0]["Nr_a_spur"]));
+            }
+        }
+
         static C1.Win.C1Chart.ChartDataSeriesCollection Series(Form f) { return ((C1.Win.C1Chart.C1Chart)Field(f, "LineChart")).ChartGroups.Group0.ChartData.SeriesList; }
 
         MSICONFIGSTRUCT ReadConfig()
