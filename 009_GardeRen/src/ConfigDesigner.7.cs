@@ -174,6 +174,9 @@ namespace GardeRen
 		//####################################################################
 		private void openProjectMI_Click(object sender, EventArgs e)
 		{
+			// Pending edits are offered for saving first; the toolbar (sender toolBar1) offered them already.
+			if(sender == openProjectMI)
+				CheckForSavingChanges();
 			ProjectSelection dlg = new ProjectSelection(m_CultureString);
 			string projectName = dlg.GetProjectName(m_cnfData.szName);
 			
