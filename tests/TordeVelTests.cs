@@ -103,6 +103,78 @@ namespace Tests
         }
 
         [Fact]
+        public void ProgramConfig_ProjectDirAboveOrEmpty_ClientDataGoesToTheActiveProject()
+        {
+            string dir = NewDir();
+            MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();
+            Dialogs(() => Assert.True(new ProgramConfig().Init(ref cd, dir, "PELRAVEL-NICE", "en")));
+            string file = Win(dir) + "\\PELRAVEL-NICE.Config.xml";
+            List<string> shown = Dialogs(() =>
+            {
+                ProgramConfig pc = new ProgramConfig();
+                Assert.True(pc.Open(file));
+                CONFIG p2 = cd.CnfData;
+                p2.szName = "Line3";
+                p2.szBaseDir = "";
+                Assert.True(pc.AddProject(p2, "PELRAVEL-NICE"));
+                p2.szName = "Line2";
+                p2.szBaseDir = @"..\Line2";     // beside the startup folder
+                Assert.True(pc.AddProject(p2, "PELRAVEL-NICE"));     // and active
+                Assert.True(pc.ChangeClientData(new GENERALDATACONFIG { MachineName = "plant-pc" }));     // as the designer sends it, without a name
+                Assert.True(pc.Update());
+
+                Assert.True(pc.Open(file));
+                CONFIG act = new CONFIG { szBaseDir = @"\opt\plant\bin" };
+                Assert.True(pc.GetActiveProject(ref act));
+                Assert.Equal(@"\opt\plant\Line2", act.szBaseDir);
+                Assert.Equal(@"\opt\plant\Line2\HIS", HISUTIL.GetHisPath("file:///opt/plant/bin/GALMEVIA.exe", act).Path);
+                GENERALDATACONFIG gd = new GENERALDATACONFIG();
+                Assert.True(pc.ReadGeneralConfiguration(ref gd));
+                Assert.Equal("plant-pc", gd.MachineName);
+                foreach (string name in new[] { "Standard", "Line3" })
+                {
+                    Assert.True(pc.SetProjectAsActive(name));
+                    Assert.True(pc.Update());
+                    Assert.True(pc.Open(file));
+                    gd = new GENERALDATACONFIG();
+                    Assert.True(pc.ReadGeneralConfiguration(ref gd));
+                    Assert.NotEqual("plant-pc", gd.MachineName);
+                }
+                Assert.True(pc.GetActiveProject(ref act));     // Line3, no folder stored
+                Assert.Equal("", act.szBaseDir);
+            });
+            Assert.Empty(shown);
+        }
+
+        [Fact]
+        public void HisReduction_RowOfAnUnknownPidPastThePeriodIsSkipped_TimeAverageIsInValueUnits()
+        {
+            DataTable dt = new DataTable();
+            dt.Columns.Add("DateAndTime", typeof(DateTime));
+            dt.Columns.Add("dwNanoSec", typeof(int));
+            dt.Columns.Add("PID1", typeof(int));
+            dt.Columns.Add("Quality1", typeof(int));
+            dt.Columns.Add("MeasValue1", typeof(double));
+            dt.Columns.Add("Modified1", typeof(int));
+            DateTime t = new DateTime(2024, 2, 1, 10, 10, 0);
+            dt.Rows.Add(t, 0, 3, 192, 5.0, 0);
+            dt.Rows.Add(t.AddHours(1), 0, 9, 192, 7.0, 0);     // PID 9 is not configured here
+            dt.Rows.Add(t.AddHours(1).AddMinutes(10), 0, 3, 192, 5.0, 0);
+            System.Collections.Hashtable pids = new System.Collections.Hashtable { { 3u, "Ofen/Temp" } };
+            DataTable red = null;
+            System.Threading.Tasks.Task<bool> run = System.Threading.Tasks.Task.Run(() =>
+            {
+                REDUCTIONCHANNEL[] ch = new REDUCTIONCHANNEL[1];
+                return HISUTIL.GetReductionDataTable(new[] { new System.Collections.ArrayList { "Ofen/Temp" }, new System.Collections.ArrayList() }, dt, ref ch,
+                    REDUCTIONTIME.One_Hour, new[] { REDUCTIONMODE.Time_Average }, t.Date, t.Date.AddDays(1), pids, ref red, true);
+            });
+            Assert.True(run.Wait(10000));
+            Assert.True(run.Result);
+            DataRow hour10 = red.Rows.Cast<DataRow>().Single(r => (DateTime)r["DateAndTime"] == new DateTime(2024, 2, 1, 10, 59, 59));
+            Assert.Equal(5.0, (double)hour10["MeasValue1"], 9);
+        }
+
+        [Fact]
         public void ReadWriteApplication_DiagramSetAndPolygonAreReadBack()
         {
             string dir = NewDir();
