@@ -346,6 +346,7 @@ namespace NorlaRel
                     else
                         m_Curve2[i] = pane.AddCurve(m_Itemparam2[i].Itemname, x, y, m_Itemparam2[i].LineColor);
                     m_Curve2[i].Symbol.Type = ZedGraph.SymbolType.None;
+                    m_Curve2[i].IsY2Axis = true;
                 }
             }
 
