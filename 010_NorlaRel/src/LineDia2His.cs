@@ -1608,8 +1608,10 @@ namespace NorlaRel
 				m_RowCount = 0;
 				this.LastStartTime = m_StartTime;
 				this.LastEndTime = m_EndTime;
-				SetHisGroupsAndItems(server);
+				// SetBarChartParameter runs first, because it rebuilds the series to which the
+				// property loop writes the data-type tags.
 				SetBarChartParameter();
+				SetHisGroupsAndItems(server);
 				CheckSpeckSpecialHeaderDisplay();
 				HisDrawTimer.Enabled = true;
 				return true;
@@ -1629,8 +1631,8 @@ namespace NorlaRel
 			identsList = new ArrayList[1];
 			identsList[0] = new ArrayList();
 			// There is one reduction mode per item, with left items first and then right, and
-			// DrawLineDiagram indexes this array by series number.
-			m_ValMode = new REDUCTIONMODE[ItemParam1.Length + ItemParam2.Length];
+			// DrawLineDiagram indexes this array by series number. A null ItemParam2 counts as empty.
+			m_ValMode = new REDUCTIONMODE[ItemParam1.Length + (ItemParam2 != null ? ItemParam2.Length : 0)];
 
 			int index = 0;
 			foreach (HisLineItemparam para in ItemParam1)
@@ -1651,7 +1653,7 @@ namespace NorlaRel
 					item.ItemPath    = null;
 				}
 			}
-			foreach (HisLineItemparam para1 in ItemParam2)
+			foreach (HisLineItemparam para1 in ItemParam2 ?? new HisLineItemparam[0])
 			{
 				string szItemname = TordeVel.NICEUTILS.GetItemname(para1.PID, m_PIDs);
 				m_ValMode[index ++] = para1.ItemAndPid.ReductionMode;
@@ -1765,7 +1767,7 @@ namespace NorlaRel
 			HighEU = double.MinValue;
 
 			i = 0;
-			foreach (HisLineItemparam para in ItemParam2)
+			foreach (HisLineItemparam para in ItemParam2 ?? new HisLineItemparam[0])
 			{
 				string s = TordeVel.NICEUTILS.GetItemname(para.PID, m_PIDs);
 				if (!string.IsNullOrEmpty(s))
