@@ -1606,6 +1606,7 @@ namespace NorlaRel
 				m_ConfigData = configData;
 				m_CultureString = szCulture;
 				m_RowCount = 0;
+				m_ActGroupNo = -1;
 				this.LastStartTime = m_StartTime;
 				this.LastEndTime = m_EndTime;
 				// SetBarChartParameter runs first, because it rebuilds the series to which the
