@@ -1316,6 +1316,7 @@ namespace NorlaRel
                 m_ConfigData = configData;
                 m_CultureString = szCulture;
                 m_RowCount = 0;
+                m_ActGroupNo = -1;
                 // The full range is saved so that each history group can restart from it after the
                 // previous group has advanced m_StartTime.
                 LastStartTime = m_StartTime;
