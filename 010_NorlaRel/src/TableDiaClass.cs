@@ -1082,15 +1082,15 @@ namespace NorlaRel
             get
             {
                 // Cell 1,1 is the first item row, second column. Which field that column holds
-                // depends on which columns are shown. When there are no item rows the getter
-                // returns 0.0.
-                if (m_TableDia.Rows.Count > 1)
+                // depends on which columns are shown. When there are no item rows or only one
+                // column the getter returns 0.0.
+                if (m_TableDia.Rows.Count > 1 && m_TableDia.Cols.Count > 1)
                     return m_TableDia[1, 1];
                 return 0.0;
             }
             set
             {
-                if (m_TableDia.Rows.Count > 1)
+                if (m_TableDia.Rows.Count > 1 && m_TableDia.Cols.Count > 1)
                     m_TableDia[1, 1] = value;
             }
         }
