@@ -1257,20 +1257,20 @@ namespace NorlaRel
         }
         /// <summary>
         /// Cell [1,1], the first header or data row and the first column after the line numbers.
-        /// Returns 0.0 when only the header row exists.
+        /// Returns 0.0 when only the header row or only one column exists.
         /// </summary>
         [Browsable(false)]
         public object Value
         {
             get
             {
-                if (m_TableDia.Rows.Count > 1)
+                if (m_TableDia.Rows.Count > 1 && m_TableDia.Cols.Count > 1)
                     return m_TableDia[1, 1];
                 return 0.0;
             }
             set
             {
-                if (m_TableDia.Rows.Count > 1)
+                if (m_TableDia.Rows.Count > 1 && m_TableDia.Cols.Count > 1)
                     m_TableDia[1, 1] = value;
             }
         }
