@@ -1241,11 +1241,11 @@ namespace NorlaRel
         public object Value
         {
             // This reads or writes only cell [1,1], the first data cell, and returns 0.0 when
-            // there are no data rows.
+            // there are no data rows or only one column.
             get
             {
                 // Oldhandlings
-                if (this.TableChart.Rows.Count > 1)
+                if (this.TableChart.Rows.Count > 1 && this.TableChart.Cols.Count > 1)
                 {
                     return this.TableChart[1, 1];
                 }
@@ -1255,7 +1255,7 @@ namespace NorlaRel
             set
             {
                 // Old handling
-                if (this.TableChart.Rows.Count > 1)
+                if (this.TableChart.Rows.Count > 1 && this.TableChart.Cols.Count > 1)
                 {
                     this.TableChart[1, 1] = value;
                 }
