@@ -95,7 +95,27 @@ namespace NorlaRel
 				this.m_Itemparam = rhs.m_Itemparam.Clone();
 			else this.m_Itemparam = null;
 			if(rhs.m_Cols != null)
-				this.m_Cols = (TABLECOLS[])rhs.m_Cols.Clone();
+			{
+				// Each column and its items are copied into new objects, so changing an item
+				// through one element does not change it in the other.
+				this.m_Cols = new TABLECOLS[rhs.m_Cols.Length];
+				for(int i=0;i<m_Cols.Length;i++)
+				{
+					if(rhs.m_Cols[i]==null)
+						continue;
+					m_Cols[i] = new TABLECOLS();
+					m_Cols[i].Header = rhs.m_Cols[i].Header;
+					m_Cols[i].Items = rhs.m_Cols[i].Items==null ? null : new ITEMANDPID[rhs.m_Cols[i].Items.Length];
+					for(int j=0;m_Cols[i].Items!=null && j<m_Cols[i].Items.Length;j++)
+					{
+						if(rhs.m_Cols[i].Items[j]==null)
+							continue;
+						m_Cols[i].Items[j] = new ITEMANDPID();
+						m_Cols[i].Items[j].ItemName = rhs.m_Cols[i].Items[j].ItemName;
+						m_Cols[i].Items[j].Pid = rhs.m_Cols[i].Items[j].Pid;
+					}
+				}
+			}
 			else this.m_Cols = null; 
             
 			// The layout is rebuilt after the copied values are in place, since it reads the
