@@ -36,6 +36,18 @@ namespace NorlaRel
         {
         }
         /// <summary>
+        /// A copy with its own item, so changing the item of one column does not change the other.
+        /// </summary>
+        public HISTABLECOLS Clone()
+        {
+            HISTABLECOLS c = (HISTABLECOLS)MemberwiseClone();
+            c.m_Item = new HISITEMANDPID();
+            c.m_Item.ItemName = m_Item.ItemName;
+            c.m_Item.Pid = m_Item.Pid;
+            c.m_Item.ReductionMode = m_Item.ReductionMode;
+            return c;
+        }
+        /// <summary>
         /// Writes a single element whose attributes match the names ReadFrom expects; renaming an
         /// attribute here without doing so there drops that setting on load.
         /// </summary>

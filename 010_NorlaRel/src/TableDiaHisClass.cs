@@ -173,7 +173,14 @@ namespace NorlaRel
             UseReduction = rhs.UseReduction;
             if (rhs.m_Cols != null)
             {
-                m_Cols = (HISTABLECOLS[])rhs.m_Cols.Clone();
+                // Each column is copied with its own item, so changing an item through one
+                // element does not change it in the other.
+                m_Cols = new HISTABLECOLS[rhs.m_Cols.Length];
+                for (int i = 0; i < m_Cols.Length; i++)
+                {
+                    if (rhs.m_Cols[i] != null)
+                        m_Cols[i] = rhs.m_Cols[i].Clone();
+                }
             }
             else
             {
