@@ -29,6 +29,17 @@ namespace NorlaRel
         public ALRTABLECOLS()
         {
         }
+        /// <summary>
+        /// A copy with its own item, so changing the item of one column does not change the other.
+        /// </summary>
+        public ALRTABLECOLS Clone()
+        {
+            ALRTABLECOLS c = (ALRTABLECOLS)MemberwiseClone();
+            c.m_Item = new ITEMANDPID();
+            c.m_Item.ItemName = m_Item.ItemName;
+            c.m_Item.Pid = m_Item.Pid;
+            return c;
+        }
         public void SaveTo(XmlTextWriter x, string szStartElementName)
         {
             try

@@ -151,7 +151,14 @@ namespace NorlaRel
             ForeColor = rhs.ForeColor;
             if (rhs.m_Cols != null)
             {
-                m_Cols = (ALRTABLECOLS[])rhs.m_Cols.Clone();
+                // Each column is copied with its own item, so changing an item through one
+                // element does not change it in the other.
+                m_Cols = new ALRTABLECOLS[rhs.m_Cols.Length];
+                for (int i = 0; i < m_Cols.Length; i++)
+                {
+                    if (rhs.m_Cols[i] != null)
+                        m_Cols[i] = rhs.m_Cols[i].Clone();
+                }
             }
             else
             {
