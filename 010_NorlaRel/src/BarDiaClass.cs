@@ -531,11 +531,10 @@ namespace NorlaRel
                     deltaY = prevMousePoint.Y - newMousePoint.Y;
                     newHeight = height + deltaY;
                     newWidth = width + deltaX;
-                    // newLeft and newTop are the raw mouse position, without removing
-                    // scrollOffset. This matches the other handles only when the view is not
-                    // scrolled.
-                    newLeft = newMousePoint.X;
-                    newTop = newMousePoint.Y;
+                    // newLeft and newTop are the mouse position less scrollOffset, in the same
+                    // unscrolled units as the other handles.
+                    newLeft = newMousePoint.X - scrollOffset.Width;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNWSE;
                     break;
                 case BardiaAnchors.TopMiddle:
@@ -543,7 +542,7 @@ namespace NorlaRel
                     newHeight = height + deltaY;
                     newWidth = width;
                     newLeft = anchors[BardiaAnchorsToInt(BardiaAnchors.TopLeft)].CenterX;
-                    newTop = newMousePoint.Y;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNS;
                     break;
                 case BardiaAnchors.TopRight:
@@ -552,14 +551,14 @@ namespace NorlaRel
                     newHeight = height + deltaY;
                     newWidth = width + deltaX;
                     newLeft = anchors[BardiaAnchorsToInt(BardiaAnchors.TopLeft)].CenterX;
-                    newTop = newMousePoint.Y;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNESW;
                     break;
                 case BardiaAnchors.CenterLeft:
                     deltaX = prevMousePoint.X - newMousePoint.X;
                     newHeight = height;
                     newWidth = width + deltaX;
-                    newLeft = newMousePoint.X;
+                    newLeft = newMousePoint.X - scrollOffset.Width;
                     newTop = anchors[BardiaAnchorsToInt(BardiaAnchors.TopLeft)].CenterY;
                     c = Cursors.SizeWE;
                     break;
@@ -568,7 +567,7 @@ namespace NorlaRel
                     deltaY = newMousePoint.Y - prevMousePoint.Y;
                     newHeight = height + deltaY;
                     newWidth = width + deltaX;
-                    newLeft = newMousePoint.X;
+                    newLeft = newMousePoint.X - scrollOffset.Width;
                     newTop = anchors[BardiaAnchorsToInt(BardiaAnchors.TopLeft)].CenterY;
                     c = Cursors.SizeNESW;
                     break;
