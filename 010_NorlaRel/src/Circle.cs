@@ -751,8 +751,8 @@ namespace NorlaRel
         }
         /// <summary>
         /// Resizes by dragging selectedAnchor from prevMousePoint to newMousePoint, and returns the
-        /// cursor for that handle. rc receives the area to redraw. scrollOffset is not used in the
-        /// calculation.
+        /// cursor for that handle. rc receives the area to redraw. scrollOffset is taken off the
+        /// mouse position where an edge follows it.
         /// </summary>
         public Cursor ChangeSize(PointF prevMousePoint, PointF newMousePoint, Size scrollOffset, CircleAnchors selectedAnchor, ref Rectangle rc)
         {
@@ -793,8 +793,8 @@ namespace NorlaRel
                         fromMouse_CoordY = prevMousePoint.Y - newMousePoint.Y;
                         newHeight = height + fromMouse_CoordY;
                         newWidth = width + fromMouse_CoordX;
-                        newTopLeft_CoordX = newMousePoint.X;
-                        newTopLeft_CoordY = newMousePoint.Y;
+                        newTopLeft_CoordX = newMousePoint.X - scrollOffset.Width;
+                        newTopLeft_CoordY = newMousePoint.Y - scrollOffset.Height;
                         resutCursor = Cursors.SizeNWSE;
                     }
                     break;
@@ -805,7 +805,7 @@ namespace NorlaRel
                         newHeight = height + fromMouse_CoordY;
                         newWidth = width;
                         newTopLeft_CoordX = anchors[CircleAnchorsToInt(CircleAnchors.TopLeft)].CenterX;
-                        newTopLeft_CoordY = newMousePoint.Y;
+                        newTopLeft_CoordY = newMousePoint.Y - scrollOffset.Height;
                         resutCursor = Cursors.SizeNS;
                     }
                     break;
@@ -817,7 +817,7 @@ namespace NorlaRel
                         newHeight = height + fromMouse_CoordY;
                         newWidth = width + fromMouse_CoordX;
                         newTopLeft_CoordX = anchors[CircleAnchorsToInt(CircleAnchors.TopLeft)].CenterX;
-                        newTopLeft_CoordY = newMousePoint.Y;
+                        newTopLeft_CoordY = newMousePoint.Y - scrollOffset.Height;
                         resutCursor = Cursors.SizeNESW;
                     }
                     break;
@@ -827,7 +827,7 @@ namespace NorlaRel
                         fromMouse_CoordX = prevMousePoint.X - newMousePoint.X;
                         newHeight = height;
                         newWidth = width + fromMouse_CoordX;
-                        newTopLeft_CoordX = newMousePoint.X;
+                        newTopLeft_CoordX = newMousePoint.X - scrollOffset.Width;
                         newTopLeft_CoordY = anchors[CircleAnchorsToInt(CircleAnchors.TopLeft)].CenterY;
                         resutCursor = Cursors.SizeWE;
                     }
@@ -839,7 +839,7 @@ namespace NorlaRel
                         fromMouse_CoordY = newMousePoint.Y - prevMousePoint.Y;
                         newHeight = height + fromMouse_CoordY;
                         newWidth = width + fromMouse_CoordX;
-                        newTopLeft_CoordX = newMousePoint.X;
+                        newTopLeft_CoordX = newMousePoint.X - scrollOffset.Width;
                         newTopLeft_CoordY = anchors[CircleAnchorsToInt(CircleAnchors.TopLeft)].CenterY;
                         resutCursor = Cursors.SizeNESW;
                     }
