@@ -983,8 +983,8 @@ namespace NorlaRel
                     deltaY = prevMousePoint.Y - newMousePoint.Y;
                     h = height + deltaY;
                     w = width + deltaX;
-                    l = newMousePoint.X;
-                    t = newMousePoint.Y;
+                    l = newMousePoint.X - scrollOffset.Width;
+                    t = newMousePoint.Y - scrollOffset.Height;
                     ret = Cursors.SizeNWSE;
                     break;
                 case LineDiaAnchors.TopMiddle:
@@ -992,7 +992,7 @@ namespace NorlaRel
                     h = height + deltaY;
                     w = width;
                     l = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterX;
-                    t = newMousePoint.Y;
+                    t = newMousePoint.Y - scrollOffset.Height;
                     ret = Cursors.SizeNS;
                     break;
                 case LineDiaAnchors.TopRight:
@@ -1001,14 +1001,14 @@ namespace NorlaRel
                     h = height + deltaY;
                     w = width + deltaX;
                     l = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterX;
-                    t = newMousePoint.Y;
+                    t = newMousePoint.Y - scrollOffset.Height;
                     ret = Cursors.SizeNESW;
                     break;
                 case LineDiaAnchors.CenterLeft:
                     deltaX = prevMousePoint.X - newMousePoint.X;
                     h = height;
                     w = width + deltaX;
-                    l = newMousePoint.X;
+                    l = newMousePoint.X - scrollOffset.Width;
                     t = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterY;
                     ret = Cursors.SizeWE;
                     break;
@@ -1017,7 +1017,7 @@ namespace NorlaRel
                     deltaY = newMousePoint.Y - prevMousePoint.Y;
                     h = height + deltaY;
                     w = width + deltaX;
-                    l = newMousePoint.X;
+                    l = newMousePoint.X - scrollOffset.Width;
                     t = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterY;
                     ret = Cursors.SizeNESW;
                     break;
