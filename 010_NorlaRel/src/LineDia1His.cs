@@ -698,8 +698,8 @@ namespace NorlaRel
                     dY = prevMousePoint.Y - newMousePoint.Y;
                     newHeight = this.height + dY;
                     newWidth = this.width + dX;
-                    newLeft = newMousePoint.X;
-                    newTop = newMousePoint.Y;
+                    newLeft = newMousePoint.X - scrollOffset.Width;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     newCursor = Cursors.SizeNWSE;
                     break;
                 case LineDiaAnchors.TopMiddle:
@@ -707,7 +707,7 @@ namespace NorlaRel
                     newHeight = this.height + dY;
                     newWidth = this.width;
                     newLeft = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterX;
-                    newTop = newMousePoint.Y;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     newCursor = Cursors.SizeNS;
                     break;
                 case LineDiaAnchors.TopRight:
@@ -716,14 +716,14 @@ namespace NorlaRel
                     newHeight = this.height + dY;
                     newWidth = this.width + dX;
                     newLeft = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterX;
-                    newTop = newMousePoint.Y;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     newCursor = Cursors.SizeNESW;
                     break;
                 case LineDiaAnchors.CenterLeft:
                     dX = prevMousePoint.X - newMousePoint.X;
                     newHeight = this.height;
                     newWidth = this.width + dX;
-                    newLeft = newMousePoint.X;
+                    newLeft = newMousePoint.X - scrollOffset.Width;
                     newTop = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterY;
                     newCursor = Cursors.SizeWE;
                     break;
@@ -732,7 +732,7 @@ namespace NorlaRel
                     dY = newMousePoint.Y - prevMousePoint.Y;
                     newHeight = this.height + dY;
                     newWidth = this.width + dX;
-                    newLeft = newMousePoint.X;
+                    newLeft = newMousePoint.X - scrollOffset.Width;
                     newTop = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterY;
                     newCursor = Cursors.SizeNESW;
                     break;
