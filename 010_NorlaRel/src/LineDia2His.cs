@@ -721,8 +721,8 @@ namespace NorlaRel
 					newH = height + diffY;
 					newW = width + diffX;
 
-					newX = newMousePoint.X;
-					newY = newMousePoint.Y;
+					newX = newMousePoint.X - scrollOffset.Width;
+					newY = newMousePoint.Y - scrollOffset.Height;
 					retCursor = Cursors.SizeNWSE;
 				}
 				break;
@@ -734,7 +734,7 @@ namespace NorlaRel
 					newW = width;
 
 					newX = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterX;
-					newY = newMousePoint.Y;
+					newY = newMousePoint.Y - scrollOffset.Height;
 					retCursor = Cursors.SizeNS;
 				}
 				break;
@@ -747,7 +747,7 @@ namespace NorlaRel
 					newW = width + diffX;
 
 					newX = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterX;
-					newY = newMousePoint.Y;
+					newY = newMousePoint.Y - scrollOffset.Height;
 					retCursor = Cursors.SizeNESW;
 				}
 				break;
@@ -758,7 +758,7 @@ namespace NorlaRel
 					newH = height;
 					newW = width + diffX;
 
-					newX = newMousePoint.X;
+					newX = newMousePoint.X - scrollOffset.Width;
 					newY = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterY;
 					retCursor = Cursors.SizeWE;
 				}
@@ -771,7 +771,7 @@ namespace NorlaRel
 					newH = height + diffY;
 					newW = width + diffX;
 
-					newX = newMousePoint.X;
+					newX = newMousePoint.X - scrollOffset.Width;
 					newY = anchors[LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterY;
 					retCursor = Cursors.SizeNESW;
 				}
