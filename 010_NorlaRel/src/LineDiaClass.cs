@@ -608,8 +608,8 @@ namespace NorlaRel
                     indY = prevMousePoint.Y - newMousePoint.Y;
                     newHeight = height + (indY);
                     newWidth = width + (indX);
-                    sx = newMousePoint.X;
-                    sy = newMousePoint.Y;
+                    sx = newMousePoint.X - scrollOffset.Width;
+                    sy = newMousePoint.Y - scrollOffset.Height;
                     retCursor = Cursors.SizeNWSE;
                     break;
                 case LineDiaAnchors.TopMiddle:
@@ -617,7 +617,7 @@ namespace NorlaRel
                     newHeight = height + (indY);
                     newWidth = width;
                     sx = anchors[LineDiaClass.LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterX;
-                    sy = newMousePoint.Y;
+                    sy = newMousePoint.Y - scrollOffset.Height;
                     retCursor = Cursors.SizeNS;
                     break;
                 case LineDiaAnchors.TopRight:
@@ -626,7 +626,7 @@ namespace NorlaRel
                     newHeight = height + (indY);
                     newWidth = width + (indX);
                     sx = anchors[LineDiaClass.LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterX;
-                    sy = newMousePoint.Y;
+                    sy = newMousePoint.Y - scrollOffset.Height;
                     retCursor = Cursors.SizeNESW;
                     break;
                 // Width changes only; height and top stay the same.
@@ -634,7 +634,7 @@ namespace NorlaRel
                     indX = prevMousePoint.X - newMousePoint.X;
                     newHeight = height;
                     newWidth = width + (indX);
-                    sx = newMousePoint.X;
+                    sx = newMousePoint.X - scrollOffset.Width;
                     sy = anchors[LineDiaClass.LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterY;
                     retCursor = Cursors.SizeWE;
                     break;
@@ -646,7 +646,7 @@ namespace NorlaRel
 
                     newHeight = height + (indY);
                     newWidth = width + (indX);
-                    sx = newMousePoint.X;
+                    sx = newMousePoint.X - scrollOffset.Width;
                     sy = anchors[LineDiaClass.LineDiaAnchorsToInt(LineDiaAnchors.TopLeft)].CenterY;
                     retCursor = Cursors.SizeNESW;
                     break;
