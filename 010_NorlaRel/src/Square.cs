@@ -827,8 +827,8 @@ namespace NorlaRel
 
                     tH = height + (modY);
                     tW = width + (modX);
-                    XShift = newMousePoint.X;
-                    YShift = newMousePoint.Y;
+                    XShift = newMousePoint.X - scrollOffset.Width;
+                    YShift = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNWSE;
 
                     break;
@@ -839,7 +839,7 @@ namespace NorlaRel
                     tH = height + (modY);
                     tW = width;
                     XShift = anchors[SquareAnchorsToInt(SquareAnchors.TopLeft)].CenterX;
-                    YShift = newMousePoint.Y;
+                    YShift = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNS;
                     break;
 
@@ -850,7 +850,7 @@ namespace NorlaRel
                     tH = height + (modY);
                     tW = width + (modX);
                     XShift = anchors[SquareAnchorsToInt(SquareAnchors.TopLeft)].CenterX;
-                    YShift = newMousePoint.Y;
+                    YShift = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNESW;
                     break;
 
@@ -860,7 +860,7 @@ namespace NorlaRel
 
                     tH = height;
                     tW = width + (modX);
-                    XShift = newMousePoint.X;
+                    XShift = newMousePoint.X - scrollOffset.Width;
                     YShift = anchors[SquareAnchorsToInt(SquareAnchors.TopLeft)].CenterY;
                     c = Cursors.SizeWE;
                     break;
@@ -871,7 +871,7 @@ namespace NorlaRel
 
                     tH = height + (modY);
                     tW = width + (modX);
-                    XShift = newMousePoint.X;
+                    XShift = newMousePoint.X - scrollOffset.Width;
                     YShift = anchors[SquareAnchorsToInt(SquareAnchors.TopLeft)].CenterY;
                     c = Cursors.SizeNESW;
 
