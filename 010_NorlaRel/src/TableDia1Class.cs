@@ -476,8 +476,8 @@ namespace NorlaRel
 					deltaY = prevMousePoint.Y - newMousePoint.Y;
 					newHeight = height + deltaY;
 					newWidth = width + deltaX;
-					newLeft = newMousePoint.X;
-					newTop = newMousePoint.Y;
+					newLeft = newMousePoint.X - scrollOffset.Width;
+					newTop = newMousePoint.Y - scrollOffset.Height;
 					ret = Cursors.SizeNWSE;
 					break;
 				case TableDiaAnchors.TopMiddle:
@@ -487,7 +487,7 @@ namespace NorlaRel
 					// Only handles on the left or top edge move that edge; the others keep the
 					// current top-left corner and change only the size.
 					newLeft = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterX;
-					newTop = newMousePoint.Y;
+					newTop = newMousePoint.Y - scrollOffset.Height;
 					ret = Cursors.SizeNS;
 					break;
 				case TableDiaAnchors.TopRight:
@@ -496,14 +496,14 @@ namespace NorlaRel
 					newHeight = height + deltaY;
 					newWidth = width + deltaX;
 					newLeft = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterX;
-					newTop = newMousePoint.Y;
+					newTop = newMousePoint.Y - scrollOffset.Height;
 					ret = Cursors.SizeNESW;
 					break;
 				case TableDiaAnchors.CenterLeft:
 					deltaX = prevMousePoint.X - newMousePoint.X;
 					newHeight = height;
 					newWidth = width + deltaX;
-					newLeft = newMousePoint.X;
+					newLeft = newMousePoint.X - scrollOffset.Width;
 					newTop = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterY;
 					ret = Cursors.SizeWE;
 					break;
@@ -512,7 +512,7 @@ namespace NorlaRel
 					deltaY = newMousePoint.Y - prevMousePoint.Y;
 					newHeight = height + deltaY;
 					newWidth = width + deltaX;
-					newLeft = newMousePoint.X;
+					newLeft = newMousePoint.X - scrollOffset.Width;
 					newTop = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterY;
 					ret = Cursors.SizeNESW;
 					break;
