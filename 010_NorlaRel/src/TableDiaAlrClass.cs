@@ -568,8 +568,8 @@ namespace NorlaRel
                     // negative width or height.
                     h = height + dy;
                     w = width + dx;
-                    x = newMousePoint.X;
-                    y = newMousePoint.Y;
+                    x = newMousePoint.X - scrollOffset.Width;
+                    y = newMousePoint.Y - scrollOffset.Height;
                     cValue = System.Windows.Forms.Cursors.SizeNWSE;
                     break;
                 case TableDiaAnchors.TopMiddle:
@@ -577,7 +577,7 @@ namespace NorlaRel
                     h = height + dy;
                     w = width;
                     x = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterX;
-                    y = newMousePoint.Y;
+                    y = newMousePoint.Y - scrollOffset.Height;
                     cValue = System.Windows.Forms.Cursors.SizeNS;
                     break;
                 case TableDiaAnchors.TopRight:
@@ -586,14 +586,14 @@ namespace NorlaRel
                     h = height + dy;
                     w = width + dx;
                     x = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterX;
-                    y = newMousePoint.Y;
+                    y = newMousePoint.Y - scrollOffset.Height;
                     cValue = System.Windows.Forms.Cursors.SizeNESW;
                     break;
                 case TableDiaAnchors.CenterLeft:
                     dx = prevMousePoint.X - newMousePoint.X;
                     h = height;
                     w = width + dx;
-                    x = newMousePoint.X;
+                    x = newMousePoint.X - scrollOffset.Width;
                     y = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterY;
                     cValue = System.Windows.Forms.Cursors.SizeWE;
                     break;
@@ -602,7 +602,7 @@ namespace NorlaRel
                     dy = newMousePoint.Y - prevMousePoint.Y;
                     h = height + dy;
                     w = width + dx;
-                    x = newMousePoint.X;
+                    x = newMousePoint.X - scrollOffset.Width;
                     y = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterY;
                     cValue = System.Windows.Forms.Cursors.SizeNESW;
                     break;
