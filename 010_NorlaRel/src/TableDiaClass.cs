@@ -490,8 +490,8 @@ namespace NorlaRel
                     diffY = prevMousePoint.Y - newMousePoint.Y;
                     newHeight = height + diffY;
                     newWidth = width + diffX;
-                    newTLX = newMousePoint.X;
-                    newTLY = newMousePoint.Y;
+                    newTLX = newMousePoint.X - scrollOffset.Width;
+                    newTLY = newMousePoint.Y - scrollOffset.Height;
                     newCursor = Cursors.SizeNWSE;
                     break;
                 case TableDiaAnchors.TopMiddle:
@@ -499,7 +499,7 @@ namespace NorlaRel
                     newHeight = height + diffY;
                     newWidth = width;
                     newTLX = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterX;
-                    newTLY = newMousePoint.Y;
+                    newTLY = newMousePoint.Y - scrollOffset.Height;
                     newCursor = Cursors.SizeNS;
                     break;
                 case TableDiaAnchors.TopRight:
@@ -508,14 +508,14 @@ namespace NorlaRel
                     newHeight = height + diffY;
                     newWidth = width + diffX;
                     newTLX = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterX;
-                    newTLY = newMousePoint.Y;
+                    newTLY = newMousePoint.Y - scrollOffset.Height;
                     newCursor = Cursors.SizeNESW;
                     break;
                 case TableDiaAnchors.CenterLeft:
                     diffX = prevMousePoint.X - newMousePoint.X;
                     newHeight = height;
                     newWidth = width + diffX;
-                    newTLX = newMousePoint.X;
+                    newTLX = newMousePoint.X - scrollOffset.Width;
                     newTLY = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterY;
                     newCursor = Cursors.SizeWE;
                     break;
@@ -524,7 +524,7 @@ namespace NorlaRel
                     diffY = newMousePoint.Y - prevMousePoint.Y;
                     newHeight = height + diffY;
                     newWidth = width + diffX;
-                    newTLX = newMousePoint.X;
+                    newTLX = newMousePoint.X - scrollOffset.Width;
                     newTLY = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterY;
                     newCursor = Cursors.SizeNESW;
                     break;
