@@ -556,8 +556,8 @@ namespace NorlaRel
                     dY = prevMousePoint.Y - newMousePoint.Y;
                     newHeight = height + dY;
                     newWidth = width + dX;
-                    newLeft = newMousePoint.X;
-                    newTop = newMousePoint.Y;
+                    newLeft = newMousePoint.X - scrollOffset.Width;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     ret = Cursors.SizeNWSE;
                     break;
                 case TableDiaAnchors.TopMiddle:
@@ -565,7 +565,7 @@ namespace NorlaRel
                     newHeight = height + dY;
                     newWidth = width;
                     newLeft = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterX;
-                    newTop = newMousePoint.Y;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     ret = Cursors.SizeNS;
                     break;
                 case TableDiaAnchors.TopRight:
@@ -574,14 +574,14 @@ namespace NorlaRel
                     newHeight = height + dY;
                     newWidth = width + dX;
                     newLeft = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterX;
-                    newTop = newMousePoint.Y;
+                    newTop = newMousePoint.Y - scrollOffset.Height;
                     ret = Cursors.SizeNESW;
                     break;
                 case TableDiaAnchors.CenterLeft:
                     dX = prevMousePoint.X - newMousePoint.X;
                     newHeight = height;
                     newWidth = width + dX;
-                    newLeft = newMousePoint.X;
+                    newLeft = newMousePoint.X - scrollOffset.Width;
                     newTop = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterY;
                     ret = Cursors.SizeWE;
                     break;
@@ -590,7 +590,7 @@ namespace NorlaRel
                     dY = newMousePoint.Y - prevMousePoint.Y;
                     newHeight = height + dY;
                     newWidth = width + dX;
-                    newLeft = newMousePoint.X;
+                    newLeft = newMousePoint.X - scrollOffset.Width;
                     newTop = anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].CenterY;
                     ret = Cursors.SizeNESW;
                     break;
