@@ -437,8 +437,8 @@ namespace NorlaRel
                     new_width = width + dx;
                     // The moved edge snaps to the mouse position itself rather than to the old
                     // edge plus the delta.
-                    new_left = newMousePoint.X;
-                    new_top = newMousePoint.Y;
+                    new_left = newMousePoint.X - scrollOffset.Width;
+                    new_top = newMousePoint.Y - scrollOffset.Height;
 
                     new_Cursor = Cursors.SizeNWSE;
 
@@ -451,7 +451,7 @@ namespace NorlaRel
                     // Edges that the handle does not control keep their position from the current
                     // TopLeft anchor.
                     new_left = anchors[(int)TextInputAnchorsToInt(TextInputAnchors.TopLeft)].CenterX;
-                    new_top = newMousePoint.Y;
+                    new_top = newMousePoint.Y - scrollOffset.Height;
                     new_Cursor = Cursors.SizeNS;
 
                     break;
@@ -462,7 +462,7 @@ namespace NorlaRel
                     new_height = height + dy;
                     new_width = width + dx;
                     new_left = anchors[(int)TextInputAnchorsToInt(TextInputAnchors.TopLeft)].CenterX;
-                    new_top = newMousePoint.Y;
+                    new_top = newMousePoint.Y - scrollOffset.Height;
 
                     new_Cursor = Cursors.SizeNESW;
 
@@ -472,7 +472,7 @@ namespace NorlaRel
 
                     new_height = height;
                     new_width = width + dx;
-                    new_left = newMousePoint.X;
+                    new_left = newMousePoint.X - scrollOffset.Width;
                     new_top = anchors[(int)TextInputAnchorsToInt(TextInputAnchors.TopLeft)].CenterY;
                     new_Cursor = Cursors.SizeWE;
 
@@ -482,7 +482,7 @@ namespace NorlaRel
                     dy = newMousePoint.Y - prevMousePoint.Y;
                     new_height = height + dy;
                     new_width = width + dx;
-                    new_left = newMousePoint.X;
+                    new_left = newMousePoint.X - scrollOffset.Width;
                     new_top = anchors[(int)TextInputAnchorsToInt(TextInputAnchors.TopLeft)].CenterY;
 
                     new_Cursor = Cursors.SizeNESW;
