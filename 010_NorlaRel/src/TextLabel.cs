@@ -736,8 +736,8 @@ namespace NorlaRel
                     delY = prevMousePoint.Y - newMousePoint.Y;
                     newHeight = height + delY;
                     newWidth = width + delX;
-                    newX = newMousePoint.X;
-                    newY = newMousePoint.Y;
+                    newX = newMousePoint.X - scrollOffset.Width;
+                    newY = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNWSE;
                 } break;
                 case TextLabelAnchors.TopMiddle:
@@ -747,7 +747,7 @@ namespace NorlaRel
                     newWidth = width;
                     // Only the top edge moves, so x is kept from TopLeft.
                     newX = anchors[TextLabelAnchorsToInt(TextLabelAnchors.TopLeft)].CenterX;
-                    newY = newMousePoint.Y;
+                    newY = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNS;
                 } break;
                 case TextLabelAnchors.TopRight:
@@ -757,7 +757,7 @@ namespace NorlaRel
                     newHeight = height + delY;
                     newWidth = width + delX;
                     newX = anchors[TextLabelAnchorsToInt(TextLabelAnchors.TopLeft)].CenterX;
-                    newY = newMousePoint.Y;
+                    newY = newMousePoint.Y - scrollOffset.Height;
                     c = Cursors.SizeNESW;
                 } break;
                 case TextLabelAnchors.CenterLeft:
@@ -765,7 +765,7 @@ namespace NorlaRel
                     delX = prevMousePoint.X - newMousePoint.X;
                     newHeight = height;
                     newWidth = width + delX;
-                    newX = newMousePoint.X;
+                    newX = newMousePoint.X - scrollOffset.Width;
                     newY = anchors[TextLabelAnchorsToInt(TextLabelAnchors.TopLeft)].CenterY;
                     c = Cursors.SizeWE;
                 } break;
@@ -775,7 +775,7 @@ namespace NorlaRel
                     delY = newMousePoint.Y - prevMousePoint.Y;
                     newHeight = height + delY;
                     newWidth = width + delX;
-                    newX = newMousePoint.X;
+                    newX = newMousePoint.X - scrollOffset.Width;
                     newY = anchors[TextLabelAnchorsToInt(TextLabelAnchors.TopLeft)].CenterY;
                     c = Cursors.SizeNESW;
                 } break;
