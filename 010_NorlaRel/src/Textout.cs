@@ -695,8 +695,8 @@ namespace NorlaRel
                         dy = prevMousePoint.Y - newMousePoint.Y;
                         h = height + dy;
                         w = width + dx;
-                        xCord = newMousePoint.X;
-                        yCord = newMousePoint.Y;
+                        xCord = newMousePoint.X - scrollOffset.Width;
+                        yCord = newMousePoint.Y - scrollOffset.Height;
                         retCur = Cursors.SizeNWSE;
                     }
                     break;
@@ -706,7 +706,7 @@ namespace NorlaRel
                         h = height + dy;
                         w = width;
                         xCord = anchors[TextoutAnchorsToInt(TextoutAnchors.TopLeft)].CenterX;
-                        yCord = newMousePoint.Y;
+                        yCord = newMousePoint.Y - scrollOffset.Height;
                         retCur = Cursors.SizeNS;
                     }
                     break;
@@ -719,7 +719,7 @@ namespace NorlaRel
                         h = height + dy;
                         w = width + dx;
                         xCord = anchors[TextoutAnchorsToInt(TextoutAnchors.TopLeft)].CenterX;
-                        yCord = newMousePoint.Y;
+                        yCord = newMousePoint.Y - scrollOffset.Height;
                         retCur = Cursors.SizeNESW;
                     }
                     break;
@@ -728,7 +728,7 @@ namespace NorlaRel
                         dx = prevMousePoint.X - newMousePoint.X;
                         h = height;
                         w = width + dx;
-                        xCord = newMousePoint.X;
+                        xCord = newMousePoint.X - scrollOffset.Width;
                         yCord = anchors[TextoutAnchorsToInt(TextoutAnchors.TopLeft)].CenterY;
                         retCur = Cursors.SizeWE;
                     }
@@ -741,7 +741,7 @@ namespace NorlaRel
                         dy = newMousePoint.Y - prevMousePoint.Y;
                         h = height + dy;
                         w = width + dx;
-                        xCord = newMousePoint.X;
+                        xCord = newMousePoint.X - scrollOffset.Width;
                         yCord = anchors[TextoutAnchorsToInt(TextoutAnchors.TopLeft)].CenterY;
                         retCur = Cursors.SizeNESW;
                     }
