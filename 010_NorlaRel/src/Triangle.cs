@@ -673,18 +673,18 @@ namespace NorlaRel
 			switch (selectedAnchor)
 			{
 				case TriangleAnchors.Corner1:
-					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner1)].CenterX = newMousePoint.X;
-					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner1)].CenterY = newMousePoint.Y;
+					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner1)].CenterX = newMousePoint.X - scrollOffset.Width;
+					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner1)].CenterY = newMousePoint.Y - scrollOffset.Height;
 					resultCursor = Cursors.SizeNS;
 					break;
 				case TriangleAnchors.Corner2:
-					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner2)].CenterX = newMousePoint.X;
-					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner2)].CenterY = newMousePoint.Y;
+					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner2)].CenterX = newMousePoint.X - scrollOffset.Width;
+					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner2)].CenterY = newMousePoint.Y - scrollOffset.Height;
 					resultCursor = Cursors.SizeNS;
 					break;
 				case TriangleAnchors.Corner3:
-					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner3)].CenterX = newMousePoint.X;
-					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner3)].CenterY = newMousePoint.Y;
+					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner3)].CenterX = newMousePoint.X - scrollOffset.Width;
+					anchors[TriangleAnchorsToInt(TriangleAnchors.Corner3)].CenterY = newMousePoint.Y - scrollOffset.Height;
 					resultCursor = Cursors.SizeNS;
 					break;
 				// TriangleAnchors values other than the three corners change nothing and return
