@@ -74,6 +74,8 @@ namespace Tests
                 var loc = back.GetType().GetProperty("Location");
                 Assert.True(loc.GetValue(back).Equals(loc.GetValue(c.Item1)), c.Item3);
             }
+            // a button keeps its saved border style
+            Assert.Equal(FlatStyle.Popup, Load(Save(new ButtonClass(TL, 120, 30) { Border = FlatStyle.Popup }), new ButtonClass()).Border);
         }
             static readonly Rectangle Clip = new Rectangle(0, 0, 400, 300);
 
@@ -187,6 +189,12 @@ namespace Tests
             Assert.Equal(ElementFunction.WriteValue, txt.CheckMouseCoordForAction(new PointF(35, 45), new Size(0, 0)));
             // the scroll offset moves the element with the view
             Assert.Equal(ElementFunction.None, txt.CheckMouseCoordForAction(new PointF(35, 45), new Size(0, 100)));
+            // a line is hit along its length whichever end is higher, and not beyond its ends
+            var up = new Line(new PointF(50, 150), 0) { End = new Anchor(new PointF(50, 50)), Action = ap };
+            Assert.Equal(ElementFunction.Button, up.CheckMouseCoordForAction(new PointF(50, 100), Size.Empty));
+            var flat = new Line(TL, 100) { Action = ap };
+            Assert.Equal(ElementFunction.Button, flat.CheckMouseCoordForAction(new PointF(80, 40), Size.Empty));
+            Assert.Equal(ElementFunction.None, flat.CheckMouseCoordForAction(new PointF(200, 40), Size.Empty));
         }
     
 
@@ -266,6 +274,11 @@ namespace Tests
             Assert.True(table.InitHistoryOutput(t0, t0.AddHours(2), new Server(), new TordeVel.MSIResources("en"), "en", cfg, pids));
             Until(() => table.HisReadIsDone);
             Assert.Equal(new[] { "20.0", "30.0", "40.0" }, Cells(table.TableChart).Where(c => c.EndsWith(".0")));
+            // a grid capped below the day's rows ends the read with the rows that fit
+            var capped = new TableDiaHisClass(TL, 300, 120) { MaxRows = 2, Cols = table.Cols }.Clone();
+            Assert.True(capped.InitHistoryOutput(t0, t0.AddHours(2), new Server(), new TordeVel.MSIResources("en"), "en", cfg, pids));
+            Until(() => capped.HisReadIsDone);
+            Assert.Equal(new[] { "20.0", "30.0" }, Cells(capped.TableChart).Where(c => c.EndsWith(".0")));
 
             var alarms = new TableDiaAlrClass(TL, 300, 120) { Cols = new[] { new ALRTABLECOLS { Item = new ITEMANDPID { ItemName = "Tank1.Level", Pid = 3 } } }, ShowAlrText = true }.Clone();
             Assert.True(alarms.InitHistoryOutput(t0, t0.AddHours(2), new Server(), new TordeVel.MSIResources("en"), "en", cfg, pids));
