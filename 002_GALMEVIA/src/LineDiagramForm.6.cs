@@ -297,6 +297,16 @@ namespace GALMEVIA
                 // DoReadSomeItems uses this to find silent items.
                 this.m_LastValueUpdateTime[key: value.Key] = TordeVel.HighResClock.UtcNow;
             }
+            // A value that is not a number, such as text, is not drawn. Returning here keeps the
+            // exception from dropping the rest of the batch in DisplayTimer_Tick.
+            try
+            {
+                Convert.ToDouble(value: value.Value);
+            }
+            catch (Exception)
+            {
+                return;
+            }
 
             // Diagram modes above 1 are X/Y charts and take a separate path.
             if (this.m_DiagramMode > 1)
