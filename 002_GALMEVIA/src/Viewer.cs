@@ -1097,9 +1097,9 @@ namespace GALMEVIA
                             vitems[5].Value, vitems[6].Value, nDecPlaces, tag, 0, null, false, "--------") == DialogResult.OK)
                     {
                         C1FG[e.Row, e.Col] = value;
-                        // Set before the cell is written, so the ValidateEdit that follows does
-                        // not write the dialog value again.
-                        bDontValidate = true;
+                        // Set before the cell is written while an editor is open, so the
+                        // ValidateEdit that follows does not write the dialog value again.
+                        bDontValidate = C1FG.Editor != null;
                         WriteItemValue(e.Row, e.Col, value, valForm.m_Username);
                     }
                 }
@@ -1302,8 +1302,8 @@ namespace GALMEVIA
                         else
                             value = (object)Opc.Convert.ChangeType(szValue, dType);
 
-                        double dMin = System.Convert.ToDouble(vitems[5].Value);
-                        double dMax = System.Convert.ToDouble(vitems[6].Value);
+                        double dMin = vitems[5].Value != null ? System.Convert.ToDouble(vitems[5].Value) : Double.MinValue;
+                        double dMax = vitems[6].Value != null ? System.Convert.ToDouble(vitems[6].Value) : Double.MaxValue;
                         // Both limits are inclusive. With 0 and 100, "100" is accepted and "100.5"
                         // is rejected.
                         if (System.Convert.ToDouble(value) >= dMin && System.Convert.ToDouble(value) <= dMax)
