@@ -196,6 +196,20 @@ namespace Tests
             });
         }
 
+        /// <summary>Fault: a text value (the project name) threw in the chart and dropped the other values of its batch.</summary>
+        [Fact]
+        public void LineDiagram_ATextItem_DoesNotStopTheOtherValues()
+        {
+            Viewer(main =>
+            {
+                ArrayList[] items = { new ArrayList { new Opc.ItemIdentifier("PELRAVEL_Internals/ProjectName"), new Opc.ItemIdentifier("PELRAVEL_Internals/MaxItems") }, new ArrayList() };
+                Form line = (Form)Call(main, "OpenLineDiagram", items, 1000, 900, (short)0);
+                C1.Win.C1FlexGrid.C1FlexGrid table = (C1.Win.C1FlexGrid.C1FlexGrid)Field(line, "C1FG");
+                Assert.True(WaitFor(() => table[2, 1] != null && table[2, 1].ToString() != ""), "MaxItems not shown");
+                Assert.Equal("PELRAVEL_Internals/MaxItems", table.Rows[2].UserData);
+            });
+        }
+
         /// <summary>The item's PID is unknown to the server here, so the picture uses the item name it was saved with.</summary>
         [Fact]
         public void ProcessPicture_ShowsTheValueOfItsItem()
@@ -342,6 +356,39 @@ namespace Tests
                 Assert.Equal(new[] { false, false, true }, okFor);
                 Assert.Equal(500.0, args[0]);
             }
+        }
+
+        /// <summary>Types the texts one after the other into the send dialog of a double item (one decimal) and presses
+        /// OK; gives the value sent, or null when the dialog ends with Cancel, and adds to shown what the box shows after each.</summary>
+        static object TypeAndSend(object low, object high, string[] typed, List<string> shown)
+        {
+            Type t = typeof(GalmeViaMainForm).Assembly.GetType("GALMEVIA.SendValueForm");
+            using (Form form = (Form)Activator.CreateInstance(t, All, null, new object[] { new MSICONFIGSTRUCT(), new PELRAVELResources("en"), "en" }, null))
+            {
+                TextBox box = (TextBox)Field(form, "NewValueTB");
+                object[] args = { 0.0, typeof(double), low, high, (short)1, "Ofen/Temp", (short)0, null, true, "user" };
+                Answer(f =>
+                {
+                    if (shown.Count > 0) return;
+                    foreach (string text in typed) { box.Text = text; shown.Add(box.Text); }
+                    ((Button)Field(form, "buttonOK")).PerformClick();
+                }, () => args[0] = DialogResult.OK.Equals(t.GetMethods(All).Single(m => m.Name == "ShowDialog" && m.GetParameters().Length == 10).Invoke(form, args)) ? args[0] : null);
+                return args[0];
+            }
+        }
+
+        /// <summary>Fault: a lone minus sign became the minimum and a trailing decimal separator was cut at once, so
+        /// negative and decimal values could not be typed; a double item without bounds ended the dialog unseen.</summary>
+        [Fact]
+        public void SendValue_NegativeAndDecimalValues_AreTypedCharacterByCharacter()
+        {
+            string sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            string[] typed = { "-", "-2", "-2" + sep, "-2" + sep + "5" };
+            List<string> shown = new List<string>();
+            Assert.Equal(-2.5, TypeAndSend(-10.0, 10.0, typed, shown));
+            Assert.Equal(typed, shown);
+            shown.Clear();
+            Assert.Equal(1.5, TypeAndSend(null, null, new[] { "1" + sep + "5" }, shown));
         }
     }
 }
