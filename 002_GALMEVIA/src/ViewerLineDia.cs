@@ -745,8 +745,8 @@ namespace GALMEVIA
 										C1.Win.C1FlexGrid.CellStyle edit = C1FG.Styles.Add("Editor" + jj.ToString());
                                         NumericUpDown num = new NumericUpDown();
 
-										num.Minimum = Convert.ToDecimal(ip[5].Value);
-										num.Maximum = Convert.ToDecimal(ip[6].Value);
+										num.Minimum = ip[5].Value != null ? Convert.ToDecimal(ip[5].Value) : decimal.MinValue;
+										num.Maximum = ip[6].Value != null ? Convert.ToDecimal(ip[6].Value) : decimal.MaxValue;
 										int no = num.DecimalPlaces;
 										num.Increment = TordeVel.UTILS.ParseData(writeRange,itemType,ref no);
 										num.DecimalPlaces = no;
