@@ -581,8 +581,8 @@ namespace GALMEVIA
 							        {
                                         C1.Win.C1FlexGrid.CellStyle newstyle = C1FG.Styles.Add("Editor" + j.ToString());
 								        NumericUpDown numericUpDown = new NumericUpDown();
-								        numericUpDown.Minimum = System.Convert.ToDecimal(vitems[5].Value);
-								        numericUpDown.Maximum = System.Convert.ToDecimal(vitems[6].Value);
+								        numericUpDown.Minimum = vitems[5].Value != null ? System.Convert.ToDecimal(vitems[5].Value) : decimal.MinValue;
+								        numericUpDown.Maximum = vitems[6].Value != null ? System.Convert.ToDecimal(vitems[6].Value) : decimal.MaxValue;
                                         int iDecPlaces = numericUpDown.DecimalPlaces;
                                         numericUpDown.Increment = UTILS.ParseData(szVal, dType, ref iDecPlaces);
                                         numericUpDown.DecimalPlaces = iDecPlaces;
@@ -807,8 +807,8 @@ namespace GALMEVIA
                                     {
                                         C1.Win.C1FlexGrid.CellStyle newstyle = C1FG.Styles.Add("Editor" + j.ToString());
                                         NumericUpDown numericUpDown = new NumericUpDown();
-                                        numericUpDown.Minimum = System.Convert.ToDecimal(vitems[5].Value);
-                                        numericUpDown.Maximum = System.Convert.ToDecimal(vitems[6].Value);
+                                        numericUpDown.Minimum = vitems[5].Value != null ? System.Convert.ToDecimal(vitems[5].Value) : decimal.MinValue;
+                                        numericUpDown.Maximum = vitems[6].Value != null ? System.Convert.ToDecimal(vitems[6].Value) : decimal.MaxValue;
                                         int iDecPlaces = numericUpDown.DecimalPlaces;
                                         // ParseData turns the send data into the spinner step and
                                         // returns its decimal places through the ref argument. The
