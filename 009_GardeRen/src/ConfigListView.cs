@@ -546,6 +546,7 @@ namespace GardeRen
             this.helpProvider1.SetShowHelp(this.c1FG3, ((bool)(resources.GetObject("c1FG3.ShowHelp"))));
             this.c1FG3.AfterEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG3_AfterEdit);
             this.c1FG3.BeforeEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG3_BeforeEdit);
+            this.c1FG3.OwnerDrawCell += new C1.Win.C1FlexGrid.OwnerDrawCellEventHandler(this.c1FG3_OwnerDrawCell);
             // 
             // splitter1
             // 
@@ -1023,6 +1024,8 @@ namespace GardeRen
             this.cfgFG3 = new ConfigFG(this.c1FG3, this.m_CultureString, this.m_bOldModbusFormat);
             this.m_dtXML2 = this.cfgFG3.SetGeneralDataToGrid(confProject.szName);
             this.m_ProjectMode = 1;
+            // Owner drawing is needed for the password masking in the drawing handler.
+            this.c1FG3.DrawMode = DrawModeEnum.OwnerDraw;
         }
         
         private void ReadConfigDatabase()
@@ -1818,6 +1821,17 @@ namespace GardeRen
             if (row == 1)
             {
                 e.Cancel = true;
+            }
+        }
+        
+        /// <summary>
+        /// Passwort als Sterne: rows tagged "Password" by ConfigFG.SetGeneralDataToGrid.
+        /// </summary>
+        private void c1FG3_OwnerDrawCell(object sender, OwnerDrawCellEventArgs e)
+        {
+            if ((e.Col >= this.c1FG3.Cols.Fixed) && ((this.c1FG3.Rows[e.Row].UserData as string) == "Password"))
+            {
+                e.Text = new string('*', e.Text.Length);
             }
         }
         
