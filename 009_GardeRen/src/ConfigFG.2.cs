@@ -58,6 +58,9 @@ namespace GardeRen
                     {
                         DataRow dr = null;
                         dr = dtConfigSet.Rows[0];
+                        // The project's own row, which ChangeClientData writes, where there is one.
+                        DataRow[] drs = dtConfigSet.Select("ProjectName = '" + szName.Replace("'", "''") + "'");
+                        if (drs.Length > 0) dr = drs[0];
                         // StartApplication and Attachment pass false as the last AddToRow
                         // argument, unlike the other rows.
                         AddToRow(res.GetString("LBL_STARTAPPL"), "StartApplication", "", dr, false);
