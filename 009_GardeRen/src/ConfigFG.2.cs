@@ -118,6 +118,9 @@ namespace GardeRen
                     {
                         DataRow dr = null;
                         dr = dtConfigSet.Rows[0];
+                        // The project's own row, which AddEmailDataToProject writes, where there is one.
+                        DataRow[] drs = dtConfigSet.Select("ProjectName = '" + szName.Replace("'", "''") + "'");
+                        if (drs.Length > 0) dr = drs[0];
                         AddToRow(res.GetString("LBL_SMTPSERVER"), "SMTPServer", "", dr, true);
                         AddToRow(res.GetString("LBL_ACCOUNT"), "Konto", "", dr, true);
                         // The Passwort value is loaded in clear text; only the row-3 editor and
