@@ -133,7 +133,7 @@ namespace TordeVel
 
         public static UserRights ValidateUser(string username, string password)
         {
-            Regex ex = new Regex(@"^([\w.\-]+)\\([\w.\-]+)$");
+            Regex ex = new Regex(@"^([^\\]+)\\([^\\]+)$");
             Match mx=ex.Match(username);
             if(mx.Success)
             {
