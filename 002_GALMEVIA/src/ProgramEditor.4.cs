@@ -93,8 +93,8 @@ namespace GALMEVIA
                         // Number of programs
                         m_AnzProgs = TordeVel.DBUTILS.GetDbValue(this.m_AnzSegmente, "Nr_Progs", row);
 
-                        m_ProgramPath = TordeVel.DBUTILS.GetDbValue(m_ProgramFile, "Directory", row);
-                        m_ProgramFile = TordeVel.DBUTILS.GetDbValue(m_ProgramPath, "DBFile", row);
+                        m_ProgramPath = TordeVel.DBUTILS.GetDbValue(m_ProgramPath, "Directory", row);
+                        m_ProgramFile = TordeVel.DBUTILS.GetDbValue(m_ProgramFile, "DBFile", row);
                         m_ProgID = TordeVel.DBUTILS.GetDbValue(m_ProgID, "Prog_ID", row);
                         m_DeviceType = TordeVel.DBUTILS.GetDbValue(m_DeviceType, "DeviceType", row);
                         myTimeBase = TordeVel.DBUTILS.GetDbValue(myTimeBase, "TimeBase", row);
