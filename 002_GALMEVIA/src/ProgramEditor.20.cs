@@ -154,7 +154,8 @@ namespace GALMEVIA
                                     // The duration comes from the rate and is truncated to a whole
                                     // number. Example: falling 50 at -5 with timeFact 60 gives -50
                                     // / -5 * 60 = 600.
-                                    SegmSpuren2404[l].dur = (int)(dTgt / SegmSpuren2404[l].rAtE * timeFact);
+                                    if (SegmSpuren2404[l].rAtE != 0)
+                                        SegmSpuren2404[l].dur = (int)(dTgt / SegmSpuren2404[l].rAtE * timeFact);
 
                                     if (m_nDigitaleSpuren > 0)
                                     {
