@@ -360,7 +360,7 @@ namespace GardeRen
 
         /// <summary>
         /// While the pointer is over the tile itself, the menu shows only the delete item.
-        /// MouseLeave shows the copy and address items again.
+        /// MouseLeave shows the copy item again, and the address item unless SetParentIfc hid it.
         /// </summary>
         private void DeviceControl_MouseEnter(object sender, EventArgs e)
         {
