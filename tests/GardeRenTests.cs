@@ -167,7 +167,11 @@ namespace Tests
             string project = NewProject("Plant") + ".cdb";
             using (OleDbConnection conn = Open(project))
                 foreach (string g in new[] { "A", "B", "C" })
-                    Exec(conn, "INSERT INTO HisGroups VALUES ('" + g + "', 5000, '.\\HIS', 1, 40, 0, 0)");
+                {
+                    OleDbCommand cmd = new OleDbCommand("INSERT INTO HisGroups VALUES (?, 5000, '.\\HIS', 1, 40, 0, 0)", conn);
+                    cmd.Parameters.AddWithValue("@g", g);
+                    cmd.ExecuteNonQuery();
+                }
             using (HisGroupForm f = new HisGroupForm("en", "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + project, false, new DataTable(), new CONFIG()))
             {
                 f.Show();
