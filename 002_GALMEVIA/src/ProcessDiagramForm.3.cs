@@ -520,9 +520,6 @@ namespace GALMEVIA
                                                 Opc.Da.Property.ACCESSRIGHTS,
                                                 Opc.Da.Property.DATATYPE
                                                 }, true);
-                        // The five entries are moved to their places in the full layout, and the
-                        // other places hold entries whose result is not S_OK.
-                        itemProps = ExpandToFullLayout(itemProps);
                     }
                     // Starts above any real scan rate so the first value read always replaces it
                     // in the minimum.
@@ -530,6 +527,9 @@ namespace GALMEVIA
                     // CheckProperties runs on the property lists before any index is read from
                     // them below.
                     TordeVel.Global.CheckProperties(itemProps, m_Subscription);
+                    // Only after the check are the five entries from other servers moved to their
+                    // places in the full layout, so the empty places (not S_OK) are not logged.
+                    itemProps = ExpandToFullLayout(itemProps);
                     // The loop stops at the shorter of the two arrays, so an itemProps list that
                     // does not match the items cannot overrun either one.
                     for (int i = 0; i < itemProps.Length && i < m_Subscription.Items.Length; i++)
