@@ -377,15 +377,15 @@ namespace Tests
             }
         }
 
-        /// <summary>Fault: a lone minus sign became the minimum and a trailing decimal separator was cut at once, so
-        /// negative and decimal values could not be typed; a double item without bounds ended the dialog unseen.</summary>
+        /// <summary>Fault: a lone minus sign became the minimum, "-0" became "0" and a trailing decimal separator was cut at
+        /// once, so negative and decimal values could not be typed; a double item without bounds ended the dialog unseen.</summary>
         [Fact]
         public void SendValue_NegativeAndDecimalValues_AreTypedCharacterByCharacter()
         {
             string sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-            string[] typed = { "-", "-2", "-2" + sep, "-2" + sep + "5" };
+            string[] typed = { "-", "-0", "-0" + sep, "-0" + sep + "5" };
             List<string> shown = new List<string>();
-            Assert.Equal(-2.5, TypeAndSend(-10.0, 10.0, typed, shown));
+            Assert.Equal(-0.5, TypeAndSend(-10.0, 10.0, typed, shown));
             Assert.Equal(typed, shown);
             shown.Clear();
             Assert.Equal(1.5, TypeAndSend(null, null, new[] { "1" + sep + "5" }, shown));

@@ -764,10 +764,12 @@ namespace GALMEVIA
 
 
 				// Text is rewritten only when it differs, because the assignment re-enters this
-				// check through NewValueTB_TextChanged.
-				if (NewValueTB.Text != val.ToString(sizeSet) && !sizeSet.EndsWith("."))
+				// check through NewValueTB_TextChanged. A signed zero keeps its sign, so "-0.5"
+				// can be typed.
+				string shown = (PlusMinusSetatStart && val == 0 ? parsedStr.Substring(0, 1) : "") + val.ToString(sizeSet);
+				if (NewValueTB.Text != shown && !sizeSet.EndsWith("."))
 				{
-					NewValueTB.Text = val.ToString(sizeSet);
+					NewValueTB.Text = shown;
 				
 				}
 				return true;
