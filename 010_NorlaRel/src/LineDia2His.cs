@@ -2035,8 +2035,7 @@ namespace NorlaRel
 							MessageBoxButtons.OK, MessageBoxIcon.Information);
 					}
 					// Only the first ValueLabel exists and is used. The unzoom, reset and read-out
-					// handlers all index ValueLabels[0], and they rely on this label having been
-					// created here.
+					// handlers all use ValueLabels[0] once this label has been created here.
 					if (m_Linechart.ChartArea.AxisX.ValueLabels.Count < 1)
 					{
 						ValueLabel vlabel = m_Linechart.ChartArea.AxisX.ValueLabels.AddNewLabel();
@@ -2711,8 +2710,11 @@ namespace NorlaRel
 
 		private void ResetLineMI_Click(object sender, System.EventArgs e)
 		{
-			this.m_Linechart.ChartArea.AxisX.ValueLabels[0].Text = "";
-			this.m_Linechart.ChartArea.AxisX.ValueLabels[0].NumericValue = this.m_Linechart.ChartArea.AxisX.Min;
+			if (this.m_Linechart.ChartArea.AxisX.ValueLabels.Count > 0)
+			{
+				this.m_Linechart.ChartArea.AxisX.ValueLabels[0].Text = "";
+				this.m_Linechart.ChartArea.AxisX.ValueLabels[0].NumericValue = this.m_Linechart.ChartArea.AxisX.Min;
+			}
 		}
 
 		private void LineChart_Transform(object sender, C1.Win.C1Chart.TransformEventArgs e)
