@@ -133,8 +133,8 @@ namespace NorlaRel
             SetEvents();
         }
         /// <summary>
-        /// The copy gets cloned anchors and a shallow copy of the column array, but a new grid, so
-        /// the history state and event subscribers are not copied.
+        /// The copy gets cloned anchors and a copy of each column with its own item, but a new
+        /// grid, so the history state and event subscribers are not copied.
         /// </summary>
         public TableDiaAlrClass(TableDiaAlrClass rhs)
         {
