@@ -1661,9 +1661,8 @@ namespace NorlaRel
                     }
                 }
                 // A day is finished when no table came back, every row was drawn or the grid is
-                // full. m_StartTime
-                // then jumps to midnight of the next day, so the second and later days are read
-                // from 00:00 whatever the start time was.
+                // full. m_StartTime then jumps to midnight of the next day, so the second and
+                // later days are read from 00:00 whatever the start time was.
                 if ((m_DT == null) || (m_RowCount >= m_DT.Rows.Count) || (m_Rows >= m_TableDia.Rows.Count))
                 {
                     m_StartTime = m_StartTime.AddDays(1);
