@@ -753,8 +753,7 @@ namespace SytaLin
         }
 
         /// <summary>
-        /// Works the same as the decimal CheckValue but in double, so very large bounds cannot
-        /// throw.
+        /// Works the same as the decimal CheckValue but in double.
         /// </summary>
         private object CheckValue(double value, Parameters parameters, ref Quality quality)
         {
