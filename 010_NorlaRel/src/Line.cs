@@ -392,8 +392,8 @@ namespace NorlaRel
             // formula below from dividing by a near-zero run.
             if ((Start.CenterX >= (End.CenterX - 2) && Start.CenterX <= (End.CenterX + 2)))// for a vertical line
             {
-                xs = x1 = Start.CenterX + scrollOffset.Width - (Style.Width / 2); 
-                xe = x2 = End.CenterX + scrollOffset.Width + (Style.Width / 2); 
+                xs = x1 = Math.Min(Start.CenterX, End.CenterX) + scrollOffset.Width - (Style.Width / 2); 
+                xe = x2 = Math.Max(Start.CenterX, End.CenterX) + scrollOffset.Width + (Style.Width / 2); 
                 ys = y1 = Start.CenterY + scrollOffset.Height; 
                 ye = y2 = End.CenterY + scrollOffset.Height; 
 
@@ -402,7 +402,7 @@ namespace NorlaRel
                 b = d = 0;
 
                 // The hit test is a box Style.Width wide around the X of the line. It spans the
-                // Y range between the two ends, whichever of them is higher.
+                // X and Y ranges between the two ends, whichever of them is left or higher.
                 if (cp.X >= xs && cp.X <= xe && cp.Y >= Math.Min(ys, ye) && cp.Y <= Math.Max(ys, ye))
                     return true;
                 return false;
