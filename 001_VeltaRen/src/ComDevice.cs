@@ -1038,11 +1038,6 @@ namespace VeltaRen
                     w[0].bitNr = 0;
       
                     erret = ReadData(w, ref inpVal, 1, ISO1745.PBREAD, true);   // Read data to write in specific bit 
-                    if (erret != 0)
-                    {
-                        w[0].bitNr = savedBitNr;
-                        return erret;
-                    }
                     if (erret == 0)
                     {
                         ushort wrt_val = (ushort)inpVal[0];
@@ -1055,6 +1050,11 @@ namespace VeltaRen
                         wrt_val |= mask;
 
                         fVal = wrt_val;
+                    }
+                    else
+                    {
+                        w[0].bitNr = savedBitNr;
+                        return erret;
                     }
                 }
                 else

@@ -244,10 +244,6 @@ namespace VeltaRen
                 retCode = ReadData(w, ref iValue2, 1, true);
                 w[0].bitNr = iBit;
                 // If that read fails, nothing is written.
-                if (retCode != 0)
-                {
-                    return (retCode);
-                }
                 if (retCode == 0)
                 {
                     UInt16 sValue = (UInt16)iValue2[0];
@@ -257,6 +253,10 @@ namespace VeltaRen
                     mask = writeValues[0] > 0 ? (UInt16)1 : (UInt16)0;
                     mask = (UInt16)(mask << (iBit - 1));
                     writeVal = (UInt16)(sValue | mask);
+                }
+                else
+                {
+                    return (retCode);
                 }
             }
             else

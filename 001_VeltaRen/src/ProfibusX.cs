@@ -233,10 +233,6 @@ namespace VeltaRen
                 w[0].bitNr = 0;
                 retCode = ReadData(w, ref iValue2, 1, true);
                 w[0].bitNr = iBit;
-                if (retCode != 0)
-                {
-                    return (retCode);
-                }
                 if (retCode == 0)
                 {
                     UInt16 sValue = (UInt16)iValue2[0];
@@ -246,6 +242,10 @@ namespace VeltaRen
                     mask = writeValues[0] > 0 ? (UInt16)1 : (UInt16)0;
                     mask = (UInt16)(mask << (iBit - 1));
                     writeVal = (UInt16)(sValue | mask);
+                }
+                else
+                {
+                    return (retCode);
                 }
             }
             else

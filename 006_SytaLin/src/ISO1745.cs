@@ -953,17 +953,11 @@ namespace SytaLin
                     if (w[0].bitNr > 0)
                     {
                         adrVvalues = new float[1];
-                        bitNr = w[0].bitNr;
                         // bitNr is cleared on the caller's entry so the read returns the whole
                         // word, and goes into the job string as 0; it is restored afterwards. If
                         // the read fails, nothing is written.
                         w[0].bitNr = 0;
                         lRet = ReadData(w, ref adrVvalues, 1, ISO1745.PBREAD, true);
-                        if (lRet != 0)
-                        {
-                            w[0].bitNr = bitNr;
-                            return lRet;
-                        }
                         if (lRet == 0)
                         {
                             val = (ushort)adrVvalues[0];
@@ -973,6 +967,11 @@ namespace SytaLin
                             bitVal = (ushort)(writeValues[0] > 0 ? 1 : 0);
                             bitVal <<= bitNr - 1;
                             valInt = val | bitVal;
+                        }
+                        else
+                        {
+                            w[0].bitNr = bitNr;
+                            return lRet;
                         }
                     }
                     else if (w[0].iFormat != 6)
