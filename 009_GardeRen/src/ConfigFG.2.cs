@@ -57,10 +57,7 @@ namespace GardeRen
                     if (dtConfigSet != null)
                     {
                         DataRow dr = null;
-                        dr = dtConfigSet.Rows[0];
-                        // The project's own row, which ChangeClientData writes, where there is one.
-                        DataRow[] drs = dtConfigSet.Select("ProjectName = '" + szName.Replace("'", "''") + "'");
-                        if (drs.Length > 0) dr = drs[0];
+                        dr = ProjectRowOrFirst(dtConfigSet, szName);
                         // StartApplication and Attachment pass false as the last AddToRow
                         // argument, unlike the other rows.
                         AddToRow(res.GetString("LBL_STARTAPPL"), "StartApplication", "", dr, false);
@@ -117,10 +114,7 @@ namespace GardeRen
                     if (dtConfigSet != null)
                     {
                         DataRow dr = null;
-                        dr = dtConfigSet.Rows[0];
-                        // The project's own row, which AddEmailDataToProject writes, where there is one.
-                        DataRow[] drs = dtConfigSet.Select("ProjectName = '" + szName.Replace("'", "''") + "'");
-                        if (drs.Length > 0) dr = drs[0];
+                        dr = ProjectRowOrFirst(dtConfigSet, szName);
                         AddToRow(res.GetString("LBL_SMTPSERVER"), "SMTPServer", "", dr, true);
                         AddToRow(res.GetString("LBL_ACCOUNT"), "Konto", "", dr, true);
                         // The Passwort value is loaded in clear text; only the row-3 editor and
@@ -165,6 +159,16 @@ namespace GardeRen
                 MESSAGE.Exception(ex.Message);
             }
             return (null);
+        }
+
+        /// <summary>
+        /// The project's own row, which ChangeClientData and AddEmailDataToProject write, or the
+        /// first row where the project has none.
+        /// </summary>
+        private static DataRow ProjectRowOrFirst(DataTable dt, string szName)
+        {
+            DataRow[] drs = dt.Select("ProjectName = '" + szName.Replace("'", "''") + "'");
+            return drs.Length > 0 ? drs[0] : dt.Rows[0];
         }
         
         /// <summary>
