@@ -136,9 +136,9 @@ namespace NorlaRel
 			{
 				// MoveToNextAttribute walks only the attributes of the element the reader is on.
 				// The caller has to position the reader on that element first.
+				ITEMANDPID iap = new ITEMANDPID();
 				while (x.MoveToNextAttribute())
 				{
-					ITEMANDPID iap = new ITEMANDPID();
 					switch (x.Name)
 					{
 						case "Itemname":
@@ -149,6 +149,7 @@ namespace NorlaRel
 							break;
 					}
 				}
+				Add(iap);
 			}
 			catch(Exception ex)
 			{
@@ -183,6 +184,7 @@ namespace NorlaRel
 			HiHiColor=ip.HiHiColor;
 			LoColor=ip.LoColor;
 			LoLoColor=ip.LoLoColor;
+			ErrorColor=ip.ErrorColor;
 			AccessRights=ip.AccessRights;
 			Type=ip.Type;
 		}
@@ -609,6 +611,8 @@ namespace NorlaRel
 			NoDecimals=ip.NoDecimals;
 			Unit=ip.Unit;
 			StandardColor=ip.StandardColor;
+			HeaderColor=ip.HeaderColor;
+			ErrorColor=ip.ErrorColor;
 			HiColor=ip.HiColor;
 			HiHiColor=ip.HiHiColor;
 			LoColor=ip.LoColor;
@@ -631,8 +635,8 @@ namespace NorlaRel
 		private Color m_ErrorColor = Color.Black ;
 		private Color m_StandardColor = Color.White ;
 		/// <summary>
-		/// HeaderColor is saved, loaded and shown in the grid. The copy constructor does not assign
-		/// it.
+		/// HeaderColor is saved, loaded and shown in the grid. The copy constructor assigns it as
+		/// well.
 		/// </summary>
 		private Color m_HeaderColor = Color.LightGray;
 		private System.Type m_Type ;
