@@ -391,6 +391,7 @@ namespace NorlaRel
 			TxtFont = rhs.TxtFont;
 
 			Action = rhs.Action.Clone();
+			ItemParam = rhs.ItemParam;
 
 			Text = rhs.Text;
 
