@@ -393,9 +393,8 @@ namespace Tests
         {
             string root = Path.GetDirectoryName(Bin);
             var rm = new System.Resources.ResourceManager("TordeVel.Resources.PELRAVELCommonStrings", typeof(PELRAVELResources).Assembly) { IgnoreCase = true };
-            var files = new[] { "002_GALMEVIA", "007_TordeVel", "008_TalneTo", "009_GardeRen", "010_NorlaRel" }
-                .SelectMany(p => Directory.GetFiles(Path.Combine(root, p, "src"), "*.cs", SearchOption.AllDirectories))
-                .Concat(new[] { "003_GardeRen/src/ConfigFG.cs", "004_GardeRen/src/GardeRen/SearchAndChange.cs" }.Select(f => Path.Combine(root, f)));
+            var files = new[] { "GALMEVIA", "TordeVel", "TalneTo", "GardeRen", "NorlaRel" }
+                .SelectMany(p => Directory.GetFiles(Path.Combine(root, p, "src"), "*.cs", SearchOption.AllDirectories));
             var missing = files.SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\b(?:res|Res|m_Res|m_res|r|pelravelRes)\.GetString\(\s*""(\w+)""")
                 .Cast<Match>().Select(m => m.Groups[1].Value))
                 .Where(k => rm.GetString(k) == null).Distinct().ToList();
