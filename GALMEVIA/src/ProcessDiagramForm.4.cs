@@ -12,7 +12,7 @@ using TordeVel;
 using GALMEVIA;
 using C1.Win.C1Chart;
 using NorlaRel;
-using ElroTia;
+using ZedGraph;
 
 namespace GALMEVIA
 {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Xml;
 using System.Windows.Forms;
-using ElroTia;
 using ZedGraph;
 using TordeVel;
 

@@ -12,7 +12,6 @@ using Opc;
 using Convert = System.Convert;
 using Opc.Da;
 using TordeVel;        // enthält viele Hilfsroutinen
-using ElroTia;
 using ZedGraph;
 
 namespace NorlaRel

@@ -12,7 +12,7 @@ using System.Windows.Forms;
 using C1.Win.C1Chart;
 using C1.Win.C1FlexGrid;
 
-using ElroTia;
+using ZedGraph;
 
 namespace TordeVel
 {

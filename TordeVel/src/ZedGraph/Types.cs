@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace ElroTia
+namespace ZedGraph
 {
 	public enum AlignH
 	{

@@ -1,7 +1,7 @@
 using System;
 using ZedGraph;
 
-namespace ElroTia
+namespace ZedGraph
 {
     /// <summary>
     /// The members the suite's charts call that its own build of the graph library had beside

@@ -8,7 +8,7 @@ using System.Security.Permissions;
 using ZedGraph;
 
 
-namespace ElroTia
+namespace ZedGraph
 {
 	/// <summary>
 	/// A class to represent an alarm zone on a <see cref="GraphPane" />

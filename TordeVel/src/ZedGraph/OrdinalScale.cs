@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Runtime.Serialization;
 
-namespace ElroTia
+namespace ZedGraph
 {
 	/// <summary>
 	/// A class that implements an ordinal axis scale, where each value is placed
