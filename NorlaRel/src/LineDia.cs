@@ -925,10 +925,10 @@ namespace NorlaRel
         public Rectangle ChangePosition(PointF prevMousePoint, PointF newMousePoint, Size scrollOffset)
         {
 
-            int diviL = m_Linechart.Left - 6;
-            int diviT = m_Linechart.Top - 6;
-            int diviR = m_Linechart.Left + m_Linechart.Width + 6;
-            int diviB = m_Linechart.Top + m_Linechart.Height + 6;
+            int left = m_Linechart.Left - 6;
+            int top = m_Linechart.Top - 6;
+            int right = m_Linechart.Left + m_Linechart.Width + 6;
+            int bottom = m_Linechart.Top + m_Linechart.Height + 6;
 
             float deltaX = newMousePoint.X - prevMousePoint.X;
             float deltaY = newMousePoint.Y - prevMousePoint.Y;
@@ -945,11 +945,11 @@ namespace NorlaRel
                 anchors[i].CenterY += deltaY;
             }
 
-            diviL = Math.Min(diviL, m_Linechart.Left - 6);
-            diviT = Math.Min(diviT, m_Linechart.Top - 6);
-            diviR = Math.Max(diviR, m_Linechart.Left + m_Linechart.Width + 6);
-            diviB = Math.Max(diviB, m_Linechart.Top + m_Linechart.Height + 6);
-            Rectangle rc = new Rectangle(diviL, diviT, diviR - diviL, diviB - diviT);
+            left = Math.Min(left, m_Linechart.Left - 6);
+            top = Math.Min(top, m_Linechart.Top - 6);
+            right = Math.Max(right, m_Linechart.Left + m_Linechart.Width + 6);
+            bottom = Math.Max(bottom, m_Linechart.Top + m_Linechart.Height + 6);
+            Rectangle rc = new Rectangle(left, top, right - left, bottom - top);
 
             return rc;
         }
@@ -967,13 +967,13 @@ namespace NorlaRel
             float l = 0, t = 0;
             Cursor ret = Cursors.Default;
 
-            int diviL = m_Linechart.Left - 6;
-            int diviT = m_Linechart.Top - 6;
-            int diviR = m_Linechart.Left + m_Linechart.Width + 6;
-            int diviB = m_Linechart.Top + m_Linechart.Height + 6;
+            int left = m_Linechart.Left - 6;
+            int top = m_Linechart.Top - 6;
+            int right = m_Linechart.Left + m_Linechart.Width + 6;
+            int bottom = m_Linechart.Top + m_Linechart.Height + 6;
             // rc is set to the old bounds first, so an unknown anchor returns without resizing but
             // with a valid rectangle.
-            rc = new Rectangle(diviL, diviT, diviR - diviL, diviB - diviT);
+            rc = new Rectangle(left, top, right - left, bottom - top);
 
             switch (selectedAnchor)
             {
@@ -1088,11 +1088,11 @@ namespace NorlaRel
             tmpAnchor.CenterY -= halfHeight;
             anchors[LineDiaAnchorsToInt(LineDiaAnchors.CenterLeft)] = tmpAnchor.Clone();
 
-            diviL = Math.Min(diviL, m_Linechart.Left - 6);
-            diviT = Math.Min(diviT, m_Linechart.Top - 6);
-            diviR = Math.Max(diviR, m_Linechart.Left + m_Linechart.Width + 6);
-            diviB = Math.Max(diviB, m_Linechart.Top + m_Linechart.Height + 6);
-            rc = new Rectangle(diviL, diviT, diviR - diviL, diviB - diviT);
+            left = Math.Min(left, m_Linechart.Left - 6);
+            top = Math.Min(top, m_Linechart.Top - 6);
+            right = Math.Max(right, m_Linechart.Left + m_Linechart.Width + 6);
+            bottom = Math.Max(bottom, m_Linechart.Top + m_Linechart.Height + 6);
+            rc = new Rectangle(left, top, right - left, bottom - top);
 
             return ret;
         }
