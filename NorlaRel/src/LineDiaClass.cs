@@ -347,10 +347,10 @@ namespace NorlaRel
         {
             if (MouseUpEvent != null)
             {
-                MouseEventArgs tep = new MouseEventArgs(e.Button, e.Clicks,
+                MouseEventArgs newArgs = new MouseEventArgs(e.Button, e.Clicks,
                     e.X + m_Linechart.Left, e.Y + m_Linechart.Top, e.Delta);
 
-                MouseUpEvent(sender, tep);
+                MouseUpEvent(sender, newArgs);
             }
         }
 
@@ -358,10 +358,10 @@ namespace NorlaRel
         {
             if (MouseMoveEvent != null)
             {
-                MouseEventArgs tep = new MouseEventArgs(e.Button, e.Clicks,
+                MouseEventArgs newArgs = new MouseEventArgs(e.Button, e.Clicks,
                     e.X + m_Linechart.Left, e.Y + m_Linechart.Top, e.Delta);
 
-                MouseMoveEvent(sender, tep);
+                MouseMoveEvent(sender, newArgs);
             }
         }
 
@@ -369,10 +369,10 @@ namespace NorlaRel
         {
             if (MouseDownEvent != null)
             {
-                MouseEventArgs tep = new MouseEventArgs(e.Button, e.Clicks,
+                MouseEventArgs newArgs = new MouseEventArgs(e.Button, e.Clicks,
                     e.X + m_Linechart.Left, e.Y + m_Linechart.Top, e.Delta);
 
-                MouseDownEvent(sender, tep);
+                MouseDownEvent(sender, newArgs);
             }
         }
 
@@ -380,10 +380,10 @@ namespace NorlaRel
         {
             if (MouseClickEvent != null)
             {
-                MouseEventArgs tep = new MouseEventArgs(e.Button, e.Clicks,
+                MouseEventArgs newArgs = new MouseEventArgs(e.Button, e.Clicks,
                     e.X + m_Linechart.Left, e.Y + m_Linechart.Top, e.Delta);
 
-                MouseClickEvent(sender, tep);
+                MouseClickEvent(sender, newArgs);
             }
         }
 
