@@ -902,8 +902,8 @@ namespace NorlaRel
             string fontName = null;
             float fontSize = 10;
             int fontStyle = 0;
-            int _bardCount = 0;
-            int _bardCount1 = 0;
+            int noOfLeftItems = 0;
+            int noOfRightItems = 0;
 
             while (x.MoveToNextAttribute())
             {
@@ -959,9 +959,9 @@ namespace NorlaRel
                 // NoOfItems is assumed to be the first attribute; otherwise the count stays 0.
                 x.MoveToNextAttribute();
                 if (x.Name == "NoOfItems")
-                    _bardCount = Int32.Parse(x.Value);
-                this.m_Itemparam1 = new HisLineItemparam[_bardCount];
-                for (int j = 0; j < _bardCount; j++)
+                    noOfLeftItems = Int32.Parse(x.Value);
+                this.m_Itemparam1 = new HisLineItemparam[noOfLeftItems];
+                for (int j = 0; j < noOfLeftItems; j++)
                 {
                     int nr = j + 1;
                     string name = "Line" + nr.ToString();
@@ -982,9 +982,9 @@ namespace NorlaRel
 
                 x.MoveToNextAttribute();
                 if (x.Name == "NoOfItems")
-                    _bardCount1 = Int32.Parse(x.Value);
-                this.m_Itemparam2 = new HisLineItemparam[_bardCount1];
-                for (int j = 0; j < _bardCount1; j++)
+                    noOfRightItems = Int32.Parse(x.Value);
+                this.m_Itemparam2 = new HisLineItemparam[noOfRightItems];
+                for (int j = 0; j < noOfRightItems; j++)
                 {
                     int nr = j + 1;
                     string name = "Line" + nr.ToString();
