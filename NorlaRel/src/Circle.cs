@@ -564,8 +564,8 @@ namespace NorlaRel
                             // the line and space lengths from the line style.
                             if (drawPen.DashStyle == DashStyle.Custom)
                             {
-                                float[] pater = { m_Linestyle.LineLen, m_Linestyle.SpaceLen };
-                                drawPen.DashPattern = pater;//2017年11月20日 add
+                                float[] pattern = { m_Linestyle.LineLen, m_Linestyle.SpaceLen };
+                                drawPen.DashPattern = pattern;//2017年11月20日 add
                             }
                             g.DrawEllipse(drawPen, drawRect);
                         }

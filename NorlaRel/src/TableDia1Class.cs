@@ -326,9 +326,9 @@ namespace NorlaRel
 		public bool Clicked(PointF cp, Size scrollOffset)
 		{
 			// x, y, width, height
-			RectangleF cura = new RectangleF(anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].Center + scrollOffset,new SizeF(width,height));
+			RectangleF bounds = new RectangleF(anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)].Center + scrollOffset,new SizeF(width,height));
 			// Both edges are inclusive, so a point exactly on the border counts as a hit.
-			if((cp.X >= cura.Left) && (cp.X <= cura.Left+cura.Width) && (cp.Y >= cura.Top) && (cp.Y <= cura.Top+cura.Height))
+			if((cp.X >= bounds.Left) && (cp.X <= bounds.Left+bounds.Width) && (cp.Y >= bounds.Top) && (cp.Y <= bounds.Top+bounds.Height))
 			{
 				return true;
 			}

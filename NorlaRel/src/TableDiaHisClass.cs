@@ -625,12 +625,12 @@ namespace NorlaRel
             }
             width = newWidth;
             height = newHeight;
-            PointF nnn = new PointF(newLeft, newTop);
+            PointF newTopLeft = new PointF(newLeft, newTop);
             m_TableDia.Left = Convert.ToInt32(newLeft);
             m_TableDia.Top = Convert.ToInt32(newTop);
             m_TableDia.Width = Convert.ToInt32(newWidth);
             m_TableDia.Height = Convert.ToInt32(newHeight);
-            Anchor a = new Anchor(nnn);
+            Anchor a = new Anchor(newTopLeft);
             anchors[TableDiaAnchorsToInt(TableDiaAnchors.TopLeft)] = a.Clone();
             float halfWidth = width / 2.0F;
             float halfHeight = height / 2.0F;
