@@ -233,7 +233,7 @@ namespace Opc.Da
 				{
 					if (results[ii] == null || results[ii].ResultID.Failed()) continue;
 					int index = IndexOf(results[ii].ServerHandle);
-					if (index >= 0) { Item item = new Item((Item)results[ii]); m_items[index] = item; }
+					if (index >= 0) m_items[index] = new Item(results[ii]);
 				}
 			}
 			return results;
