@@ -264,7 +264,7 @@ namespace C1.Win.C1Chart
             string[] p = (text ?? "").Split(';'); if (p.Length < 3) return;
             AxisFlagEnum ax; Keys k; MouseButtons b;
             if (Enum.TryParse(p[0], out ax)) Actions[i].Axis = ax;
-            if (Enum.TryParse(p[1].Replace("Control", "Control"), out k)) Actions[i].Modifier = k;
+            if (Enum.TryParse(p[1], out k)) Actions[i].Modifier = k;
             if (Enum.TryParse(p[2], out b)) Actions[i].MouseButton = b;
         }
     }
