@@ -1,5 +1,5 @@
 -- Eurotherm programmer database of a new project (<name>_ProgrEuroTh.cdb): read and written by
--- 009 ConfigDesigner.9 and the 002 program editor, in Jet's column types.
+-- GardeRen's ConfigDesigner and GALMEVIA's program editor, in Jet's column types.
 CREATE TABLE Programmgeber350x (
   Prog_ID LONG NOT NULL PRIMARY KEY, Name TEXT(50), Device TEXT(50), DeviceType BYTE, IfcNo BYTE, DevAddr SHORT,
   Directory TEXT(255), DBFile TEXT(255), OPCPrefix TEXT(255), NoDecs SHORT, Nr_Progs SHORT, Anz_Segm SHORT,

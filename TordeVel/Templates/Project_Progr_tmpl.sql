@@ -1,5 +1,5 @@
--- Programmer database of a new project (<name>_Progr.cdb): the tables of 009 ConfigDesigner.9 and
--- the 002 program editor, in Jet's column types.
+-- Programmer database of a new project (<name>_Progr.cdb): the tables of GardeRen's ConfigDesigner and
+-- GALMEVIA's program editor, in Jet's column types.
 CREATE TABLE Programmgeber (
   Prog_ID LONG NOT NULL PRIMARY KEY, Name TEXT(50), Gruppe TEXT(50), TimeBase TEXT(20), Gradient TEXT(20),
   Directory TEXT(255), DBFile TEXT(255), Device TEXT(50), DeviceType BYTE, IfcNo BYTE, DevAddr SHORT,

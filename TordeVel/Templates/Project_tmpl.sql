@@ -1,5 +1,5 @@
--- Configuration database of a new project (<name>.cdb): the tables and columns that the designer
--- (009) writes and the server (006 ItemsInDatabase) reads, in Jet's column types.
+-- Configuration database of a new project (<name>.cdb): the tables and columns that GardeRen's
+-- designer writes and the server (SytaLin's ItemsInDatabase) reads, in Jet's column types.
 CREATE TABLE Items (
   PID LONG NOT NULL PRIMARY KEY, Hierachie TEXT(255), Itemname TEXT(255), Interfacenummer BYTE, Adresse SHORT,
   GeraeteFamilie SHORT, GeraeteCodierung SHORT, Einheit TEXT(50), Beschreibung TEXT(255), Accessrights SHORT,
@@ -24,7 +24,7 @@ CREATE TABLE Profibus (
   Nr BYTE NOT NULL PRIMARY KEY, Speicherformat BYTE, Busformat BYTE, Offset SHORT, Hersteller TEXT(50),
   UseSiemensOPC YESNO, WaitAfterAddItem SHORT);
 -- The rows of interfaces 1-32, COM1-COM8 and Profibus 1-4, which the designer's grids and the WPCI import
--- update in place. An interface row holds what the designer gives a new one (ConfigDesigner.3
+-- update in place. An interface row holds what the designer gives a new one (GardeRen's ConfigDesigner
 -- CheckIfcParameterInDatabase); a COM port the designer's ISO 1745 defaults (IfcControl: 19200 baud,
 -- parity 1, 7 data bits) and one stop bit, stored as 0 as the server and the import count them.
 WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i + 1 FROM n WHERE i < 32)
