@@ -417,9 +417,9 @@ namespace TordeVel
 
                         // only use valid values
                         object[] pData = new object[index];
-                        for (int zudats = 0; zudats < data.Length && zudats < pData.Length; zudats++)
+                        for (int i = 0; i < data.Length && i < pData.Length; i++)
                         {
-                            pData[zudats] = data[zudats];
+                            pData[i] = data[i];
                         }
 
                         // transmit the formular
@@ -630,9 +630,9 @@ namespace TordeVel
 
                         // only use valid values
                         object[] pData = new object[index];
-                        for (int zudats = 0; zudats < data.Length && zudats < pData.Length; zudats++)
+                        for (int i = 0; i < data.Length && i < pData.Length; i++)
                         {
-                            pData[zudats] = data[zudats];
+                            pData[i] = data[i];
                         }
 
                         // transmit the formular
@@ -901,9 +901,9 @@ namespace TordeVel
 
                         // only use valid values
                         object[] pData = new object[index];
-                        for (int zudats = 0; zudats < data.Length && zudats < pData.Length; zudats++)
+                        for (int i = 0; i < data.Length && i < pData.Length; i++)
                         {
-                            pData[zudats] = data[zudats];
+                            pData[i] = data[i];
                         }
 
 
@@ -1222,9 +1222,9 @@ namespace TordeVel
 
                         // only use valid values
                         object[] pData = new object[index];
-                        for (int zudats = 0; zudats < data.Length && zudats < pData.Length; zudats++)
+                        for (int i = 0; i < data.Length && i < pData.Length; i++)
                         {
-                            pData[zudats] = data[zudats];
+                            pData[i] = data[i];
                         }
 
 
