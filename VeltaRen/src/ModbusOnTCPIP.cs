@@ -147,15 +147,15 @@ namespace VeltaRen
         private short BuildTcpIpCommandStr(byte adr, UInt16 usNewTransId, byte func, UInt16 memAddr, Int16 anzWords, ref byte[] buffer)
         {
             short i = 0;
-            byte[] TransId = new byte[4];
+            byte[] fieldBytes = new byte[4];
 
             // The ref parameter is replaced by a new array, so the caller's buffer object is not
             // reused.
             buffer = new byte[12];
-            TransId = BitConverter.GetBytes(usNewTransId);
+            fieldBytes = BitConverter.GetBytes(usNewTransId);
 
-            buffer[0] = TransId[1];
-            buffer[1] = TransId[0];
+            buffer[0] = fieldBytes[1];
+            buffer[1] = fieldBytes[0];
 
             buffer[2] = 0;
             buffer[3] = 0;
@@ -164,23 +164,23 @@ namespace VeltaRen
             i++;
             buffer[7] = func;
             i++;
-            TransId = BitConverter.GetBytes(memAddr);
-            buffer[8] = TransId[1];
+            fieldBytes = BitConverter.GetBytes(memAddr);
+            buffer[8] = fieldBytes[1];
             i++;
-            buffer[9] = TransId[0];
+            buffer[9] = fieldBytes[0];
             i++;
             // Sent value is noWords; for noWords = 5 it writes 0x00 0x05.
-            TransId = BitConverter.GetBytes(anzWords);
+            fieldBytes = BitConverter.GetBytes(anzWords);
 
-            buffer[10] = TransId[1];
+            buffer[10] = fieldBytes[1];
             i++;
-            buffer[11] = TransId[0];
+            buffer[11] = fieldBytes[0];
             i++;
             // i counts the six bytes after the length field (unit, function, two address bytes,
             // two count bytes), so the length field is always 6.
-            TransId = BitConverter.GetBytes(i);
-            buffer[4] = TransId[1];
-            buffer[5] = TransId[0];
+            fieldBytes = BitConverter.GetBytes(i);
+            buffer[4] = fieldBytes[1];
+            buffer[5] = fieldBytes[0];
             return 12;
         }
 
@@ -194,12 +194,12 @@ namespace VeltaRen
             short i;
             short offs = 0;
             byte anzBytes;
-            byte[] TransId = new byte[4];
+            byte[] fieldBytes = new byte[4];
 
             buffer = new byte[(anzWords > 1 ? 13 : 10) + anzWords * 2];
-            TransId = BitConverter.GetBytes(usNewTransId);
-            buffer[0] = TransId[1];
-            buffer[1] = TransId[0];
+            fieldBytes = BitConverter.GetBytes(usNewTransId);
+            buffer[0] = fieldBytes[1];
+            buffer[1] = fieldBytes[0];
             buffer[2] = 0;
             buffer[3] = 0;
 
@@ -207,32 +207,32 @@ namespace VeltaRen
             offs++;
             buffer[7] = func;
             offs++;
-            TransId = BitConverter.GetBytes(memAdr);
-            buffer[8] = TransId[1];
+            fieldBytes = BitConverter.GetBytes(memAdr);
+            buffer[8] = fieldBytes[1];
             offs++;
-            buffer[9] = TransId[0];
+            buffer[9] = fieldBytes[0];
             offs++;
             // Byte count is cut to 8 bits, so it wraps for anzWords of 128 or more.
             anzBytes = (byte)(anzWords * 2);
             if (anzWords > 1)
             {
-                TransId = BitConverter.GetBytes(anzWords);
-                buffer[10] = TransId[1];
-                buffer[11] = TransId[0];
+                fieldBytes = BitConverter.GetBytes(anzWords);
+                buffer[10] = fieldBytes[1];
+                buffer[11] = fieldBytes[0];
                 buffer[12] = anzBytes;
                 offs += 3;
             }
-            short A = (short)(offs + 6);
+            short dataStart = (short)(offs + 6);
             for (i = 0; i < anzBytes; i++)
             {
-                buffer[i + A] = sendBuffer[i];
+                buffer[i + dataStart] = sendBuffer[i];
                 offs++;
             }
             // offs counts the unit, function, address and count bytes plus the data bytes; for 2
             // words it is 7 + 4 = 11.
-            TransId = BitConverter.GetBytes(offs);
-            buffer[4] = TransId[1];
-            buffer[5] = TransId[0];
+            fieldBytes = BitConverter.GetBytes(offs);
+            buffer[4] = fieldBytes[1];
+            buffer[5] = fieldBytes[0];
             return (short)(offs + 6);
         }
 

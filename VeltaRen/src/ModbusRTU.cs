@@ -219,44 +219,44 @@ namespace VeltaRen
                                          ref byte[] buffer)
         {
             short nCounter = 0;
-            byte[] tt1 = new byte[4];
+            byte[] fieldBytes = new byte[4];
             // The caller's buffer is always replaced, so its size does not matter.
             buffer = new byte[8];
             buffer[0] = adr; ++nCounter;
             buffer[1] = func; ++nCounter;
             // BitConverter gives the low byte first on little-endian hosts, so index 1 then 0 puts
             // the high byte first, e.g. 0x1234 becomes 0x12, 0x34.
-            tt1 = BitConverter.GetBytes(memAddr);
-            buffer[2] = tt1[1]; ++nCounter;
-            buffer[3] = tt1[0]; ++nCounter;
+            fieldBytes = BitConverter.GetBytes(memAddr);
+            buffer[2] = fieldBytes[1]; ++nCounter;
+            buffer[3] = fieldBytes[0]; ++nCounter;
 
             // The count field holds the word count, e.g. 4 words go out as 0x00, 0x04.
-            tt1 = BitConverter.GetBytes(anzWords);
-            buffer[4] = tt1[1]; ++nCounter;
-            buffer[5] = tt1[0]; ++nCounter;
+            fieldBytes = BitConverter.GetBytes(anzWords);
+            buffer[4] = fieldBytes[1]; ++nCounter;
+            buffer[5] = fieldBytes[0]; ++nCounter;
 
             // CRC with start value 0xFFFF and polynomial 0xA001, shifted right bit by bit; it
             // covers the first 6 bytes only.
-            ushort index = 0xFFFF;
+            ushort crc = 0xFFFF;
             for (int k = 0; k < 6; k++)   // Index should not include crc bytes
             {
-                index ^= buffer[k];
+                crc ^= buffer[k];
                 for (int j = 0; j < 8; j++)
                 {
-                    if ((index & 0x01) == 1)
+                    if ((crc & 0x01) == 1)
                     {
-                        index >>= 1;
-                        index ^= 0xA001;
+                        crc >>= 1;
+                        crc ^= 0xA001;
                     }
                     else
-                        index >>= 1;
+                        crc >>= 1;
                 }
             }
 
             // The low byte of the CRC value is placed first, at index 6.
-            tt1 = BitConverter.GetBytes(index);
-            buffer[6] = tt1[0]; ++nCounter;
-            buffer[7] = tt1[1]; ++nCounter;
+            fieldBytes = BitConverter.GetBytes(crc);
+            buffer[6] = fieldBytes[0]; ++nCounter;
+            buffer[7] = fieldBytes[1]; ++nCounter;
             return nCounter;
         }
 
@@ -278,24 +278,24 @@ namespace VeltaRen
                                               byte[] sendBuffer)
         {
             short nCounter = 0;
-            byte[] tt1 = new byte[4];
+            byte[] fieldBytes = new byte[4];
             byte byteCount = 0;
 
             // The frame holds 9 bytes of header and CRC plus 2 bytes per word.
             buffer = new byte[9 + anzWords * 2];
             buffer[0] = adr; ++nCounter;
             buffer[1] = func; ++nCounter;
-            tt1 = BitConverter.GetBytes(memAddr);
-            buffer[2] = tt1[1]; ++nCounter;
-            buffer[3] = tt1[0]; ++nCounter;
+            fieldBytes = BitConverter.GetBytes(memAddr);
+            buffer[2] = fieldBytes[1]; ++nCounter;
+            buffer[3] = fieldBytes[0]; ++nCounter;
 
             // A single word is sent without count and byte-count fields, so its data follows
             // directly at index 4.
             if (anzWords > 1)
             {
-                tt1 = BitConverter.GetBytes(anzWords);
-                buffer[4] = tt1[1]; ++nCounter;
-                buffer[5] = tt1[0]; ++nCounter;
+                fieldBytes = BitConverter.GetBytes(anzWords);
+                buffer[4] = fieldBytes[1]; ++nCounter;
+                buffer[5] = fieldBytes[0]; ++nCounter;
 
                 byteCount = (byte)(anzWords * 2);
                 buffer[6] = byteCount; ++nCounter;
@@ -303,34 +303,34 @@ namespace VeltaRen
             // The data length is always 2 bytes per word, so sendBuffer must hold at least
             // anzWords * 2 bytes.
             byteCount = (byte)(anzWords * 2);
-            int A = nCounter;
+            int dataStart = nCounter;
             for (int i = 0; i < byteCount; i++)
             {
-                buffer[i + A] =  sendBuffer[i];
+                buffer[i + dataStart] =  sendBuffer[i];
                 ++nCounter;
             }
 
-            ushort index = 0xFFFF;
+            ushort crc = 0xFFFF;
             // The CRC covers every header and data byte written so far and none of the CRC bytes.
             for (int k = 0; k < nCounter; k++)   // Index should not include crc bytes
             {
-                index ^= buffer[k];
+                crc ^= buffer[k];
                 for (int j = 0; j < 8; j++)
                 {
-                    if ((index & 0x01) == 1)
+                    if ((crc & 0x01) == 1)
                     {
-                        index >>= 1;
-                        index ^= 0xA001;
+                        crc >>= 1;
+                        crc ^= 0xA001;
                     }
                     else
-                        index >>= 1;
+                        crc >>= 1;
                 }
             }
 
             // Add checksum bytes
-            tt1 = BitConverter.GetBytes(index);
-            buffer[nCounter++] = tt1[0];
-            buffer[nCounter++] = tt1[1];
+            fieldBytes = BitConverter.GetBytes(crc);
+            buffer[nCounter++] = fieldBytes[0];
+            buffer[nCounter++] = fieldBytes[1];
             return nCounter;
         }
 
@@ -441,25 +441,25 @@ namespace VeltaRen
         /// <returns>Calculated checksum.</returns>
         private ushort GetCRC(byte[] buffer, short anz)
         {
-            ushort index = 0xFFFF;
+            ushort crc = 0xFFFF;
             byte by;
             short j;
             for (short i = 0; i < anz; i++)
             {
                 by = buffer[i];
-                index ^= by;
+                crc ^= by;
                 for (j = 0; j < 8; j++)
                 {
-                    if ((index & 0x01) == 1)
+                    if ((crc & 0x01) == 1)
                     {
-                        index >>= 1;
-                        index ^= 0xA001;
+                        crc >>= 1;
+                        crc ^= 0xA001;
                     }
                     else
-                        index >>= 1;
+                        crc >>= 1;
                 }
             }
-            return index;
+            return crc;
         }
 
         #endregion Private Methods
