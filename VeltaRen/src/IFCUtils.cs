@@ -452,9 +452,9 @@ namespace VeltaRen
                     logWriter.Close();
                 }
             }
-            catch (Exception eee)
+            catch (Exception ex)
             {
-                Console.WriteLine(eee.Message);
+                Console.WriteLine(ex.Message);
             }
         }
         #endregion

@@ -191,9 +191,9 @@ namespace VeltaRen
 
                 if (r[0].bitNr > 0 && !bNoBitMask)
                 {
-                    Int64 iik = (Int64)iRetValue;
+                    Int64 wholeValue = (Int64)iRetValue;
                     // bitNr is 1-based, and the value is reduced to 0 or 1.
-                    iRetValue = (Single)(iik & (1 << ((Byte)r[0].bitNr - 1)));
+                    iRetValue = (Single)(wholeValue & (1 << ((Byte)r[0].bitNr - 1)));
                     if (iRetValue > 0)
                     {
                         iRetValue = 1;

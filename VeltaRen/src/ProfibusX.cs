@@ -183,8 +183,8 @@ namespace VeltaRen
 
                 if (r[0].bitNr > 0 && !bNoBitMask)
                 {
-                    Int64 iik = (Int64)iRetValue;
-                    iRetValue = (Single)(iik & (1 << ((Byte)r[0].bitNr - 1)));
+                    Int64 wholeValue = (Int64)iRetValue;
+                    iRetValue = (Single)(wholeValue & (1 << ((Byte)r[0].bitNr - 1)));
                     if (iRetValue > 0)
                     {
                         iRetValue = 1;
