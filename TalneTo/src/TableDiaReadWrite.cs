@@ -172,7 +172,7 @@ namespace TalneTo
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "TableDia ReadWrite";
 			this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.TableDia_Closing);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.TableDiaReadWrite_Closing);
 			((System.ComponentModel.ISupportInitialize)(this.C1FG)).EndInit();
 			this.ResumeLayout(false);
 
@@ -402,7 +402,7 @@ namespace TalneTo
 			return text;
 		}
 
-		private void TableDia_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		private void TableDiaReadWrite_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// Closing disposes at once, which also cancels the subscription.
 			Dispose();
