@@ -420,7 +420,7 @@ namespace TalneTo
             try
             {
                 short iRow = 0;
-                this.C1FG.Rows.Count = (int)selectedItems[0].Count + 1;
+                this.C1FG.Rows.Count = selectedItems[0].Count + 1;
                 this.C1FG.Cols.Fixed = 1; 
                 this.C1FG.Rows.Fixed = 1; 
                 this.C1FG.Col = 0;
@@ -447,7 +447,7 @@ namespace TalneTo
             try
             {
                 short iRow = 0;
-                this.C1FG.Rows.Count = (int)drawItems.Count + 1;
+                this.C1FG.Rows.Count = drawItems.Count + 1;
                 this.C1FG.Cols.Fixed = 1; 
                 this.C1FG.Rows.Fixed = 1; 
                 this.C1FG.Col = 0;

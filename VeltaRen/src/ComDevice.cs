@@ -102,7 +102,7 @@ namespace VeltaRen
                 if (Names[i].Trim() == szName.Trim())
                     return i;
             }
-            return (Int16)ARITHMETIK;
+            return ARITHMETIK;
         }
 
     }
@@ -259,7 +259,7 @@ namespace VeltaRen
             }
             else if (sPortType == (Int16)PORTTYPES.TCPPORT)
             {
-                retCode = m_IFC.Open(m_szIpAddress, (int)m_usTcpPort,(int)m_Timeout);   // Open Tcp port
+                retCode = m_IFC.Open(m_szIpAddress, m_usTcpPort,m_Timeout);   // Open Tcp port
             }
             else
             {
@@ -434,7 +434,7 @@ namespace VeltaRen
             }
             else if (Zugriff == BLOCKREAD)
             {
-                error = ReadBlock(r, ref retValues, noValues, (short)OD_KSX, bNoBitMask);
+                error = ReadBlock(r, ref retValues, noValues, OD_KSX, bNoBitMask);
             }
             else
             {
@@ -450,7 +450,7 @@ namespace VeltaRen
                         lastError = (long)ERROR_VALUES.ERR_MSG_OK;
 
                     channel = (short)MAKECHANNEL((UInt16)r[k].fbNr, (UInt16)r[k].fNr);
-                    error = ReadSingle(r[k], ref val, (short)OD_KSX, bNoBitMask, channel);
+                    error = ReadSingle(r[k], ref val, OD_KSX, bNoBitMask, channel);
                     // Values that were read are stored even if another item fails; the result
                     // reports the last failing item.
                     if (error == (long)ERROR_VALUES.ERR_MSG_OK)
@@ -486,7 +486,7 @@ namespace VeltaRen
                 error = ReadFbBlock(r, ref retValues, noValues, bNoBitMask);
             }
             else
-                error = ReadBlock0(r, ref retValues, noValues, (short)NO_VOD_KS, bNoBitMask);
+                error = ReadBlock0(r, ref retValues, noValues, NO_VOD_KS, bNoBitMask);
             return error;
  
         }
@@ -518,7 +518,7 @@ namespace VeltaRen
             else if (Zugriff == BLOCKREAD)
             {
                 short channel = -1;
-                error = ReadBlockStandard(r, ref retValues, noValues, (short)NO_VOD_KS, bNoBitMask, channel);
+                error = ReadBlockStandard(r, ref retValues, noValues, NO_VOD_KS, bNoBitMask, channel);
             }
             else
             {
@@ -536,7 +536,7 @@ namespace VeltaRen
                         if (k == 0)
                             lastError = (long)ERROR_VALUES.ERR_MSG_OK;
 
-                        error = ReadSingle(r[k], ref val, (short)NO_VOD_KS, bNoBitMask, channel);
+                        error = ReadSingle(r[k], ref val, NO_VOD_KS, bNoBitMask, channel);
                         if (error == (long)ERROR_VALUES.ERR_MSG_OK)
                             retValues[k] = val;
                         else
@@ -572,7 +572,7 @@ namespace VeltaRen
             }
             else
             {
-                error = ReadBlock(r, ref retValues, noValues, (short)OD_DIG380, bNoBitMask);
+                error = ReadBlock(r, ref retValues, noValues, OD_DIG380, bNoBitMask);
             }
             return error;
         }
@@ -597,7 +597,7 @@ namespace VeltaRen
             PCI_BLOCK_0 block_dat;
 
             block_dat = new PCI_BLOCK_0();
-            block_dat.data_real = new float[(int)BLOCK_0_NR_REAL];
+            block_dat.data_real = new float[BLOCK_0_NR_REAL];
 
             erret = m_IFC.Block_0_Read(r[0].addr, ref block_dat);
             // Copy to real block read order...
@@ -741,7 +741,7 @@ namespace VeltaRen
             float[] blockRead;
             short pos;
 
-            blockRead = new float[(int)BLOCK_NR_REAL];
+            blockRead = new float[BLOCK_NR_REAL];
 
             erret = m_IFC.BlockRealRead(r[0].addr, r[0].fbNr, r[0].fNr, r[0].code, ref blockRead);
 
@@ -970,7 +970,7 @@ namespace VeltaRen
                 // sizes.
                 if (w[0].Float_Int == ISO1745.IN_FLOAT_ARRAY && w[0].pos < block_dat.nr_real)
                 {
-                    block_dat.data_real[w[0].pos] = (float)writeValues[0];
+                    block_dat.data_real[w[0].pos] = writeValues[0];
                 }
                 else if (w[0].Float_Int == ISO1745.IN_INT_ARRAY && w[0].pos < block_dat.nr_int)
                 {

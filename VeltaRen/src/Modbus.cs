@@ -369,7 +369,7 @@ namespace VeltaRen
                             cByte[1] = retBuffer[retPos++];
                             cByte[0] = retBuffer[retPos++];
                             shortByte = BitConverter.ToInt16(cByte, 0);
-                            fValues[retPointer] = (int)shortByte;
+                            fValues[retPointer] = shortByte;
                             if (noDec > 0)
                             {
                                 Single div = (float)Math.Pow(10, noDec);

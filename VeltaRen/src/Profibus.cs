@@ -183,7 +183,7 @@ namespace VeltaRen
                 // into 12.34.
                 if (r[0].iFormat != 6)
                 {
-                    for (Int16 i = (Int16)r[0].NoDec; i > 0; i--)
+                    for (Int16 i = r[0].NoDec; i > 0; i--)
                     {
                         iRetValue /= 10;
                     }
@@ -193,7 +193,7 @@ namespace VeltaRen
                 {
                     Int64 wholeValue = (Int64)iRetValue;
                     // bitNr is 1-based, and the value is reduced to 0 or 1.
-                    iRetValue = (Single)(wholeValue & (1 << ((Byte)r[0].bitNr - 1)));
+                    iRetValue = (Single)(wholeValue & (1 << (r[0].bitNr - 1)));
                     if (iRetValue > 0)
                     {
                         iRetValue = 1;
@@ -237,7 +237,7 @@ namespace VeltaRen
             if (w[0].bitNr > 0)
             {
                 Single[] iValue2 = new Single[1];
-                Byte iBit = (Byte)w[0].bitNr;
+                Byte iBit = w[0].bitNr;
                 // bitNr is cleared on the caller's element so that ReadData returns the whole
                 // word. It is restored in the caller's array afterwards.
                 w[0].bitNr = 0;
@@ -264,7 +264,7 @@ namespace VeltaRen
                 // Integer formats are scaled up by 10^NoDec, for example 12.34 with NoDec 2 gives
                 // 1234. Float (6) and the bit path are sent unscaled.
                 if (w[0].iFormat != 6)
-                    for (Int16 i = (Int16)w[0].NoDec; i > 0; i--)
+                    for (Int16 i = w[0].NoDec; i > 0; i--)
                     {
                         writeVal *= 10;
                     }

@@ -175,7 +175,7 @@ namespace VeltaRen
                 // Every format except float (6) is scaled, matching WriteData.
                 if (r[0].iFormat != 6)
                 {
-                    for (Int16 i = (Int16)r[0].NoDec; i > 0; i--)
+                    for (Int16 i = r[0].NoDec; i > 0; i--)
                     {
                         iRetValue /= 10;
                     }
@@ -184,7 +184,7 @@ namespace VeltaRen
                 if (r[0].bitNr > 0 && !bNoBitMask)
                 {
                     Int64 wholeValue = (Int64)iRetValue;
-                    iRetValue = (Single)(wholeValue & (1 << ((Byte)r[0].bitNr - 1)));
+                    iRetValue = (Single)(wholeValue & (1 << (r[0].bitNr - 1)));
                     if (iRetValue > 0)
                     {
                         iRetValue = 1;
@@ -228,7 +228,7 @@ namespace VeltaRen
             if (w[0].bitNr > 0)
             {
                 Single[] iValue2 = new Single[1];
-                Byte iBit = (Byte)w[0].bitNr;
+                Byte iBit = w[0].bitNr;
                 // bitNr is cleared for the read so it returns the whole word, then restored.
                 w[0].bitNr = 0;
                 retCode = ReadData(w, ref iValue2, 1, true);
@@ -252,7 +252,7 @@ namespace VeltaRen
             {
                 // Float (6) and bit writes skip the 10^NoDec scaling.
                 if (w[0].iFormat != 6)
-                    for (Int16 i = (Int16)w[0].NoDec; i > 0; i--)
+                    for (Int16 i = w[0].NoDec; i > 0; i--)
                     {
                         writeVal *= 10;
                     }
