@@ -76,20 +76,20 @@ namespace OPC_NET_RegSvr
             string szWorkingFolder = "";
             string szDefaultFolder = "";
 
-            int ex = szComandLine.IndexOf(".exe\"");
+            int exePos = szComandLine.IndexOf(".exe\"");
 
-            if (ex == -1)
+            if (exePos == -1)
             {
-                ex = szComandLine.IndexOf(".exe ");
+                exePos = szComandLine.IndexOf(".exe ");
             }
 
-            if (ex != -1)
+            if (exePos != -1)
             {
                 // Skips the five characters of ".exe\"" or ".exe " so that only the arguments
                 // after the program path remain. For "\"C:\\t\\r.exe\" /s a.dll" this leaves " /s
                 // a.dll". Only the first match counts; if neither is found, the program path is
                 // parsed as an argument too.
-                szComandLine = szComandLine.Substring(ex + 5);
+                szComandLine = szComandLine.Substring(exePos + 5);
             }
 
             // analyze command line for RegSrv arguments
