@@ -2,7 +2,7 @@ using System;
 using TordeVel;
 
 // Constants the server's files name. Each quantity has one set of values under all the names it
-// is tested by: the device family is 006's IFCTYPE family code (what ItemsInDatabase.GetDeviceFamily
+// is tested by: the device family is SytaLin's IFCTYPE family code (what ItemsInDatabase.GetDeviceFamily
 // returns for the designer's interface codes, 998/999 for the internal items); the licence state
 // is the LICENSESTATE code that CheckLicense returns; log message types are DebugInfo's output bits.
 namespace SytaLin
