@@ -327,9 +327,9 @@ namespace SytaLin
             // address.
             if (this.ReadCode == (byte)MBFunctionCodes.ReadAndWriteMultipleRegisters ||
                  this.WriteCode == (byte)MBFunctionCodes.ReadAndWriteMultipleRegisters)
-                return ExtractFromRadMultipleModbusRegisterCode23(value, mv, parameters, qu, NowTicks);
+                return ExtractFromReadMultipleModbusRegisterCode23(value, mv, parameters, qu, NowTicks);
             else
-                return ExtractFromRadMultipleModbusRegister(value, mv, parameters, qu, NowTicks);
+                return ExtractFromReadMultipleModbusRegister(value, mv, parameters, qu, NowTicks);
         }
 
 
@@ -338,7 +338,7 @@ namespace SytaLin
         /// last value computed for an item with this item's storage address, or the value passed in
         /// when there is none. Nothing changes when one value or fewer comes back.
         /// </summary>
-        private object ExtractFromRadMultipleModbusRegister(object value, ArrayList values, Parameters[] paramArray, Quality quality, long NowTicks)
+        private object ExtractFromReadMultipleModbusRegister(object value, ArrayList values, Parameters[] paramArray, Quality quality, long NowTicks)
         {
             System.Type[] originalTypes = new System.Type[m_readList.Count];
             ushort xx = 0;
@@ -395,7 +395,7 @@ namespace SytaLin
         /// Same as the storage-address variant, but an item is matched as this very object with the
         /// same ident.
         /// </summary>
-        private object ExtractFromRadMultipleModbusRegisterCode23(object value, ArrayList values, Parameters[] paramArray,Quality quality, long NowTicks)
+        private object ExtractFromReadMultipleModbusRegisterCode23(object value, ArrayList values, Parameters[] paramArray,Quality quality, long NowTicks)
         {
             System.Type[] originalTypes = new System.Type[m_readList.Count];
             ushort xx = 0;
