@@ -40,7 +40,7 @@ namespace SytaLin
             int i_11;
             MSIOPCClientDLL tOpc;
             int  rate;
-            string   tSrring ;
+            string   szOpcItem ;
             string[] OPCItems;
             object[] defvalue;
             System.DateTime[] upd;
@@ -611,11 +611,11 @@ namespace SytaLin
 
                                 if (retValues.Count == 1)
                                 {
-                                    tSrring = parameters[0].opc.OPCItem;
+                                    szOpcItem = parameters[0].opc.OPCItem;
                                     I_value = new Opc.Da.ItemValue[1];
 
                                     I_value[0] = new Opc.Da.ItemValue();
-                                    I_value[0] = tOpc.ReadMeasValue(rate, tSrring, parameters[0].DefValue);
+                                    I_value[0] = tOpc.ReadMeasValue(rate, szOpcItem, parameters[0].DefValue);
 
                                     retValues[0] = I_value[0].Value;
                                     if (I_value[0].TimestampSpecified)

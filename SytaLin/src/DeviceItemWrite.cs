@@ -82,8 +82,8 @@ namespace SytaLin
 					}
 					else
 					{
-						String strTrase = String.Format("OpcName = {0} = {1}", OpcName, value[ii + 1]);
-						m_cache.AddMessageToLogFile((short)DEBUGLEVEL.LL_MINIMUM, strTrase);
+						String strTrace = String.Format("OpcName = {0} = {1}", OpcName, value[ii + 1]);
+						m_cache.AddMessageToLogFile((short)DEBUGLEVEL.LL_MINIMUM, strTrace);
 					}
 				}
 
