@@ -735,9 +735,7 @@ namespace SytaLin
             // Kept as the old state for the alarm comparison in the next check.
             m_SavQuality = quality;
             quality.VendorBits = VendorBits;
-            object ret;
-            ret = value;
-            return ret;
+            return value;
         }
 
         /// <summary>
@@ -828,9 +826,7 @@ namespace SytaLin
 
             m_SavQuality = quality;
             quality.VendorBits = VendorBits;
-            object ret;
-            ret = value;
-            return ret;
+            return value;
         }
     }
 }

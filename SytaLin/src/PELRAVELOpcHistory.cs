@@ -89,8 +89,6 @@ namespace SytaLin
 
         public void Dispose() // ReSharper disable InconsistentlySynchronizedField
         {
-            var HisChQueueCloseness = new Queue();
-            
             lock (this)
             lock (thisLock)
             {
