@@ -201,7 +201,7 @@ namespace SytaLin
                         m_ItemNames.Add(sItemId);
                         // The engineering-tool device lists are filled by protocol selector: 0, 5
                         // and 6.
-                        if (reader != null) devIso1745Int.SetValue(reader.GetDevicesForEngTool(0), true);
+                        if (reader != null) devIso1745Int.SetValue(reader.GetDevicesForEngTool((short)ENUM.GSD.GSD_ISO1745), true);
                     }
 
                     sItemId = "PELRAVEL_Internals/ModbusDevices";
@@ -220,7 +220,7 @@ namespace SytaLin
                             m_ItemNames = new ArrayList();
                         }
                         m_ItemNames.Add(sItemId);
-                        if (reader != null) devModbusInt.SetValue(reader.GetDevicesForEngTool(5), true);
+                        if (reader != null) devModbusInt.SetValue(reader.GetDevicesForEngTool((short)ENUM.GSD.GSD_MODBUS), true);
                     }
 
                     sItemId = "PELRAVEL_Internals/KS108Devices";
@@ -239,7 +239,7 @@ namespace SytaLin
                             m_ItemNames = new ArrayList();
                         }
                         m_ItemNames.Add(sItemId);
-                        if (reader != null) devKS108Int.SetValue(reader.GetDevicesForEngTool(6), true);
+                        if (reader != null) devKS108Int.SetValue(reader.GetDevicesForEngTool((short)ENUM.GSD.GSD_MODBUS_KS108), true);
                     }
  
                     BuildAddressSpace(cache);
