@@ -1516,7 +1516,7 @@ namespace SytaLin
         /// <summary>
         /// Reads without taking thisLock, unlike Read.
         /// </summary>
-        public ItemValueResult ReadLastvalueXX(string itemID, bool bGradient)
+        public ItemValueResult ReadLastvalueUnlocked(string itemID, bool bGradient)
         {
             if (m_disposed)
             {
@@ -1545,7 +1545,7 @@ namespace SytaLin
         /// PID 0 is treated as invalid. A PID never registered through AddPid gives
         /// E_INVALID_ITEM_NAME, not E_UNKNOWN_ITEM_NAME.
         /// </summary>
-        public ItemValueResult ReadLastvaluex(uint uiPID, bool bGradient)
+        public ItemValueResult ReadLastvalueByPid(uint uiPID, bool bGradient)
         {
             string itemID = null;
 
