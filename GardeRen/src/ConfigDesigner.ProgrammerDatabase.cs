@@ -698,7 +698,7 @@ namespace GardeRen
                 object objProgID = c1FG1[1, 1];
                 int ProgID = Convert.ToInt32(objProgID);
                 int x = -1;
-                int RefPROw = -1;
+                int refProgRow = -1;
                 DataTable dt;
                 // Device types from 46 upward are routed to the Eurotherm table here. The
                 // AfterEdit handler instead lists 46 to 54 explicitly.
@@ -728,7 +728,7 @@ namespace GardeRen
                             y = Convert.ToInt32(objTmp);
                             if (y == ProgID)
                             {
-                                RefPROw = row;
+                                refProgRow = row;
                                 break;
                             }
                         }
@@ -751,14 +751,14 @@ namespace GardeRen
                                         dr[FieldName] = false;
                                     else
                                         dr[FieldName] = c1FG1[i, 1];
-                                    // RefPROw stays -1 when the programmer is not shown in the
+                                    // refProgRow stays -1 when the programmer is not shown in the
                                     // grid, and then only the DataRow is updated.
-                                    if (RefPROw > 0)
+                                    if (refProgRow > 0)
                                     {
                                         if (check == C1.Win.C1FlexGrid.CheckEnum.Checked || check == C1.Win.C1FlexGrid.CheckEnum.Unchecked)
-                                            this.C1FG_Prog.SetCellCheck(RefPROw, this.C1FG_Prog.Cols[FieldName].Index, check);
+                                            this.C1FG_Prog.SetCellCheck(refProgRow, this.C1FG_Prog.Cols[FieldName].Index, check);
                                         else
-                                            this.C1FG_Prog[RefPROw, FieldName] = c1FG1[i, 1];
+                                            this.C1FG_Prog[refProgRow, FieldName] = c1FG1[i, 1];
                                     }
                                 } // end if (c1FG1[i, 1] != null...
                                 // The table flag decides which block is written on the next save.

@@ -446,24 +446,24 @@ namespace GardeRen
 					DataTable dt = cnf.GetProjects();
 					if(dt != null)
 					{
-						DataRow riww = null;
+						DataRow drProject = null;
 						for(int i = 0; i < dt.Rows.Count;i++)
 						{
-							riww = dt.Rows[i];
+							drProject = dt.Rows[i];
 							// CompareTo is an exact, culture-sensitive match; a null szName throws
 							// and is caught below.
-							if(szName.CompareTo((String)riww["ProjectName"]) == 0)
+							if(szName.CompareTo((String)drProject["ProjectName"]) == 0)
 							{
-								AddToRow(res.GetString("LBL_PROJECTNAME"), "ProjectName", "", riww, true);
-								AddToRow(res.GetString("LBL_AUTHOR"), "Author", "", riww, true);
-								AddToRow(res.GetString("LBL_BASEDIR"), "ProjectDir", "", riww, true);
-								AddToRow(res.GetString("LBL_DATADIR"), "DataDir", "", riww, true);
-								AddToRow(res.GetString("LBL_HISDIR"), "HistoryDir", "", riww, true);
-								AddToRow(res.GetString("LBL_ALRDIR"), "AlarmDir", "", riww, true);
-								AddToRow(res.GetString("LBL_BATCHDIR"), "BatchDir", "", riww, true);
-								AddToRow(res.GetString("LBL_REPDIR"), "ReportDir", "", riww, true);
-								AddToRow(res.GetString("LBL_PICDIR"), "GraphicDir", "", riww, true);
-								AddToRow(res.GetString(""), "LastUpdate", "", riww, true);
+								AddToRow(res.GetString("LBL_PROJECTNAME"), "ProjectName", "", drProject, true);
+								AddToRow(res.GetString("LBL_AUTHOR"), "Author", "", drProject, true);
+								AddToRow(res.GetString("LBL_BASEDIR"), "ProjectDir", "", drProject, true);
+								AddToRow(res.GetString("LBL_DATADIR"), "DataDir", "", drProject, true);
+								AddToRow(res.GetString("LBL_HISDIR"), "HistoryDir", "", drProject, true);
+								AddToRow(res.GetString("LBL_ALRDIR"), "AlarmDir", "", drProject, true);
+								AddToRow(res.GetString("LBL_BATCHDIR"), "BatchDir", "", drProject, true);
+								AddToRow(res.GetString("LBL_REPDIR"), "ReportDir", "", drProject, true);
+								AddToRow(res.GetString("LBL_PICDIR"), "GraphicDir", "", drProject, true);
+								AddToRow(res.GetString(""), "LastUpdate", "", drProject, true);
 								// Only the first project with a matching name is shown.
 								break;
 							}

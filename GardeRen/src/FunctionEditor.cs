@@ -98,9 +98,9 @@ namespace GardeRen
             {
                 formelTextBox.Text = "";
             }
-            DialogResult maNeverused = this.ShowDialog();
+            DialogResult dlgResult = this.ShowDialog();
             szFormel = m_szFormel;
-            return maNeverused;
+            return dlgResult;
         }
 
 

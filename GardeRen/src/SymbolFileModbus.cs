@@ -348,19 +348,19 @@ namespace GardeRen
 			try
 			{
 
-                byte tmprdAddr;
+                byte floatfmt;
                 byte datafmt;
                 // modbus format changed betweeen old and new files
                 if (m_bOldModbusFormat)
                 {
                     // Old-format files use format 1 for integer and fixpoint values and 3 for
                     // float. New-format files use 2 and 6.
-                    tmprdAddr = 3;
+                    floatfmt = 3;
                     datafmt = 1;
                 }
                 else
                 {
-                    tmprdAddr = 6;
+                    floatfmt = 6;
                     datafmt = 2;
                 }
 
@@ -380,7 +380,7 @@ namespace GardeRen
                 spFix3.Format = datafmt;
 				spFloat.Canonialtype = (byte)8; // floa
                 spFloat.Decimals = (byte)0;
-                spFloat.Format = tmprdAddr;
+                spFloat.Format = floatfmt;
 
 				string step7tmp = (string) dr[ZUGRIFF];
 				// The access text is scanned for letters anywhere: "r/w" gives 3, "r" gives 1, "w"

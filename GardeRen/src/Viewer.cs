@@ -1162,8 +1162,8 @@ namespace GardeRen
 					if (itemID == ((ItemIdentifier)m_selItemsGroup1[i]).ItemName
 						&& m_Properties[i].GetType() == typeof(ItemProperty[]))
 					{
-						ItemProperty[] ptrop = (ItemProperty[])m_Properties[i];
-						Type DataType = (Type)ptrop[4].Value;
+						ItemProperty[] properties = (ItemProperty[])m_Properties[i];
+						Type DataType = (Type)properties[4].Value;
                         #region ItemValue-Initialisierung
                         // These Parse calls use the current culture, so "1,5" is read as one and a
                         // half under "de". A malformed or out-of-type value throws and is rejected
@@ -1199,8 +1199,8 @@ namespace GardeRen
                         #endregion
 
 						// A missing range bound leaves that side open.
-						dLow = (ptrop[5].Value != null) ? System.Convert.ToDouble(ptrop[5].Value) : double.MinValue;
-						dHigh = (ptrop[6].Value != null) ? System.Convert.ToDouble(ptrop[6].Value) : double.MaxValue;
+						dLow = (properties[5].Value != null) ? System.Convert.ToDouble(properties[5].Value) : double.MinValue;
+						dHigh = (properties[6].Value != null) ? System.Convert.ToDouble(properties[6].Value) : double.MaxValue;
 						// Both bounds are inclusive. With 0 ... 100, the values 0 and 100 pass and
 						// 100.5 fails.
 						if (System.Convert.ToDouble(value) >= dLow 
