@@ -80,7 +80,7 @@ namespace GardeRen
                         // Modbus families (5 and 15) get Modbusindex and Datentyp inserted right
                         // after DeviceParameter1. The row pass later skips them with nCol += 2, so
                         // the two places must stay in step.
-                        if ((jsnFAMILY == 5) || (jsnFAMILY == 15))
+                        if ((jsnFAMILY == IFCTYPE.MODBUS) || (jsnFAMILY == IFCTYPE.MODBUSTCPIP))
                         {
                             if (dc.ToString() == "DeviceParameter1")
                             {
@@ -103,7 +103,7 @@ namespace GardeRen
                         // value is written as nCol + 1 when DeviceParameter4 is filled.
                         if (!m_bOldModbusFormat)
                         {
-                            if ((jsnFAMILY == 5) || (jsnFAMILY == 15))
+                            if ((jsnFAMILY == IFCTYPE.MODBUS) || (jsnFAMILY == IFCTYPE.MODBUSTCPIP))
                             {
                                 // Additional coloumn for determining byte order
                                 if (dc.ToString() == "DeviceParameter4")
