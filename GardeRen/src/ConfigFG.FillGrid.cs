@@ -19,7 +19,7 @@ namespace GardeRen
             short prev_IFC_NBR = 0;
             short prev_ADDRESS = -1;
             System.Data.DataRow curRow = null;
-            byte jsnFAMILY = 0x00;
+            byte ifcFAMILY = 0x00;
             byte iIFC_PARAMETER2 = 0x00;
             byte iIFC_PARAMETER3 = 0x00;
 
@@ -38,8 +38,8 @@ namespace GardeRen
                     // The family of the first row decides which extra Modbus columns the header
                     // gets, so dRows is expected to contain a single family group.
                     curRow = dRows[0];  // Peek first row
-                    jsnFAMILY = (byte)TordeVel.DBUTILS.GetDbValue((byte)0x00, "GeraeteFamilie", curRow);
-                    jsnFAMILY = IFCTYPE.GetFamilyType(jsnFAMILY);
+                    ifcFAMILY = (byte)TordeVel.DBUTILS.GetDbValue((byte)0x00, "GeraeteFamilie", curRow);
+                    ifcFAMILY = IFCTYPE.GetFamilyType(ifcFAMILY);
                 }
 
                 int nCol = 1;
@@ -80,7 +80,7 @@ namespace GardeRen
                         // Modbus families (5 and 15) get Modbusindex and Datentyp inserted right
                         // after DeviceParameter1. The row pass later skips them with nCol += 2, so
                         // the two places must stay in step.
-                        if ((jsnFAMILY == IFCTYPE.MODBUS) || (jsnFAMILY == IFCTYPE.MODBUSTCPIP))
+                        if ((ifcFAMILY == IFCTYPE.MODBUS) || (ifcFAMILY == IFCTYPE.MODBUSTCPIP))
                         {
                             if (dc.ToString() == "DeviceParameter1")
                             {
@@ -103,7 +103,7 @@ namespace GardeRen
                         // value is written as nCol + 1 when DeviceParameter4 is filled.
                         if (!m_bOldModbusFormat)
                         {
-                            if ((jsnFAMILY == IFCTYPE.MODBUS) || (jsnFAMILY == IFCTYPE.MODBUSTCPIP))
+                            if ((ifcFAMILY == IFCTYPE.MODBUS) || (ifcFAMILY == IFCTYPE.MODBUSTCPIP))
                             {
                                 // Additional coloumn for determining byte order
                                 if (dc.ToString() == "DeviceParameter4")

@@ -441,11 +441,11 @@ namespace GardeRen
 
                 uiErrorCode = 0;
                 SytaLin.PELRAVELFunction ExpressionChecker = new SytaLin.PELRAVELFunction(null);
-                object unusedresult = null;
-                ExpressionChecker.ParseExpression(szExpr, ref unusedresult);
+                object parsedFunc = null;
+                ExpressionChecker.ParseExpression(szExpr, ref parsedFunc);
                 // The parser's verdict is read only from the result. Null means the expression is
                 // rejected, and it is reported as SYNTAX_ERROR without a position.
-                if (unusedresult == null)
+                if (parsedFunc == null)
                 {
                     if (uiErrorCode == 0)
                     {
