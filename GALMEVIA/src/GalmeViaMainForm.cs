@@ -176,12 +176,12 @@ namespace GALMEVIA
 			if (!File.Exists(szFile))
 				return false;
 			ProcessDiagramForm frm = new ProcessDiagramForm(m_CultureString, m_ConfigData, m_Res, m_PIDs, this);
-			frm.g = new ApplicationSelected(StartApplication);
-			frm.h = new ProcessDiaSelected(OpenProcessDiagram);
-			frm.i = new LineDiaSelected(NewLineDiagram);
-			frm.j = new BarDiaSelected(NewBarDiagram);
-			frm.k = new TableDiaSelected(NewTableDiagram);
-			frm.l = new HisDiaSelected(NewHisLineDiagram);
+			frm.StartApplication = new ApplicationSelected(StartApplication);
+			frm.OpenProcessDiagram = new ProcessDiaSelected(OpenProcessDiagram);
+			frm.NewLineDiagram = new LineDiaSelected(NewLineDiagram);
+			frm.NewBarDiagram = new BarDiaSelected(NewBarDiagram);
+			frm.NewTableDiagram = new TableDiaSelected(NewTableDiagram);
+			frm.NewHisDiagram = new HisDiaSelected(NewHisLineDiagram);
 			ShowChild(frm);
 			frm.OpenPicture(szFile, m_Server);
 			return true;

@@ -810,11 +810,11 @@ namespace GALMEVIA
                 {
                     case ButtonFunction.Processgraphic:
                         // open the graphic
-                        if (h != null && !string.IsNullOrEmpty(szProcessGraphic))
+                        if (OpenProcessDiagram != null && !string.IsNullOrEmpty(szProcessGraphic))
                         {
                             // This form closes only when the other graphic was opened
                             // successfully. Otherwise the user stays here and sees a warning.
-                            if (h.Invoke(szProcessGraphic))
+                            if (OpenProcessDiagram.Invoke(szProcessGraphic))
                             {
                                 this.Close();
                             }
@@ -828,34 +828,34 @@ namespace GALMEVIA
                         break;
                     case ButtonFunction.Application:
                         // start another application
-                        if (g != null && !string.IsNullOrEmpty(szApplication))
+                        if (StartApplication != null && !string.IsNullOrEmpty(szApplication))
                         {
-                            g(szApplication);
+                            StartApplication(szApplication);
                         }
                         break;
                     case ButtonFunction.Linediagram:
-                        if (i != null)
+                        if (NewLineDiagram != null)
                         {
-                            i();
+                            NewLineDiagram();
                         }
                         break;
                     case ButtonFunction.Historydiagram:
-                        if (l != null)
+                        if (NewHisDiagram != null)
                         {
                             // open the history
-                            l();
+                            NewHisDiagram();
                         }
                         break;
                     case ButtonFunction.Bardiagram:
-                        if (j != null)
+                        if (NewBarDiagram != null)
                         {
-                            j();
+                            NewBarDiagram();
                         }
                         break;
                     case ButtonFunction.Tablediagram:
-                        if (k != null)
+                        if (NewTableDiagram != null)
                         {
-                            k();
+                            NewTableDiagram();
                         }
                         break;
                     case ButtonFunction.EnDisMenu:

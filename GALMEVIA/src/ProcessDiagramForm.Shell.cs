@@ -32,12 +32,12 @@ namespace GALMEVIA
         private int UpdateRate = 1000;
 
         // Button functions, given by the main window
-        internal ApplicationSelected g;     // start another application
-        internal ProcessDiaSelected h;      // open another picture
-        internal LineDiaSelected i;         // open a line diagram
-        internal BarDiaSelected j;          // open a bar diagram
-        internal TableDiaSelected k;        // open a table diagram
-        internal HisDiaSelected l;          // open a history diagram
+        internal ApplicationSelected StartApplication;     // start another application
+        internal ProcessDiaSelected OpenProcessDiagram;    // open another picture
+        internal LineDiaSelected NewLineDiagram;           // open a line diagram
+        internal BarDiaSelected NewBarDiagram;             // open a bar diagram
+        internal TableDiaSelected NewTableDiagram;         // open a table diagram
+        internal HisDiaSelected NewHisDiagram;             // open a history diagram
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Timer CheckTimer;
