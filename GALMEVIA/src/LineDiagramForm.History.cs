@@ -123,7 +123,7 @@ namespace GALMEVIA
         /// Plots a whole table at once with the row time as X. Rows are processed in table order.
         /// The X axis scales itself only when bAutoXScale is true.
         /// </summary>
-        internal void DrawLineDiagramxxx(DataTable dT, bool bAutoXScale)
+        internal void DrawLineDiagramFromTable(DataTable dT, bool bAutoXScale)
         {
             string fieldName;
             DataRow dr;

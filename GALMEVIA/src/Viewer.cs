@@ -437,7 +437,7 @@ namespace GALMEVIA
 
         }
 
-        private void InitDiagramxx()
+        private void InitDiagramOld()
         {
             if (m_Subscription == null)
                 return;
