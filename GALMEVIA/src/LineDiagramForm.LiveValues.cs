@@ -315,10 +315,10 @@ namespace GALMEVIA
                 return;
             }
             int i;
-            double yPos, delta, dMax, dMin, doubleValue;
-            int bobr1, last, boolValue;
-            double bobr3, time, dNewMin, dNewMax;
-            int j, lastj, boolValuej, newValuej;
+            double xPos, delta, dMax, dMin, doubleValue;
+            int lastIndex, last, boolValue;
+            double doubleValuej, time, dNewMin, dNewMax;
+            int j, lastj, boolValuej, lastValuej;
             for (i = 0; i < this.LineChart.ChartGroups.Group0.ChartData.SeriesList.Count; i++)
             {
                 ChartInd = i;
@@ -327,14 +327,14 @@ namespace GALMEVIA
                 if ((value.ItemName == this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label) && (value.ResultID == Opc.ResultID.S_OK))
                 {
                     var t = value.Timestamp;
-                    yPos = t.ToOADate();
+                    xPos = t.ToOADate();
                     // When a sample lies past the right edge, the window keeps its width and jumps
                     // so the sample sits 10% of the width inside the edge. With a one-hour window
                     // and a sample at 12:00, Max becomes 12:06 and Min 11:06.
-                    if (yPos > this.LineChart.ChartArea.AxisX.Max)
+                    if (xPos > this.LineChart.ChartArea.AxisX.Max)
                     {
                         delta = this.LineChart.ChartArea.AxisX.Max - this.LineChart.ChartArea.AxisX.Min;
-                        dMax = yPos + (0.1 * delta);
+                        dMax = xPos + (0.1 * delta);
                         dMin = dMax - delta;
                         this.LineChart.ChartArea.AxisX.Max = dMax;
                         this.LineChart.ChartArea.AxisX.Min = dMin;
@@ -343,34 +343,34 @@ namespace GALMEVIA
                     // so the line breaks at this time.
                     if (NICEUTILS.CheckForDisplayingHole(value: value, bHoleIfError: m_HoleIfError))
                     {
-                        this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].X.Add(val: yPos);
+                        this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].X.Add(val: xPos);
                         this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y.Add(val: this.LineChart.ChartGroups.Group0.ChartData.Hole);
                     }
                     else if (((object)(value.Value)).GetType() != typeof(bool))
                     {
-                        var xx = this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i];
-                        xx.X.Add(val: yPos);
+                        var series = this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i];
+                        series.X.Add(val: xPos);
                         doubleValue = Convert.ToDouble(value: value.Value);
-                        xx.Y.Add(val: doubleValue);
+                        series.Y.Add(val: doubleValue);
                     }
                     else
                     {
                         // Booleans are plotted as 0 and 1.
                         boolValue = (bool)value.Value ? 1 : 0;
-                        bobr1 = this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y.Length - 1;
-                        if (bobr1 >= 0 && Convert.ToDouble(this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y[bobr1]) != Convert.ToDouble(this.LineChart.ChartGroups.Group0.ChartData.Hole))
+                        lastIndex = this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y.Length - 1;
+                        if (lastIndex >= 0 && Convert.ToDouble(this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y[lastIndex]) != Convert.ToDouble(this.LineChart.ChartGroups.Group0.ChartData.Hole))
                         {
-                            last = Convert.ToInt32(value: this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y[bobr1]);
+                            last = Convert.ToInt32(value: this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y[lastIndex]);
                             // When the state changes, an extra point with the old state is added
                             // at the new time. This makes the line a vertical step rather than a
                             // slope. Going from 0 to true adds (t, 0) and then (t, 1).
                             if (last != boolValue)
                             {
-                                this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].X.Add(val: yPos);
+                                this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].X.Add(val: xPos);
                                 this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y.Add(val: last);
                             }
                         }
-                        this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].X.Add(val: yPos);
+                        this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].X.Add(val: xPos);
                         this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y.Add(val: boolValue);
                     }
                     // Labels are padded to m_maxChar, the longest item name, so the "=" signs line
@@ -407,8 +407,8 @@ namespace GALMEVIA
                     else if (((object)(value.Value)).GetType() != typeof(bool))
                     {
                         this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].X.Add(val: time);
-                        bobr3 = Convert.ToDouble(value: value.Value);
-                        this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: bobr3);
+                        doubleValuej = Convert.ToDouble(value: value.Value);
+                        this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: doubleValuej);
                     }
                     else
                     {
@@ -416,11 +416,11 @@ namespace GALMEVIA
                         lastj = this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Length - 1;
                         if (lastj >= 0 && Convert.ToDouble(this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y[lastj]) != Convert.ToDouble(this.LineChart.ChartGroups.Group1.ChartData.Hole))
                         {
-                            newValuej = Convert.ToInt32(value: this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y[lastj]);
-                            if (newValuej != boolValuej)
+                            lastValuej = Convert.ToInt32(value: this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y[lastj]);
+                            if (lastValuej != boolValuej)
                             {
                                 this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].X.Add(val: time);
-                                this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: newValuej);
+                                this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: lastValuej);
                             }
                         }
                         this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].X.Add(val: time);
@@ -444,7 +444,7 @@ namespace GALMEVIA
             }
             int i;
             double yPos;
-            double bobr3;
+            double yPosj;
             for (i = 0; i < this.LineChart.ChartGroups.Group0.ChartData.SeriesList.Count; i++)
             {
                 ChartInd = i;
@@ -486,8 +486,8 @@ namespace GALMEVIA
                     break;
                 }
                 this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].X.Add(val: ((ItemValue)this.m_LastXResult).Value);
-                bobr3 = Convert.ToDouble(value: value.Value);
-                this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: bobr3);
+                yPosj = Convert.ToDouble(value: value.Value);
+                this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: yPosj);
                 strTemp = this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Label.PadRight(totalWidth: this.m_maxChar);
                 this.valueText[index: ChartInd] = strTemp + " = " + ((object)(value.Value)).ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
                 break;

@@ -467,9 +467,9 @@ namespace GALMEVIA
 												// The previous Y may be a hole marker that does not
 												// fit in an int. In that case, or when it is null,
 												// it counts as no change, so no step point is added.
-												double truncbreakdown = (double)Opc.Convert.ChangeType(LineChart.ChartGroups.Group0.ChartData.SeriesList[ChannelNo].Y[nPos], typeof(double));
+												double prevY = (double)Opc.Convert.ChangeType(LineChart.ChartGroups.Group0.ChartData.SeriesList[ChannelNo].Y[nPos], typeof(double));
 												var nrObj = LineChart.ChartGroups.Group0.ChartData.SeriesList[ChannelNo].Y[nPos];
-												if (nrObj == null || truncbreakdown > Int32.MaxValue)
+												if (nrObj == null || prevY > Int32.MaxValue)
 													nVal0 = nVal1;
 												else
 													nVal0 = Convert.ToInt32(LineChart.ChartGroups.Group0.ChartData.SeriesList[ChannelNo].Y[nPos]);
@@ -561,9 +561,9 @@ namespace GALMEVIA
 											int nVal0;
 											if (nPos >= 0)
 											{
-												double truncbreakdown = (double)Opc.Convert.ChangeType(LineChart.ChartGroups.Group1.ChartData.SeriesList[ChannelNo].Y[nPos], typeof(double));
+												double prevY = (double)Opc.Convert.ChangeType(LineChart.ChartGroups.Group1.ChartData.SeriesList[ChannelNo].Y[nPos], typeof(double));
 												var nrObj = LineChart.ChartGroups.Group1.ChartData.SeriesList[ChannelNo].Y[nPos];
-												if (nrObj == null || truncbreakdown > Int32.MaxValue)
+												if (nrObj == null || prevY > Int32.MaxValue)
 													nVal0 = nVal1;
 												else
 													nVal0 = Convert.ToInt32(LineChart.ChartGroups.Group1.ChartData.SeriesList[ChannelNo].Y[nPos]);

@@ -995,16 +995,16 @@ namespace GALMEVIA
                         wvalues[0].ItemPath = m_Subscription.Items[i].ItemName;
                         wvalues[0].ServerHandle = m_Subscription.Items[i].ServerHandle;
                         wvalues[0].Value = value;
-                        Opc.IdentifiedResult[] wrertn=m_Subscription.Write(wvalues);
+                        Opc.IdentifiedResult[] writeResults=m_Subscription.Write(wvalues);
 
                         // An empty result array is treated as a failure, just like a non-OK
                         // result.
-                        if (wrertn.Length < 1 || wrertn[0].ResultID != Opc.ResultID.S_OK)
+                        if (writeResults.Length < 1 || writeResults[0].ResultID != Opc.ResultID.S_OK)
                         {
                             string szError = m_Res.GetString("MSG_NOTWRITTEN");
-                            if (wrertn.Length > 0)
+                            if (writeResults.Length > 0)
                             {
-                                szError += "( " + wrertn[0].ResultID.ToString() + " )";
+                                szError += "( " + writeResults[0].ResultID.ToString() + " )";
                             }
                             DebugInfo.AddMessageToLogFile(
                                 1, "(NI-PG10) : " + szError);

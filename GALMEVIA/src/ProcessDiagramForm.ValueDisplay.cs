@@ -116,11 +116,11 @@ namespace GALMEVIA
             // shapes are invalidated and redrawn through pictureBox1 instead.
             Graphics graph = this.splitContainer1.Panel2.CreateGraphics();
             Rectangle visibleClientRectangle = this.splitContainer1.Panel2.ClientRectangle;
-            Color xxx = Color.Green;
+            Color newColor = Color.Green;
             // The AutoScrollPosition offsets are zero or negative while scrolled. They shift
             // figure coordinates into the visible client area; for example, scrolled 200 px down
             // gives a Height of -200.
-            Size ii = new Size(this.splitContainer1.Panel2.AutoScrollPosition);
+            Size scrolledOffset = new Size(this.splitContainer1.Panel2.AutoScrollPosition);
 
             try
             {
@@ -137,14 +137,14 @@ namespace GALMEVIA
                         if (iLine.ItemParam.Itemname == value.ItemName)
                         {
 
-                            xxx = GetColor(value, iLine.ItemParam);
+                            newColor = GetColor(value, iLine.ItemParam);
                             iLine.ItemParam.Value = value.Value;
                             // A line is repainted only when its alarm colour changes; a new value
                             // with the same colour just updates ItemParam.Value.
-                            if (xxx != iLine.Color)
+                            if (newColor != iLine.Color)
                             {
-                                iLine.Color = xxx;
-                                iLine.Paint(graph, visibleClientRectangle, ii, 1024, 1024, PaintMode.Standard);
+                                iLine.Color = newColor;
+                                iLine.Paint(graph, visibleClientRectangle, scrolledOffset, 1024, 1024, PaintMode.Standard);
                             }
                         }
 
@@ -167,7 +167,7 @@ namespace GALMEVIA
                             Region invalidationRegion = circle.DrawRegion;
 
                             // correction within AutoScroll arrea
-                            invalidationRegion.Translate(ii.Width, ii.Height);
+                            invalidationRegion.Translate(scrolledOffset.Width, scrolledOffset.Height);
                             this.pictureBox1.Invalidate(invalidationRegion);
                         }
                     }
@@ -185,7 +185,7 @@ namespace GALMEVIA
                             Region invalidationRegion = square.DrawRegion;
 
                             // correction within AutoScroll arrea
-                            invalidationRegion.Translate(ii.Width, ii.Height);
+                            invalidationRegion.Translate(scrolledOffset.Width, scrolledOffset.Height);
                             this.pictureBox1.Invalidate(invalidationRegion);
                         }
                     }
@@ -203,7 +203,7 @@ namespace GALMEVIA
                             Region invalidationRegion = triangle.DrawRegion;
 
                             // correction within AutoScroll arrea
-                            invalidationRegion.Translate(ii.Width, ii.Height);
+                            invalidationRegion.Translate(scrolledOffset.Width, scrolledOffset.Height);
                             this.pictureBox1.Invalidate(invalidationRegion);
                         }
                     }
@@ -221,7 +221,7 @@ namespace GALMEVIA
                             Region invalidationRegion = textout.DrawRegion;
 
                             // correction within AutoScroll arrea
-                            invalidationRegion.Translate(ii.Width, ii.Height);
+                            invalidationRegion.Translate(scrolledOffset.Width, scrolledOffset.Height);
                             this.pictureBox1.Invalidate(invalidationRegion);
                         }
                     }
@@ -231,9 +231,9 @@ namespace GALMEVIA
                         if (bardia.ItemParam.Itemname == value.ItemName)
                         {
 
-                            xxx = GetColor(value, bardia.ItemParam);
+                            newColor = GetColor(value, bardia.ItemParam);
                             bardia.ItemParam.Value = value.Value;
-                            bardia.BarColor = xxx;
+                            bardia.BarColor = newColor;
                             // The bar colour follows the same limit and quality rules as the other
                             // figures, through GetColor.
                             bardia.Value = value.Value;
