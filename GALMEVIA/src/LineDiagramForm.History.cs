@@ -83,13 +83,12 @@ namespace GALMEVIA
                         {
                             if (ItemName.CompareTo(LineChart.ChartGroups.Group0.ChartData.SeriesList[sLab].Label) == 0)
                             {
-                                int sLaboptimiert = sLab;
-                                if (sLaboptimiert >= 0 && sLaboptimiert < LineChart.ChartGroups.Group0.ChartData.SeriesList.Count)
+                                if (sLab >= 0 && sLab < LineChart.ChartGroups.Group0.ChartData.SeriesList.Count)
                                 {
                                     fieldName = "MeasValue" + (j + 1).ToString();
                                     YValue = Convert.ToDouble(dr[fieldName]);
-                                    LineChart.ChartGroups.Group0.ChartData.SeriesList[sLaboptimiert].X.Add(XValue);
-                                    LineChart.ChartGroups.Group0.ChartData.SeriesList[sLaboptimiert].Y.Add(YValue);
+                                    LineChart.ChartGroups.Group0.ChartData.SeriesList[sLab].X.Add(XValue);
+                                    LineChart.ChartGroups.Group0.ChartData.SeriesList[sLab].Y.Add(YValue);
                                 }
                             }
                         }
@@ -165,13 +164,12 @@ namespace GALMEVIA
                             {
                                 if (ItemName.CompareTo(LineChart.ChartGroups.Group0.ChartData.SeriesList[sLab].Label) == 0)
                                 {
-                                    int sLaboptimiert = sLab;
-                                    if (sLaboptimiert >= 0 && sLaboptimiert < LineChart.ChartGroups.Group0.ChartData.SeriesList.Count)
+                                    if (sLab >= 0 && sLab < LineChart.ChartGroups.Group0.ChartData.SeriesList.Count)
                                     {
                                         fieldName = "MeasValue" + (i + 1).ToString();
                                         YValue = Convert.ToDouble(dr[fieldName]);
-                                        LineChart.ChartGroups.Group0.ChartData.SeriesList[sLaboptimiert].X.Add(XValue);
-                                        LineChart.ChartGroups.Group0.ChartData.SeriesList[sLaboptimiert].Y.Add(YValue);
+                                        LineChart.ChartGroups.Group0.ChartData.SeriesList[sLab].X.Add(XValue);
+                                        LineChart.ChartGroups.Group0.ChartData.SeriesList[sLab].Y.Add(YValue);
                                     }
                                 }
                             }
@@ -209,8 +207,8 @@ namespace GALMEVIA
                 // The X axis is fixed to the requested period. Both values are OADates, so the
                 // axis spans whole and fractional days.
                 LineChart.ChartArea.AxisX.AnnoFormat = FormatEnum.LongTime;
-                double StartTimeMin = (double)m_StartTime.ToOADate();
-                double StartTimeMax = (double)m_EndTime.ToOADate();
+                double StartTimeMin = m_StartTime.ToOADate();
+                double StartTimeMax = m_EndTime.ToOADate();
                 LineChart.ChartArea.AxisX.Min = StartTimeMin;
                 LineChart.ChartArea.AxisX.Max = StartTimeMax;
 

@@ -326,8 +326,7 @@ namespace GALMEVIA
                 // is S_OK. Failed results add no point and leave the value text as it was.
                 if ((value.ItemName == this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label) && (value.ResultID == Opc.ResultID.S_OK))
                 {
-                    var t = value.Timestamp;
-                    xPos = t.ToOADate();
+                    xPos = value.Timestamp.ToOADate();
                     // When a sample lies past the right edge, the window keeps its width and jumps
                     // so the sample sits 10% of the width inside the edge. With a one-hour window
                     // and a sample at 12:00, Max becomes 12:06 and Min 11:06.
@@ -346,7 +345,7 @@ namespace GALMEVIA
                         this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].X.Add(val: xPos);
                         this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y.Add(val: this.LineChart.ChartGroups.Group0.ChartData.Hole);
                     }
-                    else if (((object)(value.Value)).GetType() != typeof(bool))
+                    else if (value.Value.GetType() != typeof(bool))
                     {
                         var series = this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i];
                         series.X.Add(val: xPos);
@@ -376,7 +375,7 @@ namespace GALMEVIA
                     // Labels are padded to m_maxChar, the longest item name, so the "=" signs line
                     // up across the value labels.
                     strTemp = this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label.PadRight(totalWidth: this.m_maxChar);
-                    this.valueText[index: ChartInd] = strTemp + " = " + ((object)(value.Value)).ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
+                    this.valueText[index: ChartInd] = strTemp + " = " + value.Value.ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
                 }
             }
             for (j = 0; j < this.LineChart.ChartGroups.Group1.ChartData.SeriesList.Count; j++)
@@ -386,8 +385,7 @@ namespace GALMEVIA
                 ChartInd = this.LineChart.ChartGroups.Group0.ChartData.SeriesList.Count + j;
                 if ((value.ItemName == this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Label) && (value.ResultID == Opc.ResultID.S_OK))
                 {
-                    var t = value.Timestamp;
-                    time = t.ToOADate();
+                    time = value.Timestamp.ToOADate();
                     if (time > this.LineChart.ChartArea.AxisX.Max)
                     {
                         // Same window shift as for group 0. dNewMin first holds the window width
@@ -404,7 +402,7 @@ namespace GALMEVIA
                         this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].X.Add(val: time);
                         this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: this.LineChart.ChartGroups.Group1.ChartData.Hole);
                     }
-                    else if (((object)(value.Value)).GetType() != typeof(bool))
+                    else if (value.Value.GetType() != typeof(bool))
                     {
                         this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].X.Add(val: time);
                         doubleValuej = Convert.ToDouble(value: value.Value);
@@ -427,7 +425,7 @@ namespace GALMEVIA
                         this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: boolValuej);
                     }
                     strTemp = this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Label.PadRight(totalWidth: this.m_maxChar);
-                    this.valueText[index: ChartInd] = strTemp + " = " + ((object)(value.Value)).ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
+                    this.valueText[index: ChartInd] = strTemp + " = " + value.Value.ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
                 }
             }
             this.CheckTimeLine();
@@ -462,7 +460,7 @@ namespace GALMEVIA
                 yPos = Convert.ToDouble(value: value.Value);
                 this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Y.Add(val: yPos);
                 strTemp = this.LineChart.ChartGroups.Group0.ChartData.SeriesList[i].Label.PadRight(totalWidth: this.m_maxChar);
-                this.valueText[index: ChartInd] = strTemp + " = " + ((object)(value.Value)).ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
+                this.valueText[index: ChartInd] = strTemp + " = " + value.Value.ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
                 if (value.ItemName == this.m_Y_Item)
                 {
                     this.m_LastYResult = value;
@@ -489,7 +487,7 @@ namespace GALMEVIA
                 yPosj = Convert.ToDouble(value: value.Value);
                 this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Y.Add(val: yPosj);
                 strTemp = this.LineChart.ChartGroups.Group1.ChartData.SeriesList[j].Label.PadRight(totalWidth: this.m_maxChar);
-                this.valueText[index: ChartInd] = strTemp + " = " + ((object)(value.Value)).ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
+                this.valueText[index: ChartInd] = strTemp + " = " + value.Value.ToString() + "   " + (value.TimestampSpecified ? value.Timestamp.ToString() : "");
                 break;
             }
             this.CheckTimeLine();

@@ -868,8 +868,7 @@ namespace GALMEVIA
         {
             if (Size <= 1)
                 Size = 1;
-            Font fon = new Font(Name, Size, Style);
-            return fon;
+            return new Font(Name, Size, Style);
            
         }
     }

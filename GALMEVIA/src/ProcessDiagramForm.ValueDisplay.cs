@@ -814,8 +814,7 @@ namespace GALMEVIA
                 // A limit bit takes precedence over quality, so an uncertain value that also has a
                 // limit set still shows the limit colour.
                 case limitBits.high:
-                    Opc.Da.Quality rButton = value.Quality;
-                    if ((rButton.VendorBits & 16) == 16)
+                    if ((value.Quality.VendorBits & 16) == 16)
                         return param.HiHiColor;
                     else
                         return param.HiColor;
