@@ -56,7 +56,7 @@ namespace GALMEVIA
 					if (!result.ResultID.Succeeded())
 					{
 						string ErrorMsg = result.ItemName + " : " + OPCUTILS.GetErrorText(result.ResultID, subscription);
-						DebugInfo.AddMessageToLogFile((short)1, ErrorMsg);
+						DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, ErrorMsg);
 						MessageBox.Show(ErrorMsg, m_Res.GetString("ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 				}
@@ -71,7 +71,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-				DebugInfo.AddMessageToLogFile((short)1, "(NI-BD1) Exception: " + ex.Message);
+				DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-BD1) Exception: " + ex.Message);
 				MessageBox.Show(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			return false;
@@ -183,7 +183,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-				DebugInfo.AddMessageToLogFile((short)1, "(NI-BD2) Exception: " + ex.Message);
+				DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-BD2) Exception: " + ex.Message);
 			}
 		}
 
@@ -250,7 +250,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-				DebugInfo.AddMessageToLogFile((short)1, "(NI-BD3) Exception: " + ex.Message);
+				DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-BD3) Exception: " + ex.Message);
 			}
 		}
 	}
