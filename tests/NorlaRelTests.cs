@@ -140,15 +140,15 @@ namespace Tests
             Assert.True(h25 > 0 && h75 > 2.5 * h25 && h75 < 3.5 * h25, h25 + " / " + h75);
 
             var trend = new LineDia(TL, 300, 200) { ItemParam1 = new[] { new LineItemparam { Itemname = "Tank1.Level" } } }.Clone();
-            var pane = trend.BarChart.GraphPane;
+            var pane = trend.LineChart.GraphPane;
             var curve = (ZedGraph.LineItem)pane.CurveList[0];
             double t0 = pane.XAxis.Scale.Min, step = (pane.XAxis.Scale.Max - t0) / 10;
             for (int i = 0; i <= 10; i++) curve.AddPoint(t0 + i * step, 10 + 8 * i);
             Assert.Equal(12, curve.NPts);
             trend.Paint(Graphics.FromImage(new Bitmap(1, 1)), Clip, Size.Empty, 4000, 4000, PaintMode.Standard);
-            trend.BarChart.AxisChange();
+            trend.LineChart.AxisChange();
             // a copy draws its curves in the default green (the copy keeps no LineColor)
-            var r = Inked(Control(trend.BarChart), c => c.G > 100 && c.R < 60 && c.B < 60);
+            var r = Inked(Control(trend.LineChart), c => c.G > 100 && c.R < 60 && c.B < 60);
             Assert.True(r.Width > 150 && r.Height > 80, r.ToString());
 
             var table = new TableDiaClass(TL, 300, 120) { Items = new[] { new ITEMANDPID { ItemName = "Tank1.Level", Pid = 1 }, new ITEMANDPID { ItemName = "Tank2.Level", Pid = 2 } } }.Clone();
@@ -265,7 +265,7 @@ namespace Tests
             var trend = new LineDia1His(TL, 300, 200) { ItemParam1 = new[] { new HisLineItemparam { Itemname = "Tank1.Level", PID = 3 } }, ItemParam2 = new HisLineItemparam[0] }.Clone();
             Assert.True(trend.InitHistoryOutput(t0, t0.AddHours(2), new Server(), new TordeVel.PELRAVELResources("en"), "en", cfg, pids));
             Until(() => trend.HisReadIsDone);
-            var pts = trend.BarChart.GraphPane.CurveList[0].Points;
+            var pts = trend.LineChart.GraphPane.CurveList[0].Points;
             // after the curve's placeholder point, the day file's values at their times
             Assert.Equal(new[] { 20.0, 30.0, 40.0 }, Enumerable.Range(1, pts.Count - 1).Select(i => pts[i].Y));
             Assert.Equal(t0.AddSeconds(2).ToOADate(), pts[3].X, 6);

@@ -281,24 +281,24 @@ namespace GALMEVIA
                     else if (figure is LineDiaClass)
                     {
                         NorlaRel.LineDiaClass linedia = figure as LineDiaClass;
-                        CheckValuesForLineC1Displaying(value, linedia.BarChart);
+                        CheckValuesForLineC1Displaying(value, linedia.LineChart);
                     }
                     else if (figure is LineDia)
                     {
                         NorlaRel.LineDia linedia = figure as LineDia;
-                        CheckValuesForLinePELRAVELDisplaying(value, linedia.BarChart);
+                        CheckValuesForLinePELRAVELDisplaying(value, linedia.LineChart);
                     }
                     else if (figure is LineDia2His)
                     {
                         NorlaRel.LineDia2His linedia = figure as LineDia2His;
                         // Historical trends only accept live values once their history read has
                         // finished, so live points are not mixed into the history load.
-                        if (linedia.HisReadIsDone) CheckValuesForLineC1Displaying(value, linedia.BarChart);
+                        if (linedia.HisReadIsDone) CheckValuesForLineC1Displaying(value, linedia.LineChart);
                     }
                     else if (figure is LineDia1His)
                     {
                         NorlaRel.LineDia1His linedia = figure as LineDia1His;
-                        if (linedia.HisReadIsDone) CheckValuesForLinePELRAVELDisplaying(value, linedia.BarChart);
+                        if (linedia.HisReadIsDone) CheckValuesForLinePELRAVELDisplaying(value, linedia.LineChart);
                     }
                     else if (figure is TableDiaClass)
                     {

@@ -355,7 +355,7 @@ namespace GALMEVIA
 
                   CheckPictureBoxSize(linediaC1.Location, linediaC1.Height, linediaC1.Width);
 
-                  pictureBox1.Controls.Add(linediaC1.BarChart);
+                  pictureBox1.Controls.Add(linediaC1.LineChart);
 
                   SetLineDiaC1Events(linediaC1);
                 }
@@ -444,7 +444,7 @@ namespace GALMEVIA
 
                   // Anchor is copied onto the chart control itself, because the control keeps its
                   // own anchor apart from Anchor0.
-                  His_Line.BarChart.Anchor = linediaC1.BarChart.Anchor;
+                  His_Line.LineChart.Anchor = linediaC1.LineChart.Anchor;
 
                   // Called only after every property and both item arrays are set, since
                   // initialisation reads them.
@@ -457,7 +457,7 @@ namespace GALMEVIA
 
                   CheckPictureBoxSize(His_Line.Location, His_Line.Height, His_Line.Width);
 
-                  pictureBox1.Controls.Add(His_Line.BarChart);
+                  pictureBox1.Controls.Add(His_Line.LineChart);
 
                   SetLineDiaEvents(His_Line);
                 }
@@ -494,7 +494,7 @@ namespace GALMEVIA
 
                   CheckPictureBoxSize(linedia.Location, linedia.Height, linedia.Width);
 
-                  pictureBox1.Controls.Add(linedia.BarChart);
+                  pictureBox1.Controls.Add(linedia.LineChart);
 
                   SetLineDiaEvents(linedia);
                 }
@@ -573,7 +573,7 @@ namespace GALMEVIA
                     His_Line.ItemParam2 = new HisLineItemparam[0];
                   }
 
-                  His_Line.BarChart.Anchor = linedia.BarChart.Anchor;
+                  His_Line.LineChart.Anchor = linedia.LineChart.Anchor;
 
                   His_Line.InitParameters();
 
@@ -582,7 +582,7 @@ namespace GALMEVIA
 
                   CheckPictureBoxSize(His_Line.Location, His_Line.Height, His_Line.Width);
 
-                  pictureBox1.Controls.Add(His_Line.BarChart);
+                  pictureBox1.Controls.Add(His_Line.LineChart);
 
                   SetLineDiaEvents(His_Line);
                 }
@@ -614,7 +614,7 @@ namespace GALMEVIA
 
                 CheckPictureBoxSize(hisline1.Location, hisline1.Height, hisline1.Width);
 
-                pictureBox1.Controls.Add(hisline1.BarChart);
+                pictureBox1.Controls.Add(hisline1.LineChart);
 
                 SetLineDiaEvents(hisline1);
 
@@ -643,7 +643,7 @@ namespace GALMEVIA
 
                 CheckPictureBoxSize(hisline.Location, hisline.Height, hisline.Width);
 
-                pictureBox1.Controls.Add(hisline.BarChart);
+                pictureBox1.Controls.Add(hisline.LineChart);
 
                 SetLineDiaEvents(hisline);
 

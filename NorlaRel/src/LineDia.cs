@@ -173,10 +173,10 @@ namespace NorlaRel
             HighEU = rhs.HighEU;
             HighEU2 = rhs.HighEU2;
             WithHistory = rhs.WithHistory;
-            this.BarChart.Font = rhs.BarChart.Font;
+            this.LineChart.Font = rhs.LineChart.Font;
             // The pane is cloned first, but SetBarChartParameter below clears its curves and
             // rebuilds them from the copied item lists.
-            BarChart.GraphPane = rhs.BarChart.GraphPane.Clone();
+            LineChart.GraphPane = rhs.LineChart.GraphPane.Clone();
 
             if (rhs.m_Itemparam1 != null)
             {
@@ -751,7 +751,7 @@ namespace NorlaRel
         }
 
         [Browsable(false)]
-        public ZedGraphControl BarChart
+        public ZedGraphControl LineChart
         {
             get { return m_Linechart; }
         }

@@ -174,10 +174,10 @@ namespace NorlaRel
             this.LastEndTime = rhs.LastEndTime;
             this.LastStartTime = rhs.LastStartTime;
 
-            this.BarChart.Font = rhs.BarChart.Font;
+            this.LineChart.Font = rhs.LineChart.Font;
             // The graph pane is cloned. SetBarChartParameter then clears and rebuilds its curves
             // from the copied item parameters.
-            this.BarChart.GraphPane = rhs.BarChart.GraphPane.Clone();
+            this.LineChart.GraphPane = rhs.LineChart.GraphPane.Clone();
 
             if (rhs.m_Itemparam1 != null)
             {
@@ -1638,7 +1638,7 @@ namespace NorlaRel
 
 
         [Browsable(false)]
-        public ZedGraphControl BarChart
+        public ZedGraphControl LineChart
         {
             get { return m_Linechart; }
         }

@@ -211,11 +211,11 @@ namespace NorlaRel
 			LastEndTime = rhs.LastEndTime;
 			LastStartTime = rhs.LastStartTime;
 
-			this.BarChart.Font = rhs.BarChart.Font;
-			this.BarChart.Footer.Compass = rhs.BarChart.Footer.Compass;
-			this.BarChart.Footer.Text = rhs.BarChart.Footer.Text;
-			this.BarChart.Header.Compass = rhs.BarChart.Header.Compass;
-			this.BarChart.Header.Text = rhs.BarChart.Header.Text;
+			this.LineChart.Font = rhs.LineChart.Font;
+			this.LineChart.Footer.Compass = rhs.LineChart.Footer.Compass;
+			this.LineChart.Footer.Text = rhs.LineChart.Footer.Text;
+			this.LineChart.Header.Compass = rhs.LineChart.Header.Compass;
+			this.LineChart.Header.Text = rhs.LineChart.Header.Text;
 
 			this.m_Itemparam1 = new HisLineItemparam[rhs.m_Itemparam1.Length];
 			// A source without a right item array leaves m_Itemparam2 null in the copy.
@@ -1540,7 +1540,7 @@ namespace NorlaRel
 		}
 
 		[Browsable(false)] 
-		public C1.Win.C1Chart.C1Chart BarChart
+		public C1.Win.C1Chart.C1Chart LineChart
 		{
 			get{return m_Linechart;}
 		}

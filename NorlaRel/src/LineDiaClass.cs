@@ -154,11 +154,11 @@ namespace NorlaRel
             this.Header = rhs.Header;
 
             this.ForeColor = rhs.ForeColor;
-            this.BarChart.Font = rhs.BarChart.Font;
-            this.BarChart.Footer.Compass = rhs.BarChart.Footer.Compass;
-            this.BarChart.Footer.Text = rhs.BarChart.Footer.Text;
-            this.BarChart.Header.Compass = rhs.BarChart.Header.Compass;
-            this.BarChart.Header.Text = rhs.BarChart.Header.Text;
+            this.LineChart.Font = rhs.LineChart.Font;
+            this.LineChart.Footer.Compass = rhs.LineChart.Footer.Compass;
+            this.LineChart.Footer.Text = rhs.LineChart.Footer.Text;
+            this.LineChart.Header.Compass = rhs.LineChart.Header.Compass;
+            this.LineChart.Header.Text = rhs.LineChart.Header.Text;
 
             // Null item lists are kept as null rather than replaced with empty arrays, because
             // null hides the matching axis and saves as NoOfItems 0.
@@ -1534,7 +1534,7 @@ namespace NorlaRel
         }
 
         [Browsable(false)]
-        public C1.Win.C1Chart.C1Chart BarChart
+        public C1.Win.C1Chart.C1Chart LineChart
         {
             get
             {
