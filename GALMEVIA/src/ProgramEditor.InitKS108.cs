@@ -192,8 +192,8 @@ namespace GALMEVIA
                     SpurenKS108.Name = szProgName;
                     if (!ProgramComboBox.Items.Contains(szProgName))
                       ProgramComboBox.Items.Add(szProgName);
-                    // Recipe numbers are shown with three digits, so 7 becomes "007". Lines 285
-                    // and 295 use the same format to find the entry again.
+                    // Recipe numbers are shown with three digits, so 7 becomes "007". The
+                    // lookups below use the same format to find the entry again.
                     string rn = DBUTILS.GetDbValue((short)1, "RezeptNr", row).ToString("000");
                     if (!PNrComboBox.Items.Contains(rn))
                       PNrComboBox.Items.Add(rn);
