@@ -23,19 +23,19 @@ namespace GALMEVIA
                     int index = 0;
                     while (index < outData.Rows.Count)
                     {
-                        string str4 = null;
+                        string entry = null;
                         row = outData.Rows[index];
                         // The name column is looked up by the row's position, and rows without a
                         // name are skipped.
-                        string str5 = DBUTILS.GetDbValue("Programmer" + index.ToString(), "Name", row);
-                        if (!string.IsNullOrEmpty(str5))
+                        string name = DBUTILS.GetDbValue("Programmer" + index.ToString(), "Name", row);
+                        if (!string.IsNullOrEmpty(name))
                         {
-                            str4 = str5;
+                            entry = name;
                             short dbValue = DBUTILS.GetDbValue((short) 1, "Nr_Progs", row);
                             string path = DBUTILS.GetDbValue("", "Directory", row);
                             string fileName = DBUTILS.GetDbValue("", "DBFile", row);
-                            string str8 = DBUTILS.GetDbValue("", "Device", row);
-                            str4 = str5 + ";" + str8;
+                            string device = DBUTILS.GetDbValue("", "Device", row);
+                            entry = name + ";" + device;
                             if (fileName != null)
                             {
                                 fileName = fileName.Trim();
@@ -70,21 +70,21 @@ namespace GALMEVIA
                             // Segment 0 appears once per program, so this yields one entry per
                             // program, ordered by name and number.
                             cmdText = "SELECT * FROM Segmente350x WHERE SegmentNr = 0 ORDER BY ProgName,ProgNr";
-                            DataTable table2 = null;
-                            if (access.GetDataTable(ref table2, cmdText, "Segmente350x") && (table2 != null))
+                            DataTable progTable = null;
+                            if (access.GetDataTable(ref progTable, cmdText, "Segmente350x") && (progTable != null))
                             {
-                                int num5 = 0;
-                                while (num5 < table2.Rows.Count)
+                                int progIndex = 0;
+                                while (progIndex < progTable.Rows.Count)
                                 {
-                                    row = table2.Rows[num5];
+                                    row = progTable.Rows[progIndex];
                                     progName = DBUTILS.GetDbValue(progName, "ProgName", row);
-                                    int num6 = DBUTILS.GetDbValue(0, "ProgNr", row);
+                                    int progNr = DBUTILS.GetDbValue(0, "ProgNr", row);
                                     progName = progName.Trim();
-                                    str4 = str5 + ";" + str8 + ";" + progName + ";" + num6.ToString();
-                                    str4 = str8 + ";" + str5 + ";" + progName;
+                                    entry = name + ";" + device + ";" + progName + ";" + progNr.ToString();
+                                    entry = device + ";" + name + ";" + progName;
                                     // Entries take the form "Device;Name;ProgName".
-                                    retList.Add(str4);
-                                    num5++;
+                                    retList.Add(entry);
+                                    progIndex++;
                                 }
                             }
                             if (access != null)
@@ -148,8 +148,8 @@ namespace GALMEVIA
         {
             string str;
             int result = -32000;
-            int num2 = 0;
-            int num3 = 0;
+            int minutePart = 0;
+            int secondPart = 0;
             try
             {
                 if ((objTime == null) || (objTime.GetType() != typeof(string)))
@@ -180,40 +180,40 @@ namespace GALMEVIA
                 }
                 if (string.IsNullOrEmpty(strArray[1].Trim()))
                 {
-                    num2 = 0;
+                    minutePart = 0;
                 }
                 else
                 {
-                    num2 = Convert.ToInt32(strArray[1]) * 60;
+                    minutePart = Convert.ToInt32(strArray[1]) * 60;
                 }
                 if (string.IsNullOrEmpty(strArray[2].Trim()))
                 {
-                    num3 = 0;
+                    secondPart = 0;
                 }
                 else
                 {
-                    num3 = Convert.ToInt32(strArray[2]);
+                    secondPart = Convert.ToInt32(strArray[2]);
                 }
                 // A timeUnits value other than 1 or 2 keeps this first cap.
-                int num4 = 0xccc;
+                int maxTime = 0xccc;
                 if (timeUnits == 0)
                 {
-                    num4 = 0xccc;
+                    maxTime = 0xccc;
                 }
                 else if (timeUnits == 1)
                 {
-                    num4 = 196602;
+                    maxTime = 196602;
                 }
                 else if (timeUnits == 2)
                 {
-                    num4 = 11796120;
+                    maxTime = 11796120;
                 }
                 // Only the upper bound is clamped.
-                if ((result + num2) + num3 > num4)
+                if ((result + minutePart) + secondPart > maxTime)
                 {
-                    return num4;
+                    return maxTime;
                 }
-                return ((result + num2) + num3);
+                return ((result + minutePart) + secondPart);
             }
             catch (Exception exception)
             {
