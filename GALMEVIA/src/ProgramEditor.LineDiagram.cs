@@ -351,7 +351,7 @@ namespace GALMEVIA
 
 							int k;
 							double xVal, yVal;
-							double xnext, ynext, interval;
+							double xPrev, yPrev, yAtCursor;
 							int len_xData = xData.Length;
 							for (k = 0; k < len_xData; k++)
 							{
@@ -381,24 +381,24 @@ namespace GALMEVIA
 								}
 								else if (xVal > val && k > 0)
 								{
-									xnext = xData[k - 1];
-									ynext = yData[k - 1];
+									xPrev = xData[k - 1];
+									yPrev = yData[k - 1];
 									// This interpolates linearly between the previous sample and
 									// the first sample past the cursor. A cursor at 15 between
 									// (10, 2) and (20, 4) gives 3. A cursor before the first
 									// sample matches no point, and that series is left out of the
 									// text.
-									interval = (yVal - ynext) * (val - xnext) / (xVal - xnext) + ynext;
-									if (interval == Double.NaN) interval = 0.0;
-									if (interval > (double)j)
-										interval = 1.0;
+									yAtCursor = (yVal - yPrev) * (val - xPrev) / (xVal - xPrev) + yPrev;
+									if (yAtCursor == Double.NaN) yAtCursor = 0.0;
+									if (yAtCursor > (double)j)
+										yAtCursor = 1.0;
 									else
-										interval = 0.0;
+										yAtCursor = 0.0;
 
 									if (count % 4 == 0)
-										text = text + "\n" + label + " = " + interval.ToString("0");
+										text = text + "\n" + label + " = " + yAtCursor.ToString("0");
 									else
-										text = text + "    " + label + " = " + interval.ToString("0");
+										text = text + "    " + label + " = " + yAtCursor.ToString("0");
 									count++;
 									dtLineMoved = DateTime.Now;
 									break;
@@ -535,10 +535,10 @@ namespace GALMEVIA
 				// 5400 s ends 0.0625 days later. Above 86400 s (for example 90000 s, or 1.04
 				// days), the day number is shown. Both charts get the same range.
 				DateTime DTRef = new DateTime(2006, 1, 1);
-				double maxval = DTRef.ToOADate();
+				double start = DTRef.ToOADate();
 				double diff = LongestTrackTime / 86400.0;
 				double end = DTRef.AddSeconds((double)((double)LongestTrackTime)).ToOADate();
-				c1Chart1.ChartArea.AxisX.Min = maxval;
+				c1Chart1.ChartArea.AxisX.Min = start;
 				c1Chart1.ChartArea.AxisX.Max = end;
 				c1Chart1.ChartArea.AxisX.AnnoFormat = FormatEnum.DateManual;
 				if (diff > 1.0)
@@ -547,10 +547,10 @@ namespace GALMEVIA
 					c1Chart1.ChartArea.AxisX.AnnoFormatString = "HH:mm:ss";
 
 				DTRef = new DateTime(2006, 1, 1);
-				maxval = DTRef.ToOADate();
+				start = DTRef.ToOADate();
 				diff = LongestTrackTime / 86400.0;
 				end = DTRef.AddSeconds((double)((double)LongestTrackTime)).ToOADate();
-				c1Chart2.ChartArea.AxisX.Min = maxval;
+				c1Chart2.ChartArea.AxisX.Min = start;
 				c1Chart2.ChartArea.AxisX.Max = end;
 				c1Chart2.ChartArea.AxisX.AnnoFormat = FormatEnum.DateManual;
 				if (diff > 1.0)
