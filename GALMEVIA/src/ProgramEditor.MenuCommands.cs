@@ -115,10 +115,10 @@ namespace GALMEVIA
 			// although the value is 1000 minutes and 30 seconds.
 			if (i > 999)
 				i = 999;
-			string szSeconds = i.ToString("000") + ":";
+			string szTime = i.ToString("000") + ":";
 			i = nTime % 60;
-			szSeconds += i.ToString("00");
-			return szSeconds;
+			szTime += i.ToString("00");
+			return szTime;
 			
 		}
 		// = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = =
@@ -136,12 +136,12 @@ namespace GALMEVIA
 			// from nTime.
 			if (i > 999)
 				i = 999;
-			string szSeconds = i.ToString("000") + ":";
+			string szTime = i.ToString("000") + ":";
 			i = (nTime % 3600)/60;
-			szSeconds += i.ToString("00") + ":";
+			szTime += i.ToString("00") + ":";
 			i = nTime %60;
-			szSeconds += i.ToString("00");
-			return szSeconds;
+			szTime += i.ToString("00");
+			return szTime;
 			
 		}
 		// = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = =
@@ -156,10 +156,10 @@ namespace GALMEVIA
 			i = nTime / 60;
 			if (i > 1800000)
 				i = 1800000;
-			string szSeconds = i.ToString("0000") + ":";
+			string szTime = i.ToString("0000") + ":";
 			i = nTime % 60;
-			szSeconds += i.ToString("00");
-			return szSeconds;
+			szTime += i.ToString("00");
+			return szTime;
 			
 		}
 		// = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = =
@@ -173,12 +173,12 @@ namespace GALMEVIA
 			i = nTime / 3600;
 			if (i > 35996400)
 				i = 35996400;
-			string szSeconds = i.ToString("0000") + ":";
+			string szTime = i.ToString("0000") + ":";
 			i = (nTime % 3600)/60;
-			szSeconds += i.ToString("00") + ":";
+			szTime += i.ToString("00") + ":";
 			i = nTime % 60;
-			szSeconds += i.ToString("00");
-			return szSeconds;
+			szTime += i.ToString("00");
+			return szTime;
 			
 		}
 		// = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = = =
@@ -189,7 +189,7 @@ namespace GALMEVIA
 			// Non-strings, empty text, the placeholder and anything Convert rejects all return
 			// -32000, so callers see one unset value. Example: "062:05" gives 62*60+5 = 3725.
 			int i = -32000;
-			int s = 0, ms = 0;
+			int min = 0, sec = 0;
 			try
 			{
 				if (objTime == null || objTime.GetType() != typeof(string))
@@ -209,9 +209,9 @@ namespace GALMEVIA
 
 				// Parts after the second are ignored, and seconds are not range-checked, so
 				// "001:75" gives 135.
-				s = Convert.ToInt32(Parts[0])*60;
-				ms = Convert.ToInt32(Parts[1]);
-				i = s + ms;
+				min = Convert.ToInt32(Parts[0])*60;
+				sec = Convert.ToInt32(Parts[1]);
+				i = min + sec;
 			}
 			catch (Exception ex)
 			{
@@ -227,7 +227,7 @@ namespace GALMEVIA
 			// Parses HHH:MM:SS into seconds, as the inverse of timeString(int), and returns -32000
 			// for anything it cannot parse. Example: "001:02:05" gives 3600+120+5 = 3725.
 			int i = -32000;
-			int ms = 0, s = 0, h = 0;
+			int sec = 0, min = 0, h = 0;
 			try
 			{
 				if (objTime == null || objTime.GetType() != typeof(string))
@@ -249,15 +249,15 @@ namespace GALMEVIA
 				else
 					h = Convert.ToInt32(Parts[0]) * 3600;
 				if (String.IsNullOrEmpty(Parts[1].Trim()))
-					s = 0;
+					min = 0;
 				else
-					s = Convert.ToInt32(Parts[1]) * 60;
+					min = Convert.ToInt32(Parts[1]) * 60;
 				if (String.IsNullOrEmpty(Parts[2].Trim()))
-					ms = 0;
+					sec = 0;
 				else
-					ms = Convert.ToInt32(Parts[2]);
+					sec = Convert.ToInt32(Parts[2]);
 
-				i = h + s + ms;
+				i = h + min + sec;
 			}
 			catch (Exception ex)
 			{
@@ -567,11 +567,11 @@ namespace GALMEVIA
 				string szProgrammer = (string)ProgrammerComboBox.Items[ProgrammerComboBox.SelectedIndex];
 
 				NewProgram npDlg = new NewProgram(m_CultureString);
-				int nDouble = ProgramComboBox.Items.Count;
+				int nProgCount = ProgramComboBox.Items.Count;
 				if (ProgramComboBox.SelectedIndex >= 0)
 					npDlg.progNameTB.Text = ProgramComboBox.Items[ProgramComboBox.SelectedIndex].ToString();
 				else
-					npDlg.progNameTB.Text = "ProgNo" + nDouble.ToString("000");
+					npDlg.progNameTB.Text = "ProgNo" + nProgCount.ToString("000");
 				npDlg.label1.Visible = false;
 				npDlg.label2.Visible = false;
 				npDlg.NoSegmComboBox.Visible = false;
@@ -666,11 +666,11 @@ namespace GALMEVIA
 			if(m_ProgType == PROGRAMMERTYPE.KS108)
 			{//KS108
 				NewProgram npDlg = new NewProgram(m_CultureString);
-				int nDouble = ProgramComboBox.Items.Count;
+				int nProgCount = ProgramComboBox.Items.Count;
 				if (ProgramComboBox.SelectedIndex >= 0)				
 					npDlg.progNameTB.Text = ProgramComboBox.Items[ProgramComboBox.SelectedIndex].ToString();
 				else
-					npDlg.progNameTB.Text = "RezeptNr" + nDouble.ToString("000");
+					npDlg.progNameTB.Text = "RezeptNr" + nProgCount.ToString("000");
 				// KS108 names are limited to 40 characters, while the other families allow 50.
 				npDlg.progNameTB.MaxLength = 40;
 				npDlg.RezeptNrComboBox.Items.Clear();
@@ -742,8 +742,8 @@ namespace GALMEVIA
 			else if (m_ProgType == PROGRAMMERTYPE.ETH350x)
 			{//ETH
 				NewProgram npDlg = new NewProgram(m_CultureString);
-				int nDouble = ProgramComboBox.Items.Count;
-				npDlg.progNameTB.Text = "ProgNo" + nDouble.ToString("000");
+				int nProgCount = ProgramComboBox.Items.Count;
+				npDlg.progNameTB.Text = "ProgNo" + nProgCount.ToString("000");
 				npDlg.progNameTB.MaxLength = 50;
 				npDlg.RezeptNrComboBox.Visible = false;
 				npDlg.labelRezeptNr.Visible = false;
@@ -789,8 +789,8 @@ namespace GALMEVIA
 			else
 			{//ISO1745
 				NewProgram npDlg = new NewProgram(m_CultureString);
-				int nDouble = ProgramComboBox.Items.Count;
-				npDlg.progNameTB.Text = "ProgNo" + nDouble.ToString("000");
+				int nProgCount = ProgramComboBox.Items.Count;
+				npDlg.progNameTB.Text = "ProgNo" + nProgCount.ToString("000");
 				npDlg.progNameTB.MaxLength = 50;
 				npDlg.RezeptNrComboBox.Visible = false;
 				npDlg.labelRezeptNr.Visible = false;
