@@ -215,7 +215,7 @@ namespace GALMEVIA
 							// afterwards. The grids are always read first, so unsaved edits go
 							// into the renamed recipe.
 							ReadEditorGridKS108();
-							DeleteOldKS1008Prog();
+							DeleteOldKS108Prog();
 
 							SaveKS108ToDatabase(szNewName, nPNr);
                             InitProgramEditor(szNewName, szProgrammer, nPNr, true, false);

@@ -901,14 +901,14 @@ namespace GALMEVIA
         }
 
         //********************************************************
-        // Named method:DeleteOldKS1008Prog
+        // Named method:DeleteOldKS108Prog
         // Class:ProgramEditor
         /// <summary>
         /// Tabellen löschen
         /// </summary>
         //********************************************************
 
-        private void DeleteOldKS1008Prog()
+        private void DeleteOldKS108Prog()
         {
             try
             {
