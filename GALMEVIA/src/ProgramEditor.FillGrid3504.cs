@@ -31,13 +31,13 @@ namespace GALMEVIA
 				MySpecCells = c1FG.GetCellRange(2, iOffset + 4, c1FG.Rows.Count - 1, iOffset + 4);
 				MySpecCells.Style = c1FG.Styles["CENTERALIGN"];
 
-				System.Boolean bAnyHold = false;
+				System.Boolean bEndReached = false;
 
 				// Segment i is shown in grid row i + 2; rows 0 and 1 never hold segments.
 				for (i = 0; i < SegmSpuren3504.Length; i++)
 				{
 					// der erste Segment ist allways valid
-					if (bAnyHold == false || i == 0)
+					if (bEndReached == false || i == 0)
 					{
 						// Segment 0 skips the type handling and only gets its targets written.
 						// This is why every case below may read segment i - 1, and the first row
@@ -401,7 +401,7 @@ namespace GALMEVIA
 										}
 									}
 
-									bAnyHold = true;
+									bEndReached = true;
 
 									break;
 							}
