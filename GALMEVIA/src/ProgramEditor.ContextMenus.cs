@@ -476,12 +476,12 @@ namespace GALMEVIA
 
 					szSeriesLabel = c1Chart1.ChartGroups[grpNo].ChartData[nSeries].Label;
 
-					double maxX = c1Chart1.ChartArea.AxisX.Max - c1Chart1.ChartArea.AxisX.Min;
+					double spanX = c1Chart1.ChartArea.AxisX.Max - c1Chart1.ChartArea.AxisX.Min;
 
 					// X values are OLE Automation dates counted in days, so a visible span above
 					// 1.0 covers more than one day and the day number is shown as well. A span of
 					// 0.5 (12 hours) shows only HH:mm:ss.
-					if(maxX>1.0)
+					if(spanX>1.0)
 						szSeriesLabel += "\n" + DateTime.FromOADate(xVal).ToString("d HH:mm:ss");
 					else
 						szSeriesLabel += "\n" + DateTime.FromOADate(xVal).ToString("HH:mm:ss");
@@ -505,9 +505,9 @@ namespace GALMEVIA
 
 					// Chart 1's X span is used here as well; it matches chart 2's because zooms
 					// are applied to both.
-					double maxX = c1Chart1.ChartArea.AxisX.Max - c1Chart1.ChartArea.AxisX.Min;
+					double spanX = c1Chart1.ChartArea.AxisX.Max - c1Chart1.ChartArea.AxisX.Min;
 
-					if(maxX>1.0)
+					if(spanX>1.0)
 						szSeriesLabel += "\n" + DateTime.FromOADate(xVal).ToString("d HH:mm:ss");
 					else
 						szSeriesLabel += "\n" + DateTime.FromOADate(xVal).ToString("HH:mm:ss");
@@ -706,7 +706,7 @@ namespace GALMEVIA
 		private void GetProgrammerGroups(TordeVel.DatabaseAccess db)
 		{
 			PROGRAMMER ProgData;
-			string m_szQuery = "SELECT * FROM ProgrammgeberKS108";
+			string szQuery = "SELECT * FROM ProgrammgeberKS108";
             System.Data.DataTable dataTable = null;
 			try
 			{
@@ -715,7 +715,7 @@ namespace GALMEVIA
 				m_Programmer.Clear();
 
 				// The same dataTable variable is used by all three queries.
-				if(db.GetDataTable(ref dataTable, m_szQuery, "ProgrammgeberKS108"))
+				if(db.GetDataTable(ref dataTable, szQuery, "ProgrammgeberKS108"))
 				{
 					for(int j = 0; j < dataTable.Rows.Count; j++)
 					{
@@ -742,8 +742,8 @@ namespace GALMEVIA
 					}
 				}
 
-				m_szQuery = "SELECT * FROM Programmgeber";
-                if (db != null && db.GetDataTable(ref dataTable, m_szQuery, "Programmgeber"))
+				szQuery = "SELECT * FROM Programmgeber";
+                if (db != null && db.GetDataTable(ref dataTable, szQuery, "Programmgeber"))
 				{
 					for(int j = 0; j < dataTable.Rows.Count; j++)
 					{
@@ -775,9 +775,9 @@ namespace GALMEVIA
                     ExecutingAssembly = Application.ExecutablePath }, 
                     false, 1, (short)1, m_CultureString, ".cdb");
 
-				m_szQuery = "SELECT * FROM Devices";
+				szQuery = "SELECT * FROM Devices";
 
-                if (dbDevices != null && dbDevices.GetDataTable(ref dataTable, m_szQuery, "Devices"))
+                if (dbDevices != null && dbDevices.GetDataTable(ref dataTable, szQuery, "Devices"))
 				{
                     System.Data.DataRow dataRow;
 					Int16 GBIfcNo = 0;
