@@ -181,7 +181,7 @@ namespace GALMEVIA
                     }
                     //neuen Datensatz schreiben
                     short c = 0;
-                    int A4 = 0;
+                    int nRowsWritten = 0;
                     // One row is written per array element, with SegmentNr equal to the array
                     // index from 0. The stored segment count therefore always equals
                     // SegmSpuren3504.Length.
@@ -205,7 +205,7 @@ namespace GALMEVIA
                         row["Waitfor"] = SegmSpuren3504[c].Waitfor;
                         row["UserVal"] = SegmSpuren3504[c].UserVal;
                         table.Rows.Add(row);
-                        A4++;
+                        nRowsWritten++;
                     }
 
                     if (dba != null)
@@ -420,7 +420,7 @@ namespace GALMEVIA
                     }
                     //neuen Datensatz schreiben
                     short c = 0;
-                    int A4 = 0;
+                    int nRowsWritten = 0;
                     for (c = 0; c < this.SegmSpuren2404.Length; c++)
                     {
                         row = table.NewRow();
@@ -437,7 +437,7 @@ namespace GALMEVIA
                         row["Ramprate"] = SegmSpuren2404[c].rAtE;
                         row["TargetSP1"] = SegmSpuren2404[c].tGt;
                         table.Rows.Add(row);
-                        A4++;
+                        nRowsWritten++;
                     }
 
                     if (dba != null)
