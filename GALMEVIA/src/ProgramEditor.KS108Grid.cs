@@ -52,34 +52,34 @@ namespace GALMEVIA
                 c1FG[1, 2] = m_Res.GetString("PE_TOTAL");
 
                 // anzahl Spuren
-                int grt2 = 0;
+                int colOffset = 0;
                 for (int j = 0; j < SpurenKS108.AnalogTracks; j++)
                 {
                     // Starts at row 3, so segment 0 in row 2 gets no segment-type style. Only the
                     // first track uses "SegmentType"; the others use "SegmentType2".
                     for (int i = 3; i < c1FG.Rows.Count; i++)
                     {
-                        if (grt2 == 0)
-                        { c1FG.SetCellStyle(i, 3 + grt2, "SegmentType"); }
-                        else { c1FG.SetCellStyle(i, 3 + grt2, "SegmentType2"); }
+                        if (colOffset == 0)
+                        { c1FG.SetCellStyle(i, 3 + colOffset, "SegmentType"); }
+                        else { c1FG.SetCellStyle(i, 3 + colOffset, "SegmentType2"); }
                     }
 
                     // All five cells of row 0 get the same title so that merging in row 0 joins
                     // them into one header over the track.
-                    c1FG[0, 4 + grt2] = c1FG[0, 3 + grt2] = c1FG[0, 5 + grt2] = c1FG[0, 6 + grt2] = c1FG[0, 7 + grt2] = GetATrackTitle(j + 1);   // 6->7 wegen Grad/min
-                    c1FG[1, 4 + grt2] = m_Res.GetString("PE_TIME");
-                    c1FG[1, 3 + grt2] = m_Res.GetString("PE_SEGTYPE");
-                    c1FG[1, 5 + grt2] = m_Res.GetString("PE_SETVAL");
-                    c1FG[1, 6 + grt2] = m_Res.GetString("PE_BW");
-                    c1FG[1, 7 + grt2] = m_Res.GetString("PE_GRAD");
-                    c1FG[2, 7 + grt2] = "[.../min]";
+                    c1FG[0, 4 + colOffset] = c1FG[0, 3 + colOffset] = c1FG[0, 5 + colOffset] = c1FG[0, 6 + colOffset] = c1FG[0, 7 + colOffset] = GetATrackTitle(j + 1);   // 6->7 wegen Grad/min
+                    c1FG[1, 4 + colOffset] = m_Res.GetString("PE_TIME");
+                    c1FG[1, 3 + colOffset] = m_Res.GetString("PE_SEGTYPE");
+                    c1FG[1, 5 + colOffset] = m_Res.GetString("PE_SETVAL");
+                    c1FG[1, 6 + colOffset] = m_Res.GetString("PE_BW");
+                    c1FG[1, 7 + colOffset] = m_Res.GetString("PE_GRAD");
+                    c1FG[2, 7 + colOffset] = "[.../min]";
 
                     CellRange cr = c1FG.GetCellRange(2, 1, c1FG.Rows.Count - 1, 1);
                     cr.Style = c1FG.Styles["InputSegment"];
 
                     // Row 2 is segment 0. Its type and time cells are greyed and tagged with
                     // UserData 2, as every greyed range in this grid is.
-                    cr = c1FG.GetCellRange(2, 4 + grt2, 2, 3 + grt2);
+                    cr = c1FG.GetCellRange(2, 4 + colOffset, 2, 3 + colOffset);
                     cr.Style = c1FG.Styles["Grey"];
                     cr.UserData = (short)2;
 
@@ -88,66 +88,66 @@ namespace GALMEVIA
                     cr.Style = c1FG.Styles["Grey"];
                     cr.UserData = (short)2;
 
-                    cr = c1FG.GetCellRange(2, 7 + grt2, 2, 7 + grt2);			// 6->7 wegen Grad/min
+                    cr = c1FG.GetCellRange(2, 7 + colOffset, 2, 7 + colOffset);			// 6->7 wegen Grad/min
                     cr.Style = c1FG.Styles["Grey"];
                     cr.UserData = (short)2;
 
                     // Maskierung für Zeiteingabe der ersten Spur
-                    c1FG.Cols[4 + grt2].Editor = e;
+                    c1FG.Cols[4 + colOffset].Editor = e;
 
-                    grt2 += 5;
+                    colOffset += 5;
                 }
 
                 for (int j = 0; j < SpurenKS108.DigitalTracks; j++)
                 {
-                    c1FG[0, 3 + grt2] = c1FG[0, 4 + grt2] = c1FG[0, 5 + grt2] = GetDTrackTitle(j + 1);
+                    c1FG[0, 3 + colOffset] = c1FG[0, 4 + colOffset] = c1FG[0, 5 + colOffset] = GetDTrackTitle(j + 1);
 
-                    c1FG[1, 3 + grt2] = m_Res.GetString("PE_DTIME");
-                    c1FG[1, 4 + grt2] = m_Res.GetString("PE_OTIME");
+                    c1FG[1, 3 + colOffset] = m_Res.GetString("PE_DTIME");
+                    c1FG[1, 4 + colOffset] = m_Res.GetString("PE_OTIME");
 
-                    CellRange cr = c1FG.GetCellRange(2, 3 + grt2, 2, 3 + grt2);
+                    CellRange cr = c1FG.GetCellRange(2, 3 + colOffset, 2, 3 + colOffset);
                     cr.UserData = (short)2;
 
-                    cr = c1FG.GetCellRange(2, 3 + grt2, 2, 4 + grt2);
+                    cr = c1FG.GetCellRange(2, 3 + colOffset, 2, 4 + colOffset);
                     cr.Style = c1FG.Styles["Grey"];
                     cr.UserData = (short)2;
 
                     // Maskierung für Zeiteingabe der ersten Spur
-                    c1FG.Cols[3 + grt2].Editor = e;
-                    c1FG.Cols[4 + grt2].Editor = e;
+                    c1FG.Cols[3 + colOffset].Editor = e;
+                    c1FG.Cols[4 + colOffset].Editor = e;
 
                     // Title comes back trimmed, so a blank title also counts as empty. The on-time
                     // header then shows the 1-based track number instead.
                     if (string.IsNullOrEmpty(GetDTrackTitle(j + 1)))
                     {
-                        c1FG[1, 4 + grt2] = (1 + j).ToString();
+                        c1FG[1, 4 + colOffset] = (1 + j).ToString();
                     }
 
-                    c1FG.Cols[4 + grt2].ImageAlign = ImageAlignEnum.CenterCenter;
+                    c1FG.Cols[4 + colOffset].ImageAlign = ImageAlignEnum.CenterCenter;
                     // The output column shows a checkbox, unchecked, in every segment row.
                     for (int r = 2; r < c1FG.Rows.Count; r++)
                     {
-                        c1FG.SetCellCheck(r, 5 + grt2, CheckEnum.Unchecked);
+                        c1FG.SetCellCheck(r, 5 + colOffset, CheckEnum.Unchecked);
                     }
 
-                    grt2 += 3;
+                    colOffset += 3;
                 }
 
                 // Reset so the indexes below point at the time columns of analog tracks 2, 3 and 4
                 // (9, 14, 19). The AnalogTracks checks keep each index inside the columns created
                 // above.
-                grt2 = 0;
+                colOffset = 0;
                 if (SpurenKS108.AnalogTracks > 1 && SpurenKS108.A2UseMasterTime)
                 {
-                    c1FG.Cols[4 + grt2 + 5].Visible = false;
+                    c1FG.Cols[4 + colOffset + 5].Visible = false;
                 }
                 if (SpurenKS108.AnalogTracks > 2 && SpurenKS108.A3UseMasterTime)
                 {
-                    c1FG.Cols[4 + grt2 + 10].Visible = false;
+                    c1FG.Cols[4 + colOffset + 10].Visible = false;
                 }
                 if (SpurenKS108.AnalogTracks > 3 && SpurenKS108.A4UseMasterTime)
                 {
-                    c1FG.Cols[4 + grt2 + 15].Visible = false;
+                    c1FG.Cols[4 + colOffset + 15].Visible = false;
                 }
 
                 c1FG.AutoResize = true;
