@@ -25,7 +25,7 @@ namespace GALMEVIA
         private short m_TimeBase = 1;                   // 1: hours, 0: minutes
         private const int m_noBits = 8;                 // bits of a digital track
         private const short NoEdit = DONT_EDIT;         // UserData of cells that take no input
-        private const int SR2 = 2;                      // first segment row of the grid
+        private const int FIRST_SEGMENT_ROW = 2;        // first segment row of the grid
 
         internal ArrayList m_Programmer;                // PROGRAMMER of all programmer tables
         private ArrayList m_ProgrammerKS108 = new ArrayList();

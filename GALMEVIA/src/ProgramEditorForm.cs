@@ -300,14 +300,14 @@ namespace GALMEVIA
 					bInitDone = false;
 				if (this.m_DeviceType == TordeVel.DECLARE.DEVICETYPES.NI_MAXI_SME_3504 || this.m_DeviceType == TordeVel.DECLARE.DEVICETYPES.NI_MAXI_3504 )
 				{
-					ReadEditorGrid3504(SR2,this.c1FG.Rows.Count-1);
+					ReadEditorGrid3504(FIRST_SEGMENT_ROW,this.c1FG.Rows.Count-1);
 					MakeEditorGrid3504();
 					FillEditorGrid3504();
 					MakeProgLineDiagram3504();
 				}
 				else
 				{
-					ReadEditorGrid2404(SR2,this.c1FG.Rows.Count-1);
+					ReadEditorGrid2404(FIRST_SEGMENT_ROW,this.c1FG.Rows.Count-1);
 					MakeEditorGrid2404();
 					FillEditorGrid2404();
 					MakeProgLineDiagram2404();
