@@ -897,7 +897,7 @@ namespace GALMEVIA
 			// The type is tested before unboxing because a boxed value unboxes to short only if it
 			// really is a short. A short 2 marks the cell as read-only.
 			if(rg.UserData != null && rg.UserData.GetType()==typeof(short)
-				&& ((short)rg.UserData)==2)
+				&& ((short)rg.UserData)==DONT_EDIT)
 			{
 				// read only
 				e.Cancel = true;

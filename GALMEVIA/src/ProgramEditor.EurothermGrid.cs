@@ -109,29 +109,29 @@ namespace GALMEVIA
                 //SegType
                 crs = c1FG.GetCellRange(2, 2 + offset, 2, 2 + offset);
                 crs.Style = c1FG.Styles["SegmentType"];
-                crs.UserData = (short)1;
+                crs.UserData = DO_EDIT;
                 //EndType
                 crs = c1FG.GetCellRange(2, ENDTYPE_COL + offset, 2, ENDTYPE_COL + offset);
                 crs.Style = c1FG.Styles["EndType"];
-                crs.UserData = (short)2;
+                crs.UserData = DONT_EDIT;
                 //HoldBack
                 crs = c1FG.GetCellRange(2, 5 + offset, 2, 5 + offset);
                 crs.Style = c1FG.Styles["HoldBack"];
-                crs.UserData = (short)2;
+                crs.UserData = DONT_EDIT;
                 //HoldBack2
                 crs = c1FG.GetCellRange(2, 8 + offset, 2, 8 + offset);
                 crs.Style = c1FG.Styles["HoldBack"];
-                crs.UserData = (short)2;
+                crs.UserData = DONT_EDIT;
                 //Inactive
                 crs = c1FG.GetCellRange(2, 2 + offset, c1FG.Rows.Count - 1, 2 + offset);
                 crs.Style = c1FG.Styles["Grey"];
-                crs.UserData = (short)2;
+                crs.UserData = DONT_EDIT;
                 crs = c1FG.GetCellRange(2, 6 + offset, 2, 6 + offset);
                 crs.Style = c1FG.Styles["Grey"];
-                crs.UserData = (short)2;
+                crs.UserData = DONT_EDIT;
                 crs = c1FG.GetCellRange(2, 9 + offset, 2, 9 + offset);
                 crs.Style = c1FG.Styles["Grey"];
-                crs.UserData = (short)2;
+                crs.UserData = DONT_EDIT;
 
                 c1FG.Cols[3 + offset].Editor = myMTB;
                 // Digital columns follow the user value column. For example, USERVAL_COL = 13
@@ -253,22 +253,22 @@ namespace GALMEVIA
                 //SegType
                 cr = c1FG.GetCellRange(2, 2 + offset, 2, 2 + offset);
                 cr.Style = c1FG.Styles["SegmentType240x"];
-                cr.UserData = (short)1;
+                cr.UserData = DO_EDIT;
                 //EndType
                 cr = c1FG.GetCellRange(2, 7 + offset, 2, 7 + offset);
                 cr.Style = c1FG.Styles["EndType240x"];
-                cr.UserData = (short)2;
+                cr.UserData = DONT_EDIT;
                 //HoldBack
                 cr = c1FG.GetCellRange(2, 5 + offset, 2, 5 + offset);
                 cr.Style = c1FG.Styles["HoldBack"];
-                cr.UserData = (short)2;
+                cr.UserData = DONT_EDIT;
                 //Inactive
                 cr = c1FG.GetCellRange(2, 2 + offset, c1FG.Rows.Count - 1, 2 + offset);
                 cr.Style = c1FG.Styles["Grey"];
-                cr.UserData = (short)2;
+                cr.UserData = DONT_EDIT;
                 cr = c1FG.GetCellRange(2, 6 + offset, 2, 6 + offset);
                 cr.Style = c1FG.Styles["Grey"];
-                cr.UserData = (short)2;
+                cr.UserData = DONT_EDIT;
 
                 c1FG.Cols[3 + offset].Editor = myMTB;
                 // The digital columns start right after the end type column.

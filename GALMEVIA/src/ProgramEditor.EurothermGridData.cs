@@ -43,7 +43,7 @@ namespace GALMEVIA
                             {
                                 cellRange = c1FG.GetCellRange(l + 2, fixCols + spalte, l + 2, fixCols + spalte);
                                 cellRange.Style = c1FG.Styles["GREY"];
-                                cellRange.UserData = (short)2;
+                                cellRange.UserData = DONT_EDIT;
                                 if (spalte > USERVAL_COL)
                                 {
                                     c1FG.SetCellCheck(l + 2, spalte, CheckEnum.None);
@@ -55,16 +55,16 @@ namespace GALMEVIA
                                 case 2:
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TIME, l + 2, fixCols + SEG240X.TIME);
                                     cellRange.Style = c1FG.Styles["TIMECELLS"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TYPE, l + 2, fixCols + SEG240X.TYPE);
                                     cellRange.Style = c1FG.Styles["SegmentType240x"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TGT, l + 2, fixCols + SEG240X.TGT);
                                     cellRange.Style = c1FG.Styles["ValueInput"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.HB, l + 2, fixCols + SEG240X.HB);
                                     cellRange.Style = c1FG.Styles["Holdback"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
 
                                     if (SegmSpuren2404[l].dur < 0)      // NAN
                                     {
@@ -98,7 +98,7 @@ namespace GALMEVIA
                                         // columns from digitalCol, eight for each track.
                                         cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
-                                        cellRange.UserData = (short)1;
+                                        cellRange.UserData = DO_EDIT;
 
                                         for (val = 0; val < 8 * m_nDigitaleSpuren; val++)
                                         {
@@ -110,16 +110,16 @@ namespace GALMEVIA
                                 case 1:
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.RATE, l + 2, fixCols + SEG240X.RATE);
                                     cellRange.Style = c1FG.Styles["ValueInput"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TGT, l + 2, fixCols + SEG240X.TGT);
                                     cellRange.Style = c1FG.Styles["ValueInput"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TYPE, l + 2, fixCols + SEG240X.TYPE);
                                     cellRange.Style = c1FG.Styles["SegmentType240x"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.HB, l + 2, fixCols + SEG240X.HB);
                                     cellRange.Style = c1FG.Styles["Holdback"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
 
                                     // Both +0 and -0 pass this test. Assigning the literal 0
                                     // leaves only +0 stored.
@@ -162,7 +162,7 @@ namespace GALMEVIA
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
                                         cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
-                                        cellRange.UserData = (short)1;
+                                        cellRange.UserData = DO_EDIT;
 
                                         for (val = 0; val < 8 * m_nDigitaleSpuren; val++)
                                         {
@@ -174,10 +174,10 @@ namespace GALMEVIA
                                 case 3:
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TIME, l + 2, fixCols + SEG240X.TIME);
                                     cellRange.Style = c1FG.Styles["TIMECELLS"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TYPE, l + 2, fixCols + SEG240X.TYPE);
                                     cellRange.Style = c1FG.Styles["SegmentType240x"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     // A dwell keeps the previous target and holdback. Rows are
                                     // processed in order, so the next segment reads this copied
                                     // target as its start.
@@ -190,7 +190,7 @@ namespace GALMEVIA
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
                                         cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
-                                        cellRange.UserData = (short)1;
+                                        cellRange.UserData = DO_EDIT;
 
                                         for (val = 0; val < 8 * m_nDigitaleSpuren; val++)
                                         {
@@ -217,26 +217,26 @@ namespace GALMEVIA
                                     SegmSpuren2404[l].dur = 0;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TGT, l + 2, fixCols + SEG240X.TGT);
                                     cellRange.Style = c1FG.Styles["ValueInput"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TYPE, l + 2, fixCols + SEG240X.TYPE);
                                     cellRange.Style = c1FG.Styles["SegmentType240x"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.HB, l + 2, fixCols + SEG240X.HB);
                                     cellRange.Style = c1FG.Styles["Holdback"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
 
 
                                     
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + USERVAL_COL, l + 2, fixCols + USERVAL_COL);
                                     cellRange.Style = c1FG.Styles["ValueInput"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
 
                                     if (m_nDigitaleSpuren > 0)
                                     {
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
                                         cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
-                                        cellRange.UserData = (short)1;
+                                        cellRange.UserData = DO_EDIT;
 
                                         for (val = 0; val < 8 * m_nDigitaleSpuren; val++)
                                         {
@@ -254,16 +254,16 @@ namespace GALMEVIA
 
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.ENDTYPE, l + 2, fixCols + SEG240X.ENDTYPE);
                                     cellRange.Style = c1FG.Styles["ENDTYPE240x"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     cellRange = c1FG.GetCellRange(l + 2, fixCols + SEG240X.TYPE, l + 2, fixCols + SEG240X.TYPE);
                                     cellRange.Style = c1FG.Styles["SegmentType240x"];
-                                    cellRange.UserData = (short)1;
+                                    cellRange.UserData = DO_EDIT;
                                     if (m_nDigitaleSpuren > 0)
                                     {
                                         digitalCol = fixCols + SEG240X.ENDTYPE + 1;
                                         cellRange = c1FG.GetCellRange(l + 2, digitalCol, l + 2, digitalCol + 8 * m_nDigitaleSpuren - 1);
                                         cellRange.Style = c1FG.Styles["White"];
-                                        cellRange.UserData = (short)1;
+                                        cellRange.UserData = DO_EDIT;
 
                                         for (val = 0; val < 8 * m_nDigitaleSpuren; val++)
                                         {

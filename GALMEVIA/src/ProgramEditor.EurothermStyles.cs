@@ -230,7 +230,7 @@ namespace GALMEVIA {
             // The range is taken after Rows.Count is set, so it spans every row of the name and
             // description columns.
             rngTemp.Style = c1FG.Styles["Grey"];
-            rngTemp.UserData = (short)2;			// Bereich als nicht editierbar markieren
+            rngTemp.UserData = DONT_EDIT;			// Bereich als nicht editierbar markieren
 
             CellStyle csr = c1FG.Styles.Normal;
             csr.Border.Direction = BorderDirEnum.None;
@@ -272,7 +272,7 @@ namespace GALMEVIA {
             // graue Starterspalte
             CellRange rngTemp = c1FG2.GetCellRange(0, 0, c1FG2.Rows.Count -1, 1);
             rngTemp.Style = c1FG.Styles["Grey"];
-            rngTemp.UserData = (short)2;			// Bereich als nicht editierbar markieren
+            rngTemp.UserData = DONT_EDIT;			// Bereich als nicht editierbar markieren
 
             rngTemp = c1FG2.GetCellRange(3, 2, 4, 2);
             rngTemp.Style = c1FG2.Styles["RampUnits"];

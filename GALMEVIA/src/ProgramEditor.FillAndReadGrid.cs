@@ -72,11 +72,11 @@ namespace GALMEVIA
                                     case 4://ModificatorLinear
                                         CellRange cellrg7 = c1FG.GetCellRange(i + 2, col + 7, i + 2, col + 7);
                                         cellrg7.Style = c1FG.Styles["Grey"];
-                                        cellrg7.UserData = (Int16)2;
+                                        cellrg7.UserData = DONT_EDIT;
 
                                         cellrg7 = c1FG.GetCellRange(i + 2, col + 4, i + 2, col + 4);
                                         cellrg7.Style = c1FG.Styles["TIMECELLS"];
-                                        cellrg7.UserData = (Int16)1;
+                                        cellrg7.UserData = DO_EDIT;
 
 
                                         // Negative times count as zero before the gradient is
@@ -111,11 +111,11 @@ namespace GALMEVIA
                                         CellRange cellrg7a = c1FG.GetCellRange(i + 2, col + 7, i + 2, col + 7);
                                         cellrg7a.Style = c1FG.Styles[CellStyleEnum.Normal];
                                         cellrg7a.Style.TextAlign = TextAlignEnum.CenterCenter;
-                                        cellrg7a.UserData = (Int16)1;
+                                        cellrg7a.UserData = DO_EDIT;
 
                                         CellRange cellrg4a = c1FG.GetCellRange(i + 2, col + 4, i + 2, col + 4);
                                         cellrg4a.Style = c1FG.Styles["Grey"];
-                                        cellrg4a.UserData = (Int16)2;
+                                        cellrg4a.UserData = DONT_EDIT;
 
                                         // A gradient of 0 would divide by zero in the time
                                         // calculation below, so it becomes 0.001.
@@ -167,11 +167,11 @@ namespace GALMEVIA
 
                                         CellRange cellrg7aa = c1FG.GetCellRange(i + 2, col + 7, i + 2, col + 7);
                                         cellrg7aa.Style = c1FG.Styles["Grey"];
-                                        cellrg7aa.UserData = (Int16)2;
+                                        cellrg7aa.UserData = DONT_EDIT;
 
                                         CellRange cellrg5a = c1FG.GetCellRange(i + 2, col + 5, i + 2, col + 5);
                                         cellrg5a.Style = c1FG.Styles["Grey"];
-                                        cellrg5a.UserData = (Int16)2;
+                                        cellrg5a.UserData = DONT_EDIT;
 
                                         break;
                                     case 3://Step
@@ -200,7 +200,7 @@ namespace GALMEVIA
 
                                         CellRange cellrg7b = c1FG.GetCellRange(i + 2, col + 7, i + 2, col + 7);
                                         cellrg7b.Style = c1FG.Styles["Grey"];
-                                        cellrg7b.UserData = (Int16)2;
+                                        cellrg7b.UserData = DONT_EDIT;
                                         break;
 
                                     // Any other type code, including the end type 8 read back in
@@ -213,10 +213,10 @@ namespace GALMEVIA
 
                                         CellRange cellrg4b = c1FG.GetCellRange(i + 2, col + 4, i + 2, col + 4);
                                         cellrg4b.Style = c1FG.Styles["Grey"];
-                                        cellrg4b.UserData = (Int16)2;
+                                        cellrg4b.UserData = DONT_EDIT;
                                         CellRange cellrg7c = c1FG.GetCellRange(i + 2, col + 7, i + 2, col + 7);
                                         cellrg7c.Style = c1FG.Styles["Grey"];
-                                        cellrg7c.UserData = (Int16)2;
+                                        cellrg7c.UserData = DONT_EDIT;
 
                                         lastsegment = true;//mark as last segment
                                         break;

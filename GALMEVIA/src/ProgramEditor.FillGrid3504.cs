@@ -58,7 +58,7 @@ namespace GALMEVIA
 								// editable.
 								MySpecCells = c1FG.GetCellRange(i + 2, iOffset + j, i + 2, iOffset + j);
 								MySpecCells.Style = c1FG.Styles["GREY"];
-								MySpecCells.UserData = (System.Object)(System.Int16)2;
+								MySpecCells.UserData = DONT_EDIT;
 								// setze die Kontrollkaestchen-Cells zurueck
 								if (j > USERVAL_COL) {  c1FG.SetCellCheck(i + 2, j, CheckEnum.None);  }
 							}
@@ -68,34 +68,34 @@ namespace GALMEVIA
 								case (Int16)TordeVel.TemperatureBase.Ramp :													//  Ramp
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 3, i + 2, iOffset + 3);
 									MySpecCells.Style = c1FG.Styles["TIMECELLS"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 								
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 2, i + 2, iOffset + 2);
 									MySpecCells.Style = c1FG.Styles["SegmentType"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 4, i + 2, iOffset + 4);
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 5, i + 2, iOffset + 5);
 									MySpecCells.Style = c1FG.Styles["Holdback"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + USERVAL_COL, i + 2, iOffset + USERVAL_COL);
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									// fuer zweiten Temperaturspur
 									if (m_nAnalogeSpuren > 1)
 									{
 										MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 7, i + 2, iOffset + 7);
 										MySpecCells.Style = c1FG.Styles["ValueInput"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 8, i + 2, iOffset + 8);
 										MySpecCells.Style = c1FG.Styles["Holdback"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 									}
 
 									// Korrekturen bei der Syntaxprüfung
@@ -127,7 +127,7 @@ namespace GALMEVIA
 										// columns USERVAL_COL + 1 to USERVAL_COL + 16.
 										MySpecCells = c1FG.GetCellRange(i + 2, iDigOffset, i + 2, iDigOffset + (8 * m_nDigitaleSpuren) - 1);
 										MySpecCells.Style = c1FG.Styles["White"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										for (j = 0; j < 8 * m_nDigitaleSpuren; j++)
 										{
@@ -140,34 +140,34 @@ namespace GALMEVIA
 								case (Int16)TordeVel.TemperatureBase.Soak :												//  Soak 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 6, i + 2, iOffset + 6);								// Temp. 1
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 									
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 4, i + 2, iOffset + 4);								// Rate
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 2, i + 2, iOffset + 2);								// Segment Typ
 									MySpecCells.Style = c1FG.Styles["SegmentType"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 5, i + 2, iOffset + 5);								// Holdback
 									MySpecCells.Style = c1FG.Styles["Holdback"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									if (m_nAnalogeSpuren > 1)
 									{
 										MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 7, i + 2, iOffset + 7);							// Temp 2
 										MySpecCells.Style = c1FG.Styles["ValueInput"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 8, i + 2, iOffset + 8);							// Holdback
 										MySpecCells.Style = c1FG.Styles["Holdback"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 									}
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + USERVAL_COL, i + 2, iOffset + USERVAL_COL);			// Benutzerwert
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									// Korrekturen bei der Syntaxprüfung
 									if (SegmSpuren3504[i].Ramprate == (Single)0) { SegmSpuren3504[i].Ramprate = 0; }
@@ -198,7 +198,7 @@ namespace GALMEVIA
 										iDigOffset = iOffset + USERVAL_COL + 1;
 										MySpecCells = c1FG.GetCellRange(i + 2, iDigOffset, i + 2, iDigOffset + (8 * m_nDigitaleSpuren) - 1);
 										MySpecCells.Style = c1FG.Styles["White"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										for (j = 0; j < 8 * m_nDigitaleSpuren; j++)
 										{
@@ -211,15 +211,15 @@ namespace GALMEVIA
 								case (Int16)TordeVel.TemperatureBase.Hold :											// Hold
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 3, i + 2, iOffset + 3);								// gearbeitete Zeit TimeCell
 									MySpecCells.Style = c1FG.Styles["TIMECELLS"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 								
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 2, i + 2, iOffset + 2);								// Segment Typ
 									MySpecCells.Style = c1FG.Styles["SegmentType"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + USERVAL_COL, i + 2, iOffset + USERVAL_COL);			// Benutzerwert
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									// Korrekturen bei der Syntaxprüfung
 									SegmSpuren3504[i].TargetSP1 = SegmSpuren3504[i - 1].TargetSP1;							// TargetSP1 wird dem des Vorgängers gleich gesetzt
@@ -244,7 +244,7 @@ namespace GALMEVIA
 										iDigOffset = iOffset + USERVAL_COL + 1;
 										MySpecCells = c1FG.GetCellRange(i + 2, iDigOffset, i + 2, iDigOffset + (8 * m_nDigitaleSpuren) - 1);
 										MySpecCells.Style = c1FG.Styles["White"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										for (j = 0; j < 8 * m_nDigitaleSpuren; j++)
 										{
@@ -272,31 +272,31 @@ namespace GALMEVIA
 								
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 4, i + 2, iOffset + 4);								// Target 1
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 								
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 2, i + 2, iOffset + 2);								// Segment Typ
 									MySpecCells.Style = c1FG.Styles["SegmentType"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 5, i + 2, iOffset + 5);								// Holdback
 									MySpecCells.Style = c1FG.Styles["Holdback"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									// falls zweite Temperaturspur aktiv
 									if (m_nAnalogeSpuren > 1)
 									{
 										MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 7, i + 2, iOffset + 7);							// Target 2
 										MySpecCells.Style = c1FG.Styles["ValueInput"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 8, i + 2, iOffset + 8);							// Holdback
 										MySpecCells.Style = c1FG.Styles["Holdback"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 									}
 									
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + USERVAL_COL, i + 2, iOffset + USERVAL_COL);			// Benutzerwert
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									// digitale Spuren darstellen
 									if (m_nDigitaleSpuren > 0)
@@ -304,7 +304,7 @@ namespace GALMEVIA
 										iDigOffset = iOffset + USERVAL_COL + 1;
 										MySpecCells = c1FG.GetCellRange(i + 2, iDigOffset, i + 2, iDigOffset + (8 * m_nDigitaleSpuren) - 1);
 										MySpecCells.Style = c1FG.Styles["White"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										for (j = 0; j < 8 * m_nDigitaleSpuren; j++)
 										{
@@ -340,20 +340,20 @@ namespace GALMEVIA
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 2, i + 2, iOffset + 2);								// Segment Typ
 									MySpecCells.Style = c1FG.Styles["SegmentType"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									// Zeitzelle wird nicht dargestellt, da duration=0
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + GBSEGM_COL, i + 2, iOffset + GBSEGM_COL);				// GBSegment
 									MySpecCells.Style = c1FG.Styles["Value1Input"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 									
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + GBCYCLES_COL, i + 2, iOffset + GBCYCLES_COL);			// GBCycles
 									MySpecCells.Style = c1FG.Styles["Value1Input"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + USERVAL_COL, i + 2, iOffset + USERVAL_COL);			// Benutzerwert
 									MySpecCells.Style = c1FG.Styles["ValueInput"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									// digitale Spuren darstellen
 									if (m_nDigitaleSpuren > 0)
@@ -361,7 +361,7 @@ namespace GALMEVIA
 										iDigOffset = iOffset + USERVAL_COL + 1;
 										MySpecCells = c1FG.GetCellRange(i + 2, iDigOffset, i + 2, iDigOffset + (8 * m_nDigitaleSpuren) - 1);
 										MySpecCells.Style = c1FG.Styles["White"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										for (j = 0; j < 8 * m_nDigitaleSpuren; j++)
 										{
@@ -382,10 +382,10 @@ namespace GALMEVIA
 									SegmSpuren3504[i].GobackSeg = -32768;
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + ENDTYPE_COL, i + 2, iOffset + ENDTYPE_COL);			// EndeTyp
 									MySpecCells.Style = c1FG.Styles["ENDTYPE"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 									MySpecCells = c1FG.GetCellRange(i + 2, iOffset + 2, i + 2, iOffset + 2);								// Segment Typ
 									MySpecCells.Style = c1FG.Styles["SegmentType"];
-									MySpecCells.UserData = (System.Object)(System.Int16)1;
+									MySpecCells.UserData = DO_EDIT;
 
 									// digitale Spuren darstellen
 									if (m_nDigitaleSpuren > 0)
@@ -393,7 +393,7 @@ namespace GALMEVIA
 										iDigOffset = iOffset + USERVAL_COL + 1;
 										MySpecCells = c1FG.GetCellRange(i + 2, iDigOffset, i + 2, iDigOffset + (8 * m_nDigitaleSpuren) - 1);
 										MySpecCells.Style = c1FG.Styles["White"];
-										MySpecCells.UserData = (System.Object)(System.Int16)1;
+										MySpecCells.UserData = DO_EDIT;
 
 										for (j = 0; j < 8 * m_nDigitaleSpuren; j++)
 										{

@@ -99,7 +99,7 @@ namespace GALMEVIA
 
                 int y = 0;
                 C1.Win.C1FlexGrid.CellRange baseRange = c1FG.GetCellRange(2, 1, c1FG.Rows.Count - 1, 1);
-                baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
 
                 for (int i = 0; i < ASpuren.Length; i++) // analoge Spuren
                 {
@@ -137,11 +137,11 @@ namespace GALMEVIA
                     // track. The time cell shows the "Start" label.
                     baseRange = c1FG.GetCellRange(2, 2 + y, 2, 2 + y);
                     baseRange.Style = c1FG.Styles["Grey"];
-                    baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                    baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
 
                     baseRange = c1FG.GetCellRange(2, 4 + y, 2, 4 + y);
                     baseRange.Style = c1FG.Styles["Grey"];
-                    baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                    baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
 
                     // Beginnzeit nur für Spur 1 zulässig, da hier die Relativzeiten für alle Spuren gelten
                     if (ASpuren[i].bTimeScale && i != 0)
@@ -150,11 +150,11 @@ namespace GALMEVIA
                         // columns are locked in every row, and the total column is hidden.
                         baseRange = c1FG.GetCellRange(2, 2 + y, c1FG.Rows.Count - 1, 2 + y);
                         baseRange.Style = c1FG.Styles["Grey"];
-                        baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                        baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
 
                         baseRange = c1FG.GetCellRange(2, 4 + y, c1FG.Rows.Count - 1, 4 + y);
                         baseRange.Style = c1FG.Styles["Grey"];
-                        baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                        baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
 
                         c1FG.Cols[1 + y].Visible = false;
                     }
@@ -163,7 +163,7 @@ namespace GALMEVIA
                     {
                         baseRange = c1FG.GetCellRange(2, 1 + y, c1FG.Rows.Count - 1, 1 + y);
                         baseRange.Style = c1FG.Styles["Grey"];
-                        baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                        baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
                     }
 
                     c1FG.Cols[2 + y].Editor = mtext;
@@ -179,19 +179,19 @@ namespace GALMEVIA
                     // Spalte 1 nicht eingebbar
                     baseRange = c1FG.GetCellRange(2, 1 + y, c1FG.Rows.Count - 1, 1 + y);
                     baseRange.Style = c1FG.Styles["Grey"];
-                    baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                    baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
 
                     // Zeile 2 nicht eingebbar
                     baseRange = c1FG.GetCellRange(2, 1 + y, 2, 1 + y);
                     baseRange.Style = c1FG.Styles["Grey"];
-                    baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                    baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
 
                     // Beginnzeit nur für Spur 1 zulässig, da hier die Relativzeiten für alle Spuren gelten
                     if (DSpuren[i].bTimeScale)
                     {
                         baseRange = c1FG.GetCellRange(2, 2 + y, c1FG.Rows.Count - 1, 2 + y);
                         baseRange.Style = c1FG.Styles["Grey"];
-                        baseRange.UserData = (Int16)2; // CellprotectionOn ==> Writelock
+                        baseRange.UserData = DONT_EDIT; // CellprotectionOn ==> Writelock
 
                         c1FG.Cols[1 + y].Visible = false;
                     }

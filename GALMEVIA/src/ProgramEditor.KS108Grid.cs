@@ -81,16 +81,16 @@ namespace GALMEVIA
                     // UserData 2, as every greyed range in this grid is.
                     cr = c1FG.GetCellRange(2, 4 + colOffset, 2, 3 + colOffset);
                     cr.Style = c1FG.Styles["Grey"];
-                    cr.UserData = (short)2;
+                    cr.UserData = DONT_EDIT;
 
                     // The total column 2 is greyed from row 2 down.
                     cr = c1FG.GetCellRange(2, 2, c1FG.Rows.Count - 1, 2);
                     cr.Style = c1FG.Styles["Grey"];
-                    cr.UserData = (short)2;
+                    cr.UserData = DONT_EDIT;
 
                     cr = c1FG.GetCellRange(2, 7 + colOffset, 2, 7 + colOffset);			// 6->7 wegen Grad/min
                     cr.Style = c1FG.Styles["Grey"];
-                    cr.UserData = (short)2;
+                    cr.UserData = DONT_EDIT;
 
                     // Maskierung für Zeiteingabe der ersten Spur
                     c1FG.Cols[4 + colOffset].Editor = e;
@@ -106,11 +106,11 @@ namespace GALMEVIA
                     c1FG[1, 4 + colOffset] = m_Res.GetString("PE_OTIME");
 
                     CellRange cr = c1FG.GetCellRange(2, 3 + colOffset, 2, 3 + colOffset);
-                    cr.UserData = (short)2;
+                    cr.UserData = DONT_EDIT;
 
                     cr = c1FG.GetCellRange(2, 3 + colOffset, 2, 4 + colOffset);
                     cr.Style = c1FG.Styles["Grey"];
-                    cr.UserData = (short)2;
+                    cr.UserData = DONT_EDIT;
 
                     // Maskierung für Zeiteingabe der ersten Spur
                     c1FG.Cols[3 + colOffset].Editor = e;
@@ -339,7 +339,7 @@ namespace GALMEVIA
                 // column gets the value style.
                 CellRange cr = c1FG3.GetCellRange(1, 0, c1FG3.Rows.Count - 1, 2);
                 cr.Style = c1FG3.Styles["Grey"];
-                cr.UserData = (short)2;
+                cr.UserData = DONT_EDIT;
 
                 cr = c1FG3.GetCellRange(1, 3, c1FG3.Rows.Count - 1, 3);
                 cr.Style = c1FG3.Styles["ValueInput"];

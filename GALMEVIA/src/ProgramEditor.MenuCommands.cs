@@ -418,7 +418,7 @@ namespace GALMEVIA
 			// Only cells whose UserData holds a boxed short of 2 are locked against editing. The
 			// type check must come first, because unboxing an int or any other boxed type straight
 			// to short throws InvalidCastException.
-			if (cr.UserData != null && cr.UserData.GetType() == typeof(System.Int16) && (short)cr.UserData == 2)
+			if (cr.UserData != null && cr.UserData.GetType() == typeof(System.Int16) && (short)cr.UserData == DONT_EDIT)
 			{
 				e.Cancel = true;
 			}
