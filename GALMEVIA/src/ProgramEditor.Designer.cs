@@ -256,7 +256,7 @@ namespace GALMEVIA
             #region catch (Exception E)
             catch (Exception E)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-OV1) Exception: " + E.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-OV1) Exception: " + E.Message);
             }
             #endregion
         }
@@ -603,7 +603,7 @@ namespace GALMEVIA
             #region catch (Exception E)
             catch (Exception E)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-OV1) Exception: " + E.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-OV1) Exception: " + E.Message);
             }
             #endregion
         }

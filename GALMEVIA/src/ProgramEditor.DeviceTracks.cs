@@ -44,7 +44,7 @@ namespace GALMEVIA
 				strMsg+= " ( rc = "+rc.ToString()+ " )";
 				ShowMessage(strMsg, m_Res.GetString("PROGRAMMER_ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				WriteToErrorFile(strMsg);
-				TordeVel.DebugInfo.AddMessageToLogFile(1, strMsg);		
+				TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, strMsg);		
 				return -1;
 			}
 			return 0;
@@ -77,7 +77,7 @@ namespace GALMEVIA
 						strMsg+= " ( Rc = "+rc.ToString()+ " )";
 						ShowMessage(strMsg, m_Res.GetString("PROGRAMMER_ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 						WriteToErrorFile(strMsg);
-						TordeVel.DebugInfo.AddMessageToLogFile(1, strMsg);		
+						TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, strMsg);		
 						return -1;
 					}
 					SegmASpuren[i, 0].SetValue= fStartWert;
@@ -159,7 +159,7 @@ namespace GALMEVIA
 							strMsg+= " ( rc = "+rc.ToString()+ " )";
 							ShowMessage(strMsg, m_Res.GetString("PROGRAMMER_ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 							WriteToErrorFile(strMsg);
-							TordeVel.DebugInfo.AddMessageToLogFile(1, strMsg);		
+							TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, strMsg);		
 							// Only rc -7 aborts the whole write. Any other error skips this
 							// track's blocks, and the write goes on with the next track.
 							if(rc != -7)
@@ -206,7 +206,7 @@ namespace GALMEVIA
 							strMsg+= " ( rc = "+rc.ToString()+ " )";
 							ShowMessage(strMsg, m_Res.GetString("PROGRAMMER_ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 							WriteToErrorFile(strMsg);
-							TordeVel.DebugInfo.AddMessageToLogFile(1, strMsg);		
+							TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, strMsg);		
 							// On an error other than -7, the rest of this track's blocks are
 							// skipped.
 							if(rc != -7)
@@ -218,12 +218,12 @@ namespace GALMEVIA
 				}
 				if(ErrorCounter == 0)
 				{
-					TordeVel.DebugInfo.AddMessageToLogFile(4, "Digitalspuren ohne Fehler geschrieben");					
+					TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_INFO, "Digitalspuren ohne Fehler geschrieben");					
 				}
 				else
 				{
 					string strMessage = "Beim Schreiben der Digitalspuren sind " + ErrorCounter.ToString() + " Fehler aufgetreten!";
-					TordeVel.DebugInfo.AddMessageToLogFile(4, strMessage);
+					TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_INFO, strMessage);
 					WriteToErrorFile(strMessage);
 					// -3 means every track was tried but at least one write failed. -1 means the
 					// write stopped early on -7 or on an exception.
@@ -232,7 +232,7 @@ namespace GALMEVIA
 			}
 			catch(Exception exc)
 			{
-				TordeVel.DebugInfo.AddMessageToLogFile(1, exc.Message);						
+				TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, exc.Message);						
 				ShowMessage(exc.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				WriteToErrorFile(exc.Message);
 				return -1;
@@ -267,7 +267,7 @@ namespace GALMEVIA
 						strMsg+= " ( rc = "+rc.ToString()+ " )";
 						ShowMessage(strMsg, m_Res.GetString("PROGRAMMER_ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 						WriteToErrorFile(strMsg);
-						TordeVel.DebugInfo.AddMessageToLogFile(1, strMsg);		
+						TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, strMsg);		
 						// A failed start value read skips this whole track unless rc is -7.
 						if(rc != -7)
 							continue;
@@ -297,7 +297,7 @@ namespace GALMEVIA
 						strMsg+= " ( rc = "+rc.ToString()+ " )";
 						ShowMessage(strMsg, m_Res.GetString("PROGRAMMER_ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 						WriteToErrorFile(strMsg);
-						TordeVel.DebugInfo.AddMessageToLogFile(1, strMsg);		
+						TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, strMsg);		
 						// Unlike the analog read, a failed digital block skips the rest of this
 						// track. Only rc -7 returns -1, so the method can return 0 with tracks
 						// left partly read.
@@ -849,7 +849,7 @@ namespace GALMEVIA
 			}
 			catch(Exception exc)
 			{
-				TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED19) Exception: "+exc.Message);
+				TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED19) Exception: "+exc.Message);
 				ShowMessage(exc.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			return false;

@@ -177,7 +177,7 @@ namespace GALMEVIA
             {
                 // The exception is logged and shown but not rethrown, so the grid can stay partly
                 // built.
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED12_1) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED12_1) Exception: " + ex.Message);
                 ShowMessage (ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
@@ -298,7 +298,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED12_1) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED12_1) Exception: " + ex.Message);
                 ShowMessage (ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }

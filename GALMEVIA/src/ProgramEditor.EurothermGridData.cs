@@ -330,7 +330,7 @@ namespace GALMEVIA
             {
                 // Any exception stops the fill at that point, and rows already written keep their
                 // new content.
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED4) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED4) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -456,7 +456,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED6) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED6) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -524,7 +524,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED6) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED6) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

@@ -99,7 +99,7 @@ namespace GALMEVIA
             catch (Exception exception)
             {
                 // Entries added before the failure stay in retList.
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED63) Exception: " + exception.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED63) Exception: " + exception.Message);
                 this.ShowMessage(exception.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
@@ -217,7 +217,7 @@ namespace GALMEVIA
             }
             catch (Exception exception)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED15) Exception: " + exception.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED15) Exception: " + exception.Message);
             }
             return -32000;
         }

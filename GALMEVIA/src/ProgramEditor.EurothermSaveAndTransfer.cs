@@ -315,7 +315,7 @@ namespace GALMEVIA
             {
                 // Errors are only logged and shown in a message box. The method returns normally,
                 // so callers get the same outcome as after a save.
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED11) Exception: " + exc.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED11) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                 return;
             }
@@ -542,7 +542,7 @@ namespace GALMEVIA
             }
             catch (Exception exc)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED11) Exception: " + exc.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED11) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                 return;
             }
@@ -679,7 +679,7 @@ namespace GALMEVIA
 
                 sErr = "Schreibe Programm: " + ProgramComboBox.Text + " Nr.: " + nPNr.ToString() + 
                     " zu Programmgeber: " + ProgrammerComboBox.Text + " Regleradresse: " + this.m_DevAddr.ToString();
-                TordeVel.DebugInfo.AddMessageToLogFile(4, sErr);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_INFO, sErr);
 
                 // WriteProgramValues fills Msg, which becomes the error text shown and stored when
                 // res is nonzero.
@@ -689,7 +689,7 @@ namespace GALMEVIA
                 if (res != 0)
                 {
                     sErr = Msg;
-	                TordeVel.DebugInfo.AddMessageToLogFile(1, sErr);
+	                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, sErr);
 
                     ShowMessage(sErr, "Downloadfehler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                     WriteToErrorFile(sErr);
@@ -698,13 +698,13 @@ namespace GALMEVIA
                 else
                 {
                     sErr = "Programm erfolgreich geschrieben (rc = " + res.ToString() + " )";
-	                TordeVel.DebugInfo.AddMessageToLogFile(4, sErr);
+	                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_INFO, sErr);
                 }
 
             }
             catch (Exception exc)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED38) Exception: " + exc.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED38) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                 WriteToErrorFile(exc.Message);
                 return -1;
@@ -731,7 +731,7 @@ namespace GALMEVIA
 
                 sErr = "Schreibe Programm: " + ProgramComboBox.Text + " Nr.: " + nPNr.ToString() + 
                     " zu Programmgeber: " + ProgrammerComboBox.Text + " Regleradresse: " + this.m_DevAddr.ToString();
-                TordeVel.DebugInfo.AddMessageToLogFile(4, sErr);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_INFO, sErr);
 
                 // The decimal count and OPC prefix are taken from ProgSpuren3504 here as well.
                 res = ReadWrite.WriteProgramValues(this.m_DevAddr, this.SegmSpuren2404, this.ProgPara2404,
@@ -740,7 +740,7 @@ namespace GALMEVIA
                 if (res != 0)
                 {
                     sErr = Msg;
-	                TordeVel.DebugInfo.AddMessageToLogFile(1, sErr);
+	                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, sErr);
 
                     ShowMessage(sErr, "Downloadfehler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                     WriteToErrorFile(sErr);
@@ -749,13 +749,13 @@ namespace GALMEVIA
                 else
                 {
                     sErr = "Programm erfolgreich geschrieben (rc = " + res.ToString() + " )";
-	                TordeVel.DebugInfo.AddMessageToLogFile(4, sErr);
+	                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_INFO, sErr);
                 }
 
             }
             catch (Exception exc)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED238) Exception: " + exc.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED238) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                 WriteToErrorFile(exc.Message);
                 return -1;
@@ -783,16 +783,16 @@ namespace GALMEVIA
                 if (res != 0)
                 {
                     string sErr = Msg;
-                    TordeVel.DebugInfo.AddMessageToLogFile(1, sErr);
+                    TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, sErr);
                     ShowMessage(sErr, "Uploadfehler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                     WriteToErrorFile(sErr);
-                    TordeVel.DebugInfo.AddMessageToLogFile(1, sErr);
+                    TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, sErr);
                     return res;
                 }
             }
             catch (Exception exc)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED38) Exception: " + exc.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED38) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                 WriteToErrorFile(exc.Message);
                 return -1;
@@ -817,16 +817,16 @@ namespace GALMEVIA
                 if (res != 0)
                 {
                     string sErr = Msg;
-                    TordeVel.DebugInfo.AddMessageToLogFile(1, sErr);
+                    TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, sErr);
                     ShowMessage(sErr, "Uploadfehler", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                     WriteToErrorFile(sErr);
-                    TordeVel.DebugInfo.AddMessageToLogFile(1, sErr);
+                    TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, sErr);
                     return res;
                 }
             }
             catch (Exception exc)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED138) Exception: " + exc.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED138) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
                 WriteToErrorFile(exc.Message);
                 return -1;
@@ -846,7 +846,7 @@ namespace GALMEVIA
             }
             catch (Exception exc)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED9) Exception: " + exc.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED9) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Stop);
             }
         }

@@ -302,7 +302,7 @@ namespace GALMEVIA
             catch (Exception ex)
             {
                 // The fill stops at the first exception, and cells written before it stay.
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED4) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED4) Exception: " + ex.Message);
                 this.ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
 
@@ -557,7 +557,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED5) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED5) Exception: " + ex.Message);
                 this.ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
@@ -692,7 +692,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED6) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED6) Exception: " + ex.Message);
                 this.ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }           
         }
@@ -787,7 +787,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED71) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED71) Exception: " + ex.Message);
                 this.ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         
@@ -887,7 +887,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED7) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED7) Exception: " + ex.Message);
                 this.ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
 
@@ -927,7 +927,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED8) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED8) Exception: " + ex.Message);
                 this.ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
@@ -961,7 +961,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED9) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED9) Exception: " + ex.Message);
                 this.ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }

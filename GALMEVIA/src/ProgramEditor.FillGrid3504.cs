@@ -499,7 +499,7 @@ namespace GALMEVIA
 			{
 				// An exception stops the fill part way, so rows before the failing segment keep
 				// their new contents. The message is logged and shown, and nothing is rethrown.
-				TordeVel.DebugInfo.AddMessageToLogFile(1,"(NI-PED4) Exception: "+exc.Message);
+				TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR,"(NI-PED4) Exception: "+exc.Message);
 				ShowMessage(exc.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}

@@ -239,7 +239,7 @@ namespace GALMEVIA
             {
                 // On an exception the grid is left partly built. The error is logged and also
                 // shown to the user.
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED13) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED13) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -567,7 +567,7 @@ namespace GALMEVIA
             catch (Exception ex)
             {
                 // Errors are only logged here; unlike the grid setup, no message box is shown.
-                DebugInfo.AddMessageToLogFile(1, "(NI-OV1) Exception: " + ex.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-OV1) Exception: " + ex.Message);
             }
         }
 

@@ -546,7 +546,7 @@ namespace GALMEVIA
             catch (Exception ex)
             {
                 // Any exception is logged and shown, and the method then returns -1.
-                TordeVel.DebugInfo.AddMessageToLogFile((short)1, "(NI-PED3) Exception: " + ex.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED3) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 

@@ -157,7 +157,7 @@ namespace GALMEVIA
             catch (Exception exc)
             {
                 // The grid may be left half built after an exception.
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED12) Exception: " + exc.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED12) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -346,7 +346,7 @@ namespace GALMEVIA
             }
             catch (Exception exc)
             {
-                DebugInfo.AddMessageToLogFile(1, "(NI-PED131) Exception: " + exc.Message);
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED131) Exception: " + exc.Message);
                 ShowMessage(exc.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

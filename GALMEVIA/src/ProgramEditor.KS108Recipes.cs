@@ -239,7 +239,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-				DebugInfo.AddMessageToLogFile(1, "(NI-PED20) Exception: " + ex.Message);
+				DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED20) Exception: " + ex.Message);
 				ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
@@ -358,7 +358,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-				DebugInfo.AddMessageToLogFile(1, "(NI-PED21) Exception: " + ex.Message);
+				DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED21) Exception: " + ex.Message);
 				ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			// This is also returned when the user answers No.
@@ -457,7 +457,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-				DebugInfo.AddMessageToLogFile(1, "(NI-PED22) Exception: " + ex.Message);
+				DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-PED22) Exception: " + ex.Message);
 				ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			return false;

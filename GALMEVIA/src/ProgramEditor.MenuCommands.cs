@@ -215,7 +215,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-				TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED14) Exception: " + ex.Message);
+				TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED14) Exception: " + ex.Message);
 				return -32000;
 			}
 			return i;
@@ -261,7 +261,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-				TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED15) Exception: " + ex.Message);
+				TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED15) Exception: " + ex.Message);
 				return -32000;
 			}
 			return i;
@@ -343,7 +343,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex1)
 			{
-				TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED16) Exception: " + ex1.Message);
+				TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED16) Exception: " + ex1.Message);
 				TordeVel.MESSAGE.Exception(value.ToString() + " " + ex1.Message);
 			}
 			return 0.0f;

@@ -196,7 +196,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED62) Exception: " + ex.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED62) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -393,7 +393,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile((Int16)1, "(NI-PED10) Exception: " + ex.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED10) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
@@ -563,7 +563,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile((Int16)1, "(NI-PED11) Exception: " + ex.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED11) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }

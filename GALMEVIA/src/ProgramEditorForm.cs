@@ -119,7 +119,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED63) Exception: " + ex.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED63) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
@@ -215,7 +215,7 @@ namespace GALMEVIA
             }
             catch (Exception ex)
             {
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED64) Exception: " + ex.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED64) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
 
@@ -807,7 +807,7 @@ namespace GALMEVIA
 			}
 			catch (Exception ex)
 			{
-                TordeVel.DebugInfo.AddMessageToLogFile(1, "(NI-PED2) Exception: " + ex.Message);
+                TordeVel.DebugInfo.AddMessageToLogFile(TordeVel.Definitions.DBG_OUTPUT_ERROR, "(NI-PED2) Exception: " + ex.Message);
                 ShowMessage(ex.Message, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
             return -1;
