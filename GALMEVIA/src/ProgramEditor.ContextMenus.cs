@@ -222,7 +222,7 @@ namespace GALMEVIA
 						}
 						else if(m_ProgType == PROGRAMMERTYPE.ETH350x)
 						{
-							if(m_DeviceType == 53 || m_DeviceType == 54)
+							if(m_DeviceType == DEVICETYPE.E3504 || m_DeviceType == DEVICETYPE.E3508)
 							{
 								// 3504
 								ReadEditorGrid3504(0, m_AnzSegmente);             
@@ -665,7 +665,7 @@ namespace GALMEVIA
 					}
 					else if(m_ProgType == PROGRAMMERTYPE.ETH350x)
 					{
-						if(m_DeviceType == 53 || m_DeviceType == 54)
+						if(m_DeviceType == DEVICETYPE.E3504 || m_DeviceType == DEVICETYPE.E3508)
 						{
 							ReadEditorGrid3504(0, m_AnzSegmente);             
 							MakeEditorGrid3504();
@@ -733,7 +733,7 @@ namespace GALMEVIA
 						ProgData.RecDir = DBUTILS.GetDbValue(ProgData.RecDir, "KS108Directory", dataRow);
 						// Entries from the KS108 table get device type 41, the same code the
 						// device matching below treats as KS108.
-						ProgData.DeviceType = 41;
+						ProgData.DeviceType = DEVICETYPE.KS108;
 
 						ProgData.ATracks = DBUTILS.GetDbValue(ProgData.ATracks, "ATracks", dataRow);
 						ProgData.DTracks = DBUTILS.GetDbValue(ProgData.DTracks, "DTracks", dataRow);
@@ -800,7 +800,7 @@ namespace GALMEVIA
 							// Devices with code 41 match by interface number only; all others
 							// match by interface number or by address. A later matching device row
 							// overwrites the name set by an earlier one.
-							if(GBDevCode == 41)
+							if(GBDevCode == DEVICETYPE.KS108)
 							{
 								if(pr.IfcNo== GBIfcNo)
 								{
@@ -873,7 +873,7 @@ namespace GALMEVIA
 
 				// Device types 53 and 54 use the 3504 layout; every other type in this branch uses
 				// the 2404 layout.
-				if(m_DeviceType == 53 || m_DeviceType == 54)
+				if(m_DeviceType == DEVICETYPE.E3504 || m_DeviceType == DEVICETYPE.E3508)
 				{
 					Read350xProgramParaGrid();
 					MakeProgramParameterGrid3504();

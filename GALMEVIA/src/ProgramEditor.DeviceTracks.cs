@@ -24,7 +24,7 @@ namespace GALMEVIA
 			
 			// Types 7 and 40 read the start value separately through ReadStartWert and pass -1 in
 			// place of the track's own block number.
-			if (m_DeviceType == 7 || m_DeviceType == 40)
+			if (m_DeviceType == TordeVel.DEVICETYPE.KS98 || m_DeviceType == TordeVel.DEVICETYPE.KS98_1)
 				FbNrCycles = -1;
 			else
 				FbNrCycles = ASpuren[spur].FbNr;
@@ -66,7 +66,7 @@ namespace GALMEVIA
 				float fStartWert= 0;
 				int rc= 0;
 
-				if(m_DeviceType == 7 || m_DeviceType == 40)
+				if(m_DeviceType == TordeVel.DEVICETYPE.KS98 || m_DeviceType == TordeVel.DEVICETYPE.KS98_1)
 				{
 					// Startwert lesen
 					rc= KSx.ReadStartWert(iAddr, FbNr, ref fStartWert, false);
@@ -112,7 +112,7 @@ namespace GALMEVIA
 					// Devices other than type 7 can return the start value at index GBSEGM_COL,
 					// after the segment values. This runs once per block, so the last block that
 					// returns it sets slot 0.
-					if(m_DeviceType != 7)
+					if(m_DeviceType != TordeVel.DEVICETYPE.KS98)
 					{
 						if(fValues.Length > GBCYCLES_COL)
 						{
@@ -147,7 +147,7 @@ namespace GALMEVIA
 					short FbNrCycles= -1;
 					int rc= 0;
 
-					if(m_DeviceType == 7 || m_DeviceType == 40)
+					if(m_DeviceType == TordeVel.DEVICETYPE.KS98 || m_DeviceType == TordeVel.DEVICETYPE.KS98_1)
 					{
 						FbNrCycles= -1;
 						rc = KSx.WriteStartWert(iAddr, FbNr, SegmDSpuren[i, 0].SetValue, true);
@@ -178,7 +178,7 @@ namespace GALMEVIA
 						// Type 6 sends the start value with block 0. That block's value array is
 						// GBCYCLES_COL long, and index GBSEGM_COL carries slot 0. The time array
 						// keeps GBSEGM_COL entries.
-						if(j == 0 && m_DeviceType == 6)
+						if(j == 0 && m_DeviceType == TordeVel.DEVICETYPE.KS94)
 						{
 							fValues = new float[GBCYCLES_COL];
 						}
@@ -192,7 +192,7 @@ namespace GALMEVIA
 							fValues[segm] = SegmDSpuren[i, (segm + j * GBSEGM_COL) + 1].SetValue;
 							fTimes[segm] = SegmDSpuren[i, (segm + j * GBSEGM_COL) + 1].SegmTime;
 						}
-						if(j == 0 && m_DeviceType == 6)
+						if(j == 0 && m_DeviceType == TordeVel.DEVICETYPE.KS94)
 						{
 							fValues[GBSEGM_COL] = SegmDSpuren[i, 0].SetValue;
 						}
@@ -256,7 +256,7 @@ namespace GALMEVIA
 				float fStartWert= 0;
 				int rc= 0;
 
-				if(m_DeviceType == 7 || m_DeviceType == 40)
+				if(m_DeviceType == TordeVel.DEVICETYPE.KS98 || m_DeviceType == TordeVel.DEVICETYPE.KS98_1)
 				{
 					// Startwert lesen
 					rc= KSx.ReadStartWert(iAddr, FbNr, ref fStartWert, true);
@@ -283,7 +283,7 @@ namespace GALMEVIA
 					FbNr = DProgFbNr[i, j + (nPNr - 1) * iSeg];
 					short FbNrCycles= -1;
 
-					if(m_DeviceType == 7 || m_DeviceType == 40)
+					if(m_DeviceType == TordeVel.DEVICETYPE.KS98 || m_DeviceType == TordeVel.DEVICETYPE.KS98_1)
 						FbNrCycles= -1;
 					else
 						FbNrCycles= DSpuren[i].FbNr;

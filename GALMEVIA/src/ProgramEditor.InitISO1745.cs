@@ -109,7 +109,7 @@ namespace GALMEVIA
                             m_TimeBase = 1;
 
                         // at this device type only minutes as basis unit
-                        if ((m_DeviceType == 6) && (m_TimeBase != 0))
+                        if ((m_DeviceType == TordeVel.DEVICETYPE.KS94) && (m_TimeBase != 0))
                         {
                             m_TimeBase = 0;
                         }

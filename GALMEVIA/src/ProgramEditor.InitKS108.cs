@@ -72,7 +72,7 @@ namespace GALMEVIA
             m_ProgramPath = DBUTILS.GetDbValue(m_ProgramPath, "Directory", row);
             m_ProgramFile = DBUTILS.GetDbValue(m_ProgramFile, "DBFile", row);
             m_ProgID = DBUTILS.GetDbValue(m_ProgID, "Prog_ID", row);
-            m_DeviceType = 41;
+            m_DeviceType = DEVICETYPE.KS108;
             m_nIfc = DBUTILS.GetDbValue(m_nIfc, "IfcNo", row);
 
             if (m_ProgramFile != null)

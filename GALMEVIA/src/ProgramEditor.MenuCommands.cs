@@ -372,7 +372,7 @@ namespace GALMEVIA
 				// Device types 53 and 54 use the 3504 layout, and every other ETH350x device uses
 				// the 2404 layout. The same test is repeated in save, save-as and delete. After an
 				// edit only the edited row range is read.
-				if (m_DeviceType == 53 || m_DeviceType == 54)
+				if (m_DeviceType == TordeVel.DEVICETYPE.E3504 || m_DeviceType == TordeVel.DEVICETYPE.E3508)
 				{
 					ReadEditorGrid3504(e.Row, e.Row + 1);
 					MakeEditorGrid3504();
@@ -522,7 +522,7 @@ namespace GALMEVIA
 			}
 			else if (m_ProgType == PROGRAMMERTYPE.ETH350x)
 			{//ETH		
-				if (m_DeviceType == 53 || m_DeviceType == 54)
+				if (m_DeviceType == TordeVel.DEVICETYPE.E3504 || m_DeviceType == TordeVel.DEVICETYPE.E3508)
 				{
 					ReadEditorGrid3504(0, m_AnzSegmente);
 					ReadAddParaGrid();
@@ -615,7 +615,7 @@ namespace GALMEVIA
 						// ETH350x copies are always stored with number 1, whatever the dialog
 						// shows.
 						nPNr = 1;
-						if (m_DeviceType == 53 || m_DeviceType == 54)
+						if (m_DeviceType == TordeVel.DEVICETYPE.E3504 || m_DeviceType == TordeVel.DEVICETYPE.E3508)
 						{
 							ReadEditorGrid3504(0, m_AnzSegmente);
 							ReadAddParaGrid();
@@ -767,7 +767,7 @@ namespace GALMEVIA
 						bInitDone = false;
 						ProgramComboBox.Items.Add(szNewProg);
 						ProgramComboBox.SelectedIndex = ProgramComboBox.Items.Count-1;
-						if (m_DeviceType == 53 || m_DeviceType == 54)
+						if (m_DeviceType == TordeVel.DEVICETYPE.E3504 || m_DeviceType == TordeVel.DEVICETYPE.E3508)
 						{
 							ClearProgram350x();
 							Save3504ToDatabase(szNewProg, 0);
@@ -852,7 +852,7 @@ namespace GALMEVIA
 				}
 				if (m_ProgType == PROGRAMMERTYPE.ETH350x)
 				{//ETH
-					if (m_DeviceType == 53 || m_DeviceType == 54)
+					if (m_DeviceType == TordeVel.DEVICETYPE.E3504 || m_DeviceType == TordeVel.DEVICETYPE.E3508)
 						DeleteProg350x(false);
 					else
 						DeleteProg240x(false);
