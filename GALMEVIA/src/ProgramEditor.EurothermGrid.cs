@@ -272,7 +272,7 @@ namespace GALMEVIA
 
                 c1FG.Cols[3 + offset].Editor = myMTB;
                 // The digital columns start right after the end type column.
-                offset += 7;
+                offset += SEG240X.ENDTYPE;
 
                 //and digital traces ?
                 for (int j = 0; j < 8; j++)

@@ -312,7 +312,7 @@ namespace GALMEVIA
                 }
                 // Event checkboxes start at column 8 (7 + 1), the same offset ReadEditorGrid2404
                 // reads from. This pass covers every segment, hidden rows and segment 0 included.
-                fixCols += 7;
+                fixCols += SEG240X.ENDTYPE;
                 for (int l = 0; l < SegmSpuren2404.Length; l++)
                 {
                     for (int val = 0; val < 8 * m_nDigitaleSpuren; val++)
@@ -438,7 +438,7 @@ namespace GALMEVIA
                     }
                 }
                 // In this layout the event checkboxes start at column 14 (13 + 1).
-                fixCols += 13;
+                fixCols += USERVAL_COL;
                 for (int l = startRow - 2; l < SegmSpuren3504.Length && l < endRow - 2; l++)
                 {
                     Int16 val = 0;
@@ -509,7 +509,7 @@ namespace GALMEVIA
                     }
                 }
                 // Event checkboxes start at column 8, matching FillEditorGrid2404.
-                fixCols += 7;
+                fixCols += SEG240X.ENDTYPE;
                 for (int l = startRow - 2; l < SegmSpuren2404.Length && l < endRow - 2; l++)
                 {
                     Int16 val = 0;
