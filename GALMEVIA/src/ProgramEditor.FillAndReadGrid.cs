@@ -948,13 +948,12 @@ namespace GALMEVIA
                     }
                 }
 
-                int tempval = 0;
                 for (int i = 0; i < m_nDigitaleSpuren; i++)
                 {
                     for (int i2 = 0; i2 < m_AnzSegmente; i2++)
                     {
                         SegmDSpuren[i, i2].SegmTime = -32000;
-                        SegmDSpuren[i, i2].SetValue = tempval;
+                        SegmDSpuren[i, i2].SetValue = 0;
                     }
                 }
 

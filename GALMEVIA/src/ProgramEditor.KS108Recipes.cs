@@ -57,11 +57,11 @@ namespace GALMEVIA
 				{
 					//Anzahl der Spuren ab 
 					if (lines[0].IndexOf("ATRACKS=") != -1)
-						nTempAnalog = (short)Convert.ToInt16(lines[0].Substring(8));
+						nTempAnalog = Convert.ToInt16(lines[0].Substring(8));
 					if (lines[1].IndexOf("DTRACKS=") != -1)
-						nTempDigital = (short)Convert.ToInt16(lines[1].Substring(8));
+						nTempDigital = Convert.ToInt16(lines[1].Substring(8));
 					if (lines[2].IndexOf("SEGMENTS=") != -1)
-						nTempSegments = (short)Convert.ToInt16(lines[2].Substring(9));
+						nTempSegments = Convert.ToInt16(lines[2].Substring(9));
 					// A missing header key leaves its count at -1, which rejects the file here.
 					if (nTempAnalog < 0 || nTempDigital < 0 || nTempSegments < 0)
 						return 1;

@@ -537,7 +537,7 @@ namespace GALMEVIA
 				DateTime DTRef = new DateTime(2006, 1, 1);
 				double start = DTRef.ToOADate();
 				double diff = LongestTrackTime / 86400.0;
-				double end = DTRef.AddSeconds((double)((double)LongestTrackTime)).ToOADate();
+				double end = DTRef.AddSeconds(LongestTrackTime).ToOADate();
 				c1Chart1.ChartArea.AxisX.Min = start;
 				c1Chart1.ChartArea.AxisX.Max = end;
 				c1Chart1.ChartArea.AxisX.AnnoFormat = FormatEnum.DateManual;
@@ -549,7 +549,7 @@ namespace GALMEVIA
 				DTRef = new DateTime(2006, 1, 1);
 				start = DTRef.ToOADate();
 				diff = LongestTrackTime / 86400.0;
-				end = DTRef.AddSeconds((double)((double)LongestTrackTime)).ToOADate();
+				end = DTRef.AddSeconds(LongestTrackTime).ToOADate();
 				c1Chart2.ChartArea.AxisX.Min = start;
 				c1Chart2.ChartArea.AxisX.Max = end;
 				c1Chart2.ChartArea.AxisX.AnnoFormat = FormatEnum.DateManual;

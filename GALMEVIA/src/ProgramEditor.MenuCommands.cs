@@ -278,10 +278,10 @@ namespace GALMEVIA
 			if (bitNr < 1 || value == null)
 				return CheckEnum.Unchecked;
 
-			nVal = (int)Convert.ToInt32(value);
+			nVal = Convert.ToInt32(value);
 			// bitNr must be at most 31. At 32, Math.Pow gives 2^31, which does not fit an int, and
 			// Convert.ToInt32 throws OverflowException.
-			bitWert = (int)(Convert.ToInt32(Math.Pow(2,(bitNr-1))));
+			bitWert = Convert.ToInt32(Math.Pow(2,(bitNr-1)));
 			if ((nVal & bitWert) == bitWert)
 				return CheckEnum.Checked;
 
@@ -298,7 +298,7 @@ namespace GALMEVIA
 			if (bitNr < 1)
 				return 0;
 
-			bitWert = (int)(Convert.ToInt32(Math.Pow(2, (bitNr - 1))));
+			bitWert = Convert.ToInt32(Math.Pow(2, (bitNr - 1)));
 			if (value == CheckEnum.Checked)
 				newVal = bitWert;
 			else
@@ -335,10 +335,10 @@ namespace GALMEVIA
 						if (szTest.Substring(1, 1) == ".")
 						sz1 = sz1.Replace(",", ".");
 
-					inValue = (float)Convert.ToSingle(sz1);
+					inValue = Convert.ToSingle(sz1);
 				}
 				else
-					inValue = (float)Convert.ToSingle(value);
+					inValue = Convert.ToSingle(value);
 				return inValue;
 			}
 			catch (Exception ex1)
@@ -600,7 +600,7 @@ namespace GALMEVIA
 					string szNewProg = npDlg.progNameTB.Text;
 					short nPNr = 0;
 					if (npDlg.RezeptNrComboBox.SelectedIndex >= 0)
-						nPNr = (short)Convert.ToInt16(npDlg.RezeptNrComboBox.Items[npDlg.RezeptNrComboBox.SelectedIndex]);
+						nPNr = Convert.ToInt16(npDlg.RezeptNrComboBox.Items[npDlg.RezeptNrComboBox.SelectedIndex]);
 
 					if(m_ProgType == PROGRAMMERTYPE.KS108)
 					{//KS108
@@ -693,7 +693,7 @@ namespace GALMEVIA
 					short nPNr = 0;
 					if (npDlg.RezeptNrComboBox.SelectedIndex >= 0)
 					{
-						nPNr = (short)Convert.ToInt16(npDlg.RezeptNrComboBox.Items[npDlg.RezeptNrComboBox.SelectedIndex]);
+						nPNr = Convert.ToInt16(npDlg.RezeptNrComboBox.Items[npDlg.RezeptNrComboBox.SelectedIndex]);
 						// The new number is added to PNrComboBox before its index is looked up. If
 						// no number was chosen, nNewIndex stays -1 and nothing is created.
 						PNrComboBox.Items.Add(nPNr.ToString("000"));
