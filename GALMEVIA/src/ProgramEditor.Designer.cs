@@ -1,777 +1,331 @@
 using System;
-using System.Drawing;
-using System.Text;
-using System.Resources;
 using System.Windows.Forms;
-using System.Data;
-
-
-using TordeVel;
-
-using System.Drawing.Printing;
-
-using C1.Win.C1FlexGrid;
-using Microsoft.Win32;
-
 
 namespace GALMEVIA
 {
-	/// <summary>
-	/// Summary description for ProgramEditor.
-	/// </summary>
-
-    internal partial class ProgramEditor : System.Windows.Forms.Form
+    internal partial class ProgramEditor : Form
     {
-        private void MakeProgLineDiagram3504()
+        private static ToolStripMenuItem MI(string szName, string szText, EventHandler onClick, params ToolStripItem[] items)
         {
-            #region try-catch block
-            try
-            {
-                Track1AxisMI.Visible = m_nAnalogeSpuren > 0;
-                Track2AxisMI.Visible = m_nAnalogeSpuren > 1;
-                Track3AxisMI.Visible = m_nAnalogeSpuren > 2;
-                Track4AxisMI.Visible = m_nAnalogeSpuren > 3;
-                if (m_nAnalogeSpuren + m_nDigitaleSpuren <= 0) return;
-
-                // scaling values
-                double minYValue = double.MaxValue;
-                double maxYValue = double.MinValue;
-                double dWS;
-                long XA = 0;
-
-                if (m_nAnalogeSpuren < 2)
-                    this.Track2AxisMI.Visible = false;
-                else
-                    this.Track2AxisMI.Visible = true;
-
-                // determine min. max over all analog tracks
-                for (int nSpur = 0; nSpur < m_nAnalogeSpuren; nSpur++)
-                {
-                    // transfer from curve limits
-                    if (nSpur == 0 && ProgSpuren3504.A1Min != ProgSpuren3504.A1Max)
-                    {
-                        minYValue = Math.Min(minYValue, ProgSpuren3504.A1Min);
-                        maxYValue = Math.Max(maxYValue, ProgSpuren3504.A1Max);
-                    }
-                    else if (nSpur == 1 && ProgSpuren3504.A2Min != ProgSpuren3504.A2Max)
-                    {
-                        minYValue = Math.Min(minYValue, ProgSpuren3504.A2Min);
-                        maxYValue = Math.Max(maxYValue, ProgSpuren3504.A2Max);
-                    }
-                    else  // transfer from target limits
-                    {
-                        for (int i = 0; i < SegmSpuren3504.Length; i++)
-                        {
-                            if (nSpur == 0)
-                            {
-                                dWS = SegmSpuren3504[i].TargetSP1;
-                                minYValue = dWS < minYValue ? dWS : minYValue;
-                                maxYValue = dWS > maxYValue ? dWS : maxYValue;
-                            }
-                            else
-                            {
-                                dWS = SegmSpuren3504[i].TargetSP2;
-                                minYValue = dWS < minYValue ? dWS : minYValue;
-                                maxYValue = dWS > maxYValue ? dWS : maxYValue;
-                            }
-                        }
-                    }
-                }
-
-                // number of digital tracks
-                int nDigitaleSpuren = this.m_nDigitaleSpuren;
-
-                // calculate the time scaling
-                for (int i = 0; i < SegmSpuren3504.Length; i++)
-                {
-                    if (SegmSpuren3504[i].Duration > 0)
-                        XA += SegmSpuren3504[i].Duration;
-                    if (SegmSpuren3504[i].SegType == 6)  // GOBACK, calc dummy time
-                    {
-                        for (int k = 0; k < SegmSpuren3504[i].GobackCycles; k++)
-                        {
-                            for (int j = SegmSpuren3504[i].GobackSeg; j < i; j++)
-                            {                              
-                                XA += SegmSpuren3504[j].Duration;
-                            }
-                        }
-                    }
-                }
-
-                if (minYValue == double.MaxValue)
-                    minYValue = 0;
-                if (maxYValue == double.MinValue)
-                    maxYValue = 100;
-
-                // time scaling
-                DateTime dtFrom = new DateTime(2006, 1, 1);
-                double dMin = dtFrom.ToOADate();
-                double dDays = XA / 86400.0;
-                double dMax = dtFrom.AddSeconds(XA).ToOADate();
-
-                this.c1Chart1.ChartArea.AxisX.Min = dMin;
-                this.c1Chart1.ChartArea.AxisX.Max = dMax;
-                this.c1Chart1.ChartArea.AxisX.AnnoFormat = C1.Win.C1Chart.FormatEnum.DateManual;
-                if (dDays > 1.00)
-                    this.c1Chart1.ChartArea.AxisX.AnnoFormatString = "d HH:mm:ss";
-                else
-                    this.c1Chart1.ChartArea.AxisX.AnnoFormatString = "HH:mm:ss";
-  
-                dtFrom = new DateTime(2006, 1, 1);
-                dMin = dtFrom.ToOADate();
-                dDays = XA / 86400.0;
-                dMax = dtFrom.AddSeconds(XA).ToOADate();
-
-                this.c1Chart2.ChartArea.AxisX.Min = dMin;
-                this.c1Chart2.ChartArea.AxisX.Max = dMax;
-                this.c1Chart2.ChartArea.AxisX.AnnoFormat = C1.Win.C1Chart.FormatEnum.DateManual;
-                if (dDays > 1.00)
-                    this.c1Chart2.ChartArea.AxisX.AnnoFormatString = "d HH:mm:ss";
-                else
-                    this.c1Chart2.ChartArea.AxisX.AnnoFormatString = "HH:mm:ss";
-
-                //Value scaling
-
-                this.c1Chart1.ChartArea.AxisY.AnnoMethod = C1.Win.C1Chart.AnnotationMethodEnum.Values;
-
-                c1Chart1.ChartArea.AxisY.Min = minYValue;
-                c1Chart1.ChartArea.AxisY.Max = maxYValue;
-                c1Chart1.ChartArea.AxisY.AutoMin = true;
-                c1Chart1.ChartArea.AxisY.AutoMax = true;
-                c1Chart1.ChartArea.AxisY.AutoMajor = true;
-                c1Chart1.ChartArea.AxisY.AutoMinor = true;
-                c1Chart1.ChartArea.AxisY.GridMajor.AutoSpace = true;
-                c1Chart1.ChartArea.AxisY.GridMinor.AutoSpace = true;
-                c1Chart1.ChartArea.AxisY.AnnoMethod = C1.Win.C1Chart.AnnotationMethodEnum.Values;
-                c1Chart1.ChartArea.AxisY.Compass = C1.Win.C1Chart.CompassEnum.East;
-
-                if (nDigitaleSpuren > 0)
-                {
-                    this.c1Chart2.Visible = true;
-                    c1Chart2.ChartArea.AxisY.Min = 1;
-                    c1Chart2.ChartArea.AxisY.Max = 8 * nDigitaleSpuren + 1;
-                    c1Chart2.ChartArea.AxisY.AutoMin = false;
-                    c1Chart2.ChartArea.AxisY.GridMajor.Visible = false;
-                    c1Chart2.ChartArea.AxisY.AutoMax = false;
-                    c1Chart2.ChartArea.AxisY.Visible = true;
-                    c1Chart2.ChartArea.AxisY.Compass = C1.Win.C1Chart.CompassEnum.East;
-
-                    if (this.m_nDigitaleSpuren == 1)
-                        c1Chart2.ChartArea.AxisY.Text = GetDTrackTitle3504(0);
-                    else
-                        c1Chart2.ChartArea.AxisY.Text = m_Res.GetString("PROG_YAXIS");
-
-                    c1Chart2.ChartArea.AxisY.Rotation = C1.Win.C1Chart.RotationEnum.Rotate270;
-                }
-                else
-                {
-                    c1Chart2.ChartArea.AxisY.Visible = false;
-                    c1Chart2.Visible = false;
-                }
-
-                this.c1Chart1.ChartGroups.Group0.ChartData.SeriesList.Clear();
-                this.c1Chart1.ChartGroups.Group1.ChartData.SeriesList.Clear();
-                this.c1Chart1.ChartArea.AxisX.ValueLabels.Clear();
-
-                this.c1Chart1.ChartArea.AxisX.AnnoMethod = C1.Win.C1Chart.AnnotationMethodEnum.ValueLabels;
-                C1.Win.C1Chart.ValueLabel vl = this.c1Chart1.ChartArea.AxisX.ValueLabels.AddNewLabel();
-
-                vl.Appearance = C1.Win.C1Chart.ValueLabelAppearanceEnum.TriangleMarker;
-                vl.Color = Color.Olive;
-                vl.GridLine = true;
-                vl.Moveable = true;
-                vl.NumericValue = c1Chart1.ChartArea.AxisX.Min;
-                
-                vl.ValueChanged += new EventHandler(ValueLabelChangedHandler);
-                vl.MarkerSize = 8;
-
-                c1Chart1.Legend.Compass = m_ConfigData.LineChartData.LegendPosition;
-                c1Chart1.Legend.Visible = m_ConfigData.LineChartData.LegendVisible;
-                this.c1Chart1.BackColor = m_ConfigData.LineChartData.ChartBackColor;
-                this.c1Chart1.BorderStyle = m_ConfigData.LineChartData.ChartBorder;
-
-
-                // special for digital tracks
-
-                this.c1Chart2.ChartGroups.Group0.ChartData.SeriesList.Clear();
-                this.c1Chart2.ChartGroups.Group1.ChartData.SeriesList.Clear();
-                this.c1Chart2.ChartArea.AxisX.ValueLabels.Clear();
-
-                this.c1Chart2.ChartArea.AxisX.AnnoMethod = C1.Win.C1Chart.AnnotationMethodEnum.ValueLabels;
-                C1.Win.C1Chart.ValueLabel vl2 = this.c1Chart2.ChartArea.AxisX.ValueLabels.AddNewLabel();
-
-                vl2.Appearance = C1.Win.C1Chart.ValueLabelAppearanceEnum.TriangleMarker;
-                vl2.Color = Color.Olive;
-                vl2.GridLine = true;
-                vl2.Moveable = true;
-                vl2.NumericValue = c1Chart2.ChartArea.AxisX.Min;
-                vl2.ValueChanged += new EventHandler(ValueLabelChangedHandlerD);
-                vl2.MarkerSize = 8;
-                
-                c1Chart2.Legend.Compass = m_ConfigData.LineChartData.LegendPosition;
-                c1Chart2.Legend.Visible = m_ConfigData.LineChartData.LegendVisible;
-                this.c1Chart2.BackColor = m_ConfigData.LineChartData.ChartBackColor;
-                this.c1Chart2.BorderStyle = m_ConfigData.LineChartData.ChartBorder;
-
-                // Make all the legends    
-
-                short n1 = 0;
-                short n2 = 0;
-                int LineID = 0;
-                for (int nSpur = 0; nSpur < m_nAnalogeSpuren; nSpur++)
-                {
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList.AddNewSeries();
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList[n1].Label = GetATrackTitle3504(nSpur + 1); ;
-                    SetLineAttributs(0, n1, LineID);
-                    this.c1Chart1.ToolTip.Enabled = true;
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList[nSpur].TooltipText = "{#YVAL:0.00 }";
-                    n1++;
-                    LineID++;
-                }
-
-                LineID = 16;
-                for (int nSpur = 0; nSpur < 8 * m_nDigitaleSpuren; nSpur++)
-                {
-                    if(GetDTrackTitle3504(nSpur +1).ToUpper() == "NC")
-                        continue;
-
-                    c1Chart2.ChartGroups.Group0.ChartData.SeriesList.AddNewSeries();
-                    c1Chart2.ChartGroups.Group0.ChartData.SeriesList[n2].Label = GetDTrackTitle3504(nSpur + 1);
-                    SetLineAttributsDTracks(0, n2, LineID);
-                    this.c1Chart2.ToolTip.Enabled = true;
-                    c1Chart2.ChartGroups.Group0.ChartData.SeriesList[n2].TooltipText = "{#YVAL:0 }";
-                    n2++;
-                    LineID++;
-                }
-
-
-                // Make all the lines
-
-                long rgeltime = 0;   // local time
-
-                // Rekursive Prozedur 
-                DrawLines3504(0, SegmSpuren3504.Length, false, ref rgeltime);
-            }
-            #endregion
-            #region catch (Exception E)
-            catch (Exception E)
-            {
-                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-OV1) Exception: " + E.Message);
-            }
-            #endregion
+            ToolStripMenuItem mi = new ToolStripMenuItem(szText, null, items);
+            mi.Name = szName;
+            if (onClick != null)
+                mi.Click += onClick;
+            return mi;
         }
 
-        /// <summary>
-        /// refresh a series of segments
-        /// </summary>
-        /// <param name="startSegment"></param>
-        /// <param name="endSegment"></param>
-        /// <param name="XA">time of last segment duration</param>
-
-        private void DrawLines3504(int startSegment, int endSegment, bool bIsGoback, ref long XA)
+        private static ToolStripButton TB(string szName, string szText, EventHandler onClick)
         {
-            #region for segments to draw
-            for (int i = startSegment; i < endSegment; i++)
-            {
-                #region only if proper duration
-                if (SegmSpuren3504[i].Duration >= 0 || i == 0)
-                {
-
-                    DateTime dt = new DateTime(2006, 1, 1);
-                    double X = 0;
-
-                    // segment ends here
-                    if (i == 0)
-                    {
-                        if (!bIsGoback) XA = 0;
-                        X = dt.AddSeconds(XA).ToOADate();
-                    }
-                    else
-                    {
-                        XA += SegmSpuren3504[i].Duration;
-                        DateTime Dm = dt.AddSeconds(XA);
-                        X = Dm.ToOADate();
-                    }
-
-                    if ((SegmSpuren3504[i].SegType == 3 || SegmSpuren3504[i].SegType == 4) && m_nAnalogeSpuren > 0)  // JUMP, JSRG
-                    {
-                        if (i == 0)
-                        {
-                            c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(X);
-                        }
-                        else
-                        {
-                            c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X[c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Length - 1]);
-                        }
-
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].Y.Add(Get3504AnalogSpurValue(0, i));
-
-                        if (m_nAnalogeSpuren > 1)
-                        {
-                            if (i == 0)
-                            {
-                                c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X.Add(X);
-                            }
-                            else
-                            {
-                                c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X.Add(c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X[c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X.Length - 1]);
-                            }
-
-                            c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].Y.Add(Get3504AnalogSpurValue(1, i));
-                        }
-                    }
-                    // segment draw
-                    else if (SegmSpuren3504[i].SegType == 6 && !bIsGoback)    // GOBACK
-                    {
-                        for (int k = 0; k < SegmSpuren3504[i].GobackCycles; k++)  // draw GOBACK
-                        {
-                            DrawLines3504(SegmSpuren3504[i].GobackSeg, i, true, ref XA);
-                            X = dt.AddSeconds(XA).ToOADate();
-                        }
-                    }
-                    if (m_nAnalogeSpuren > 0)
-                    {
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(X);
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].Y.Add(Get3504AnalogSpurValue(0, i));
-                    }
-
-                    if (m_nAnalogeSpuren > 1)
-                    {
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X.Add(X);
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].Y.Add(Get3504AnalogSpurValue(1, i));
-                    }
-                }
-                #endregion
-  
-                int nSerie = -1;
-                for (int nSpur = 0; nSpur < 8 * m_nDigitaleSpuren; nSpur++)
-                {
-                    if(GetDTrackTitle3504(nSpur + 1).ToUpper() == "NC")
-                        continue;
-                    nSerie++;
- 
-                    if (SegmSpuren3504[i].Duration >= 0 || i == 0)
-                    {
-                        DateTime dt = new DateTime(2006, 1, 1);
-                        double X = 0;
-    
-                        if (i == 0 && !bIsGoback)
-                        {
-                            X = dt.ToOADate();
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(Get3504SpurValue(nSpur, i));
-                        }
-                        else
-                        {
-                            double X_VAL = Get3504SpurValue(nSpur, i);
-
-                            int lastpoint = c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Length - 1;
-
-                            X = (double)c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X[lastpoint];
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(X_VAL);
-
-                            X = dt.AddSeconds(XA).ToOADate();
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(X_VAL);
-                        }
-                    }
-                }
-            }
-            #endregion
+            ToolStripButton btn = new ToolStripButton(szText, null, onClick, szName);
+            btn.DisplayStyle = ToolStripItemDisplayStyle.Text;
+            return btn;
         }
 
-
-        ///***************************************************************************************
-        // program curve build 2404s
-        ///***************************************************************************************
-
-        private void MakeProgLineDiagram2404()
+        private static ToolStripStatusLabel PN(string szName, string szText, bool bSpring)
         {
-            #region try-catch block
-            try
-            {
-                Track1AxisMI.Visible = m_nAnalogeSpuren > 0;
-                Track2AxisMI.Visible = m_nAnalogeSpuren > 1;
-                Track3AxisMI.Visible = m_nAnalogeSpuren > 2;
-                Track4AxisMI.Visible = m_nAnalogeSpuren > 3;
-                if (m_nAnalogeSpuren + m_nDigitaleSpuren <= 0) return;
-
-                // scaling values
-                double minYValue = double.MaxValue;
-                double maxYValue = double.MinValue;
-                double dWS;
-                long XA = 0;
-
-                if (m_nAnalogeSpuren < 2)
-                    this.Track2AxisMI.Visible = false;
-                else
-                    this.Track2AxisMI.Visible = true;
-
-                // determine min. max over all analog tracks
-                for (int nSpur = 0; nSpur < m_nAnalogeSpuren; nSpur++)
-                {
-                    // transfer from curve limits
-                    if (nSpur == 0 && ProgSpuren3504.A1Min != ProgSpuren3504.A1Max)
-                    {
-                        minYValue = Math.Min(minYValue, ProgSpuren3504.A1Min);
-                        maxYValue = Math.Max(maxYValue, ProgSpuren3504.A1Max);
-                    }
-                    else if (nSpur == 1 && ProgSpuren3504.A2Min != ProgSpuren3504.A2Max)
-                    {
-                        minYValue = Math.Min(minYValue, ProgSpuren3504.A2Min);
-                        maxYValue = Math.Max(maxYValue, ProgSpuren3504.A2Max);
-                    }
-                    else  // transfer from target limits
-                    {
-                        for (int i = 0; i < SegmSpuren2404.Length; i++)
-                        {
-                            if (nSpur == 0)
-                            {
-                                dWS = SegmSpuren2404[i].tGt;
-                                minYValue = dWS < minYValue ? dWS : minYValue;
-                                maxYValue = dWS > maxYValue ? dWS : maxYValue;
-                            }
-                        }
-                    }
-                }
-
-                // number of digital tracks
-                int nDigitaleSpuren = this.m_nDigitaleSpuren;
-
-                // calculate the time scaling
-                for (int i = 0; i < SegmSpuren2404.Length; i++)
-                {
-                    if (SegmSpuren2404[i].dur > 0)
-                        XA += SegmSpuren2404[i].dur;
-                }
-
-                if (minYValue == double.MaxValue)
-                    minYValue = 0;
-                if (maxYValue == double.MinValue)
-                    maxYValue = 100;
-
-                // time scaling
-                DateTime dtFrom = new DateTime(2006, 1, 1);
-                double dMin = dtFrom.ToOADate();
-                double dDays = XA / 86400.0;
-                double dMax = dtFrom.AddSeconds(XA).ToOADate();
-
-                this.c1Chart1.ChartArea.AxisX.Min = dMin;
-                this.c1Chart1.ChartArea.AxisX.Max = dMax;
-                this.c1Chart1.ChartArea.AxisX.AnnoFormat = C1.Win.C1Chart.FormatEnum.DateManual;
-                if (dDays > 1.00)
-                    this.c1Chart1.ChartArea.AxisX.AnnoFormatString = "d HH:mm:ss";
-                else
-                    this.c1Chart1.ChartArea.AxisX.AnnoFormatString = "HH:mm:ss";
-
-                dtFrom = new DateTime(2006, 1, 1);
-                dMin = dtFrom.ToOADate();
-                dDays = XA / 86400.0;
-                dMax = dtFrom.AddSeconds(XA).ToOADate();
-
-                this.c1Chart2.ChartArea.AxisX.Min = dMin;
-                this.c1Chart2.ChartArea.AxisX.Max = dMax;
-                this.c1Chart2.ChartArea.AxisX.AnnoFormat = C1.Win.C1Chart.FormatEnum.DateManual;
-                if (dDays > 1.00)
-                    this.c1Chart2.ChartArea.AxisX.AnnoFormatString = "d HH:mm:ss";
-                else
-                    this.c1Chart2.ChartArea.AxisX.AnnoFormatString = "HH:mm:ss";
-
-                //Value scaling
-
-                this.c1Chart1.ChartArea.AxisY.AnnoMethod = C1.Win.C1Chart.AnnotationMethodEnum.Values;
-
-                c1Chart1.ChartArea.AxisY.Min = minYValue;
-                c1Chart1.ChartArea.AxisY.Max = maxYValue;
-                c1Chart1.ChartArea.AxisY.AutoMin = true;
-                c1Chart1.ChartArea.AxisY.AutoMax = true;
-                c1Chart1.ChartArea.AxisY.AutoMajor = true;
-                c1Chart1.ChartArea.AxisY.AutoMinor = true;
-                c1Chart1.ChartArea.AxisY.GridMajor.AutoSpace = true;
-                c1Chart1.ChartArea.AxisY.GridMinor.AutoSpace = true;
-                c1Chart1.ChartArea.AxisY.AnnoMethod = C1.Win.C1Chart.AnnotationMethodEnum.Values;
-                c1Chart1.ChartArea.AxisY.Compass = C1.Win.C1Chart.CompassEnum.East;
-
-                if (nDigitaleSpuren > 0)
-                {
-                    this.c1Chart2.Visible = true;
-                    c1Chart2.ChartArea.AxisY.Min = 1;
-                    c1Chart2.ChartArea.AxisY.Max = 8 * nDigitaleSpuren + 1;
-                    c1Chart2.ChartArea.AxisY.AutoMin = false;
-                    c1Chart2.ChartArea.AxisY.GridMajor.Visible = false;
-                    c1Chart2.ChartArea.AxisY.AutoMax = false;
-                    c1Chart2.ChartArea.AxisY.Visible = true;
-                    c1Chart2.ChartArea.AxisY.Compass = C1.Win.C1Chart.CompassEnum.East;
-
-                    if (this.m_nDigitaleSpuren == 1)
-                        c1Chart2.ChartArea.AxisY.Text = GetDTrackTitle3504(0);
-                    else
-                        c1Chart2.ChartArea.AxisY.Text = m_Res.GetString("PROG_YAXIS");
-
-                    c1Chart2.ChartArea.AxisY.Rotation = C1.Win.C1Chart.RotationEnum.Rotate270;
-                }
-                else
-                {
-                    c1Chart2.ChartArea.AxisY.Visible = false;
-                    c1Chart2.Visible = false;
-                }
-
-                this.c1Chart1.ChartGroups.Group0.ChartData.SeriesList.Clear();
-                this.c1Chart1.ChartGroups.Group1.ChartData.SeriesList.Clear();
-                this.c1Chart1.ChartArea.AxisX.ValueLabels.Clear();
-
-                this.c1Chart1.ChartArea.AxisX.AnnoMethod = C1.Win.C1Chart.AnnotationMethodEnum.ValueLabels;
-                C1.Win.C1Chart.ValueLabel vl = this.c1Chart1.ChartArea.AxisX.ValueLabels.AddNewLabel();
-
-                vl.Appearance = C1.Win.C1Chart.ValueLabelAppearanceEnum.TriangleMarker;
-                vl.Color = Color.Olive;
-                vl.GridLine = true;
-                vl.Moveable = true;
-                vl.NumericValue = c1Chart1.ChartArea.AxisX.Min;
-
-                vl.ValueChanged += new EventHandler(ValueLabelChangedHandler);
-                vl.MarkerSize = 8;
-
-                c1Chart1.Legend.Compass = m_ConfigData.LineChartData.LegendPosition;
-                c1Chart1.Legend.Visible = m_ConfigData.LineChartData.LegendVisible;
-                this.c1Chart1.BackColor = m_ConfigData.LineChartData.ChartBackColor;
-                this.c1Chart1.BorderStyle = m_ConfigData.LineChartData.ChartBorder;
-
-
-                // special for digital tracks
-
-                this.c1Chart2.ChartGroups.Group0.ChartData.SeriesList.Clear();
-                this.c1Chart2.ChartGroups.Group1.ChartData.SeriesList.Clear();
-                this.c1Chart2.ChartArea.AxisX.ValueLabels.Clear();
-
-                this.c1Chart2.ChartArea.AxisX.AnnoMethod = C1.Win.C1Chart.AnnotationMethodEnum.ValueLabels;
-                C1.Win.C1Chart.ValueLabel vl2 = this.c1Chart2.ChartArea.AxisX.ValueLabels.AddNewLabel();
-
-                vl2.Appearance = C1.Win.C1Chart.ValueLabelAppearanceEnum.TriangleMarker;
-                vl2.Color = Color.Olive;
-                vl2.GridLine = true;
-                vl2.Moveable = true;
-                vl2.NumericValue = c1Chart2.ChartArea.AxisX.Min;
-                vl2.ValueChanged += new EventHandler(ValueLabelChangedHandlerD);
-                vl2.MarkerSize = 8;
-
-                c1Chart2.Legend.Compass = m_ConfigData.LineChartData.LegendPosition;
-                c1Chart2.Legend.Visible = m_ConfigData.LineChartData.LegendVisible;
-                this.c1Chart2.BackColor = m_ConfigData.LineChartData.ChartBackColor;
-                this.c1Chart2.BorderStyle = m_ConfigData.LineChartData.ChartBorder;
-
-                // Make all the legends    
-
-                short n1 = 0;
-                short n2 = 0;
-                int LineID = 0;
-                for (int nSpur = 0; nSpur < m_nAnalogeSpuren; nSpur++)
-                {
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList.AddNewSeries();
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList[n1].Label = GetATrackTitle3504(nSpur + 1); ;
-                    SetLineAttributs(0, n1, LineID);
-                    this.c1Chart1.ToolTip.Enabled = true;
-                    c1Chart1.ChartGroups.Group0.ChartData.SeriesList[nSpur].TooltipText = "{#YVAL:0.00 }";
-                    n1++;
-                    LineID++;
-                }
-
-                LineID = 16;
-                for (int nSpur = 0; nSpur < 8 * m_nDigitaleSpuren; nSpur++)
-                {
-                    if (GetDTrackTitle3504(nSpur + 1).ToUpper() == "NC")
-                        continue;
-
-                    c1Chart2.ChartGroups.Group0.ChartData.SeriesList.AddNewSeries();
-                    c1Chart2.ChartGroups.Group0.ChartData.SeriesList[n2].Label = GetDTrackTitle3504(nSpur + 1);
-                    SetLineAttributsDTracks(0, n2, LineID);
-                    this.c1Chart2.ToolTip.Enabled = true;
-                    c1Chart2.ChartGroups.Group0.ChartData.SeriesList[n2].TooltipText = "{#YVAL:0 }";
-                    n2++;
-                    LineID++;
-                }
-
-
-                // Make all the lines
-
-                long rgeltime = 0;   // local time
-
-                DrawLines2404(0, SegmSpuren2404.Length, false, ref rgeltime);
-            }
-            #endregion
-            #region catch (Exception E)
-            catch (Exception E)
-            {
-                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_ERROR, "(NI-OV1) Exception: " + E.Message);
-            }
-            #endregion
+            ToolStripStatusLabel pn = new ToolStripStatusLabel(szText);
+            pn.Name = szName;
+            pn.Spring = bSpring;
+            return pn;
         }
 
-        /// <summary>
-        /// refresh a series of segments
-        /// </summary>
-        /// <param name="startSegment"></param>
-        /// <param name="endSegment"></param>
-        /// <param name="XA">time of last segment duration</param>
-
-        private void DrawLines2404(int startSegment, int endSegment, bool bIsGoback, ref long XA)
+        private static ToolStripComboBox CB(string szName, int nWidth)
         {
-            #region for segments to draw
-            for (int i = startSegment; i < endSegment; i++)
-            {
-                #region only if proper duration
-                if (SegmSpuren2404[i].dur >= 0 || i == 0)
-                {
-
-                    DateTime dt = new DateTime(2006, 1, 1);
-                    double X = 0;
-
-                    // segment ends here
-                    if (i == 0)
-                    {
-                        XA = 0;
-                        X = dt.ToOADate();
-                    }
-                    else
-                    {
-                        XA += SegmSpuren2404[i].dur;
-                        X = dt.AddSeconds(XA).ToOADate();
-                    }
-
-                    if ((SegmSpuren2404[i].Type == 3 || SegmSpuren2404[i].Type == 4) && m_nAnalogeSpuren > 0)  // JUMP, JSRG
-                    {
-                        if (i == 0)
-                        {
-                            c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(X);
-                        }
-                        else
-                        {
-                            c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X[c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Length - 1]);
-                        }
-
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].Y.Add(Get2404AnalogSpurValue(0, i));
-
-                        if (m_nAnalogeSpuren > 1)
-                        {
-                            if (i == 0)
-                            {
-                                c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X.Add(X);
-                            }
-                            else
-                            {
-                                c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X.Add(c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X[c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X.Length - 1]);
-                            }
-
-                            c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].Y.Add(Get2404AnalogSpurValue(1, i));
-                        }
-                    }
-                    if (m_nAnalogeSpuren > 0)
-                    {
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].X.Add(X);
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[0].Y.Add(Get2404AnalogSpurValue(0, i));
-                    }
-
-                    if (m_nAnalogeSpuren > 1)
-                    {
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].X.Add(X);
-                        c1Chart1.ChartGroups.Group0.ChartData.SeriesList[1].Y.Add(Get2404AnalogSpurValue(1, i));
-                    }
-                }
-                #endregion
-
-                int nSerie = -1;
-                for (int nSpur = 0; nSpur < 8 * m_nDigitaleSpuren; nSpur++)
-                {
-                    if (GetDTrackTitle3504(nSpur + 1).ToUpper() == "NC")
-                        continue;
-                    nSerie++;
-
-                    if (SegmSpuren2404[i].dur >= 0 || i == 0)
-                    {
-                        DateTime dt = new DateTime(2006, 1, 1);
-                        double X = 0;
-
-                        if (i == 0)
-                        {
-                            X = dt.ToOADate();
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(Get2404SpurValue(nSpur, i));
-                        }
-                        else
-                        {
-                            double X_VAL = Get2404SpurValue(nSpur, i);
-
-                            int lastpoint = c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Length - 1;
-
-                            X = (double)c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X[lastpoint];
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(X_VAL);
-
-                            X = dt.AddSeconds(XA).ToOADate();
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].X.Add(X);
-                            c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSerie].Y.Add(X_VAL);
-                        }
-                    }
-                }
-            }
-            #endregion
+            ToolStripComboBox cb = new ToolStripComboBox(szName);
+            cb.DropDownStyle = ComboBoxStyle.DropDownList;
+            cb.Size = new System.Drawing.Size(nWidth, 23);
+            return cb;
         }
 
-
-        private double Get3504AnalogSpurValue(int spur, int segm)
+        private void InitializeComponent()
         {
-            double val = spur == 0 ? SegmSpuren3504[segm].TargetSP1 : SegmSpuren3504[segm].TargetSP2;
+            this.components = new System.ComponentModel.Container();
+            this.m_ToolTip = new ToolTip(this.components);
+            this.helpProvider1 = new HelpProvider();
+            this.helpProvider1.HelpNamespace = "PELRAVELPrgEdVers4.chm";
+            this.pageSetupDialog1 = new PageSetupDialog();
+            this.printPreviewDialog1 = new PrintPreviewDialog();
+            this.printDialog1 = new PrintDialog();
+            this.statusTimer = new Timer(this.components);
+            this.statusTimer.Interval = 1000;
+            this.statusTimer.Tick += new EventHandler(this.statusTimer_Tick);
 
-            double value = val;
-            if (val <= -32768)
-            {
-                if (spur == 0)
-                    val = ProgSpuren3504.A1Min;
-                else
-                    val = ProgSpuren3504.A2Min;
-            }
-            value = val;
+            // menu File
+            this.NewReceipeMI = MI("NewReceipeMI", "Neu...", new EventHandler(this.NewMI_Click));
+            this.DeleteProgMI = MI("DeleteProgMI", "Löschen", new EventHandler(this.DeleteProgMI_Click));
+            this.RenameReceipeMI = MI("RenameReceipeMI", "Umbenennen...", new EventHandler(this.RenameReceipeMI_Click));
+            this.SaveMI = MI("SaveMI", "Speichern", new EventHandler(this.SaveMI_Click));
+            this.SaveAsMI = MI("SaveAsMI", "Speichern unter...", new EventHandler(this.SaveAsMI_Click));
+            this.ImportTxtReceipeMI = MI("ImportTxtReceipeMI", "Textrezept...", new EventHandler(this.ImportTxtReceipeMI_Click));
+            this.DataImportMI = MI("DataImportMI", "Import", null, ImportTxtReceipeMI);
+            this.ExportTxtReceipeMI = MI("ExportTxtReceipeMI", "Textrezept...", new EventHandler(this.ExportTxtReceipeMI_Click));
+            this.ExportToSQL2005MI = MI("ExportToSQL2005MI", "SQL 2005...", null);
+            this.ExportToXmlMI = MI("ExportToXmlMI", "XML...", null);
+            this.ExportToCsvMI = MI("ExportToCsvMI", "CSV...", null);
+            this.ExportToSQL2005MI.Visible = this.ExportToXmlMI.Visible = this.ExportToCsvMI.Visible = false;
+            this.DataExportMI = MI("DataExportMI", "Export", null, ExportTxtReceipeMI, ExportToSQL2005MI, ExportToXmlMI, ExportToCsvMI);
+            this.PrintPageSetupMI = MI("PrintPageSetupMI", "Seite einrichten...", new EventHandler(this.PrintPageSetupMI_Click));
+            this.PrintMI = MI("PrintMI", "Drucken...", new EventHandler(this.PrintMI_Click));
+            this.PrintPreviewMI = MI("PrintPreviewMI", "Druckvorschau...", new EventHandler(this.PrintPreviewMI_Click));
+            this.PdfExportMI = MI("PdfExportMI", "PDF...", new EventHandler(this.PdfExportMI_Click));
+            this.ExitMI = MI("ExitMI", "Beenden", new EventHandler(this.ExitMI_Click));
+            this.toolStripSeparator = new ToolStripSeparator();
+            this.toolStripSeparator1 = new ToolStripSeparator();
+            this.toolStripSeparator12 = new ToolStripSeparator();
+            this.toolStripSeparator15 = new ToolStripSeparator();
+            this.toolStripSeparator2 = new ToolStripSeparator();
+            this.FileMI = MI("FileMI", "Datei", null, NewReceipeMI, DeleteProgMI, RenameReceipeMI, toolStripSeparator, SaveMI, SaveAsMI,
+                toolStripSeparator1, DataImportMI, DataExportMI, toolStripSeparator12, PrintPageSetupMI, PrintMI, PrintPreviewMI,
+                toolStripSeparator15, PdfExportMI, toolStripSeparator2, ExitMI);
 
-            return (value);
+            // menu Edit
+            this.DownloadMI = MI("DownloadMI", "Download", new EventHandler(this.DownloadMI_Click));
+            this.UploadMI = MI("UploadMI", "Upload", new EventHandler(this.UploadMI_Click));
+            this.kS108DateimanagerToolStripMenuItem = MI("kS108DateimanagerToolStripMenuItem", "KS108 Dateimanager...", new EventHandler(this.kS108DateimanagerToolStripMenuItem_Click));
+            this.EnableConfigMI = MI("EnableConfigMI", "Bearbeiten freigeben", new EventHandler(this.EnableConfigMI_Click));
+            this.EditMI = MI("EditMI", "Bearbeiten", null, DownloadMI, UploadMI, kS108DateimanagerToolStripMenuItem, EnableConfigMI);
+
+            // menu Extras
+            this.devCommMI = MI("devCommMI", "Gerät", new EventHandler(this.devCommMI_Click));
+            this.devCommMI.CheckOnClick = true;
+            this.devCommMI.CheckedChanged += new EventHandler(this.devCommMI_CheckedChanged);
+            this.simCommMI = MI("simCommMI", "Simulation", new EventHandler(this.simCommMI_Click));
+            this.simCommMI.CheckOnClick = true;
+            this.simCommMI.CheckedChanged += new EventHandler(this.simCommMI_CheckedChanged);
+            this.propsMI = MI("propsMI", "Eigenschaften...", new EventHandler(this.propsMI_Click));
+            this.GermanMI = MI("GermanMI", "Deutsch", null);
+            this.GermanMI.CheckOnClick = true;
+            this.GermanMI.CheckedChanged += new EventHandler(this.GermanMI_CheckedChanged);
+            this.EnglishMI = MI("EnglishMI", "English", null);
+            this.EnglishMI.CheckOnClick = true;
+            this.EnglishMI.CheckedChanged += new EventHandler(this.EnglishMI_CheckedChanged);
+            this.SelectLanguageMI = MI("SelectLanguageMI", "Sprache", null, GermanMI, EnglishMI);
+            this.WarningsMI = MI("WarningsMI", "Warnungen", new EventHandler(this.WarningsMI_Click));
+            this.ErrorsMI = MI("ErrorsMI", "Fehler", new EventHandler(this.ErrorsMI_Click));
+            this.InfoMI = MI("InfoMI", "Info", new EventHandler(this.InfoMI_Click));
+            this.AllMsgMI = MI("AllMsgMI", "Alle", new EventHandler(this.AllMsgMI_Click));
+            this.toolStripSeparator18 = new ToolStripSeparator();
+            this.MessageListMI = MI("MessageListMI", "Meldungen", null, WarningsMI, ErrorsMI, InfoMI, toolStripSeparator18, AllMsgMI);
+            this.SelectProjectMI = MI("SelectProjectMI", "Projekt...", new EventHandler(this.SelectProjectMI_Click));
+            this.AnpassenMI = MI("AnpassenMI", "Anpassen...", new EventHandler(this.AnpassenMI_Click));
+            this.OptionsMI = MI("OptionsMI", "Optionen...", new EventHandler(this.OptionsMI_Click));
+            this.ExtrasMI = MI("ExtrasMI", "Extras", null, devCommMI, simCommMI, propsMI, SelectLanguageMI, MessageListMI, SelectProjectMI, AnpassenMI, OptionsMI);
+
+            // menu Help
+            this.HlpContentMI = MI("HlpContentMI", "Inhalt", new EventHandler(this.HlpContentMI_Click));
+            this.HlpIndexMI = MI("HlpIndexMI", "Index", new EventHandler(this.HlpIndexMI_Click));
+            this.HlpSearchMI = MI("HlpSearchMI", "Suchen", new EventHandler(this.HlpSearchMI_Click));
+            this.LicenseMI = MI("LicenseMI", "Lizenz...", new EventHandler(this.LicenseMI_Click));
+            this.AboutMI = MI("AboutMI", "Info...", new EventHandler(this.AboutMI_Click));
+            this.toolStripSeparator9 = new ToolStripSeparator();
+            this.HelpMI = MI("HelpMI", "?", null, HlpContentMI, HlpIndexMI, HlpSearchMI, toolStripSeparator9, LicenseMI, AboutMI);
+
+            this.menuStrip1 = new MenuStrip();
+            this.menuStrip1.Name = "menuStrip1";
+            this.menuStrip1.Items.AddRange(new ToolStripItem[] { FileMI, EditMI, ExtrasMI, HelpMI });
+
+            // tool bar
+            this.neuToolStripButton = TB("neuToolStripButton", "Neu", new EventHandler(this.neuToolStripButton_Click));
+            this.trashToolStripButton = TB("trashToolStripButton", "Löschen", new EventHandler(this.trashToolStripButton_Click));
+            this.speichernToolStripButton = TB("speichernToolStripButton", "Speichern", new EventHandler(this.speichernToolStripButton_Click));
+            this.druckenToolStripButton = TB("druckenToolStripButton", "Drucken", new EventHandler(this.druckenToolStripButton_Click));
+            this.pdfToolStripButton = TB("pdfToolStripButton", "PDF", new EventHandler(this.pdfToolStripButton_Click));
+            this.ausschneidenToolStripButton = TB("ausschneidenToolStripButton", "Ausschneiden", null);
+            this.kopierenToolStripButton = TB("kopierenToolStripButton", "Kopieren", null);
+            this.einfügenToolStripButton = TB("einfügenToolStripButton", "Einfügen", null);
+            this.ausschneidenToolStripButton.Visible = this.kopierenToolStripButton.Visible = this.einfügenToolStripButton.Visible = false;
+            this.downloadtoolStripButton = TB("downloadtoolStripButton", "Download", new EventHandler(this.downloadtoolStripButton_Click));
+            this.uploadtoolStripButton = TB("uploadtoolStripButton", "Upload", new EventHandler(this.uploadtoolStripButton_Click));
+            this.FilemanagertoolStripButton = TB("FilemanagertoolStripButton", "Dateimanager", new EventHandler(this.FilemanagertoolStripButton_Click));
+            this.toolStripLabel1 = new ToolStripLabel("Programmgeber:");
+            this.toolStripLabel1.Name = "toolStripLabel1";
+            this.ProgrammerComboBox = CB("ProgrammerComboBox", 160);
+            this.ProgrammerComboBox.SelectedIndexChanged += new EventHandler(this.ProgrammerComboBox_SelectedIndexChanged);
+            this.toolStripLabel3 = new ToolStripLabel("Rezept:");
+            this.toolStripLabel3.Name = "toolStripLabel3";
+            this.ProgramComboBox = CB("ProgramComboBox", 160);
+            this.ProgramComboBox.SelectedIndexChanged += new EventHandler(this.ProgramComboBox_SelectedIndexChanged);
+            this.toolStripLabel2 = new ToolStripLabel("Nr:");
+            this.toolStripLabel2.Name = "toolStripLabel2";
+            this.PNrComboBox = CB("PNrComboBox", 60);
+            this.PNrComboBox.SelectedIndexChanged += new EventHandler(this.PNrComboBox_SelectedIndexChanged);
+            this.toolStripButtonNewRezept = TB("toolStripButtonNewRezept", "Neue Nr.", new EventHandler(this.toolStripButtonNewRezept_Click));
+            this.toolStripButtonDev = TB("toolStripButtonDev", "Gerät", null);
+            this.toolStripButtonSim = TB("toolStripButtonSim", "Simulation", null);
+            this.toolStripButtonSim.Visible = false;
+            this.viewerToolStripButton = TB("viewerToolStripButton", "Viewer", new EventHandler(this.viewerToolStripButton_Click));
+            this.toolStripButtonAutoSize = TB("toolStripButtonAutoSize", "Autosize", new EventHandler(this.toolStripButtonAutoSize_Click));
+            this.AboutTLB = TB("AboutTLB", "?", new EventHandler(this.AboutTLB_Click));
+            this.toolStripSeparator3 = new ToolStripSeparator();
+            this.toolStripSeparator4 = new ToolStripSeparator();
+            this.toolStripSeparator5 = new ToolStripSeparator();
+            this.toolStripSeparator6 = new ToolStripSeparator();
+            this.toolStripSeparator7 = new ToolStripSeparator();
+            this.toolStripSeparator8 = new ToolStripSeparator();
+            this.toolStripSeparator13 = new ToolStripSeparator();
+            this.toolStripSeparator14 = new ToolStripSeparator();
+            this.toolStripSeparator16 = new ToolStripSeparator();
+            this.toolStripSeparator17 = new ToolStripSeparator();
+            this.toolStrip1 = new ToolStrip(neuToolStripButton, trashToolStripButton, speichernToolStripButton, toolStripSeparator3,
+                druckenToolStripButton, pdfToolStripButton, toolStripSeparator4, ausschneidenToolStripButton, kopierenToolStripButton,
+                einfügenToolStripButton, toolStripSeparator5, downloadtoolStripButton, uploadtoolStripButton, FilemanagertoolStripButton,
+                toolStripSeparator6, toolStripLabel1, ProgrammerComboBox, toolStripLabel3, ProgramComboBox, toolStripLabel2, PNrComboBox,
+                toolStripButtonNewRezept, toolStripSeparator7, toolStripButtonDev, toolStripButtonSim, toolStripSeparator8,
+                viewerToolStripButton, toolStripSeparator13, toolStripButtonAutoSize, toolStripSeparator14, AboutTLB,
+                toolStripSeparator16, toolStripSeparator17);
+            this.toolStrip1.Name = "toolStrip1";
+
+            // status bar
+            this.InfoPN = PN("InfoPN", "", true);
+            this.StatePN = PN("StatePN", "", false);
+            this.StatePN.DoubleClickEnabled = true;
+            this.StatePN.DoubleClick += new EventHandler(this.StatePN_DoubleClick);
+            this.ComOkPN = PN("ComOkPN", "", false);
+            this.ComOkPN.DoubleClickEnabled = true;
+            this.ComOkPN.DoubleClick += new EventHandler(this.ComOkPN_DoubleClick);
+            this.ComErrorPN = PN("ComErrorPN", "", false);
+            this.ComErrorPN.DoubleClickEnabled = true;
+            this.ComErrorPN.Click += new EventHandler(this.ComErrorPN_Click);
+            this.ComErrorPN.DoubleClick += new EventHandler(this.ComErrorPN_DoubleClick);
+            this.ComWaitPN = PN("ComWaitPN", "", false);
+            this.ComWaitPN.DoubleClickEnabled = true;
+            this.ComWaitPN.DoubleClick += new EventHandler(this.ComWaitPN_DoubleClick);
+            this.MessagePN = PN("MessagePN", "", false);
+            this.TimePN = PN("TimePN", "", false);
+            this.statusStrip1 = new StatusStrip();
+            this.statusStrip1.Name = "statusStrip1";
+            this.statusStrip1.Items.AddRange(new ToolStripItem[] { InfoPN, StatePN, ComOkPN, ComErrorPN, ComWaitPN, MessagePN, TimePN });
+
+            // context menu of the charts
+            this.ShowPropMI = MI("ShowPropMI", "Eigenschaften anzeigen", new EventHandler(this.ShowPropMI_Click));
+            this.DontShowPropMI = MI("DontShowPropMI", "Eigenschaften ausblenden", new EventHandler(this.DontShowPropMI_Click));
+            this.Unzoom1MI = MI("Unzoom1MI", "Zoom zurück", new EventHandler(this.Unzoom1MI_Click));
+            this.UnzoomAllMI = MI("UnzoomAllMI", "Zoom aufheben", new EventHandler(this.UnzoomAllMI_Click));
+            this.ResetLineMI = MI("ResetLineMI", "Linie zurücksetzen", new EventHandler(this.ResetLineMI_Click));
+            this.PercentAxisMI = MI("PercentAxisMI", "%", new EventHandler(this.PercentAxisMI_Click));
+            this.Track1AxisMI = MI("Track1AxisMI", "Spur 1", new EventHandler(this.Track1AxisMI_Click));
+            this.Track2AxisMI = MI("Track2AxisMI", "Spur 2", new EventHandler(this.Track2AxisMI_Click));
+            this.Track3AxisMI = MI("Track3AxisMI", "Spur 3", new EventHandler(this.Track3AxisMI_Click));
+            this.Track4AxisMI = MI("Track4AxisMI", "Spur 4", new EventHandler(this.Track4AxisMI_Click));
+            this.yAxisMI = MI("yAxisMI", "Y-Achse", null, PercentAxisMI, Track1AxisMI, Track2AxisMI, Track3AxisMI, Track4AxisMI);
+            this.toolStripSeparator10 = new ToolStripSeparator();
+            this.toolStripSeparator11 = new ToolStripSeparator();
+            this.contextMenuStrip1 = new ContextMenuStrip(this.components);
+            this.contextMenuStrip1.Name = "contextMenuStrip1";
+            this.contextMenuStrip1.Items.AddRange(new ToolStripItem[] { ShowPropMI, DontShowPropMI, toolStripSeparator10, Unzoom1MI, UnzoomAllMI,
+                toolStripSeparator11, ResetLineMI, yAxisMI });
+
+            // context menu of the segment grid
+            this.insertSegmMI = MI("insertSegmMI", "Segment einfügen", new EventHandler(this.insertSegmMI_Click));
+            this.copySegmMI = MI("copySegmMI", "Segment kopieren", new EventHandler(this.copySegmMI_Click));
+            this.insertCopyOfSegmMI = MI("insertCopyOfSegmMI", "Kopie einfügen", new EventHandler(this.insertCopyOfSegmMI_Click));
+            this.deleteSegmMI = MI("deleteSegmMI", "Segment löschen", new EventHandler(this.deleteSegmMI_Click));
+            this.contextMenuStrip2 = new ContextMenuStrip(this.components);
+            this.contextMenuStrip2.Name = "contextMenuStrip2";
+            this.contextMenuStrip2.Items.AddRange(new ToolStripItem[] { insertSegmMI, copySegmMI, insertCopyOfSegmMI, deleteSegmMI });
+
+            // grids: segments, program parameters, additional parameters
+            this.c1FG = new C1.Win.C1FlexGrid.C1FlexGrid();
+            this.c1FG.Name = "c1FG";
+            this.c1FG.Dock = DockStyle.Fill;
+            this.c1FG.ContextMenuStrip = this.contextMenuStrip2;
+            this.c1FG.AfterEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_AfterEdit);
+            this.c1FG.BeforeEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_BeforeEdit);
+            this.c1FG.BeforeDeleteRow += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_BeforeDeleteRow);
+            this.c1FG.AfterDeleteRow += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_AfterDeleteRow);
+            this.c1FG.CellButtonClick += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_CellButtonClick);
+            this.c1FG.SelChange += new EventHandler(this.c1FG_SelChange);
+            this.c1FG.Click += new EventHandler(this.c1FG_Click);
+            this.c1FG.Validating += new System.ComponentModel.CancelEventHandler(this.c1FG_Validating);
+            this.c1FG.CellChanged += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_CellChanged);
+            this.c1FG.EnterCell += new EventHandler(this.c1FG_EnterCell);
+            this.c1FG.RowColChange += new EventHandler(this.c1FG_RowColChange);
+            this.c1FG.MouseEnterCell += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_MouseEnterCell);
+            this.c1FG.MouseLeaveCell += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG_MouseLeaveCell);
+            this.c1FG2 = new C1.Win.C1FlexGrid.C1FlexGrid();
+            this.c1FG2.Name = "c1FG2";
+            this.c1FG2.Dock = DockStyle.Fill;
+            this.c1FG2.AfterEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG2_AfterEdit);
+            this.c1FG2.BeforeEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG2_BeforeEdit);
+            this.c1FG2.CellChanged += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG2_CellChanged);
+            this.c1FG3 = new C1.Win.C1FlexGrid.C1FlexGrid();
+            this.c1FG3.Name = "c1FG3";
+            this.c1FG3.Dock = DockStyle.Fill;
+            this.c1FG3.AfterEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG3_AfterEdit);
+            this.c1FG3.BeforeEdit += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG3_BeforeEdit);
+            this.c1FG3.CellChanged += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FG3_CellChanged);
+
+            this.tabPage1 = new TabPage("Segmente");
+            this.tabPage1.Name = "tabPage1";
+            this.tabPage1.Controls.Add(this.c1FG);
+            this.tabPage1.SizeChanged += new EventHandler(this.tabPage1_SizeChanged);
+            this.tabPage1.Resize += new EventHandler(this.tabPage1_Resize);
+            this.tabPage2 = new TabPage("");
+            this.tabPage2.Name = "tabPage2";
+            this.tabPage2.Controls.Add(this.c1FG2);
+            this.tabPage3 = new TabPage("");
+            this.tabPage3.Name = "tabPage3";
+            this.tabPage3.Controls.Add(this.c1FG3);
+            this.tabControl1 = new TabControl();
+            this.tabControl1.Name = "tabControl1";
+            this.tabControl1.Location = new System.Drawing.Point(0, 0);
+            this.tabControl1.Size = new System.Drawing.Size(1000, 300);
+            this.tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Left;
+            this.tabControl1.TabPages.AddRange(new TabPage[] { tabPage1, tabPage2, tabPage3 });
+            this.tabControl1.SelectedIndexChanged += new EventHandler(this.tabControl1_SelectedIndexChanged);
+            this.tabControl1.Selecting += new TabControlCancelEventHandler(this.tabControl1_Selecting);
+
+            // charts: analog tracks above, digital tracks below
+            this.c1Chart1 = new C1.Win.C1Chart.C1Chart();
+            this.c1Chart1.Name = "c1Chart1";
+            this.c1Chart1.Dock = DockStyle.Fill;
+            this.c1Chart1.ContextMenuStrip = this.contextMenuStrip1;
+            this.c1Chart1.Resize += new EventHandler(this.c1Chart1_Resize);
+            this.c1Chart1.ShowTooltip += new C1.Win.C1Chart.ShowTooltipEventHandler(this.c1Chart1_ShowTooltip);
+            this.c1Chart1.Transform += new C1.Win.C1Chart.TransformEventHandler(this.c1Chart1_Transform);
+            this.c1Chart2 = new C1.Win.C1Chart.C1Chart();
+            this.c1Chart2.Name = "c1Chart2";
+            this.c1Chart2.Dock = DockStyle.Fill;
+            this.c1Chart2.ContextMenuStrip = this.contextMenuStrip1;
+            this.c1Chart2.Resize += new EventHandler(this.c1Chart2_Resize);
+            this.c1Chart2.ShowTooltip += new C1.Win.C1Chart.ShowTooltipEventHandler(this.c1Chart2_ShowTooltip);
+            this.c1Chart2.Transform += new C1.Win.C1Chart.TransformEventHandler(this.c1Chart2_Transform);
+            this.splitContainer2 = new SplitContainer();
+            this.splitContainer2.Name = "splitContainer2";
+            this.splitContainer2.Dock = DockStyle.Fill;
+            this.splitContainer2.Orientation = Orientation.Horizontal;
+            this.splitContainer2.Panel1.Controls.Add(this.c1Chart1);
+            this.splitContainer2.Panel2.Controls.Add(this.c1Chart2);
+
+            this.splitContainer1 = new SplitContainer();
+            this.splitContainer1.Name = "splitContainer1";
+            this.splitContainer1.Dock = DockStyle.Fill;
+            this.splitContainer1.Orientation = Orientation.Horizontal;
+            this.splitContainer1.Panel1.AutoScroll = true;
+            this.splitContainer1.Panel1.Controls.Add(this.tabControl1);
+            this.splitContainer1.Panel2.Controls.Add(this.splitContainer2);
+            this.splitContainer1.ClientSizeChanged += new EventHandler(this.splitContainer1_ClientSizeChanged);
+            this.splitContainer1.SplitterMoved += new SplitterEventHandler(this.splitContainer1_SplitterMoved);
+            this.splitContainer1.Panel1.SizeChanged += new EventHandler(this.splitContainer1_Panel1_SizeChanged);
+            this.splitContainer1.Panel1.Resize += new EventHandler(this.splitContainer1_Panel1_Resize);
+
+            this.SuspendLayout();
+            this.ClientSize = new System.Drawing.Size(1024, 720);
+            this.Controls.Add(this.splitContainer1);
+            this.Controls.Add(this.statusStrip1);
+            this.Controls.Add(this.toolStrip1);
+            this.Controls.Add(this.menuStrip1);
+            this.MainMenuStrip = this.menuStrip1;
+            this.Name = "ProgramEditor";
+            this.Text = "Programmeditor";
+            this.StartPosition = FormStartPosition.CenterScreen;
+            this.Load += new EventHandler(this.ProgramEditor_Load);
+            this.Resize += new EventHandler(this.ProgramEditor_Resize);
+            this.ResizeEnd += new EventHandler(this.ProgramEditor_ResizeEnd);
+            this.FormClosing += new FormClosingEventHandler(this.ProgramEditor_FormClosing);
+            this.FormClosed += new FormClosedEventHandler(this.ProgramEditor_FormClosed);
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
-
-        private double Get2404AnalogSpurValue(int spur, int segm)
-        {
-            double val = spur == 0 ? SegmSpuren2404[segm].tGt : 0;
-
-            double value = val;
-            if (val <= -32768)
-            {
-                if (spur == 0)
-                    val = ProgSpuren3504.A1Min;
-                else
-                    val = ProgSpuren3504.A2Min;
-            }
-            value = val;
-
-            return (value);
-        }
-
-
-        ///<summary>
-        ///calculates the binary value of a track bit
-        ///segm : no of the segment
-        ///bitNo []: bit number
-        ///</summary>
-
-        private Boolean Get3504BitValue(int segm, int bitNo)
-        {
-            short EventOuts = SegmSpuren3504[segm].EventOuts;
-            int bitset = 0;
-
-            bitset = 1 << bitNo;
-            if ((EventOuts & bitset) == bitset)
-                return true;
-            else
-                return false;
-        }
-
-        
-     }
+    }
 }
