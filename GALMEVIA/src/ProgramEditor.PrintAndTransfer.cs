@@ -260,8 +260,8 @@ namespace GALMEVIA
                             int c;
                             for (c = 0; c < 3 && c < c1FG.Cols.Count; c++)
                             {
-                                C1.Win.C1FlexGrid.CellRange ccc = c1FG.GetCellRange(r, c);
-                                c1Tmp[i].SetCellStyle(r, nTmpCol, ccc.Style);
+                                C1.Win.C1FlexGrid.CellRange cell = c1FG.GetCellRange(r, c);
+                                c1Tmp[i].SetCellStyle(r, nTmpCol, cell.Style);
                                 c1Tmp[i][r, nTmpCol++] = c1FG[r, c];
                             }
                             // The first three source columns are repeated on every page, and each
@@ -270,8 +270,8 @@ namespace GALMEVIA
                             int pos = 3 + i * 5;
                             for (int k = pos; nTmpCol < 8 && k < pos + 5 && k < c1FG.Cols.Count; k++)
                             {
-                                C1.Win.C1FlexGrid.CellRange ccc = c1FG.GetCellRange(r, k);
-                                c1Tmp[i].SetCellStyle(r, nTmpCol, ccc.Style);
+                                C1.Win.C1FlexGrid.CellRange cell = c1FG.GetCellRange(r, k);
+                                c1Tmp[i].SetCellStyle(r, nTmpCol, cell.Style);
                                 if (r == 0)
                                     c1Tmp[i][r, nTmpCol++] = c1FG[r, k];
                                 else
@@ -294,14 +294,14 @@ namespace GALMEVIA
                             int c;
                             for (c = 0; c < 3 && c < c1FG.Cols.Count; c++)
                             {
-                                C1.Win.C1FlexGrid.CellRange ccc = c1FG.GetCellRange(r, c);
-                                c1Tmp[i].SetCellStyle(r, nTmpCol, ccc.Style);
+                                C1.Win.C1FlexGrid.CellRange cell = c1FG.GetCellRange(r, c);
+                                c1Tmp[i].SetCellStyle(r, nTmpCol, cell.Style);
                                 c1Tmp[i][r, nTmpCol++] = c1FG[r, c];
                             }
                             // Source column 4 is repeated as the fourth page column. Its header is
                             // replaced by blanks.
-                            C1.Win.C1FlexGrid.CellRange ccc1 = c1FG.GetCellRange(r, 4);
-                            c1Tmp[i].SetCellStyle(r, nTmpCol, ccc1.Style);
+                            C1.Win.C1FlexGrid.CellRange cell4 = c1FG.GetCellRange(r, 4);
+                            c1Tmp[i].SetCellStyle(r, nTmpCol, cell4.Style);
                             if (r > 0)
                                 c1Tmp[i][r, nTmpCol++] = c1FG[r, 4];
                             else
@@ -313,8 +313,8 @@ namespace GALMEVIA
                             int pos = 3 + m_nAnalogeSpuren * 5 + n * 3;
                             for (int k = pos; nTmpCol < GBSEGM_COL && k < pos + 6 && k < c1FG.Cols.Count; k++)
                             {
-                                C1.Win.C1FlexGrid.CellRange ccc = c1FG.GetCellRange(r, k);
-                                c1Tmp[i].SetCellStyle(r, nTmpCol, ccc.Style);
+                                C1.Win.C1FlexGrid.CellRange cell = c1FG.GetCellRange(r, k);
+                                c1Tmp[i].SetCellStyle(r, nTmpCol, cell.Style);
                                 if (r == 0)
                                     c1Tmp[i][r, nTmpCol++] = c1FG[r, k];
                                 else
