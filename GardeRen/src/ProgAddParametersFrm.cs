@@ -36,14 +36,14 @@ namespace GardeRen
             this.helpProvider1.HelpNamespace = Application.StartupPath + MSIFILES.HELP(CONSTANTS.GetSwType(), this.m_CultureString);
             this.res = new MSIResources(this.m_CultureString);
             this.res.ChangeTextInForm(this);
-            short num = 3;
+            short nCols = 3;
             this.c1FG1.AllowMerging = AllowMergingEnum.Spill;
             // Row 0 is the fixed header, so rows 1..nParameter hold the parameters; nParameter 8
             // gives 9 rows.
             this.c1FG1.Rows.Count = nParameter + 1;
             this.c1FG1.Rows.Fixed = 1;
             this.c1FG1.Rows[0].AllowMerging = true;
-            this.c1FG1.Cols.Count = num;
+            this.c1FG1.Cols.Count = nCols;
             this.c1FG1.Cols[0].Caption = this.res.GetString("PROGR_TRACKNO");
             this.c1FG1.Cols[1].Caption = this.res.GetString("ITEMPARAM_ITEMNAME");
             this.c1FG1.Cols[2].Caption = this.res.GetString("ITEMPARAM_PID");
@@ -51,13 +51,13 @@ namespace GardeRen
             // With bEmpty set, the data rows get no values here.
             if (!bEmpty)
             {
-                short num2 = 1;
-                for (int i = 0; (i < nParameter) && (num2 < this.c1FG1.Rows.Count); i++)
+                short row = 1;
+                for (int i = 0; (i < nParameter) && (row < this.c1FG1.Rows.Count); i++)
                 {
-                    this.c1FG1[num2, 0] = i + 1;
-                    this.c1FG1[num2, 1] = "";
-                    this.c1FG1[num2, 2] = 0;
-                    num2 = (short) (num2 + 1);
+                    this.c1FG1[row, 0] = i + 1;
+                    this.c1FG1[row, 1] = "";
+                    this.c1FG1[row, 2] = 0;
+                    row = (short) (row + 1);
                 }
             }
             // Column 0 holds the parameter number that ShowDialog uses as the lookup key when
@@ -84,42 +84,42 @@ namespace GardeRen
         {
             try
             {
-                int num = 1;
+                int gridRow = 1;
                 // Limiting Para_Nr to 1..m_nParameter and sorting by it lets the loop walk table
                 // rows and grid rows in step, like a merge.
                 string filterExpression = "Programmgeber_nr = " + nProgID.ToString() + " AND Para_Nr > 0 AND Para_Nr <= " + this.m_nParameter.ToString();
                 DataRow[] rowArray = dt.Select(filterExpression, "Para_Nr");
                 DataRow dbValue = null;
-                int num2 = 0;
-                int num3 = 0;
+                int tableRow = 0;
+                int paraNr = 0;
                 for (int i = 1; i <= this.m_nParameter; i++)
                 {
-                    // Once all table rows are used, num3 keeps the last matched number, which is
+                    // Once all table rows are used, paraNr keeps the last matched number, which is
                     // below i, so every remaining grid row is written blank.
-                    if ((rowArray.Length > 0) && (num2 < rowArray.Length))
+                    if ((rowArray.Length > 0) && (tableRow < rowArray.Length))
                     {
-                        dbValue = rowArray[num2];
-                        num3 = DBUTILS.GetDbValue((short) 0, "Para_Nr", dbValue);
+                        dbValue = rowArray[tableRow];
+                        paraNr = DBUTILS.GetDbValue((short) 0, "Para_Nr", dbValue);
                     }
                     // Example: table numbers 1 and 3 with 4 parameters give rows 1 filled, 2
-                    // blank, 3 filled, 4 blank. The table cursor num2 moves only on a match.
-                    if (num3 == i)
+                    // blank, 3 filled, 4 blank. The table cursor tableRow moves only on a match.
+                    if (paraNr == i)
                     {
-                        this.c1FG1[num, 0] = DBUTILS.GetDbValue((short) 0, "Para_Nr", dbValue);
-                        this.c1FG1[num, 1] = DBUTILS.GetDbValue("", "ItemName", dbValue);
-                        this.c1FG1[num, 2] = DBUTILS.GetDbValue((short) 0, "PID", dbValue);
-                        num2++;
+                        this.c1FG1[gridRow, 0] = DBUTILS.GetDbValue((short) 0, "Para_Nr", dbValue);
+                        this.c1FG1[gridRow, 1] = DBUTILS.GetDbValue("", "ItemName", dbValue);
+                        this.c1FG1[gridRow, 2] = DBUTILS.GetDbValue((short) 0, "PID", dbValue);
+                        tableRow++;
                     }
                     else
                     {
-                        this.c1FG1[num, 0] = i;
-                        this.c1FG1[num, 1] = "";
-                        this.c1FG1[num, 2] = (short) 0;
+                        this.c1FG1[gridRow, 0] = i;
+                        this.c1FG1[gridRow, 1] = "";
+                        this.c1FG1[gridRow, 2] = (short) 0;
                     }
-                    num++;
+                    gridRow++;
                     // Stops before writing past the last grid row when the grid has fewer rows
                     // than m_nParameter.
-                    if (num >= this.c1FG1.Rows.Count)
+                    if (gridRow >= this.c1FG1.Rows.Count)
                     {
                         break;
                     }
@@ -206,12 +206,12 @@ namespace GardeRen
                 DialogResult result = base.ShowDialog();
                 if ((result == DialogResult.OK) && (dt != null))
                 {
-                    short num = 0;
+                    short paraNr = 0;
                     for (int i = 1; i < this.c1FG1.Rows.Count; i++)
                     {
-                        num = Convert.ToInt16(this.c1FG1[i, 0]);
-                        string filterExpression = "Programmgeber_nr = " + nProgID.ToString() + " AND Para_Nr = " + num.ToString();
-                        bool flag = false;
+                        paraNr = Convert.ToInt16(this.c1FG1[i, 0]);
+                        string filterExpression = "Programmgeber_nr = " + nProgID.ToString() + " AND Para_Nr = " + paraNr.ToString();
+                        bool bNewRow = false;
                         DataRow row = null;
                         DataRow[] rowArray = dt.Select(filterExpression);
                         if (rowArray.Length > 0)
@@ -221,7 +221,7 @@ namespace GardeRen
                         else
                         {
                             row = dt.NewRow();
-                            flag = true;
+                            bNewRow = true;
                         }
                         // The key columns are set on found rows as well, so found and new rows end
                         // up with the same content.
@@ -229,7 +229,7 @@ namespace GardeRen
                         row["Para_Nr"] = this.c1FG1[i, 0];
                         row["ItemName"] = this.c1FG1[i, 1];
                         row["PID"] = this.c1FG1[i, 2];
-                        if (flag)
+                        if (bNewRow)
                         {
                             // A new row joins the table only after all its columns are set.
                             dt.Rows.Add(row);
