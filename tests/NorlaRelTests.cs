@@ -211,7 +211,7 @@ namespace Tests
                 {
                     var c = new Opc.Da.ItemPropertyCollection(id);
                     foreach (var p in props)
-                        c.Add(new Opc.Da.ItemProperty { ID = p, Value = p == Opc.Da.Property.HISGROUP ? "Grp" : p == Opc.Da.Property.LOWEU ? 0.0 : p == Opc.Da.Property.HIGHEU ? (object)100.0 : null });
+                        c.Add(new Opc.Da.ItemProperty { ID = p, Value = p == Opc.Da.Property.HISGROUP ? (id.ItemName == "Tank2.Level" ? "Grp2" : id.ItemName == "Tank3.Level" ? "" : "Grp") : p == Opc.Da.Property.LOWEU ? 0.0 : p == Opc.Da.Property.HIGHEU ? (object)100.0 : null });
                     return c;
                 }).ToArray();
                 return new ReturnMessage(res, null, 0, call.LogicalCallContext, call);
@@ -259,6 +259,8 @@ namespace Tests
             System.Data.DataTable at = null;
             Assert.True(a.GetDataTableForWriting(ref at, "SELECT * FROM Alarms", "Alarms"));
             at.Rows.Add(1, t0.AddSeconds(1), 0, "Tank1.Level", 3, 30.0, 0x52, "Level high", "");
+            at.Rows.Add(2, t0.AddSeconds(2), 0, "Tank2.Level", 4, 5.0, 0x52, "Level low", "");
+            at.Rows.Add(3, t0.AddSeconds(3), 0, "Tank3.Level", 5, 9.0, 0x52, "Level low low", "");
             a.Update("Alarms");
             a.CloseDB();
 
@@ -280,10 +282,12 @@ namespace Tests
             Until(() => capped.HisReadIsDone);
             Assert.Equal(new[] { "20.0", "30.0" }, Cells(capped.TableChart).Where(c => c.EndsWith(".0")));
 
-            var alarms = new TableDiaAlrClass(TL, 300, 120) { Cols = new[] { new ALRTABLECOLS { Item = new ITEMANDPID { ItemName = "Tank1.Level", Pid = 3 } } }, ShowAlrText = true }.Clone();
+            // items of two history groups and one of none: each alarm row once
+            pids[4u] = "Tank2.Level"; pids[5u] = "Tank3.Level";
+            var alarms = new TableDiaAlrClass(TL, 300, 120) { Cols = new[] { 3, 4, 5 }.Select(p => new ALRTABLECOLS { Item = new ITEMANDPID { ItemName = (string)pids[(uint)p], Pid = p } }).ToArray(), ShowAlrText = true }.Clone();
             Assert.True(alarms.InitHistoryOutput(t0, t0.AddHours(2), new Server(), new TordeVel.MSIResources("en"), "en", cfg, pids));
             Until(() => alarms.HisReadIsDone);
-            Assert.Contains("Level high", Cells(alarms.TableChart));
+            Assert.Equal(new[] { "Level high", "Level low", "Level low low" }, Cells(alarms.TableChart).Where(c => c.StartsWith("Level")).OrderBy(c => c));
         }
     }
 }

@@ -1672,6 +1672,17 @@ namespace NorlaRel
                 if (DBLink.GetDataTable(ref DatTab, sqlString, "Alarms"))
                 {
                     DBLink.CloseDB();
+                    // The day file holds the alarms of all groups, so each group pass keeps only
+                    // the rows of its group's PIDs; rows of PIDs in no group go with the first pass.
+                    for (int i = DatTab.Rows.Count - 1; m_HisGroupName != null && i >= 0; i--)
+                    {
+                        int pid = TordeVel.DBUTILS.GetDbValue(0, "PID", DatTab.Rows[i]);
+                        bool inAnyGroup = false;
+                        foreach (ArrayList pids in this.Hisgroups.Values)
+                            inAnyGroup |= pids.Contains(pid);
+                        if (!((ArrayList)this.Hisgroups[m_HisGroupName]).Contains(pid) && (inAnyGroup || m_ActGroupNo > 0))
+                            DatTab.Rows.RemoveAt(i);
+                    }
                     // Returned Datatable
                     return DatTab;
                 }
