@@ -748,8 +748,8 @@ namespace SytaLin
                                                 i);
                                             d.UpdateValueOfReadlist(value, quality, parameters1[i],
                                                 NowTicks, timestamp);
-                                            i++;
                                         }
+                                        i++;
                                     }
                                 }
                             }//end of Count > 1
