@@ -2109,10 +2109,9 @@ namespace SytaLin
                                                 devItem.IdentNumber == OtherItem.IdentNumber && 
                                                 devItem.ReqDatatype == OtherItem.ReqDatatype)
                                             {
-                                                // The chain breaks only when both the index is not
-                                                // consecutive and the format differs. An item that
-                                                // fails just one of these tests is still grouped.
-                                                if ((OtherItem.ModbusIndex != memOld + 1) && OtherItem.Format != Format)
+                                                // The chain breaks when the index is not
+                                                // consecutive or the format differs.
+                                                if ((OtherItem.ModbusIndex != memOld + 1) || OtherItem.Format != Format)
                                                 {
                                                     break;
                                                 }
