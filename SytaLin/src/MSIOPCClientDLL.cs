@@ -591,6 +591,7 @@ namespace SytaLin
 			{
 				retQuality[i] = Opc.Da.Quality.Bad;
 				retQuality[i].QualityBits = Opc.Da.qualityBits.badNotConnected;
+				sync_write_result[i] = new IdentifiedResult();
 			}
 
 			try
