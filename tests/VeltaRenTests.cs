@@ -23,6 +23,9 @@ namespace Tests
             try
             {
                 var mb = new Modbus();
+                // a refused open first; the next open must still connect
+                mb.SetTcpIpParameter("127.0.0.1", (ushort)VeltaRenTestDevices.FreePort());
+                Assert.NotEqual(0, mb.OpenComport(1));
                 mb.SetTcpIpParameter("127.000.000.001", (ushort)port);
                 Assert.Equal(0, mb.OpenComport(1));
                 // format 0 (byte), 1 (int16, 2 decimals), 2 and 3 (float over two words, FC16)

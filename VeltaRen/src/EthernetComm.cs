@@ -75,7 +75,11 @@ namespace VeltaRen //***********************************************************
             catch (SocketException s)
             {
                 // Socket errors come back as the error code. Other failures, such as a malformed
-                // IP string, are rethrown with the message prefixed.
+                // IP string, are rethrown with the message prefixed. The unconnected socket is
+                // closed and dropped so that the next call connects again.
+                if (ClientSocket != null)
+                    ClientSocket.Close();
+                ClientSocket = null;
                 return s.ErrorCode;
             }
             catch (Exception ex)
