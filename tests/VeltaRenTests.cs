@@ -128,6 +128,12 @@ namespace Tests
             Assert.Equal(0, pb.WriteData(int32, new[] { -12.34f }, 1));
             Assert.Equal(0, pb.ReadData(int32, ref v, 1, false));
             Assert.Equal(-12.34f, v[0], 3);
+            // a one-byte value in swapped memory (memory format 1), signed and unsigned
+            float one = 0;
+            Assert.Equal(0, IFCUTILS.ExtractValueFromArray(new byte[] { 0xFB }, 1, ref one, 0, 1, 0));
+            Assert.Equal(-5f, one);
+            Assert.Equal(0, IFCUTILS.ExtractValueFromArray(new byte[] { 0xFB }, 1, ref one, 1, 1, 1));
+            Assert.Equal(251f, one);
             // bit 3 of the word 0x00F0 set, then cleared through the same descriptor
             var word = new[] { new PROFIBUSREADWRITE { usMemAddr = 50, iFormat = 3, ReadWrite = 1 } };
             var bit = new[] { new PROFIBUSREADWRITE { usMemAddr = 50, iFormat = 3, ReadWrite = 1, bitNr = 3 } };

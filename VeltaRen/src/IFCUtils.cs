@@ -97,8 +97,8 @@ namespace VeltaRen
                 }
 
                 // SwapBytes works in place on bytesIn and returns it, so valByte then refers to
-                // bytesIn and the copy made above is dropped. An odd noBytes makes the last pair
-                // run past the end.
+                // bytesIn and the copy made above is dropped. A last byte without a partner at the
+                // end of bytesIn stays in place.
                 if (((nMemFormat == 1) && (nBusFormat == 0)) || ((nMemFormat == 1) && (nBusFormat == 1)))
                 {
                     valByte = SwapBytes(bytesIn, noBytes);
@@ -382,13 +382,13 @@ namespace VeltaRen
         }
 
         /// <summary>
-        /// Swaps adjacent pairs in place and returns the same array. noBytes must be even and no
-        /// larger than the array length.
+        /// Swaps adjacent pairs in place and returns the same array. A last byte without a partner
+        /// in the array, such as the only byte of a one-byte array, stays in place.
         /// </summary>
         private static Byte[] SwapBytes(Byte[] bytesIn, Int32 noBytes)
         {
             {
-                for (int i = 0; i < noBytes; i += 2)
+                for (int i = 0; i < noBytes && i + 1 < bytesIn.Length; i += 2)
                 {
                     var temp = bytesIn[i];
                     bytesIn[i] = bytesIn[i + 1];
