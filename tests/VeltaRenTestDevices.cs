@@ -80,7 +80,7 @@ namespace Tests
                         {
                             string key = req.Substring(0, req.IndexOf('\x05')), v;
                             lock (values) values.TryGetValue(key, out v);
-                            string body = (key[0] == 'B' ? key : key.Substring(0, 2)) + "=" + (v ?? "0") + "\x03";
+                            string body = (key[0] == 'B' ? key + "=" : v != null && v.Contains("=") ? "" : key.Substring(0, 2) + "=") + (v ?? "0") + "\x03";
                             byte bcc = 0;
                             foreach (char ch in body) bcc ^= (byte)ch;
                             reply = Encoding.ASCII.GetBytes("\x02" + body + (char)bcc);
@@ -98,6 +98,8 @@ namespace Tests
         }
 
         public void Store(string key, string value) { lock (values) values[key] = value; }
+
+        public string Stored(string key) { string v; lock (values) values.TryGetValue(key, out v); return v; }
 
         public void Dispose() { listener.Stop(); }
     }

@@ -71,6 +71,11 @@ namespace Tests
                 Assert.Equal(0, iso.WriteData(w, new[] { 12.5f }, 1, ISO1745.ALIREALWRITE));
                 Assert.Equal(0, iso.ReadData(w, ref v, 1, ISO1745.SINGLEREAD, false));
                 Assert.Equal(12.5f, v[0]);
+                // bit 1 set by read-modify-write on the block value 240 keeps the other bits
+                dev.Store("32,01", "33=0,34=0,35=240");
+                var bit = new[] { new ISO1745READWRITE { devType = DEVICETYPE.D380, addr = 1, fbNr = 1, code = 0x23, pos = 2, bitNr = 1 } };
+                Assert.Equal(0, iso.WriteData(bit, new[] { 1f }, 1, ISO1745.ALIREALWRITE));
+                Assert.Equal("241", dev.Stored("35,01,00"));
                 Assert.Equal(0, iso.CloseComport());
             }
         }

@@ -619,8 +619,8 @@ namespace VeltaRen
                     retValues[k] = -9999.9f;
 
                 // bitNr counts from 1: bitNr 3 uses mask 0x0004, so 0x0006 gives 1 and 0x0003
-                // gives 0; here the bit is taken even when bNoBitMask is set.
-                if (r[k].bitNr > 0)		// Only one bit in the value is used
+                // gives 0; with bNoBitMask set the whole word is kept.
+                if (r[k].bitNr > 0 && bNoBitMask == false)		// Only one bit in the value is used
                 {
                     short i_val = (short)retValues[k];
                     short mask = (short)(((ushort)0x01) << (r[k].bitNr - 1));
@@ -754,7 +754,7 @@ namespace VeltaRen
                 else
                     retValues[k] = -9999.9f;
 
-                if (r[k].bitNr > 0)		// Only one bit in the value is used
+                if (r[k].bitNr > 0 && bNoBitMask == false)		// Only one bit in the value is used
                 {
                     short i_val = (short)retValues[k];
                     short mask = (short)(((ushort)0x01) << (r[k].bitNr - 1));
