@@ -260,6 +260,10 @@ namespace Tests
                 for (int i = 0; i < 3; i++)
                     w.WriteHisValues(t0.AddSeconds(i), new[] { new HISCHANNEL { pid = 3, dVal = 1.5 * i, quality = 192 }, new HISCHANNEL { pid = 4, dVal = -i, quality = 24 } }, 2);
                 Assert.True(w.CloseForHisWriting());
+                int open = OpenDatabases.NoOfOpenDatabases;
+                Assert.True(w.OpenForWriting("Measvalues"));
+                w.CloseDB();
+                Assert.Equal(open, OpenDatabases.NoOfOpenDatabases);
 
                 DatabaseAccess r = new DatabaseAccess(his, Database.ACCESSAPPEND, "en");
                 Assert.True(r.GetDataTable(ref dt, Global.MakeSqlStringForDateTime(t0.AddSeconds(1), t0.AddMinutes(1), 1, "MeasValues"), "MeasValues"));

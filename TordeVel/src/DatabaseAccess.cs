@@ -573,7 +573,6 @@ namespace TordeVel
                 if (m_conn == null) return false;
                 m_conn.Open();
                 OpenDatabases.IncrementCounter();
-                OpenDatabases.IncrementCounter();
                 // Excel sheet names need brackets, and an empty name is rejected because "[]"
                 // would not name a sheet.
                 if (m_connType != Database.EXCELAPPEND)
