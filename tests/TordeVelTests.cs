@@ -422,5 +422,16 @@ namespace Tests
             Assert.Equal(good + ":5", STRINGUTIL.GetQuality(q, res));
             Assert.Equal(q.ToString(), STRINGUTIL.GetQuality(q, null));
         }
+
+        [Fact]
+        public void DebugInfo_LogLinesAreReadBackOneAfterAnother()
+        {
+            new DebugInfo("TordeVel.log", NewDir(), "PELRAVEL-NICE", Definitions.DBG_OUTPUT_INFO, false);
+            DateTime t0 = new DateTime(2024, 2, 1, 10, 0, 0);
+            for (int i = 0; i < 3; i++)
+                DebugInfo.AddMessageToLogFile(Definitions.DBG_OUTPUT_INFO, "line " + i, t0.AddSeconds(i));
+            Assert.EndsWith("line 0", DebugInfo.GetLastMessageFromLogFile(t0));
+            Assert.EndsWith("line 1", DebugInfo.GetLastMessageFromLogFile(t0));   // the next call goes on after the line returned
+        }
     }
 }

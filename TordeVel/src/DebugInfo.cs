@@ -397,9 +397,11 @@ namespace TordeVel
 				sr.BaseStream.Seek(m_lastReadPos, SeekOrigin.Begin);
 
                 string sLine = DebugInfo.ReadLog(sr, dt, (short)(Definitions.DBG_OUTPUT_ERROR | Definitions.DBG_OUTPUT_DEBUG | Definitions.DBG_OUTPUT_INFO | Definitions.DBG_OUTPUT_WARN));
-				// Storing the stream position makes the next call continue from here instead of
-				// rereading old lines.
-				m_lastReadPos = sr.BaseStream.Position;
+				// Storing the position after the returned line makes the next call continue from
+				// here instead of rereading old lines. The reader buffers ahead of that line, so the
+				// rest of the file is read out and its bytes are taken off the end position.
+				string sRest = sr.ReadToEnd();
+				m_lastReadPos = sr.BaseStream.Position - sr.CurrentEncoding.GetByteCount(sRest);
 				sr.Close();
 				
 				return sLine;
