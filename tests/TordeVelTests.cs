@@ -277,6 +277,23 @@ namespace Tests
             Assert.Equal(4, Convert.ToInt32(dt.Rows[1]["PID2"]));
             Assert.Equal(24, Convert.ToInt32(dt.Rows[1]["Quality2"]));
 
+            // The typed historic DataSet's layout (mode 3) has five columns per channel, the fifth the check code IntRef.
+            DBFILE his3 = new DBFILE { BaseDir = Win(Bin), Path = his.Path, FileName = "Grp_02022024" };
+            HISCHANNEL[] ch = { new HISCHANNEL { pid = 3, dVal = 1.5, quality = 192 }, new HISCHANNEL { pid = 4, dVal = -1, quality = 24 } };
+            DataTable dt3 = null;
+            Assert.Empty(Dialogs(() =>
+            {
+                DatabaseAccess w3 = new DatabaseAccess(his3, null, false, Database.ACCESSAPPEND, 2, 3, 0, "en", new CONFIGSERVER());
+                Assert.True(w3.OpenForHisWriting());
+                w3.WriteHisValues(t0, ch, 2);
+                Assert.True(w3.CloseForHisWriting());
+                DatabaseAccess r3 = new DatabaseAccess(his3, Database.ACCESSAPPEND, "en");
+                Assert.True(r3.GetDataTable(ref dt3, "SELECT * FROM Measvalues", "Measvalues"));
+                r3.CloseDB();
+            }));
+            Assert.Equal(4, Convert.ToInt32(dt3.Rows[0]["PID2"]));
+            Assert.Equal(ch[0].CheckCode, Convert.ToInt32(dt3.Rows[0]["IntRef1"]));
+
             // The viewer's export: one row per value, date, PID and value (bits 0x02, 0x08, 0x20).
             foreach (int fmt in new[] { Database.XMLAPPEND, Database.CSVAPPEND })
             {

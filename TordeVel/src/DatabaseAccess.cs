@@ -943,13 +943,13 @@ namespace TordeVel
                     uint nanosec = (uint)(sp.Ticks & 0xFFFFFFFF);
 
                     // The standard layout is DateAndTime, dwNanoSec, then PID, Quality, MeasValue
-                    // and Modified per channel. IntRef at index 7 means the table has one extra
-                    // leading column. Writing then starts at index 1, and a check code is added
-                    // per channel.
-                    if ((m_DT.Columns.Count > 7) && (m_DT.Columns[7].ColumnName.IndexOf("IntRef") != -1))
+                    // and Modified per channel. IntRef1 right after Modified1 (index 6) means a
+                    // check code is added per channel; at index 7 the table also has one extra
+                    // leading column (RefNo), and writing then starts at index 1.
+                    if ((m_DT.Columns.IndexOf("IntRef1") == 6) || (m_DT.Columns.IndexOf("IntRef1") == 7))
                     {
                         bCalc = true;
-                        n = 1;
+                        n = m_DT.Columns.IndexOf("IntRef1") - 6;
                     }
                     else
                     {
@@ -981,8 +981,9 @@ namespace TordeVel
                         {
                             object[] zBuffer = new object[6];
                             // RefNo is read from the row being built before it is added. The check
-                            // code therefore uses whatever value that column holds at this point.
-                            int lRefNo = DBUTILS.GetDbValue(0, "RefNo", m_dr);
+                            // code therefore uses whatever value that column holds at this point,
+                            // or 0 in a table without RefNo.
+                            int lRefNo = m_DT.Columns.Contains("RefNo") ? DBUTILS.GetDbValue(0, "RefNo", m_dr) : 0;
                             zBuffer[0] = dt.Ticks;
                             zBuffer[1] = hisChannelArray[i].dVal;
                             zBuffer[2] = hisChannelArray[i].modifier;
@@ -1032,12 +1033,12 @@ namespace TordeVel
                     TimeSpan sp = dt.Subtract(dt1);
                     uint nanosec = (uint)(sp.Ticks & 0xFFFFFFFF);
 
-                    // Column 7 named IntRef marks the layout with a leading column and per-channel
-                    // check codes; writing then starts at index 1.
-                    if ((m_DT.Columns.Count > 7) && (m_DT.Columns[7].ColumnName.IndexOf("IntRef") != -1))
+                    // IntRef1 at index 6 or 7 marks the layout with per-channel check codes; at 7
+                    // it has a leading column and writing then starts at index 1.
+                    if ((m_DT.Columns.IndexOf("IntRef1") == 6) || (m_DT.Columns.IndexOf("IntRef1") == 7))
                     {
                         bCalc = true;
-                        n = 1;
+                        n = m_DT.Columns.IndexOf("IntRef1") - 6;
                     }
                     else
                     {
@@ -1070,7 +1071,7 @@ namespace TordeVel
                         if (bCalc)
                         {
                             object[] zBuffer = new object[6];
-                            int lRefNo = DBUTILS.GetDbValue(0, "RefNo", m_dr);
+                            int lRefNo = m_DT.Columns.Contains("RefNo") ? DBUTILS.GetDbValue(0, "RefNo", m_dr) : 0;
                             zBuffer[0] = dt.Ticks;
                             zBuffer[1] = hisChannel.dVal;
                             zBuffer[2] = hisChannel.modifier;
