@@ -389,10 +389,9 @@ namespace SytaLin
 
 			for (int i = 0; i < r.Length; i++)
 			{
-				// Only items whose memAddr differs from the previous one are summed, and item 0 is
-				// never added. For example, three consecutive single-word items give anzWerte 2,
-				// not 3.
-				if (i > 0 && r[i].memAddr != r[i - 1].memAddr)
+				// Item 0 and every item whose memAddr differs from the previous one are summed.
+				// For example, three consecutive single-word items give anzWerte 3.
+				if (i == 0 || r[i].memAddr != r[i - 1].memAddr)
 				{
 					// alle nacheinanderliegenden HoldingAdressen müssen zusammengezählt werden !
 					// (aktuelle Demo 2011-06-20 : z.1   hat memAdr 7204
