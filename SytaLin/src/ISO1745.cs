@@ -533,9 +533,9 @@ namespace SytaLin
                         retValues[k] = adrV_real[i];
                     else
                         retValues[k] = -9999.9f;
-                    // The bit mask here is applied even when bNoBitMask is set. Example: a value
-                    // of 6 with bitNr 2 uses mask 0x2 and gives 1.
-                    if (r[k].bitNr > 0)
+                    // Unless bNoBitMask is set, the bit mask reduces the value to 0 or 1. Example:
+                    // a value of 6 with bitNr 2 uses mask 0x2 and gives 1.
+                    if (r[k].bitNr > 0 && !bNoBitMask)
                     {
                         short retVal = (short)retValues[k];
                         short bitMask = (short)(1 << (r[k].bitNr - 1));
