@@ -635,7 +635,7 @@ namespace SytaLin
  
         /// <summary>
         /// Same as ReadBlockStandard, except that the channel comes from the first entry's fbNr and
-        /// fNr, and the bit mask is applied whether or not bNoBitMask is set.
+        /// fNr.
         /// </summary>
         private long ReadBlock(ISO1745READWRITE[] r, ref float[] retValues, short noValues, short vod, bool bNoBitMask)
         {
@@ -659,7 +659,7 @@ namespace SytaLin
                         retValues[k] = block_read[i];
                     else
                         retValues[k] = -9999.9f;
-                    if (r[k].bitNr > 0)
+                    if (r[k].bitNr > 0 && !bNoBitMask)
                     {
                         short retVal = (short)retValues[k];
                         short bitMask = (short)(1 << (r[k].bitNr - 1));
