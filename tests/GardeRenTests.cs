@@ -470,5 +470,18 @@ namespace Tests
             Assert.Equal("T", back.Tables["Items"].Rows[0]["Itemname"]);
             Assert.Equal(100.0, Convert.ToDouble(back.Tables["Items"].Rows[0]["HighScale"]));
         }
+
+        [Fact]
+        public void CopyDevice_AutomaticPrefixNamesTheTargetInterface()
+        {
+            foreach (byte target in new byte[] { 2, 0 })   // a new interface 2, and 0 keeping the source's 1
+                using (CopyDeviceFrm f = new CopyDeviceFrm("en", new CONFIG(), "KS98 (IFC:1)", IFCTYPE.ISO1745, 1, 7, 5, target))
+                {
+                    f.adrComboB.Items.Clear();   // the free addresses, as the designer's CopyDevice fills them
+                    f.adrComboB.Items.Add((byte)6);
+                    f.adrComboB.SelectedIndex = 0;
+                    Assert.EndsWith("/IFC" + (target > 0 ? target : 1) + "/ADR06", f.prefixTXT.Text);
+                }
+        }
     }
 }

@@ -95,9 +95,9 @@ namespace GardeRen
             // The automatic prefix later appends "/ADR" and a two-digit address to this, e.g.
             // "<family>/IFC1" with address 5 gives "<family>/IFC1/ADR05".
             if(bNewIfcNr > 0)
-               m_szPrefix = IFCTYPE.GetFamilyName(m_bIfcType) + "/IFC" + m_bIfcNr.ToString("0");
-            else
                m_szPrefix = IFCTYPE.GetFamilyName(m_bIfcType) + "/IFC" + m_bNewIfcNr.ToString("0");
+            else
+               m_szPrefix = IFCTYPE.GetFamilyName(m_bIfcType) + "/IFC" + m_bIfcNr.ToString("0");
 
             // If help or resource loading throws, the form keeps its designer texts, and the
             // cursor is still reset below.
