@@ -429,5 +429,19 @@ namespace Tests
             });
             Assert.Null(shown);
         }
+
+        [Fact]
+        public void BarDiagram_SavedColoursShown()
+        {
+            MSICONFIGSTRUCT cd = new MSICONFIGSTRUCT();   // the form given the bar chart settings its Save writes
+            cd.BarChartData = new BARCHARTCONFIG { szName = "SytaLinTest", FontName = "Arial", FontSize = 9, FontUnit = GraphicsUnit.Point, ChartBackColor = Color.White, PlotBackcolor = Color.White,
+                StandardColor = Color.Olive, ErrorColor = Color.Gray, LoLoAlarmColor = Color.Navy, LoAlarmColor = Color.Cyan, HiAlarmColor = Color.Orange, HiHiAlarmColor = Color.Maroon };
+            using (BardiaForm bar = new BardiaForm("en", cd, null))
+            {
+                bar.Show();
+                Assert.Equal(new[] { Color.Navy, Color.Cyan, Color.Orange, Color.Maroon }, Enumerable.Range(0, 4).Select(i => bar.bars[15].ChartArea.AxisY.ValueLabels[i].Color));
+                Assert.Equal(new[] { Color.Olive, Color.Gray }, new[] { bar.StandardColor, bar.ErrorColor });
+            }
+        }
     }
 }

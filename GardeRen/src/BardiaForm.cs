@@ -12,6 +12,7 @@ namespace GardeRen
     {
         public Color StandardColor = Color.Green;
         public Color ErrorColor = Color.DarkGray;
+        private Color[] m_AlarmColors = { Color.Blue, Color.LightBlue, Color.Pink, Color.Red };   // LoLo, Lo, Hi, HiHi
         public int UpdateRate = 1000;
         private const string cInfoLabel = "FloatingInfo";
         private const float hole_value = 3.4028235E38f;
@@ -111,7 +112,7 @@ namespace GardeRen
                 // LO-LO Grenzwerte
                 ValueLabel vl                                    = bars[i].ChartArea.AxisY.ValueLabels.AddNewLabel();
 
-                vl.Color                                         = Color.Blue;
+                vl.Color                                         = m_AlarmColors[0];
                 vl.Appearance                                    = ValueLabelAppearanceEnum.TriangleMarker;
                 vl.GridLine                                      = false;
                 vl.MarkerSize                                    = 5;
@@ -119,7 +120,7 @@ namespace GardeRen
 
                 // LO-Grenzwerte
                 vl                                               = bars[i].ChartArea.AxisY.ValueLabels.AddNewLabel();
-                vl.Color                                         = Color.LightBlue;
+                vl.Color                                         = m_AlarmColors[1];
                 vl.Appearance                                    = ValueLabelAppearanceEnum.TriangleMarker;
                 vl.GridLine                                      = false;
                 vl.MarkerSize                                    = 5;
@@ -127,7 +128,7 @@ namespace GardeRen
 
                 // HI-Grenzwerte
                 vl                                               = bars[i].ChartArea.AxisY.ValueLabels.AddNewLabel();
-                vl.Color                                         = Color.Pink;
+                vl.Color                                         = m_AlarmColors[2];
                 vl.Appearance                                    = ValueLabelAppearanceEnum.TriangleMarker;
                 vl.GridLine                                      = false;
                 vl.MarkerSize                                    = 5;
@@ -135,7 +136,7 @@ namespace GardeRen
 
                 // HI-HI-Grenzwerte
                 vl                                               = bars[i].ChartArea.AxisY.ValueLabels.AddNewLabel();
-                vl.Color                                         = Color.Red;
+                vl.Color                                         = m_AlarmColors[3];
                 vl.Appearance                                    = ValueLabelAppearanceEnum.TriangleMarker;
                 vl.GridLine                                      = false;
                 vl.MarkerSize                                    = 5;
@@ -483,7 +484,8 @@ namespace GardeRen
         {
             // Saved settings apply only when both the font name and the name are non-empty;
             // otherwise the designer defaults stay. They go on C1BarChart before
-            // GenerateBarDiagrams so every copy inherits them.
+            // GenerateBarDiagrams so every copy inherits them; the bar colours go to the fields
+            // InitBars and the value display use.
             if (m_ConfigData.BarChartData.FontName!=null &&
                 m_ConfigData.BarChartData.FontName.Trim() != "" &&
                 m_ConfigData.BarChartData.szName != null &&
@@ -511,6 +513,10 @@ namespace GardeRen
                 C1BarChart.Header.Visible = m_ConfigData.BarChartData.HeaderVisible;
                 C1BarChart.Legend.Compass = m_ConfigData.BarChartData.LegendPosition;
                 C1BarChart.Legend.Visible = m_ConfigData.BarChartData.LegendVisible;
+                StandardColor = m_ConfigData.BarChartData.StandardColor;
+                ErrorColor = m_ConfigData.BarChartData.ErrorColor;
+                m_AlarmColors = new Color[] { m_ConfigData.BarChartData.LoLoAlarmColor, m_ConfigData.BarChartData.LoAlarmColor,
+                                              m_ConfigData.BarChartData.HiAlarmColor, m_ConfigData.BarChartData.HiHiAlarmColor };
             }
             // Order matters: InitBars needs the bars, InitBarProperties reads the value labels
             // InitBars creates, and the timer needs each bar's series.
