@@ -214,6 +214,10 @@ namespace Tests
             DataRow level = Items(dir).Select("Itemname = './Level'")[0];
             Assert.Contains("*2", Convert.ToString(level["Formel"]));
             Assert.StartsWith("WriteValue(", Convert.ToString(level["PELRAVELFunktion"]));
+            object parsed = null;   // the function editor's parser
+            Assert.Equal((ushort)3, new SytaLin.PELRAVELFunction(null).ParseExpression("WriteValueOnCondition(#B;A > 0;true;false)", ref parsed));
+            var onCondition = (SytaLin.WRITEVALUESTRUCT)parsed;
+            Assert.Equal(new object[] { "B", "A > 0", true, false }, new object[] { onCondition.szItemName, onCondition.szConditionFormular, onCondition.bWithTimestamp, onCondition.bWithQuality });
         }
     
         [Fact]

@@ -29,8 +29,9 @@ namespace SytaLin
         public ushort ParseExpression(string szExpr, ref object PelravelFunc)
         {
             // Matching is by prefix, in the order of this array. The first entry that the
-            // expression starts with wins, and it is cut off before the parameters are parsed.
-            string[] szFunctionArray = new string[]{ "WriteValue", "WriteDifferentValue", "WriteValueOnCondition", "DynamicLimits1", "DynamicLimits2", "1Of2"};
+            // expression starts with wins, and it is cut off before the parameters are parsed, so
+            // WriteValueOnCondition comes before WriteValue, the name that prefixes it.
+            string[] szFunctionArray = new string[]{ "WriteValueOnCondition", "WriteDifferentValue", "WriteValue", "DynamicLimits1", "DynamicLimits2", "1Of2"};
             string szRes;
 
             // Cleared first so that every path returning 0 leaves PelravelFunc null. A parser that
@@ -278,6 +279,7 @@ namespace SytaLin
 
             // For "(#b_istwert;if=...;WAHR;FALSCH)" the item name is "b_istwert".
             WriteValue.szItemName = szExpr.Substring(0, nPosition);
+            szExpr = szExpr.Substring(nPosition + 1);
 
             //Zeichenkette bis zum ';' suchen 
             nPosition = szExpr.IndexOf(szSemicolon);
@@ -303,6 +305,8 @@ namespace SytaLin
 
             //1. Operand mit ';' holen (wahr-falsch)
             WriteValue.bWithTimestamp = CheckForBooleanOperand(ref szExpr);
+            if(szExpr.Substring(0, 1) == szSemicolon)
+                szExpr = szExpr.Substring(1);
 
             //2. Operand mit ';' holen (wahr-falsch)
             WriteValue.bWithQuality = CheckForBooleanOperand(ref szExpr);
