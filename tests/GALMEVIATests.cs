@@ -207,6 +207,14 @@ namespace Tests
                 C1.Win.C1FlexGrid.C1FlexGrid table = (C1.Win.C1FlexGrid.C1FlexGrid)Field(line, "C1FG");
                 Assert.True(WaitFor(() => table[2, 1] != null && table[2, 1].ToString() != ""), "MaxItems not shown");
                 Assert.Equal("PELRAVEL_Internals/MaxItems", table.Rows[2].UserData);
+
+                // Fault: a failed property result (A, unknown to the server by now) put the later units a row too high.
+                line = (Form)Call(main, "OpenLineDiagram", new[] { new ArrayList { new Opc.ItemIdentifier("A"), new Opc.ItemIdentifier("Ofen/Temp") }, new ArrayList() }, 1000, 900, (short)0);
+                object cache = typeof(SytaLin.Server).GetField("TheCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.True((bool)Call(cache, "RemoveItem", "A"));
+                Call(line, "InitTable");
+                table = (C1.Win.C1FlexGrid.C1FlexGrid)Field(line, "C1FG");
+                Assert.Equal(new object[] { "", "degC" }, new[] { table[1, 2], table[2, 2] });
             });
         }
 

@@ -109,8 +109,7 @@ namespace GALMEVIA
 				{
 					TordeVel.Global.CheckProperties(itemprops,this.m_Subscription);
 					idx = 0;
-					// idx advances only for a successful result. After a failed item, later units
-					// go into earlier rows, and m_NoDecimals is keyed by the wrong item.
+					// idx advances for every result, so a failed item leaves its own row empty.
 					for(int i = 0; i < itemprops.Length && i < this.m_Subscription.Items.Length; i++)
 					{
 						if(itemprops[i].Count > 0 && itemprops[i].ResultID == Opc.ResultID.S_OK)
@@ -130,8 +129,8 @@ namespace GALMEVIA
 								else
 									this.m_NoDecimals[this.m_Subscription.Items[idx].ItemName] = 3;
 							}
-							idx++;
 						}
+						idx++;
 					}
 				}
 				// init all styles
@@ -217,8 +216,8 @@ namespace GALMEVIA
 								else
 									this.m_NoDecimals[this.m_Subscription.Items[i].ItemName] = 3;
 							}
-							idx++;
 						}
+						idx++;
 					}
 				}
 
