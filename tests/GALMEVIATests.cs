@@ -193,6 +193,15 @@ namespace Tests
                 Assert.True(WaitFor(() => table[1, 1] != null && table[1, 1].ToString() != ""));
                 Opc.Da.ItemValueResult read = ((Opc.Da.Server)Field(main, "m_Server")).Read(new[] { new Opc.Da.Item(new Opc.ItemIdentifier("PELRAVEL_Internals/MaxItems")) })[0];
                 Assert.Equal(Convert.ToDouble(read.Value), Convert.ToDouble(table[1, 1]), 3);
+
+                // Fault: after a reconnect whose subscription failed (server object there, not connected) no tick reconnected again.
+                object server = Field(main, "m_Server"), sub = Field(line, "m_Subscription");
+                foreach (object s in new[] { null, new Opc.Da.Server(), server })
+                {
+                    main.GetType().GetField("m_Server", All).SetValue(main, s);
+                    Call(line, "CheckTimer_Tick", line, EventArgs.Empty);
+                }
+                Assert.NotSame(sub, Assert.IsType<Opc.Da.Subscription>(Field(line, "m_Subscription")));
             });
         }
 
@@ -230,6 +239,16 @@ namespace Tests
                 object max = ((Opc.Da.Server)Field(main, "m_Server")).Read(new[] { new Opc.Da.Item(new Opc.ItemIdentifier("PELRAVEL_Internals/MaxItems")) })[0].Value;
                 Assert.True(WaitFor(() => max.Equals(text.ItemParam.Value)), "value " + text.ItemParam.Value);
                 Assert.Contains(max.ToString(), text.Text);
+
+                // Fault: after a reconnect whose subscription failed (server object there, not connected) no tick reconnected again.
+                Form picture = Picture(main);
+                object server = Field(main, "m_Server"), sub = Field(picture, "m_Subscription");
+                foreach (object s in new[] { null, new Opc.Da.Server(), server })
+                {
+                    main.GetType().GetField("m_Server", All).SetValue(main, s);
+                    Call(picture, "CheckTimer_Tick", picture, EventArgs.Empty);
+                }
+                Assert.NotSame(sub, Assert.IsType<Opc.Da.Subscription>(Field(picture, "m_Subscription")));
             });
         }
 

@@ -127,11 +127,6 @@ namespace GALMEVIA
                     // at index 0.
                     ArrayList[] valuesArr = new ArrayList[1];
                     valuesArr[0] = new ArrayList();
-
-                    // Set before the subscription is created, so a failure further down still
-                    // leaves the flag true. The next tick then checks the server again through
-                    // CheckForServer.
-                    this.m_bServerAvailable = true;
                     for (int i = 1; i < this.C1FG.Rows.Count; i++)
                     {
                         string itemStr = (string)this.C1FG.Rows[i].UserData;
@@ -163,6 +158,9 @@ namespace GALMEVIA
                         // Any subscription stored here earlier is replaced without being cancelled
                         // or detached in this method.
                         this.m_Subscription = subs;
+                        // Set only with the subscription, so after a failure the next tick
+                        // reconnects again.
+                        this.m_bServerAvailable = true;
                     }
                 }
             }

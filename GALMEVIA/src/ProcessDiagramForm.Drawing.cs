@@ -164,11 +164,6 @@ namespace GALMEVIA
             {
                 if (CheckForServer() == true)
                 {                    
-                    // The flag is set as soon as the server object exists, before the subscription
-                    // is made. If creating the subscription fails, the following ticks stop
-                    // reconnecting and try to read instead.
-                    m_bServerAvailable = true;
-                    
                     GalmeViaMainForm mf = (GalmeViaMainForm)(this.MdiParent);
                     Subscription sub = OPCUTILS.CreateSubscription(mf.m_Server,
                                                         UpdateRate, this.selectedItems,
@@ -181,6 +176,9 @@ namespace GALMEVIA
 
                         // finally everything is fine
                         this.m_Subscription = sub;
+                        // The flag is set only with the subscription. If creating it fails, the
+                        // flag stays false and the following ticks try to reconnect again.
+                        m_bServerAvailable = true;
                     }
                 }
             }

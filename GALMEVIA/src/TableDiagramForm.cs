@@ -504,7 +504,6 @@ namespace GALMEVIA
 				{
 					ArrayList[] selectedItems = new ArrayList[1];
 					selectedItems[0] = new ArrayList();
-					m_bServerAvailable = true;
 					for(int i = 1; i < c1FlexGrid1.Rows.Count; i++)
 					{
 						string ItemName = (string)c1FlexGrid1.Rows[i].UserData;
@@ -521,6 +520,7 @@ namespace GALMEVIA
 						ItemResult[] resultsAdd = OPCUTILS.AddItemsToSubscription(subscription, selectedItems);
 						subscription.DataChanged += new DataChangedEventHandler(OnDataChange);
 						m_subscription = subscription;
+						m_bServerAvailable = true;
 					}
 				}
 			}
