@@ -238,6 +238,24 @@ namespace Tests
             }
         }
 
+        /// <summary>Fault: digital tracks after the first were drawn into series the chart does not have, so they stayed empty.</summary>
+        [Fact]
+        public void ISO1745_EachBitOfThreeDigitalTracks_IsDrawnInItsOwnSeriesAndLevel()
+        {
+            MSICONFIGSTRUCT cnf = NewProject();
+            string progr = Path.Combine(cnf.CnfData.szBaseDir, "Data", "Plant") + "_Progr.cdb";
+            Exec(progr, "INSERT INTO Programmgeber (Prog_ID, Name, TimeBase, Gradient, Directory, DBFile, DeviceType, IfcNo, DevAddr, Nr_Progs, Anz_Segm, Nr_a_spur, Nr_d_spur, Anz_Add) " +
+                "VALUES (3, 'Ofen98', 'h', 'min', '', 'Ofen98', 7, 1, 1, 1, 3, 1, 3, 0)");
+            foreach (string t in new[] { "'A', 1, 'Temp'", "'D', 1, 'D1'", "'D', 2, 'D2'", "'D', 3, 'D3'" })
+                Exec(progr, "INSERT INTO ProgSpuren (Programmgeber_nr, Spur_Typ, Spur_Nr, Name, MinValue, MaxValue) VALUES (3, " + t + ", 0, 100)");
+            using (Form editor = Editor(cnf, "Ofen98"))
+            {
+                // the start of the program: every bit clear, on its own level from 1 up
+                C1.Win.C1Chart.ChartDataSeriesCollection series = ((C1.Win.C1Chart.C1Chart)Field(editor, "c1Chart2")).ChartGroups.Group0.ChartData.SeriesList;
+                Assert.Equal(Enumerable.Range(1, 24).Select(i => (double)i), series.Cast<C1.Win.C1Chart.ChartDataSeries>().Select(d => d.Y.Length == 1 ? Convert.ToDouble(d.Y[0]) : -1));
+            }
+        }
+
         [Fact]
         public void KS108_SegmentInserted_IsInTheGridAndTheChart()
         {

@@ -644,8 +644,7 @@ namespace GALMEVIA
 		
 		/// <summary>
 		/// Draws programs without the KS108 layout. Analog tracks 0 to 3 go to chart 1's group 0.
-		/// Digital track 0 is split into one chart 2 series per bit. The other digital tracks go to
-		/// chart 2's group 1.
+		/// Every digital track is split into chart 2 series, one per bit.
 		/// </summary>
 		private void DrawLines()
 		{
@@ -688,9 +687,14 @@ namespace GALMEVIA
 			}
 
 			long [] alBreakTim = new long[m_nDigitaleSpuren];
+			// MakeProgLineDiagram adds one chart 2 series per bit not titled "NC", track after
+			// track. nFirstSeries is the first series of the track, and a series index is also
+			// its level.
+			int nFirstSeries = 0, nSeries = 0;
 
 			for (int iTrack = 0; iTrack < m_nDigitaleSpuren; iTrack++)
 			{
+				nFirstSeries = nSeries;
 				for (int iSegm = 0; iSegm < m_AnzSegmente; iSegm++) 
 				{
 					if (this.SegmDSpuren[iTrack, iSegm].SegmTime >= 0 || iSegm == 0)
@@ -712,38 +716,28 @@ namespace GALMEVIA
 							dSegmTime = dt.ToOADate();
 						}
 
-						if (iTrack == 0)
+						nSeries = nFirstSeries;
+						for (int iSpur = 0; iSpur < m_noBits; iSpur++)
 						{
-							for (int iSpur = 0; iSpur < m_noBits; iSpur++)
-							{
-								// Bits titled "NC" get no points, so their series stays empty.
-								if (this.DSpuren[iTrack].BitTitles[iSpur].Trim() == "NC")
-									continue;
-								
-								double fValue = GetTrackBitValue(iTrack, iSegm, iSpur);
+							// Bits titled "NC" have no series.
+							if (this.DSpuren[iTrack].BitTitles[iSpur].Trim() == "NC")
+								continue;
+							
+							double fValue = GetTrackBitValue(iTrack, iSegm, iSpur) + nSeries - iSpur;
 
-								// Repeat the previous X with the new value so a bit change shows
-								// as a vertical edge.
-								if (iSegm > 0)
-								{
-									int nIndex = c1Chart2.ChartGroups.Group0.ChartData.SeriesList[iSpur].X.Length-1;
-									double dTime = (double)c1Chart2.ChartGroups.Group0.ChartData.SeriesList[iSpur].X[nIndex];
-									c1Chart2.ChartGroups.Group0.ChartData.SeriesList[iSpur].X.Add(dTime);
-									c1Chart2.ChartGroups.Group0.ChartData.SeriesList[iSpur].Y.Add(fValue);
-								}
-
-								c1Chart2.ChartGroups.Group0.ChartData.SeriesList[iSpur].X.Add(dSegmTime);
-								c1Chart2.ChartGroups.Group0.ChartData.SeriesList[iSpur].Y.Add(fValue);
-							}
-						}
-						else
-						{
-							for (int iSpur = 0; iSpur < m_noBits; iSpur++)
+							// Repeat the previous X with the new value so a bit change shows
+							// as a vertical edge.
+							if (iSegm > 0)
 							{
-								double fValue = GetTrackBitValue(iTrack, iSegm, iSpur);
-								c1Chart2.ChartGroups.Group1.ChartData.SeriesList[iSpur].X.Add(dSegmTime);
-								c1Chart2.ChartGroups.Group1.ChartData.SeriesList[iSpur].Y.Add(fValue);
+								int nIndex = c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSeries].X.Length-1;
+								double dTime = (double)c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSeries].X[nIndex];
+								c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSeries].X.Add(dTime);
+								c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSeries].Y.Add(fValue);
 							}
+
+							c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSeries].X.Add(dSegmTime);
+							c1Chart2.ChartGroups.Group0.ChartData.SeriesList[nSeries].Y.Add(fValue);
+							nSeries++;
 						}
 					}
 				}
