@@ -946,10 +946,11 @@ namespace TordeVel
                     // and Modified per channel. IntRef1 right after Modified1 (index 6) means a
                     // check code is added per channel; at index 7 the table also has one extra
                     // leading column (RefNo), and writing then starts at index 1.
-                    if ((m_DT.Columns.IndexOf("IntRef1") == 6) || (m_DT.Columns.IndexOf("IntRef1") == 7))
+                    int nIntRef = m_DT.Columns.IndexOf("IntRef1");
+                    if ((nIntRef == 6) || (nIntRef == 7))
                     {
                         bCalc = true;
-                        n = m_DT.Columns.IndexOf("IntRef1") - 6;
+                        n = nIntRef - 6;
                     }
                     else
                     {
@@ -1035,10 +1036,11 @@ namespace TordeVel
 
                     // IntRef1 at index 6 or 7 marks the layout with per-channel check codes; at 7
                     // it has a leading column and writing then starts at index 1.
-                    if ((m_DT.Columns.IndexOf("IntRef1") == 6) || (m_DT.Columns.IndexOf("IntRef1") == 7))
+                    int nIntRef = m_DT.Columns.IndexOf("IntRef1");
+                    if ((nIntRef == 6) || (nIntRef == 7))
                     {
                         bCalc = true;
-                        n = m_DT.Columns.IndexOf("IntRef1") - 6;
+                        n = nIntRef - 6;
                     }
                     else
                     {
