@@ -1674,7 +1674,8 @@ namespace NorlaRel
                     DBLink.CloseDB();
                     // The day file holds the alarms of all groups, so each group pass keeps only
                     // the rows of its group's PIDs; rows of PIDs in no group go with the first pass.
-                    for (int i = DatTab.Rows.Count - 1; m_HisGroupName != null && i >= 0; i--)
+                    if (m_HisGroupName != null)
+                    for (int i = DatTab.Rows.Count - 1; i >= 0; i--)
                     {
                         int pid = TordeVel.DBUTILS.GetDbValue(0, "PID", DatTab.Rows[i]);
                         bool inAnyGroup = false;
