@@ -89,6 +89,18 @@ namespace Tests
 
         static Form Picture(GalmeViaMainForm main) { return main.MdiChildren.Single(f => f.GetType().Name == "ProcessDiagramForm"); }
 
+        /// <summary>Timer ticks with no server, with one not connected (the subscription fails) and with the real one: the last tick makes a new subscription.</summary>
+        static void TicksReconnect(GalmeViaMainForm main, Form diagram)
+        {
+            object server = Field(main, "m_Server"), sub = Field(diagram, "m_Subscription");
+            foreach (object s in new[] { null, new Opc.Da.Server(), server })
+            {
+                main.GetType().GetField("m_Server", All).SetValue(main, s);
+                Call(diagram, "CheckTimer_Tick", diagram, EventArgs.Empty);
+            }
+            Assert.NotSame(sub, Assert.IsType<Opc.Da.Subscription>(Field(diagram, "m_Subscription")));
+        }
+
         static ArrayList Figures(Form picture) { return (ArrayList)Field(picture, "figures"); }
 
         /// <summary>A picture as the designer writes it: a text output of one item and an alarm table.</summary>
@@ -195,13 +207,7 @@ namespace Tests
                 Assert.Equal(Convert.ToDouble(read.Value), Convert.ToDouble(table[1, 1]), 3);
 
                 // Fault: after a reconnect whose subscription failed (server object there, not connected) no tick reconnected again.
-                object server = Field(main, "m_Server"), sub = Field(line, "m_Subscription");
-                foreach (object s in new[] { null, new Opc.Da.Server(), server })
-                {
-                    main.GetType().GetField("m_Server", All).SetValue(main, s);
-                    Call(line, "CheckTimer_Tick", line, EventArgs.Empty);
-                }
-                Assert.NotSame(sub, Assert.IsType<Opc.Da.Subscription>(Field(line, "m_Subscription")));
+                TicksReconnect(main, line);
             });
         }
 
@@ -241,14 +247,7 @@ namespace Tests
                 Assert.Contains(max.ToString(), text.Text);
 
                 // Fault: after a reconnect whose subscription failed (server object there, not connected) no tick reconnected again.
-                Form picture = Picture(main);
-                object server = Field(main, "m_Server"), sub = Field(picture, "m_Subscription");
-                foreach (object s in new[] { null, new Opc.Da.Server(), server })
-                {
-                    main.GetType().GetField("m_Server", All).SetValue(main, s);
-                    Call(picture, "CheckTimer_Tick", picture, EventArgs.Empty);
-                }
-                Assert.NotSame(sub, Assert.IsType<Opc.Da.Subscription>(Field(picture, "m_Subscription")));
+                TicksReconnect(main, Picture(main));
             });
         }
 
