@@ -166,6 +166,14 @@ namespace Tests
                         Assert.StartsWith("good", WaitForValue(table, 4));
                         DateTime time;
                         Assert.True(DateTime.TryParse(WaitForValue(table, 5), out time));
+                        // The connection drops: the reads (1, 2) show their error; once it is back, a new value comes again.
+                        server.Disconnect();
+                        if (mode > 0)
+                            Assert.True(Pump(() => !string.IsNullOrEmpty(((StatusBarPanel)Field(table, "errorMsgPN")).Text)));
+                        server.Connect(new ConnectData(null, null));
+                        ServerProject.License(SytaLin.LicenseInfo.Demo);
+                        Assert.True(server.Write(new[] { new Opc.Da.ItemValue(FunctionItem) { Value = 21.0 + mode } })[0].ResultID.Succeeded());
+                        Assert.True(Pump(() => (21.0 + mode).ToString() == Cell(table, 2)));
                         table.bDoClose = true;
                     }
                 }

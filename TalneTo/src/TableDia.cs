@@ -988,7 +988,16 @@ namespace TalneTo
             {
                 if(m_request == null)
 			    {
-				    m_subscription.Read(m_items, ++m_handle, new ReadCompleteEventHandler(OnReadComplete), out m_request);
+				    try
+				    {
+				        m_subscription.Read(m_items, ++m_handle, new ReadCompleteEventHandler(OnReadComplete), out m_request);
+				    }
+				    catch(Exception exc)
+				    {
+				        // A read that cannot start (e.g. the connection is lost) is shown as DoRead
+				        // shows a failed read, and the timer runs on so the next tick tries again.
+				        errorMsgPN.Text = exc.Message.Length > 100 ? exc.Message.Substring(0, 100) : exc.Message;
+				    }
 			    }
 
             }
