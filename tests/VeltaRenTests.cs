@@ -48,6 +48,13 @@ namespace Tests
                 Assert.Equal(0, mb.WriteData(bit, 1));
                 Assert.Equal(0, mb.ReadData(Reg(30, 1, 1, 6), ref vs, 1, false));
                 Assert.Equal(0xF4, vs[0]);
+                // bit 16 set on that word, then bit 3 cleared on the word whose high bit is now set
+                bit.Bit = 16;
+                Assert.Equal(0, mb.WriteData(bit, 1));
+                bit.Bit = 3;
+                Assert.Equal(0, mb.WriteData(bit, 0));
+                Assert.Equal(0, mb.ReadData(Reg(30, 1, 1, 6), ref vs, 1, false));
+                Assert.Equal(unchecked((short)0x80F0), vs[0]);
                 Assert.Equal(0, mb.CloseComport());
             }
             finally { slave.Kill(); }

@@ -297,13 +297,14 @@ namespace VeltaRen
                 UInt16 sValue = (UInt16)fValue2[0];
                 // Example: Bit 3, register 0x00F0, fValue 1. The mask becomes 0x0004 and the
                 // inverted mask 0xFFFB, so the result is 0x00F4. Any fValue of 0 or less clears
-                // the bit.
+                // the bit. A one-register word goes out signed, as ReadData gives it, so 0x8004
+                // is -32764; the float formats 2 and 3 keep it unsigned.
                 UInt16 mask = (UInt16)(1 << (w.Bit - 1));
                 mask = (UInt16)(65535 - mask);
                 sValue = (UInt16)(sValue & mask);
                 mask = fValue > 0 ? (UInt16)1 : (UInt16)0;
                 mask = (UInt16)(mask << (w.Bit - 1));
-                fValue = (UInt16)(sValue | mask);
+                fValue = w.iFormat == 2 || w.iFormat == 3 ? (sValue | mask) : (Int16)(sValue | mask);
             }
             fValues[0] = fValue;
             // Exactly one value is encoded into the 100-byte send buffer.
