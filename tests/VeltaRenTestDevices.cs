@@ -47,6 +47,7 @@ namespace Tests
     {
         readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         readonly Dictionary<string, string> values = new Dictionary<string, string>();
+        readonly List<TcpClient> clients = new List<TcpClient>();
         readonly bool silent;
         public readonly int Port;
 
@@ -55,7 +56,7 @@ namespace Tests
             this.silent = silent;
             listener.Start();
             Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            new Thread(() => { try { while (true) { var c = listener.AcceptTcpClient(); new Thread(() => Talk(c)) { IsBackground = true }.Start(); } } catch (SocketException) { } }) { IsBackground = true }.Start();
+            new Thread(() => { try { while (true) { var c = listener.AcceptTcpClient(); lock (clients) clients.Add(c); new Thread(() => Talk(c)) { IsBackground = true }.Start(); } } catch (SocketException) { } }) { IsBackground = true }.Start();
         }
 
         void Talk(TcpClient c)
@@ -100,6 +101,9 @@ namespace Tests
         public void Store(string key, string value) { lock (values) values[key] = value; }
 
         public string Stored(string key) { string v; lock (values) values.TryGetValue(key, out v); return v; }
+
+        // Drops every open connection, as a device does when it restarts.
+        public void Drop() { lock (clients) { foreach (var c in clients) c.Close(); clients.Clear(); } }
 
         public void Dispose() { listener.Stop(); }
     }

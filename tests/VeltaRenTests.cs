@@ -78,6 +78,14 @@ namespace Tests
                 Assert.Equal(0, iso.WriteData(w, new[] { 12.5f }, 1, ISO1745.ALIREALWRITE));
                 Assert.Equal(0, iso.ReadData(w, ref v, 1, ISO1745.SINGLEREAD, false));
                 Assert.Equal(12.5f, v[0]);
+                // the device drops the connection: reads fail until the line is closed and opened again
+                dev.Drop();
+                Assert.NotEqual(0, iso.ReadData(w, ref v, 1, ISO1745.SINGLEREAD, false));
+                Assert.NotEqual(0, iso.ReadData(w, ref v, 1, ISO1745.SINGLEREAD, false));
+                iso.CloseComport();
+                Assert.Equal(0, iso.OpenComport((short)PORTTYPES.TCPPORT));
+                Assert.Equal(0, iso.ReadData(w, ref v, 1, ISO1745.SINGLEREAD, false));
+                Assert.Equal(12.5f, v[0]);
                 // bit 1 set by read-modify-write on the block value 240 keeps the other bits
                 dev.Store("32,01", "33=0,34=0,35=240");
                 var bit = new[] { new ISO1745READWRITE { devType = DEVICETYPE.D380, addr = 1, fbNr = 1, code = 0x23, pos = 2, bitNr = 1 } };

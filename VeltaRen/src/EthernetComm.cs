@@ -132,6 +132,10 @@ namespace VeltaRen //***********************************************************
             }
             catch (SocketException s)
             {
+                // Shutdown fails on a connection the peer has already dropped; the socket is
+                // still closed and cleared, so that CreateSocket connects again.
+                ClientSocket.Close();
+                ClientSocket = null;
                 return s.ErrorCode;
             }
         }
