@@ -78,6 +78,11 @@ namespace Tests
                 Assert.Equal(0, iso.WriteData(w, new[] { 12.5f }, 1, ISO1745.ALIREALWRITE));
                 Assert.Equal(0, iso.ReadData(w, ref v, 1, ISO1745.SINGLEREAD, false));
                 Assert.Equal(12.5f, v[0]);
+                // a D280 read whose first entry has an integer code, which is skipped, reports the others as read
+                var d280 = new[] { new ISO1745READWRITE { devType = DEVICETYPE.D280, addr = 1, code = 0 }, new ISO1745READWRITE { devType = DEVICETYPE.D280, addr = 1, fbNr = 3, fNr = 4, code = 7 } };
+                var two = new float[2];
+                Assert.Equal(0, iso.ReadData(d280, ref two, 2, ISO1745.SINGLEREAD, false));
+                Assert.Equal(12.5f, two[1]);
                 // the device drops the connection: reads fail until the line is closed and opened again
                 dev.Drop();
                 Assert.NotEqual(0, iso.ReadData(w, ref v, 1, ISO1745.SINGLEREAD, false));

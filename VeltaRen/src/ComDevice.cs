@@ -525,16 +525,15 @@ namespace VeltaRen
                 for (short k = 0; (k < noValues) && (k < r.Length); k++)
                 {
                     byte code = (byte)r[k].code;
+                    // The result starts at OK with the first item, also when that item is skipped.
+                    if (k == 0)
+                        lastError = (long)ERROR_VALUES.ERR_MSG_OK;
                     // Integer codes are skipped here and their retValues slots are left unchanged.
                     if (code != (byte)DATAACCESSROUTINES.ALIENCODEINTEGER && 
                         code != (byte)DATAACCESSROUTINES.ALIENCODEINTEGERHEX)
                     {
                         float val = 0;
                         short channel = -1;
-                        // If the first item is skipped, the result is never set to OK and stays
-                        // READ_NOT_POSSIBLE even when later reads succeed.
-                        if (k == 0)
-                            lastError = (long)ERROR_VALUES.ERR_MSG_OK;
 
                         error = ReadSingle(r[k], ref val, NO_VOD_KS, bNoBitMask, channel);
                         if (error == (long)ERROR_VALUES.ERR_MSG_OK)
