@@ -228,6 +228,24 @@ namespace Tests
                 Assert.Equal(new[] { 9600, 1, 7, 1 }, new[] { "Baudrate", "Parity", "Datenbits", "Stopbits" }.Select(c => Convert.ToInt32(com[c])));
                 // The designer shows the imported interface and its device.
                 Assert.Equal(1, ((Panel)Field(designer, "MiddlePN")).Controls.OfType<IfcControl>().Single().m_IfcNr);
+
+                // Profibus (Hilscher) only: block and function number make the memory address BBFF, a one-digit number read as 0N.
+                using (OleDbConnection conn = Open(source))
+                {
+                    Exec(conn, "CREATE TABLE DevDefDBHilscher (" + cols + ")");
+                    Exec(conn, "CREATE TABLE ChDbEditHilscher (" + cols + ")");
+                    Exec(conn, "INSERT INTO DevDefDBHilscher (Adresse, Interfacenummer, [Gerät], DevBeschreibung) VALUES (3, 2, 'HILSCHER', 'Card')");
+                    Exec(conn, "INSERT INTO ChDbEditHilscher (Adresse, Interfacenummer, [Gerät], Kanalname, Funktionsblocknummer, Funktionsnummer, Code, Bit) VALUES (3, 2, 'HILSCHER', 'P1', '3', '12', '0', 0)");
+                    Exec(conn, "INSERT INTO ChDbEditHilscher (Adresse, Interfacenummer, [Gerät], Kanalname, Funktionsblocknummer, Funktionsnummer, Code, Bit) VALUES (3, 2, 'HILSCHER', 'P2', '12', '5', '0', 0)");
+                }
+                Assert.Single(Import<ImportConfigFrm>(designer, "ImportMI_Click", old, f =>
+                {
+                    ((CheckBox)Field(f, "iso1745CHKBX")).Checked = false;
+                    ((CheckBox)Field(f, "modbusCHKBX")).Checked = false;
+                    ((CheckBox)Field(f, "profibusCHKBX")).Checked = true;
+                }));
+                DataTable pb = Table(project + ".cdb", "SELECT DeviceParameter1 FROM Items WHERE GeraeteFamilie = 9 ORDER BY PID");
+                Assert.Equal(new[] { 312, 1205 }, pb.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])));
             });
         }
 

@@ -214,14 +214,14 @@ namespace GardeRen
                     {
                         // Family 9 reads block and function numbers as text and builds a
                         // four-digit decimal BBFF. A one-character value is padded with "0" on the
-                        // right, so block "3" and function "12" give 3000 + 12 = 3012, not 312.
+                        // left, so block "3" and function "12" give 300 + 12 = 312.
                         string szBlockNr = (string)GetDbValue("Funktionsblocknummer", typeof(string)),
                            szFctrNr = (string)GetDbValue("Funktionsnummer", typeof(string));
                         uint uiTemp = 0;
 
                         if (!String.IsNullOrEmpty(szFctrNr))
                         {
-                            szFctrNr = (szFctrNr.Length == 1) ? szFctrNr + "0" : szFctrNr;
+                            szFctrNr = (szFctrNr.Length == 1) ? "0" + szFctrNr : szFctrNr;
                             // Char.GetNumericValue returns -1 for a non-digit, and converting that
                             // to UInt32 throws. The row is then reported through the loop's catch
                             // and skipped.
@@ -230,7 +230,7 @@ namespace GardeRen
                         }
                         if (!String.IsNullOrEmpty(szBlockNr))
                         {
-                            szBlockNr = (szBlockNr.Length == 1) ? szBlockNr + "0" : szBlockNr;
+                            szBlockNr = (szBlockNr.Length == 1) ? "0" + szBlockNr : szBlockNr;
                             uiTemp += 1000 * Convert.ToUInt32(Char.GetNumericValue(szBlockNr, 0));
                             uiTemp += 100 * Convert.ToUInt32(Char.GetNumericValue(szBlockNr, 1));
                         }
