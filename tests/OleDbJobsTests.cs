@@ -104,7 +104,7 @@ namespace Tests
             Assert.All(dt.Rows.Cast<DataRow>(), r => Assert.Equal(DateTime.Today.AddHours(1), Convert.ToDateTime(r[2], CultureInfo.InvariantCulture)));
         }
 
-        /// <summary>A polygon sheet (Tabelle1 with the columns Xi and Yi) read as DatabaseAccess's polygon import reads it.</summary>
+        /// <summary>A polygon sheet (Tabelle1 with the columns Xi and Yi) read as DatabaseAccess's polygon import reads it; the update command built for it writes changed points back.</summary>
         [Fact]
         public void Polygon_IsImportedFromAnExcelSheet()
         {
@@ -128,6 +128,34 @@ namespace Tests
             Assert.Equal(2, dt.Rows.Count);
             Assert.Equal(10.0, dt.Rows[1]["Xi"]);
             Assert.Equal(4.0, dt.Rows[1]["Yi"]);
+
+            // The sheet's built update command (the workbook stand-in takes no UPDATE, so it runs on the same
+            // table in a Jet database) writes a changed point back, finding the row by its values, an empty one too.
+            string mdb = Path.Combine(dir, "Poly.mdb");
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + mdb))
+            {
+                c.Open();
+                using (SqliteCommand cmd = new SqliteCommand("CREATE TABLE Tabelle1 (Xi DOUBLE, Yi DOUBLE); INSERT INTO Tabelle1 VALUES (0, 1.5), (10, NULL)", c))
+                    cmd.ExecuteNonQuery();
+            }
+            // TordeVel has its own copy of the provider, so its command is run with its own connection and adapter.
+            IDbCommand update = db.GetCommandBuilderExcel(Database.EXCELAPPEND, null, CBCOMMANDS.UPDATE);
+            using (IDbConnection conn = (IDbConnection)Activator.CreateInstance(update.GetType().Assembly.GetType("System.Data.OleDb.OleDbConnection"), "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + mdb))
+            {
+                update.Connection = conn;
+                update.UpdatedRowSource = UpdateRowSource.None;   // run as ExecuteNonQuery: the stand-in's reader loses its count once closed
+                System.Data.Common.DbDataAdapter da = (System.Data.Common.DbDataAdapter)db.GetDataAdapter(Database.ACCESSAPPEND, "SELECT * FROM Tabelle1", conn);
+                ((IDbDataAdapter)da).UpdateCommand = update;
+                DataTable pts = new DataTable();
+                da.Fill(pts);
+                pts.Rows[0]["Yi"] = 2.5;
+                pts.Rows[1]["Yi"] = 4.0;
+                Assert.Equal(2, da.Update(pts));
+            }
+            DataTable back = new DataTable();
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + mdb))
+            using (SqliteDataAdapter da = new SqliteDataAdapter("SELECT Xi, Yi FROM Tabelle1 ORDER BY Xi", c)) da.Fill(back);
+            Assert.Equal(new object[] { 0.0, 2.5, 10.0, 4.0 }, back.Rows.Cast<DataRow>().SelectMany(r => new[] { r[0], r[1] }));
         }
     }
 }

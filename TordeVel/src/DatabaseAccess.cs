@@ -2269,13 +2269,13 @@ namespace TordeVel
                     for (int i = 0; i < iCount; i++)
                     {
                         string sName = m_XsdDS.Tables[0].Columns[i].ColumnName;
+                        if (i > 0) sqlcmd += " AND ";
                         if (m_XsdDS.Tables[0].Columns[i].AutoIncrement)
                         {
                             sqlcmd += "(" + sName + " = ?)";
                         }
                         else
                         {
-                            if (i > 0) sqlcmd += " AND ";
                             // Each non-key column is compared null-aware: the first marker is a
                             // flag for the null case, the second is the value.
                             sqlcmd += "((? = 1 AND " + sName + " IS NULL) OR (" + sName + " = ?))";
@@ -2284,11 +2284,22 @@ namespace TordeVel
                     sqlcmd += ")";
                     OleDbCommand mycommandUpdate = new OleDbCommand(sqlcmd,
                                                                   (OleDbConnection)m_conn);
+                    // The parameters follow the markers: the SET values (current), then for each
+                    // WHERE term the original value, after its null flag for a non-key column.
                     for (int i = 0; i < iCount; i++)
                     {
                         string sName = m_XsdDS.Tables[0].Columns[i].ColumnName;
                         Type type = m_XsdDS.Tables[0].Columns[i].DataType;
-                        mycommandUpdate.Parameters.Add(new OleDbParameter("@" + sName, GetOleDbType(type), 255, sName));
+                        if (!m_XsdDS.Tables[0].Columns[i].AutoIncrement)
+                            mycommandUpdate.Parameters.Add(new OleDbParameter("@" + sName, GetOleDbType(type), 255, sName));
+                    }
+                    for (int i = 0; i < iCount; i++)
+                    {
+                        string sName = m_XsdDS.Tables[0].Columns[i].ColumnName;
+                        Type type = m_XsdDS.Tables[0].Columns[i].DataType;
+                        if (!m_XsdDS.Tables[0].Columns[i].AutoIncrement)
+                            mycommandUpdate.Parameters.Add(new OleDbParameter("@IsNull_" + sName, OleDbType.Integer, 0, sName) { SourceVersion = DataRowVersion.Original, SourceColumnNullMapping = true });
+                        mycommandUpdate.Parameters.Add(new OleDbParameter("@Original_" + sName, GetOleDbType(type), 255, sName) { SourceVersion = DataRowVersion.Original });
                     }
                     dbRtn = mycommandUpdate;
                     break;
