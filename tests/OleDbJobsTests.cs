@@ -143,7 +143,6 @@ namespace Tests
             using (IDbConnection conn = (IDbConnection)Activator.CreateInstance(update.GetType().Assembly.GetType("System.Data.OleDb.OleDbConnection"), "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + mdb))
             {
                 update.Connection = conn;
-                update.UpdatedRowSource = UpdateRowSource.None;   // run as ExecuteNonQuery: the stand-in's reader loses its count once closed
                 System.Data.Common.DbDataAdapter da = (System.Data.Common.DbDataAdapter)db.GetDataAdapter(Database.ACCESSAPPEND, "SELECT * FROM Tabelle1", conn);
                 ((IDbDataAdapter)da).UpdateCommand = update;
                 DataTable pts = new DataTable();

@@ -50,7 +50,7 @@ namespace System.Data.OleDb
         public override int Depth { get { return 0; } }
         public override bool HasRows { get { return m_Reader.HasRows; } }
         public override bool IsClosed { get { return m_Reader == null || m_Reader.IsClosed; } }
-        public override int RecordsAffected { get { return m_Command == null ? m_nRecords : m_Reader.RecordsAffected; } }
+        public override int RecordsAffected { get { return m_Command == null || m_Reader == null ? m_nRecords : m_Reader.RecordsAffected; } }
         public override object this[int ordinal] { get { return GetValue(ordinal); } }
         public override object this[string name] { get { return GetValue(GetOrdinal(name)); } }
 
@@ -65,6 +65,7 @@ namespace System.Data.OleDb
         public override void Close()
         {
             if (m_Reader == null) return;
+            m_nRecords = RecordsAffected;   // a closed reader still gives its count, as the adapter's Update reads it
             m_Reader.Dispose();
             if (m_Command != null) m_Command.Dispose();
             m_Reader = null;
