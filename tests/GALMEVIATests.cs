@@ -208,6 +208,18 @@ namespace Tests
 
                 // Fault: after a reconnect whose subscription failed (server object there, not connected) no tick reconnected again.
                 TicksReconnect(main, line);
+
+                // Fault: removing A took the list entry of PELRAVEL_Internals/MaxItems, listed first, whose name holds an A.
+                line = (Form)Call(main, "OpenLineDiagram", new[] { new ArrayList { new Opc.ItemIdentifier("PELRAVEL_Internals/MaxItems"), new Opc.ItemIdentifier("A") }, new ArrayList() }, 1000, 900, (short)0);
+                Answer(f =>
+                {
+                    CheckedListBox names = Controls(f).OfType<CheckedListBox>().Single();
+                    names.SetItemChecked(names.Items.IndexOf("A"), true);
+                    f.DialogResult = DialogResult.OK;
+                    f.Close();
+                }, () => Call(line, "RemoveItemMI_Click", line, EventArgs.Empty));
+                Assert.Equal("PELRAVEL_Internals/MaxItems", ((C1Chart)Field(line, "LineChart")).ChartGroups.Group0.ChartData.SeriesList.Cast<ChartDataSeries>().Single().Label);
+                Assert.Equal(new[] { "Line 1(PELRAVEL_Internals/MaxItems)" }, ((CheckedListBox)Field(line, "lineSelect")).Items.Cast<string>());
             });
         }
 

@@ -723,10 +723,10 @@ namespace GALMEVIA
                                         if (this.lineSelect.Items[i].GetType() == typeof(string))
                                         {
                                             string str1 = (string)this.lineSelect.Items[i];
-                                            // Matched by substring, so the first entry containing
-                                            // the label is removed, even if that entry belongs to
-                                            // a longer name that contains it.
-                                            if (str1.IndexOf(str) != -1)
+                                            // The entry is "Line N(name)", the name perhaps
+                                            // padded with blanks, or "Line Nname"; only the entry
+                                            // of exactly this name is removed.
+                                            if (System.Text.RegularExpressions.Regex.IsMatch(str1, "^Line \\d+(\\(" + System.Text.RegularExpressions.Regex.Escape(str) + " *\\)|" + System.Text.RegularExpressions.Regex.Escape(str) + ")$"))
                                             {
                                                 this.lineSelect.Items.RemoveAt(i);
                                                 break;
