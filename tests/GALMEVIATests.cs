@@ -220,6 +220,13 @@ namespace Tests
                 }, () => Call(line, "RemoveItemMI_Click", line, EventArgs.Empty));
                 Assert.Equal("PELRAVEL_Internals/MaxItems", ((C1Chart)Field(line, "LineChart")).ChartGroups.Group0.ChartData.SeriesList.Cast<ChartDataSeries>().Single().Label);
                 Assert.Equal(new[] { "Line 1(PELRAVEL_Internals/MaxItems)" }, ((CheckedListBox)Field(line, "lineSelect")).Items.Cast<string>());
+
+                // Fault: the line diagram viewer's last interval, one month, showed 15 minutes.
+                ((ToolStripMenuItem)Field(main, "LineDiaViewerMI")).PerformClick();
+                Form viewer = main.MdiChildren.Single(f => f.GetType().Name == "ViewerLineDia");
+                ((ComboBox)Field(viewer, "timeCB")).SelectedIndex = 14;
+                C1.Win.C1Chart.Axis x = ((C1Chart)Field(viewer, "LineChart")).ChartArea.AxisX;
+                Assert.Equal(31, x.Max - x.Min, 3);
             });
         }
 

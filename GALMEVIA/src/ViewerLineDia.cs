@@ -1938,6 +1938,9 @@ namespace GALMEVIA
 					case 13:
 						this.nDisplayTime = 604800;
 						break;
+					case 14:
+						this.nDisplayTime = 2678400;
+						break;
 				}
 				// Diagramm die Zeitpunkt weiter setzen,damit die angezeigte Zeitachse nicht geaendert wird
 				ChangeLineDiaDisplayTime(this.nDisplayTime);
