@@ -253,6 +253,13 @@ namespace Tests
                 // the start of the program: every bit clear, on its own level from 1 up
                 C1.Win.C1Chart.ChartDataSeriesCollection series = ((C1.Win.C1Chart.C1Chart)Field(editor, "c1Chart2")).ChartGroups.Group0.ChartData.SeriesList;
                 Assert.Equal(Enumerable.Range(1, 24).Select(i => (double)i), series.Cast<C1.Win.C1Chart.ChartDataSeries>().Select(d => d.Y.Length == 1 ? Convert.ToDouble(d.Y[0]) : -1));
+
+                // Fault: with room for two programs the programmer's list named each program twice.
+                Exec(progr, "UPDATE Programmgeber SET Nr_Progs = 2, Device = 'KS98' WHERE Prog_ID = 3");
+                Call(editor, "SaveToDatabase", "P1");
+                object[] args = { Call(editor, "OpenProgrammerDB", "_Progr", (short)1), new System.Collections.ArrayList() };
+                Call(editor, "GetISO1745Info", args);
+                Assert.Equal(new[] { "KS98;Ofen98;P1" }, ((System.Collections.ArrayList)args[1]).Cast<string>());
             }
         }
 

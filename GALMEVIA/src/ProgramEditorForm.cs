@@ -101,11 +101,8 @@ namespace GALMEVIA
                                     szProg1745 = DBUTILS.GetDbValue(szProg1745, "ProgName", dr);
                                     szProg1745 = szProg1745.Trim();
 
-                                    for (int k = 1; k <= anzProgs; k++)
-                                    {
-                                        s = szDevice + ";" + name1 + ";" + szProg1745;
-                                        retList.Add(s);
-                                    }
+                                    s = szDevice + ";" + name1 + ";" + szProg1745;
+                                    retList.Add(s);
                                 }
                             }
                             if (dbSpuren != null)
