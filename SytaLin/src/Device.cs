@@ -362,14 +362,15 @@ namespace SytaLin
             {
                 m_disposed = true;
             }
-            // The polling thread leaves its loop on the flag.
+            // The polling thread leaves its loop on the flag; then the port is closed.
             if (updThreads != null && updThreads != System.Threading.Thread.CurrentThread)
                 updThreads.Join();
+            CheckForClosingComport();
         }
 
         /// <summary>
-        /// The finalizer closes the port. Dispose only sets the flag, and the polling thread ends
-        /// its item pass when it sees it.
+        /// The finalizer closes the port of a device that was not disposed. Dispose ends the
+        /// polling thread and closes the port itself.
         /// </summary>
         ~Device()
         {
