@@ -894,8 +894,8 @@ namespace SytaLin
         #endregion
 
         /// <summary>
-        /// Polling loop for one interface. It runs until the thread is aborted, and it only catches
-        /// ThreadAbortException.
+        /// Polling loop for one interface. It runs until Dispose sets the flag or the thread is
+        /// aborted, and it only catches ThreadAbortException.
         /// </summary>
         private void OnUpdateIfcThread()
         {
@@ -1034,8 +1034,8 @@ namespace SytaLin
                                 UpdItemStartTime = TordeVel.HighResClock.UtcNowTicks;
                                 lock (thisLock)
                                 {
-                                    // Leaving under the lock after Dispose ends only the item
-                                    // loop. The outer while loop keeps running.
+                                    // Leaving under the lock after Dispose ends the item loop.
+                                    // The outer while loop then ends on the same flag.
                                     if (m_disposed)
                                     {
                                         break;
