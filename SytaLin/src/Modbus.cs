@@ -1366,13 +1366,13 @@ namespace SytaLin
 				ushort bValue = (ushort)((ushort)(1) << (w.Bit-1));
 				bValue = (ushort)(65535 - bValue);
 				iValue &= bValue;
-				bValue = ((float)fValue > 0 ) ? (ushort)1 : (ushort)0;
+				bValue = (Convert.ToSingle(fValue) > 0 ) ? (ushort)1 : (ushort)0;
 				bValue <<= (w.Bit - 1);
 				fValue = (float)(iValue | bValue);
 			}
 			else if (w.wFunc == 5)		// coil, only bool
 			{
-				if ((float)fValue > 0)
+				if (Convert.ToSingle(fValue) > 0)
 					fValue = 255;
 				else
 					fValue = 0;
