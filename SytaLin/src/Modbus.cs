@@ -1762,8 +1762,7 @@ namespace SytaLin
 					noDec > 0)		// Word
 				{	// multi value dataType
 					float pi10 = (float)System.Math.Pow(10, noDec);
-					// The unboxing cast requires the boxed value to be a float.
-					fValues[i] = (float)fValues[i] * pi10;
+					fValues[i] = Convert.ToSingle(fValues[i]) * pi10;
 				}
 				tempBuf = GetBytesFromValueObjectNew(fValues[i], dataType);
 
