@@ -1268,9 +1268,7 @@ namespace SytaLin
 				ushort bValue = (ushort)((ushort)(1) << (w.Bit-1));
 				bValue = (ushort)(65535 - bValue);
 				iValue &= bValue;
-				// The unboxing cast (float)fValue throws unless the boxed object is exactly a
-				// float.
-				bValue = ((float)fValue > 0 ) ? (ushort)1 : (ushort)0;
+				bValue = (Convert.ToSingle(fValue) > 0 ) ? (ushort)1 : (ushort)0;
 				bValue <<= (w.Bit - 1);
 				fValue = (float)(iValue | bValue);
 			}
