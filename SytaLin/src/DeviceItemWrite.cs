@@ -918,13 +918,14 @@ namespace SytaLin
 		private object ChangeValue(object OrgValue, Type reqType)
 		{
 			object Ret = null;
-			if(OrgValue.GetType() == typeof(System.String))
+			double lNum;
+			if(OrgValue.GetType() == typeof(System.String) && !double.TryParse((string)OrgValue, System.Globalization.NumberStyles.Float, null, out lNum))
 			{
 				string ssrc = (string)OrgValue;
 				try
 				{
-					// Strings that parse as a date become ticks, so they can be compared as
-					// numbers. All other strings are converted directly.
+					// Strings that parse as a date, and not as a decimal number, become ticks, so
+					// they can be compared as numbers. All other strings are converted directly.
 					DateTime lDT = System.Convert.ToDateTime(ssrc);
 					Ret = Opc.Convert.ChangeType(lDT.Ticks, reqType);	// ticks for better compare
 					return Ret;
