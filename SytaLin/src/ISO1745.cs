@@ -460,12 +460,12 @@ namespace SytaLin
 			{
 				for (short i = 0; i < noValues && i < r.Length; i++)
 				{
+					if (i == 0)
+						lRet = 0;
 					if (r[i].code != 82 && r[i].code != 83)
 					{
                         float tmp = 0f;
                         short iChannel = -1;
-                        if (i == 0)
-                            lRet = 0;
                         lRes = ReadSingle(r[i], ref tmp, NO_VOD_KS, bNoBitMask, iChannel);
                         if (lRes == 0)
                             retValues[i] = tmp;
