@@ -1270,7 +1270,7 @@ namespace SytaLin
 				iValue &= bValue;
 				bValue = (Convert.ToSingle(fValue) > 0 ) ? (ushort)1 : (ushort)0;
 				bValue <<= (w.Bit - 1);
-				fValue = (float)(iValue | bValue);
+				fValue = ((w.iFormat & 0x0F) == (int)DATATYPE.NEW.INT16) ? (short)(iValue | bValue) : (float)(iValue | bValue);
 			}
 
 			try
@@ -1360,13 +1360,13 @@ namespace SytaLin
 				{
 					return retValue;
 				}
-				ushort iValue = Convert.ToUInt16(retValues2[0]);
+				ushort iValue = ((w.iFormat & 0x0F) == (int)DATATYPE.NEW.INT16) ? (ushort)Convert.ToInt16(retValues2[0]) : Convert.ToUInt16(retValues2[0]);
 				ushort bValue = (ushort)((ushort)(1) << (w.Bit-1));
 				bValue = (ushort)(65535 - bValue);
 				iValue &= bValue;
 				bValue = (Convert.ToSingle(fValue) > 0 ) ? (ushort)1 : (ushort)0;
 				bValue <<= (w.Bit - 1);
-				fValue = (float)(iValue | bValue);
+				fValue = ((w.iFormat & 0x0F) == (int)DATATYPE.NEW.INT16) ? (short)(iValue | bValue) : (float)(iValue | bValue);
 			}
 			else if (w.wFunc == 5)		// coil, only bool
 			{
