@@ -726,7 +726,7 @@ namespace SytaLin
 				iValue &= bValue;
 				bValue = (fValue > 0) ? (ushort)1 : (ushort)0;
 				bValue <<= (w.Bit - 1);
-				fValue = (float)(iValue | bValue);
+				fValue = (w.iFormat == 2 || w.iFormat == 3 || w.iFormat == (short)DATATYPE.MBus.UINT16) ? (iValue | bValue) : (short)(iValue | bValue);
 			}
 
 			int sendBufPos = 0;
@@ -815,7 +815,8 @@ namespace SytaLin
 
 			// The same bit read-modify-write is used as in BlockWrite, but with a plain register
 			// read. The read must succeed before anything is written, otherwise the other bits
-			// would be overwritten with 0.
+			// would be overwritten with 0. A one-register word goes out signed, as ReadData gives
+			// it, so 0x8004 is -32764; the float formats 2 and 3 and UINT16 keep it unsigned.
 			if (w.Bit > 0)
 			{
 				float[] retValues2 = new float[1];
@@ -830,7 +831,7 @@ namespace SytaLin
 				iValue &= bValue;
 				bValue = (fValue > 0 ) ? (ushort)1 : (ushort)0;
 				bValue <<= (w.Bit - 1);
-				fValue = (float)(iValue | bValue);
+				fValue = (w.iFormat == 2 || w.iFormat == 3 || w.iFormat == (short)DATATYPE.MBus.UINT16) ? (iValue | bValue) : (short)(iValue | bValue);
 			}
 			else if (w.wFunc == 5)		// coil, only bool
 			{
