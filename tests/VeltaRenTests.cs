@@ -169,6 +169,12 @@ namespace Tests
             Assert.Equal(0, pb.WriteData(bit, new[] { 0f }, 1));
             Assert.Equal(0, pb.ReadData(word, ref v, 1, false));
             Assert.Equal(240f, v[0]);
+            // bit 16 of a signed word keeps its other bits: 0x00F0 becomes 0x80F0
+            word[0].iFormat = bit[0].iFormat = 2;
+            bit[0].bitNr = 16;
+            Assert.Equal(0, pb.WriteData(bit, new[] { 1f }, 1));
+            Assert.Equal(0, pb.ReadData(word, ref v, 1, false));
+            Assert.Equal(-32528f, v[0]);
             Assert.Equal(0, pb.CloseComport());
         }
 

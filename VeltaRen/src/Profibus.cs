@@ -252,7 +252,9 @@ namespace VeltaRen
                     sValue = (UInt16)(sValue & mask);
                     mask = writeValues[0] > 0 ? (UInt16)1 : (UInt16)0;
                     mask = (UInt16)(mask << (iBit - 1));
-                    writeVal = (UInt16)(sValue | mask);
+                    // A signed word goes out as the signed value ReadData gives for it (0x80F0 is
+                    // -32528), so that its high bit is kept and not clamped.
+                    writeVal = w[0].iFormat == 2 ? (Int16)(sValue | mask) : (sValue | mask);
                 }
                 else
                 {
